@@ -1,0 +1,24 @@
+#define FORMOPEN
+#if (TW != TRUE && NEW_HOME == FALSE)
+#define LICENSE
+#endif
+using System.Resources;
+using System.Windows.Forms;
+using TalviVel.GC.ATSCType;
+using TalviVel.TVSDK.AnalogTV.PTDFWrapperNet;
+using TalviVel.TVSDK.DigitalTV.ATSCWrapperNet;
+
+namespace VelneBex
+{
+	public partial class ZALRIMEXForm
+	{
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && (components != null))
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+	}
+}
