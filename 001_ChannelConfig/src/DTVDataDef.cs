@@ -486,4 +486,26 @@ namespace ChannelConfig
         public RollOff RollOff;
         public Pilot Pilot;
     }
+
+    /// <summary>
+    /// The channel groups a channel belongs to. The channel files store One..Ten by name;
+    /// ATSC_VSB and ATSC_QAM mark an ATSC scan's air and cable channels.
+    /// </summary>
+    [Flags]
+    public enum group
+    {
+        None = 0,
+        One = 0x1,
+        Two = 0x2,
+        Three = 0x4,
+        Four = 0x8,
+        Five = 0x10,
+        Six = 0x20,
+        Seven = 0x40,
+        Eight = 0x80,
+        Nine = 0x100,
+        Ten = 0x200,
+        ATSC_VSB = 0x400,
+        ATSC_QAM = 0x800,
+    }
 }

@@ -906,43 +906,43 @@ namespace ChannelConfig
         {
             switch (standard)
             {
-                case (int)JallaTra.VideoStandard.NTSC_M:
+                case (int)TVStandard.NTSC_M:
                     VStandard = "NTSC_M";
                     break;
-                case (int)JallaTra.VideoStandard.NTSC_M_J:
+                case (int)TVStandard.NTSC_M_J:
                     VStandard = "NTSC_M_J";
                     break;
-                case (int)JallaTra.VideoStandard.PAL_BG:
+                case (int)TVStandard.PAL_BG:
                     VStandard = "PAL_BG";
                     break;
-                case (int)JallaTra.VideoStandard.PAL_DK:
+                case (int)TVStandard.PAL_DK:
                     VStandard = "PAL_DK";
                     break;
-                case (int)JallaTra.VideoStandard.PAL_I:
+                case (int)TVStandard.PAL_I:
                     VStandard = "PAL_I";
                     break;
-                case (int)JallaTra.VideoStandard.PAL_M:
+                case (int)TVStandard.PAL_M:
                     VStandard = "PAL_M";
                     break;
-                case (int)JallaTra.VideoStandard.PAL_N:
+                case (int)TVStandard.PAL_N:
                     VStandard = "PAL_N";
                     break;
-                case (int)JallaTra.VideoStandard.PAL_60:
+                case (int)TVStandard.PAL_60:
                     VStandard = "PAL_60";
                     break;
-                case (int)JallaTra.VideoStandard.SECAM_BG:
+                case (int)TVStandard.SECAM_BG:
                     VStandard = "SECAM_BG";
                     break;
-                case (int)JallaTra.VideoStandard.SECAM_DK:
+                case (int)TVStandard.SECAM_DK:
                     VStandard = "SECAM_DK";
                     break;
-                case (int)JallaTra.VideoStandard.SECAM_G:
+                case (int)TVStandard.SECAM_G:
                     VStandard = "SECAM_G";
                     break;
-                case (int)JallaTra.VideoStandard.SECAM_K:
+                case (int)TVStandard.SECAM_K:
                     VStandard = "SECAM_K";
                     break;
-                case (int)JallaTra.VideoStandard.SECAM_L:
+                case (int)TVStandard.SECAM_L:
                     VStandard = "SECAM_L";
                     break;
                 default:
@@ -956,43 +956,43 @@ namespace ChannelConfig
             switch (VStandard)
             {
                 case "NTSC_M":
-                    standard = (int)JallaTra.VideoStandard.NTSC_M;
+                    standard = (int)TVStandard.NTSC_M;
                     break;
                 case "NTSC_M_J":
-                    standard = (int)JallaTra.VideoStandard.NTSC_M_J;
+                    standard = (int)TVStandard.NTSC_M_J;
                     break;
                 case "PAL_BG":
-                    standard = (int)JallaTra.VideoStandard.PAL_BG;
+                    standard = (int)TVStandard.PAL_BG;
                     break;
                 case "PAL_DK":
-                    standard = (int)JallaTra.VideoStandard.PAL_DK;
+                    standard = (int)TVStandard.PAL_DK;
                     break;
                 case "PAL_I":
-                    standard = (int)JallaTra.VideoStandard.PAL_I;
+                    standard = (int)TVStandard.PAL_I;
                     break;
                 case "PAL_M":
-                    standard = (int)JallaTra.VideoStandard.PAL_M;
+                    standard = (int)TVStandard.PAL_M;
                     break;
                 case "PAL_N":
-                    standard = (int)JallaTra.VideoStandard.PAL_N;
+                    standard = (int)TVStandard.PAL_N;
                     break;
                 case "PAL_60":
-                    standard = (int)JallaTra.VideoStandard.PAL_60;
+                    standard = (int)TVStandard.PAL_60;
                     break;
                 case "SECAM_BG":
-                    standard = (int)JallaTra.VideoStandard.SECAM_BG;
+                    standard = (int)TVStandard.SECAM_BG;
                     break;
                 case "SECAM_DK":
-                    standard = (int)JallaTra.VideoStandard.SECAM_DK;
+                    standard = (int)TVStandard.SECAM_DK;
                     break;
                 case "SECAM_G":
-                    standard = (int)JallaTra.VideoStandard.SECAM_G;
+                    standard = (int)TVStandard.SECAM_G;
                     break;
                 case "SECAM_K":
-                    standard = (int)JallaTra.VideoStandard.SECAM_K;
+                    standard = (int)TVStandard.SECAM_K;
                     break;
                 case "SECAM_L":
-                    standard = (int)JallaTra.VideoStandard.SECAM_L;
+                    standard = (int)TVStandard.SECAM_L;
                     break;
                 default:
                     standard = 0;
@@ -1006,7 +1006,7 @@ namespace ChannelConfig
         /// </summary>
         public void getVideoTypetoString(int videoType, ref string VType)
         {
-            if (videoType == (int)JallaTra.VideoType.H264)
+            if (videoType == (int)DigitalVideoType.H264)
             {
                 VType = "H264";
             }
@@ -1018,11 +1018,11 @@ namespace ChannelConfig
         {
             if (VType == "H264")
             {
-             videoType = (int)JallaTra.VideoType.H264;
+             videoType = (int)DigitalVideoType.H264;
             }
             else
             {
-                videoType = (int)JallaTra.VideoType.MPEG2;
+                videoType = (int)DigitalVideoType.MPEG2;
             }
         }
 
@@ -1033,13 +1033,13 @@ namespace ChannelConfig
         {
             switch ((int)audioType)
             {
-                case (int)JallaTra.AudioType.AAC:
+                case (int)DigitalAudioType.AAC:
                     AType = "AAC";
                     break;
-                case (int)JallaTra.AudioType.AC3:
+                case (int)DigitalAudioType.AC3:
                     AType = "AC3";
                     break;
-                case (int)JallaTra.AudioType.LATM:
+                case (int)DigitalAudioType.LATM:
                     AType = "LATM";
                     break;
                 default:
@@ -1053,34 +1053,34 @@ namespace ChannelConfig
             switch (AType)
             {
                 case "AAC":
-                    audioType = (int)JallaTra.AudioType.AAC;
+                    audioType = (int)DigitalAudioType.AAC;
                     break;
                 case "AC3":
-                    audioType = (int)JallaTra.AudioType.AC3;
+                    audioType = (int)DigitalAudioType.AC3;
                     break;
                 case "LATM":
-                    audioType = (int)JallaTra.AudioType.LATM;
+                    audioType = (int)DigitalAudioType.LATM;
                     break;
                 default:
-                    audioType = (int)JallaTra.AudioType.MPEG2;
+                    audioType = (int)DigitalAudioType.MPEG2;
                     break;
             }
         }
 
         /// <summary>
-        /// Any unlisted ratio is written as "Free", which reads back as _VIDEORATIO_FREE.
+        /// Any unlisted ratio is written as "Free", which reads back as RatioType.Free.
         /// </summary>
         public void getRatioTypetoString(int ratioType, ref string RType)
         {
             switch (ratioType)
             {
-                case (int)JallaTra.VIDEORATIO._VIDEORATIO_AUTO:
+                case (int)RatioType.Keep:
                     RType = "Keep";
                     break;
-                case (int)JallaTra.VIDEORATIO._VIDEORATIO_4_3:
+                case (int)RatioType.FourThree:
                     RType = "4/3";
                     break;
-                case (int)JallaTra.VIDEORATIO._VIDEORATIO_16_9:
+                case (int)RatioType.Sixteen:
                     RType = "16/9";
                     break;
                 default:
@@ -1094,38 +1094,37 @@ namespace ChannelConfig
             switch (RType)
             {
                 case "Keep":
-                    ratioType = (int)JallaTra.VIDEORATIO._VIDEORATIO_AUTO;
+                    ratioType = (int)RatioType.Keep;
                     break;
                 case "4/3":
-                    ratioType = (int)JallaTra.VIDEORATIO._VIDEORATIO_4_3;
+                    ratioType = (int)RatioType.FourThree;
                     break;
                 case "16/9":
-                    ratioType = (int)JallaTra.VIDEORATIO._VIDEORATIO_16_9;
+                    ratioType = (int)RatioType.Sixteen;
                     break;
                 default:
-                    ratioType = (int)JallaTra.VIDEORATIO._VIDEORATIO_FREE;
+                    ratioType = (int)RatioType.Free;
                     break;
             }
         }
 
         /// <summary>
-        /// _AUDIOMODE_AUTO is stored under the name "AudioStereo". Every unlisted mode is stored as
-        /// "Mono".
+        /// Every unlisted mode is stored as "Mono".
         /// </summary>
         public void getAudioModetoString(int audiomode, ref string AMode)
         {
             switch (audiomode)
             {
-                case (int)JallaTra.AUDIOMODE._AUDIOMODE_AUTO:
+                case (int)TVAudioMode.AudioStereo:
                     AMode = "AudioStereo";
                     break;
-                case (int)JallaTra.AUDIOMODE._AUDIOMODE_DUALA:
+                case (int)TVAudioMode.DualA:
                     AMode = "DualA";
                     break;
-                case (int)JallaTra.AUDIOMODE._AUDIOMODE_DUALB:
+                case (int)TVAudioMode.DualB:
                     AMode = "DualB";
                     break;
-                case (int)JallaTra.AUDIOMODE._AUDIOMODE_DUALC:
+                case (int)TVAudioMode.DualC:
                     AMode = "DualC";
                     break;
                 default:
@@ -1139,19 +1138,19 @@ namespace ChannelConfig
             switch (AMode)
             {
                 case "AudioStereo":
-                    audiomode = (int)JallaTra.AUDIOMODE._AUDIOMODE_AUTO;
+                    audiomode = (int)TVAudioMode.AudioStereo;
                     break;
                 case "DualA":
-                    audiomode = (int)JallaTra.AUDIOMODE._AUDIOMODE_DUALA;
+                    audiomode = (int)TVAudioMode.DualA;
                     break;
                 case "DualB":
-                    audiomode = (int)JallaTra.AUDIOMODE._AUDIOMODE_DUALB;
+                    audiomode = (int)TVAudioMode.DualB;
                     break;
                 case "DualC":
-                    audiomode = (int)JallaTra.AUDIOMODE._AUDIOMODE_DUALC;
+                    audiomode = (int)TVAudioMode.DualC;
                     break;
                 default:
-                    audiomode = (int)JallaTra.AUDIOMODE._AUDIOMODE_MONO;
+                    audiomode = (int)TVAudioMode.Mono;
                     break;
             }
         }

@@ -19,6 +19,57 @@ namespace TalviVel.GC
         /// </summary>
         unsafe private TalviVel.FilePlayback* mpFilePlayback;
          private MessageCallbacker mpMessageCallbacker;
+        private IntPtr mpFileName;
+
+        //
+        // 创建播放器: the native player of one file; its messages go to pMessageCallback
+        //
+        public unsafe FilePlayback(string fileName, MessageCall pMessageCallback)
+        {
+            mpMessageCallbacker = new MessageCallbacker(pMessageCallback);
+            mpFileName = Marshal.StringToHGlobalUni(fileName);
+            mpFilePlayback = (TalviVel.FilePlayback*)Marshal.AllocHGlobal(sizeof(TalviVel.FilePlayback));
+            *mpFilePlayback = new TalviVel.FilePlayback(mpFileName,
+                Marshal.GetFunctionPointerForDelegate(mpMessageCallbacker.mpWrapper.pMCDelegate));
+        }
+
+        ~FilePlayback()
+        {
+            FinalizeInstance();
+        }
+
+        //
+        // 释放播放器
+        //
+        protected unsafe void FinalizeInstance()
+        {
+            if (mpFilePlayback != null)
+            {
+                Marshal.FreeHGlobal((IntPtr)mpFilePlayback);
+                mpFilePlayback = null;
+                Marshal.FreeHGlobal(mpFileName);
+                mpFileName = IntPtr.Zero;
+            }
+            if (mpMessageCallbacker != null)
+            {
+                mpMessageCallbacker.ReleaseCallbacker();
+                mpMessageCallbacker = null;
+            }
+        }
+
+        //
+        // 取得播放位置与总长度 (秒)
+        //
+        public unsafe int getPlaybackInfo(out int curPosition, out int duration)
+        {
+            curPosition = 0;
+            duration = 0;
+            if (mpFilePlayback != null)
+            {
+                return mpFilePlayback->getPlaybackInfo(out curPosition, out duration);
+            }
+            return -1;
+        }
 
         #region 初始化，设置声音
         //
@@ -427,6 +478,17 @@ namespace TalviVel.GC
         {
             System.GC.SuppressFinalize(this);
             FinalizeInstance();
+        }
+
+        ~MessageCallbacker()
+        {
+            FinalizeInstance();
+        }
+
+        protected void FinalizeInstance()
+        {
+            mpMessageCallback = null;
+            mpWrapper = null;
         }
     };
 

@@ -15,6 +15,10 @@ using ChannelConfig;
 using System.Security.Principal;
 
 using Microsoft.Win32; 
+using System.Runtime.InteropServices;
+using System.Windows.Threading;
+using System.Windows.Interop;
+using System.Management;
 namespace Schedule_Agent
 {
     /// <summary>
@@ -22,6 +26,327 @@ namespace Schedule_Agent
     /// </summary>
     public partial class MainWindow : Window
     {
+        [DllImport("User32.dll")]
+        static extern int FindWindow(string lpClassName, string lpWindowName);
+        [DllImport("User32.dll")]
+        static extern int SendMessage(int hWnd, int Msg, int wParam, int lParam);
+
+        // Sent to the TV program (TVpanel.exe): get ready to record, then start recording.
+        public const int WM_READY_SRECORD = Scheduled.WM_READY_TO_RECORD;
+        public const int WM_START_SRECORD = 9501;
+
+        private string RegKey = "Software\\Renmelio\\TiVme";
+        private string SettingFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Renmelio\\TiVme\\";
+
+        private DispatcherTimer CheckDeviceTimer = new DispatcherTimer();
+        private DispatcherTimer StartRecTimer = new DispatcherTimer();
+        private DispatcherTimer ShowDatetimeTimer = new DispatcherTimer();
+        private TimeSpan DevTime;
+        private RecordItem[] nitem;
+        private int ExistRecordItem = 0;
+        private bool bSRPO = false;
+        private bool HDCP = false;
+        private int MaxStartDay;
+
+        private ChannelConfig.DVBTCHInfo[] dInfo;
+        private ChannelConfig.ATSCCHInfo[] tInfo;
+        private int dcount = 0;
+        private int tcount = 0;
+
+        private int width = 640;
+        private int height = 480;
+        private CaptureSAPOption sapoption;
+        private CaptureAudioOption aoption;
+        private RecordRule rule;
+        private RestartOptions option;
+        private DigitalCaptureFormat dformat;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            // The EPG screens of the TV program start the agent with " srec" when they add an
+            // item: it then records in the background instead of coming up in front.
+            if (Environment.GetCommandLineArgs().Contains("srec"))
+                WindowState = WindowState.Minimized;
+
+            CheckDeviceTimer.Tick += new EventHandler(CheckDeviceTimer_Tick);
+            StartRecTimer.Tick += new EventHandler(StartRecTimer_Tick);
+            ShowDatetimeTimer.Tick += new EventHandler(ShowDatetimeTimer_Tick);
+            ShowDatetimeTimer.Interval = TimeSpan.FromSeconds(1);
+
+            DateTime now = DateTime.Now;
+            tbStartYear.Text = now.Year.ToString();
+            tbStartMonth.Text = now.Month.ToString();
+            tbStartDay.Text = now.Day.ToString();
+            tbStartHour.Text = now.Hour.ToString();
+            tbStartMin.Text = now.Minute.ToString();
+            tbStartSec.Text = now.Second.ToString();
+            MaxStartDay = getDayInMonth(now.Year, now.Month);
+
+            // Channel lists of the TV program, the same files it scans into.
+            try
+            {
+                chConfig config = new chConfig(System.Windows.Forms.Application.StartupPath);
+                dcount = config.getTotalChannelCount(SettingFolder, "\\ChannelTable\\Digital.ini");
+                dInfo = new ChannelConfig.DVBTCHInfo[dcount];
+                for (int i = 0; i < dcount; i++)
+                    dInfo[i] = new ChannelConfig.DVBTCHInfo(10);
+                config.getRecordbyFilename(SettingFolder, "\\ChannelTable\\Digital.ini", ref dInfo);
+                tcount = config.getTotalChannelCount(SettingFolder, "\\ChannelTable\\ATSC.ini");
+                tInfo = new ChannelConfig.ATSCCHInfo[tcount];
+                for (int i = 0; i < tcount; i++)
+                    tInfo[i] = new ChannelConfig.ATSCCHInfo(10);
+                config.getRecordbyFilename(SettingFolder, "\\ChannelTable\\ATSC.ini", ref tInfo);
+            }
+            catch (Exception err)
+            {
+                dcount = 0;
+                tcount = 0;
+                WriteErrorMessage("Load channel list error: " + err.Message);
+            }
+
+            // Items that the handlers compare with language strings are filled here.
+            cbSource.Items.Add(GetLanuageString("Digital", "Digital"));
+            cbSource.Items.Add(GetLanuageString("ATSC", "ATSC"));
+            string[] formats = { "MPEG1", "MPEG2", "VCD", "DVD", "H264",
+                GetLanuageString("H264_PSP_LOW", "PSP[Low 4:3]"), GetLanuageString("H264_PSP_LOW_169", "PSP[Low 16:9]"),
+                GetLanuageString("H264_PSP_HIGH", "PSP[High 4:3]"), GetLanuageString("H264_PSP_HIGH_169", "PSP[High 16:9]"),
+                GetLanuageString("H264_iPod_LOW", "iPod[Low 4:3]"), GetLanuageString("H264_iPod_LOW_169", "iPod[Low 16:9]"),
+                GetLanuageString("H264_iPod_HIGH", "iPod[High 4:3]"), GetLanuageString("H264_iPod_HIGH_169", "iPod[High 16:9]"),
+                GetLanuageString("H264_iPhone_LOW", "iPod touch/iPhone[Low 4:3]"), GetLanuageString("H264_iPhone_LOW_169", "iPod touch/iPhone[Low 16:9]"),
+                GetLanuageString("H264_iPhone_HIGH", "iPod touch/iPhone[High 4:3]"), GetLanuageString("H264_iPhone_HIGH_169", "iPod touch/iPhone[High 16:9]"),
+                GetLanuageString("H264_iPad_HIGH", "Apple TV/iPad[High 4:3]"), GetLanuageString("H264_iPad_HIGH_169", "Apple TV/iPad[High 16:9]"),
+                "M101", "M102/M200" };
+            foreach (string format in formats)
+                cbACaptureFormat.Items.Add(format);
+
+            RegistryKey rk = Registry.CurrentUser.OpenSubKey(RegKey);
+            if (rk != null)
+                cbAutoStartup.IsChecked = Convert.ToBoolean(rk.GetValue("AutoExecute", false));
+
+            getSheduledData();
+            startAction();
+            ShowDatetimeTimer.IsEnabled = true;
+        }
+
+        /// <summary>
+        /// Window messages sent to "Scheduled Record" by the TV program, 003's Scheduled.exe and
+        /// 007's Scheduled.
+        /// </summary>
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            HwndSource.FromHwnd(new WindowInteropHelper(this).Handle).AddHook(WndProc);
+        }
+
+        private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            switch (msg)
+            {
+                case 9301:      // schedule button of the TV program: come to the front
+                    if (WindowState == WindowState.Minimized)
+                        WindowState = WindowState.Normal;
+                    Show();
+                    Activate();
+                    handled = true;
+                    break;
+                case 9502:      // the TV program has ended a scheduled recording
+                    if (ExistRecordItem > 0)
+                        ExistRecordItem--;
+                    if (ExistRecordItem == 0)
+                    {
+                        Scheduled scheduled = new Scheduled();
+                        RestartOptions endOption = scheduled.getEndOption();
+                        if (endOption != RestartOptions.NoAction)
+                            scheduled.SystemAction(endOption);
+                    }
+                    handled = true;
+                    break;
+                case 12300:     // Scheduled.exe (003)
+                case Scheduled.WM_NOTIFY_SCHEDULELISTCHANGE:
+                    // The schedule is read again and the next item armed.
+                    getSheduledData();
+                    startAction();
+                    handled = true;
+                    break;
+                case Scheduled.WM_IOException:
+                    WriteErrorMessage("Schedule file IO error");
+                    handled = true;
+                    break;
+                case Scheduled.WM_SUPPORT_CONFLICT:
+                    MessageBox.Show(GetLanuageString("ScheduleConflict", "The item conflicts with another scheduled item and was not added"), Title);
+                    handled = true;
+                    break;
+            }
+            return IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// Reads the next items of the schedule and keeps them in nItemInfo.txt beside it.
+        /// </summary>
+        private void getSheduledData()
+        {
+            Scheduled scheduled = new Scheduled();
+            nitem = scheduled.getNextItem();
+            if (nitem[0] != null)
+            {
+                RecordingItemInfo nextInfo = new RecordingItemInfo();
+                nextInfo.ItemInfo = new List<RecordItem>();
+                scheduled.GetItemInfoformFile(ref nextInfo);
+                nextInfo.ItemInfo = nitem.Where(item => item != null).ToList();
+                scheduled.SaveItemInfoToFile(nextInfo, true);
+            }
+        }
+
+        /// <summary>
+        /// Arms CheckDeviceTimer to fire the lead time DevTime before the next item starts. A
+        /// one-time item that starts within the lead time, or has started, is not armed again; a
+        /// repeating item is armed for its next day of the rule after that.
+        /// </summary>
+        private void startAction()
+        {
+            CheckDeviceTimer.IsEnabled = false;
+            if (nitem == null || nitem[0] == null)
+                return;
+            DevTime = TimeSpan.Parse("0:0:30");
+            DateTime start = nitem[0].StartTime;
+            if (nitem[0].RuleCode != RecordRule.Only_Once)
+            {
+                while (start.Subtract(DateTime.Now) <= DevTime)
+                    start = start.AddDays(1);
+                for (int i = 0; i < 7 && (nitem[0].RuleCode & (RecordRule)Enum.Parse(typeof(RecordRule), start.DayOfWeek.ToString())) == 0; i++)
+                    start = start.AddDays(1);
+            }
+            TimeSpan wait = start.Subtract(DateTime.Now).Subtract(DevTime);
+            OutputString("startAction " + start.ToString() + " wait " + wait.ToString());
+            if (wait.TotalMilliseconds <= 0)
+                return;
+            try
+            {
+                CheckDeviceTimer.Interval = wait;
+                CheckDeviceTimer.IsEnabled = true;
+            }
+            catch (Exception err)
+            {
+                WriteErrorMessage("CheckDeviceTimer.Interval " + wait.ToString() + " " + err.Message);
+            }
+        }
+
+        /// <summary>
+        /// One flag for each next item: true when the capture device that the item records from
+        /// is plugged in. The item keeps the device's DirectShow path
+        /// (@device:pnp:\\?\usb#vid_..&amp;pid_..#instance#{category}\..), whose middle part is the
+        /// Plug and Play ID of the device.
+        /// </summary>
+        private bool[] checkDevice()
+        {
+            bool[] dev = new bool[nitem.Length];
+            try
+            {
+                List<string> present = new List<string>();
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT DeviceID FROM Win32_PnPEntity"))
+                {
+                    foreach (ManagementObject device in searcher.Get())
+                        present.Add(Convert.ToString(device["DeviceID"]).ToUpper());
+                }
+                for (int i = 0; i < nitem.Length; i++)
+                {
+                    if (nitem[i] == null || String.IsNullOrEmpty(nitem[i].CaptureDevicePath))
+                        continue;
+                    string path = nitem[i].CaptureDevicePath.ToUpper();
+                    int start = path.IndexOf("\\\\?\\");
+                    int end = path.IndexOf("#{");
+                    if (start >= 0 && end > start)
+                        dev[i] = present.Contains(path.Substring(start + 4, end - start - 4).Replace('#', '\\'));
+                }
+            }
+            catch (Exception err)
+            {
+                WriteErrorMessage("checkDevice error: " + err.Message);
+            }
+            return dev;
+        }
+
+        /// <summary>
+        /// The title of the TV program's window, as it sets it from the registry.
+        /// </summary>
+        private string getCaptionName()
+        {
+            RegistryKey rk = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Renmelio\\TiVme");
+            if (rk != null)
+                return Convert.ToString(rk.GetValue("Caption Name", "Personal TV Agent"));
+            return "Personal TV Agent";
+        }
+
+        private int getDayInMonth(int year, int month)
+        {
+            switch (month)
+            {
+                case 2: return DateTime.IsLeapYear(year) ? 29 : 28;
+                case 4:
+                case 6:
+                case 9:
+                case 11: return 30;
+                default: return 31;
+            }
+        }
+
+        private string GetLanuageString(string index, string Defaultstring)
+        {
+            return TalviVelUtility.Utility.GetLanuageString(index, Defaultstring);
+        }
+
+        private void OutputString(string msg)
+        {
+            Trace.WriteLine(msg);
+        }
+
+        private void WriteErrorMessage(string msg)
+        {
+            Trace.TraceError(msg);
+        }
+
+        private void btStartSecDown_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                int val = Convert.ToInt32(tbStartSec.Text);
+                val--;
+                if (val < 0)
+                    tbStartSec.Text = "0";
+                else
+                    tbStartSec.Text = val.ToString();
+            }
+            catch (Exception err)
+            {
+                WriteErrorMessage("btStartSecDown_Click error: " + err.Message);
+            }
+        }
+
+        /// <summary>
+        /// Lists the channels of the chosen source as "number   name", the form that
+        /// cbChannelName_SelectionChanged matches.
+        /// </summary>
+        private void cbSource_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            cbChannelName.Items.Clear();
+            if (cbSource.SelectedItem == null)
+                return;
+            string Devtype = cbSource.SelectedItem.ToString();
+            if (Devtype.Contains(GetLanuageString("Digital", "Digital")))
+            {
+                for (int i = 0; i < dcount; i++)
+                    cbChannelName.Items.Add(dInfo[i].CHNum.ToString() + "   " + dInfo[i].CHName);
+            }
+            else if (Devtype.Contains(GetLanuageString("ATSC", "ATSC")))
+            {
+                for (int i = 0; i < tcount; i++)
+                    cbChannelName.Items.Add(tInfo[i].CHNum.ToString() + "   " + tInfo[i].CHName);
+            }
+            if (cbChannelName.Items.Count > 0)
+                cbChannelName.SelectedIndex = 0;
+        }
+
        private void btStartSecUp_Click(object sender, RoutedEventArgs e)
         {   
             try
@@ -390,7 +715,7 @@ namespace Schedule_Agent
                 }
                 catch
                 { }
-                Appdatapath = Appdatapath + "\\Renmelio\\GiVme\\nItemInfo.txt";
+                Appdatapath = Appdatapath + "\\Renmelio\\DorsaTor\\nItemInfo.txt";
                 if (File.Exists(Appdatapath))
                 {
                     File.Delete(Appdatapath);

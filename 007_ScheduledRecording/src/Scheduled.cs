@@ -251,7 +251,7 @@ namespace ScheduledRecording
             OutputString("getNextItem");
             RecordingItemInfo ItemInfo = new RecordingItemInfo();
 			ItemInfo.ItemInfo = new List<RecordItem>();
-            NextItem.Initialize();
+            NextItem = new RecordItem[10];
             
             // 由檔案中取得目前的設定記錄
 
@@ -421,9 +421,7 @@ namespace ScheduledRecording
         {
             try
             {
-                // FilePath already ends with a backslash. Windows path parsing accepts the doubled
-                // separator.
-                string path = FilePath + "\\" + FileName;
+                string path = FilePath + FileName;
 
                 if (File.Exists(path))
                 {
@@ -440,7 +438,7 @@ namespace ScheduledRecording
                             // and the rest are dropped.
                             item = reader.ReadLine();
 
-                            int position = item.LastIndexOf(":");
+                            int position = item.IndexOf(":");
                             // Lines are classified by keyword. Any line without one of the three
                             // keywords is parsed as a ';'-separated entry.
                             if(item.Contains("UseDateTime"))
@@ -773,9 +771,10 @@ namespace ScheduledRecording
                     // StartTime and are rolled forward by getNextTime when used.
                     if ((info.RuleCode == RecordRule.Only_Once) && (info.StartTime < DateTime.Now))
                     {
-                        // DeleteItem re-reads the file into its own list, so the list enumerated
-                        // here is not modified during the loop.
+                        // DeleteItem renumbers the file, so the rest is looked up again in it.
                         DeleteItem(info.ItemIndex);
+                        UpdateItem();
+                        break;
                     }
                 } 
             }
@@ -1047,9 +1046,17 @@ namespace ScheduledRecording
                 case "Reboot"     :         return NetworkLib.RestartOptions.Reboot;
                 case "ShutDown"    :        return NetworkLib.RestartOptions.ShutDown;
                 case "Suspend":             return NetworkLib.RestartOptions.Suspend;
-                default:                    return NetworkLib.RestartOptions.NoAction;
+                default:                    return getStringToEnum(option, NetworkLib.RestartOptions.NoAction);
             }
 	        #endregion
+        }
+
+        // An enum is written by ToString, which may give any of the names that share one value (or
+        // several flags): names that the switches below do not list are read here.
+        private static T getStringToEnum<T>(string name, T fallback) where T : struct
+        {
+            T value;
+            return Enum.TryParse(name, out value) ? value : fallback;
         }
 
         private CaptureSource getStringToCaptureSource(string type)
@@ -1076,7 +1083,7 @@ namespace ScheduledRecording
                 case "HDMI_D"                     : return CaptureSource.HDMI_D ;
                 case "VGA"                         : return CaptureSource.VGA    ;
                 // Unknown names fall back to TVAntenna.
-                default:                           return CaptureSource.TVAntenna;
+                default:                           return getStringToEnum(type, CaptureSource.TVAntenna);
             }
 
             #endregion
@@ -1092,7 +1099,7 @@ namespace ScheduledRecording
                 case "AVI":                     return CaptureProfileFormat.AVI;		
                 case "VCD":                     return CaptureProfileFormat.VCD;
                 case "DVD":                     return CaptureProfileFormat.DVD;
-                case "Dvix":                    return CaptureProfileFormat.DivX;
+                case "DivX":                    return CaptureProfileFormat.DivX;
                 case "Xvid":                    return CaptureProfileFormat.Xvid;
                 case "MPEG4":                   return CaptureProfileFormat.MPEG4;
                 case "MPEG4_PSP":               return CaptureProfileFormat.MPEG4_PSP;
@@ -1121,7 +1128,7 @@ namespace ScheduledRecording
                 case "NONE":                    return CaptureProfileFormat.NONE;
                 case "TS":                      return CaptureProfileFormat.TS;
                 // Unknown names fall back to MPEG2.
-                default:                        return CaptureProfileFormat.MPEG2;
+                default:                        return getStringToEnum(format, CaptureProfileFormat.MPEG2);
             }
             #endregion
         }
@@ -1130,7 +1137,7 @@ namespace ScheduledRecording
         {
             if (format == "PS") return DigitalCaptureFormat.PS;
             else if (format == "TS") return DigitalCaptureFormat.TS;
-            else return DigitalCaptureFormat.NONE;
+            else return getStringToEnum(format, DigitalCaptureFormat.NONE);
 
         }
 
@@ -1154,7 +1161,7 @@ namespace ScheduledRecording
                 // 使用最好方式進行錄製，不壓縮
                 case "Highest": return CaptureQuality.Highest;
                 // Unknown names fall back to Normal.
-                default : return CaptureQuality.Normal ;
+                default : return getStringToEnum(Quality, CaptureQuality.Normal);
             }
             #endregion
         }
@@ -1174,7 +1181,7 @@ namespace ScheduledRecording
                 case "NoAudio" : return CaptureAudioOption.NoAudio;
 
                 // Unknown names fall back to AudioNormal.
-                default: return CaptureAudioOption.AudioNormal;
+                default: return getStringToEnum(option, CaptureAudioOption.AudioNormal);
             }
             #endregion
         }
@@ -1183,7 +1190,7 @@ namespace ScheduledRecording
         {
             #region PlaySAPOption
             if (sapOption == "SAP") return CaptureSAPOption.SAP;
-            else return CaptureSAPOption.Mono ;
+            else return getStringToEnum(sapOption, CaptureSAPOption.Mono);
             #endregion
         }
 
@@ -1208,7 +1215,7 @@ namespace ScheduledRecording
                case "Everyday":                     return RecordRule.Everyday;
                // Unknown names fall back to Only_Once, so a bad rule string makes the entry expire
                // once its start time passes.
-               default:                             return RecordRule.Only_Once;              
+               default:                             return getStringToEnum(rule, RecordRule.Only_Once);
             };
 
             #endregion

@@ -174,9 +174,12 @@ namespace TalviVel.GC.AnalogType
 
         vsNTSC_M =    0x00000001,  // US                  
         vsNTSC_M_J =  0x00000002,  // Japan 
+        vsNTSC_443 =  0x00000004,
 
         vsPAL_BG =    0x00000010,
         vsPAL_DK =    0x00000020,
+        vsPAL_G =     0x00000040,
+        vsPAL_H =     0x00000080,
         vsPAL_I =     0x00000100,  // Great Britain, Hong Kong
         vsPAL_M =     0x00000200,  // brazil              
         vsPAL_N =     0x00000400,  // Europe              
@@ -185,7 +188,9 @@ namespace TalviVel.GC.AnalogType
         vsSECAM_B =   0x00001000,
         vsSECAM_D =   0x00002000,
         vsSECAM_G =   0x00004000,
+        vsSECAM_H =   0x00008000,
         vsSECAM_K =   0x00010000,
+        vsSECAM_K1 =  0x00020000,
         vsSECAM_L =   0x00040000,  // France 
         /// <summary>
         /// SECAM_BG and SECAM_DK share values with SECAM_B and SECAM_D, so converting a value back

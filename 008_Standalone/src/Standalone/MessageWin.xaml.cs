@@ -81,7 +81,7 @@ namespace Standalone
             Btn1.ImageDisable = new System.Windows.Media.Imaging.BitmapImage(new Uri(sSkinPath + @"MessageWin\MsgboxBtn-ds.png"));
 
             // Add an event handler to the button
-            Btn1.Click += new RoutedEventHandler(ImgBtnClick);
+            Btn1.click += new RoutedEventHandler(ImgBtnClick);
             Btn1.Name = "OK";
             Btn1.Text = "OK";
             #endregion gen ImageButton
@@ -94,7 +94,7 @@ namespace Standalone
             if (sender == null)
                 return;
 
-            ImageButton button = (ImageButton)sender;
+            ControlTemplateExamples.imageButton button = (ControlTemplateExamples.imageButton)sender;
             // Button names map to the dialog result; setting DialogResult closes a window opened
             // with ShowDialog.
             switch (button.Name)

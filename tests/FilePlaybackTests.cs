@@ -1,0 +1,37 @@
+using System;
+using TalviVel.GC;
+using Xunit;
+
+namespace Tests
+{
+    public class FilePlaybackTests
+    {
+        [Fact]
+        public void PlayPauseAndSeekComeBackThroughGetPlaybackInfo()
+        {
+            var pl = new FilePlayback("C:\\Video\\rec.ts", cmd => { });
+            Assert.Equal(0, pl.init(IntPtr.Zero));
+            Assert.Equal(0, pl.play());
+            Assert.Equal(0, pl.setPosition(125));
+            Assert.Equal(0, pl.pause());
+
+            int position, duration;
+            Assert.Equal(0, pl.getPlaybackInfo(out position, out duration));
+            Assert.Equal(125, position);
+            pl.ReleasePlayback();
+        }
+
+        [Fact]
+        public void CallsAfterReleasePlaybackReturnMinusOne()
+        {
+            var pl = new FilePlayback("C:\\Video\\rec.ts", cmd => { });
+            pl.init(IntPtr.Zero);
+            pl.ReleasePlayback();
+
+            int position, duration;
+            Assert.Equal(-1, pl.play());
+            Assert.Equal(-1, pl.setPosition(10));
+            Assert.Equal(-1, pl.getPlaybackInfo(out position, out duration));
+        }
+    }
+}
