@@ -205,6 +205,11 @@ namespace TalviVelUtility
         [DllImport("user32.dll", SetLastError = true)]
         public static extern bool ExitWindowsEx(int uFlags, int dwReason);
 
+        // The Realtek demodulator's hardware PID filter (stand-in in stubs/RTKDemod.cs).
+        public static bool RTK_BDAFilterInit(int path) { return Realtek.RTKDemod.RTK_BDAFilterInit(path); }
+        public static bool RTK_BDAFilterRelease(int path) { return Realtek.RTKDemod.RTK_BDAFilterRelease(path); }
+        public static bool RTK_Demod_Byte_Write(byte path, ushort regAddr, int len, byte[] data) { return Realtek.RTKDemod.RTK_Demod_Byte_Write(path, regAddr, len, data); }
+
         const int SPI_SETSCREENSAVEACTIVE = 0x0011;
         const int SPIF_SENDWININICHANGE = 0x02;
         const int TOKEN_QUERY = 0x08;
@@ -233,15 +238,18 @@ namespace TalviVelUtility
         static extern bool AdjustTokenPrivileges(IntPtr htok, bool disall, ref TokPriv1Luid newst, int len, IntPtr prev, IntPtr relen);
     }
 
-    /// <summary>Keep-ratio settings of a channel (stored as KeepRatioType).</summary>
-    public class Resolution
-    {
-        public enum RatioType { BASE_ON_SOURCE = 0, FREE = 2, RATIO_4_3 = 3, RATIO_16_9 = 4 }
-    }
-
     public class TImportDLL
     {
         /// <summary>Country/language codes (the international dialling code, as CountryCode holds it).</summary>
         public enum LANGUAGE_CODE { JP = 81 }
     }
+}
+
+namespace TalviVelUtility.Resolution
+{
+    /// <summary>
+    /// Keep-ratio settings of a channel (stored as KeepRatioType). A namespace, not a class, so that
+    /// it does not clash with TalviVel.GC.AnalogType.Resolution in files that use both.
+    /// </summary>
+    public enum RatioType { BASE_ON_SOURCE = 0, FREE = 2, RATIO_4_3 = 3, RATIO_16_9 = 4 }
 }

@@ -129,6 +129,9 @@ namespace TalviVel.GC
         public int selYellowKey() => Status.OK;
         public int selBlueKey() => Status.OK;
 
+        /// <summary>No teletext service reaches the stand-in: the page buffer stays as it was given.</summary>
+        public int getTeletextPage(int page, int subPage, byte[] data) { ttPage = page; ttSubPage = subPage; return Status.OK; }
+
         /// <summary>The stand-in decodes no subtitle streams.</summary>
         public int getSubtitleCount(ref int count) { count = 0; return Status.OK; }
         public int getSubtitleIndex(ref int index) { index = subtitleIndex; return Status.OK; }
