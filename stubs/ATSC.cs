@@ -19,7 +19,7 @@ namespace TalviVel.GC
         ATSCCHInfo program;
         AudioInfo audio;
         EPGCallback epgCallback;
-        bool epg;
+        bool epg, closeCaption;
         readonly Recording capture = new Recording();
         readonly TimeShiftBuffer ts = new TimeShiftBuffer();
         VideoFormat[] multiViewFormats;
@@ -58,6 +58,7 @@ namespace TalviVel.GC
         public int setAudio(AudioInfo info) { audio = info; return Status.OK; }
         public int regEPGCallback(EPGCallback callback) { epgCallback = callback; return Status.OK; }
         public int setEPGStatus(bool on) { epg = on; return Status.OK; }
+        public int setCloseCaptionStatus(bool on) { closeCaption = on; return Status.OK; }
 
         public int startCapture(string file, bool transportStream, CaptureType type) => capture.Start(file);
         public int stopCapture() => capture.Stop();

@@ -17,7 +17,7 @@ namespace TalviVel.GC
         readonly int lineInIndex;
         GraphState state = new GraphState();
         IntPtr owner;
-        bool previewing, tsEnabled, connectedToPC;
+        bool previewing, tsEnabled, connectedToPC, hdmiAudio;
         int source, usbMode, quality, downScaleWidth, downScaleHeight, downScaleRate;
         readonly Dictionary<int, int> gpio = new Dictionary<int, int>();
         readonly Dictionary<int, string> specialFilters = new Dictionary<int, string>();
@@ -79,6 +79,7 @@ namespace TalviVel.GC
         public int changeSpecialFilter(int index, string clsid) { specialFilters[index] = clsid; return Status.OK; }
         public int setDeviceConnectToPC(bool connected) { connectedToPC = connected; return Status.OK; }
         public int setQuality(int value) { quality = value; return Status.OK; }
+        public int setAudioSource(bool isHDMI) { hdmiAudio = isHDMI; return Status.OK; }
 
         public int setVRType(VideoRenderType type) { renderer = type; return Status.OK; }
         public int getVRType(ref VideoRenderType type) { type = renderer; return Status.OK; }

@@ -80,7 +80,6 @@ namespace TalviVel.GC
         public int setChannel(int channel) { this.channel = channel; return Status.OK; }
         public int getIsLocked(ref bool locked) { locked = true; return Status.OK; }
         public int setAudioMode(TVAudioMode mode) { state.audioMode = mode; return Status.OK; }
-        public int getAudioMode(ref TVAudioMode mode) { mode = state.audioMode; return Status.OK; }
 
         public int setResolution(Resolution resolution) { state.pResolution = resolution; return Status.OK; }
 

@@ -4,13 +4,14 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 
 namespace TalviVel.GC
 {
     internal static class Status
     {
         public const int OK = (int)DEVSTATUS.GC_OK;
-        public const int Fail = -1;     // no buffer, no recording: nothing to act on
+        public const int Fail = -1;     // nothing to act on (no buffer, no recording), or no file written
     }
 
     /// <summary>
@@ -106,9 +107,14 @@ namespace TalviVel.GC
 
     internal static class Snapshot
     {
-        /// <summary>A device with nothing to show gives a black frame of the video size.</summary>
+        /// <summary>
+        /// A device with nothing to show gives a black frame of the video size; a folder that is not
+        /// there is a failed snapshot.
+        /// </summary>
         public static int Save(string path, int width, int height)
         {
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path))))
+                return Status.Fail;
             using (var frame = new Bitmap(width > 0 ? width : 720, height > 0 ? height : 576))
             {
                 using (var g = Graphics.FromImage(frame))

@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Controls;
-using TalviVel.TViewer;
 #if FACEBOOK
-using Facebook;
 #endif
 using TalviVel.GC.ATSCType;
 

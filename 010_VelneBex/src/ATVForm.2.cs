@@ -1,9 +1,8 @@
 using DeviceInfo;
 using TalviVelUtility;
 using TalviVel.GC;
+using AnalogType = TalviVel.GC.AnalogType;
 using TalviVel.GC.DigitalType;
-using TalviVel.GC.GISTDisplay;
-using TalviVel.GC.GISTTuner;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -322,7 +321,7 @@ namespace VelneBex
       var encParam = new AnalogType.EncParam();
       encParam.bitRate = num1 * 1000;
       encParam.captureFormat = CaptureFormatItemToCaptureFormatList(CaptureFormat);
-      var Standard = AnalogType.VideoStandard.STANDARD_NONE;
+      var Standard = AnalogType.VideoStandard.vsNone;
       List<AnalogType.Resolution> resList = new List<AnalogType.Resolution>();
       analogTV.getVideoStandard(ref Standard);
       if (InitWindow.MainPanel.DeviceIs[this.DeviceID].isNXP713x)
@@ -354,11 +353,11 @@ namespace VelneBex
       // exactly 1.5, so it is 4:3, while 480x272 gives about 1.76, so it is 16:9.
       if ((float) encParam.pVideoSize.width / encParam.pVideoSize.height <= 1.5)
       {
-        encParam.aspectRatio = AnalogType.AspectRatio._4_3;
+        encParam.aspectRatio = AnalogType.AspectRatio.ar4_3;
       }
       else
       {
-        encParam.aspectRatio = AnalogType.AspectRatio._16_9;
+        encParam.aspectRatio = AnalogType.AspectRatio.ar16_9;
       }
       encParam.quality = CaptureQuality;
       // The channel number and name are added to the name only for antenna or cable input with a
@@ -453,45 +452,45 @@ namespace VelneBex
       if(isCompositeMode)
       {
         if (InitWindow.MainPanel.CompositeStandard == 0)
-          encParam.frameRate = AnalogType.FrameRate.RATE_30Hz;
+          encParam.frameRate = AnalogType.FrameRate.fr30;
         else
-          encParam.frameRate = AnalogType.FrameRate.RATE_25Hz;
+          encParam.frameRate = AnalogType.FrameRate.fr25;
       }
       else if(isSVideoMode)
       {
         if (InitWindow.MainPanel.SVideoStandard == 0)
-          encParam.frameRate = AnalogType.FrameRate.RATE_30Hz;
+          encParam.frameRate = AnalogType.FrameRate.fr30;
         else
-          encParam.frameRate = AnalogType.FrameRate.RATE_25Hz;
+          encParam.frameRate = AnalogType.FrameRate.fr25;
       }
       else if(isYPbPrMode)
       {
         if (InitWindow.MainPanel.YpbprStandard == 0)
-          encParam.frameRate = AnalogType.FrameRate.RATE_30Hz;
+          encParam.frameRate = AnalogType.FrameRate.fr30;
         else
-          encParam.frameRate = AnalogType.FrameRate.RATE_25Hz;
+          encParam.frameRate = AnalogType.FrameRate.fr25;
       }
       else if (isSerialDigitalMode)
       {
         if (InitWindow.MainPanel.YpbprStandard == 0)
-          encParam.frameRate = AnalogType.FrameRate.RATE_30Hz;
+          encParam.frameRate = AnalogType.FrameRate.fr30;
         else
-          encParam.frameRate = AnalogType.FrameRate.RATE_25Hz;
+          encParam.frameRate = AnalogType.FrameRate.fr25;
       }
       // Unknown audio modes record both video and audio.
       switch (CaptureAudioMode)
       {
         case 0:
-          encParam.captureType = AnalogType.CaptureType.VIDEO_AUDIO;
+          encParam.captureType = AnalogType.CaptureType.ctNormal;
           break;
         case 1:
-          encParam.captureType = AnalogType.CaptureType.VIDEO_ONLY;
+          encParam.captureType = AnalogType.CaptureType.ctOnlyVideo;
           break;
         case 2:
-          encParam.captureType = AnalogType.CaptureType.AUDIO_ONLY;
+          encParam.captureType = AnalogType.CaptureType.ctOnlyAudio;
           break;
         default:
-          encParam.captureType = AnalogType.CaptureType.VIDEO_AUDIO;
+          encParam.captureType = AnalogType.CaptureType.ctNormal;
           break;
       }
       var num3 = analogTV.startCapture(encParam);

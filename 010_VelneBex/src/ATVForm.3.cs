@@ -1,12 +1,7 @@
 namespace VelneBex
 {
     using DeviceInfo;
-    using INIFile;
-    using KW.SDK.UpdateFW;
     using KW.TVSDK.AnalogTV;
-    using KW.TVSDK.DigitalTV.ATSC;
-    using KW.TVSDK.DigitalTV.DVBT;
-    using KW.TVSDK.Playback;
     using TalviVelUtility;
     using Microsoft.Win32;
     using System;

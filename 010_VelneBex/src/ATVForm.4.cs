@@ -36,13 +36,13 @@ namespace VelneBex
             else
                 msiHidePanel.Text = TalviVelUtility.Utility.GetLanuageString("ShowPanel", "Show Panel");
 
-            TalviVel.GC.AnalogType.VideoSource curVidSource = TalviVel.GC.AnalogType.VideoSource.VideoSource_Default;
-            TalviVel.GC.AnalogType.AnalogInputType curAnalogInput = TalviVel.GC.AnalogType.AnalogInputType.Analog_Antenna;
-            TalviVel.GC.AnalogType.YPbPrAudioSource curYPbPrADSource = TalviVel.GC.AnalogType.YPbPrAudioSource.SOURCE_ALTERNATE;
+            TalviVel.GC.AnalogType.VideoSource curVidSource = TalviVel.GC.AnalogType.VideoSource.vidSrcNone;
+            TalviVel.GC.AnalogType.AnalogInputType curAnalogInput = TalviVel.GC.AnalogType.AnalogInputType.aitAntenna;
+            TalviVel.GC.AnalogType.YPbPrAudioSource curYPbPrADSource = TalviVel.GC.AnalogType.YPbPrAudioSource.yasNone;
 
             // Query the device entry for this form's DeviceID/AtunerID. On a nonzero result, the
             // source colours keep whatever they showed last time.
-            int hr = InitWindow.MainPanel.DeviceNow[this.DeviceID].ATVForm[this.AtunerID].analogTV.getVideoSource(out curVidSource, out curYPbPrADSource);
+            int hr = InitWindow.MainPanel.DeviceNow[this.DeviceID].ATVForm[this.AtunerID].analogTV.getVideoSource(ref curVidSource, ref curYPbPrADSource);
             if (hr == 0)
             {
                 // Both branches mark the active source in red and the others in black. The OEM
@@ -51,7 +51,7 @@ namespace VelneBex
                 {
                     switch (curVidSource)
                     {
-                        case TalviVel.GC.AnalogType.VideoSource.VideoSource_CompositeInput1:
+                        case TalviVel.GC.AnalogType.VideoSource.vidSrcComposite:
                             {
                                 msiAntenna.ForeColor = System.Drawing.Color.Black;
                                 msiCable.ForeColor = System.Drawing.Color.Black;
@@ -62,7 +62,7 @@ namespace VelneBex
                             }
                             break;
 
-                        case TalviVel.GC.AnalogType.VideoSource.VideoSource_SVideoInput1:
+                        case TalviVel.GC.AnalogType.VideoSource.vidSrcSVideo:
                             {
                                 msiAntenna.ForeColor = System.Drawing.Color.Black;
                                 msiCable.ForeColor = System.Drawing.Color.Black;
@@ -73,15 +73,15 @@ namespace VelneBex
                             }
                             break;
 
-                        case TalviVel.GC.AnalogType.VideoSource.VideoSource_Tuner:
+                        case TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner:
                             {
                                 // Only the tuner case has to ask which tuner input is set, because
                                 // antenna and cable share VideoSource_Tuner. Any other tuner type
                                 // leaves the colours unchanged.
-                                analogTV.getTunerType(out curAnalogInput);
+                                analogTV.getTunerType(ref curAnalogInput);
                                 switch (curAnalogInput)
                                 {
-                                    case TalviVel.GC.AnalogType.AnalogInputType.Analog_Antenna:
+                                    case TalviVel.GC.AnalogType.AnalogInputType.aitAntenna:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Red;
                                             msiCable.ForeColor = System.Drawing.Color.Black;
@@ -92,7 +92,7 @@ namespace VelneBex
                                         }
                                         break;
 
-                                    case TalviVel.GC.AnalogType.AnalogInputType.Analog_Cable:
+                                    case TalviVel.GC.AnalogType.AnalogInputType.aitCable:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Black;
                                             msiCable.ForeColor = System.Drawing.Color.Red;
@@ -106,14 +106,14 @@ namespace VelneBex
                             }
                             break;
 
-                        case TalviVel.GC.AnalogType.VideoSource.VideoSource_YPbPrInput:
+                        case TalviVel.GC.AnalogType.VideoSource.vidSrcYPbPr:
                             {
                                 // Every YPbPr audio source, including unknown ones, highlights the
                                 // YPbPr item only. The SerialDigital item is never shown red here,
                                 // even after msiSerialDigital_Click selected SOURCE_EXTAV_B.
                                 switch (curYPbPrADSource)
                                 {
-                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.SOURCE_YPBPR1_TUNER:
+                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.yasNone:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Black;
                                             msiCable.ForeColor = System.Drawing.Color.Black;
@@ -124,7 +124,7 @@ namespace VelneBex
                                         }
                                         break;
 
-                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.SOURCE_EXTAV_A:
+                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.yasLineIn:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Black;
                                             msiCable.ForeColor = System.Drawing.Color.Black;
@@ -135,7 +135,7 @@ namespace VelneBex
                                         }
                                         break;
 
-                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.SOURCE_EXTAV_B:
+                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.yasSPDIF:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Black;
                                             msiCable.ForeColor = System.Drawing.Color.Black;
@@ -174,7 +174,7 @@ namespace VelneBex
 
                     switch (curVidSource)
                     {
-                        case TalviVel.GC.AnalogType.VideoSource.VideoSource_CompositeInput1:
+                        case TalviVel.GC.AnalogType.VideoSource.vidSrcComposite:
                             {
                                 msiAntenna.ForeColor = System.Drawing.Color.Black;
                                 msiCable.ForeColor = System.Drawing.Color.Black;
@@ -185,7 +185,7 @@ namespace VelneBex
                             }
                             break;
 
-                        case TalviVel.GC.AnalogType.VideoSource.VideoSource_SVideoInput1:
+                        case TalviVel.GC.AnalogType.VideoSource.vidSrcSVideo:
                             {
                                 msiAntenna.ForeColor = System.Drawing.Color.Black;
                                 msiCable.ForeColor = System.Drawing.Color.Black;
@@ -196,12 +196,12 @@ namespace VelneBex
                             }
                             break;
 
-                        case TalviVel.GC.AnalogType.VideoSource.VideoSource_Tuner:
+                        case TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner:
                             {
-                                analogTV.getTunerType(out curAnalogInput);
+                                analogTV.getTunerType(ref curAnalogInput);
                                 switch (curAnalogInput)
                                 {
-                                    case TalviVel.GC.AnalogType.AnalogInputType.Analog_Antenna:
+                                    case TalviVel.GC.AnalogType.AnalogInputType.aitAntenna:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Red;
                                             msiCable.ForeColor = System.Drawing.Color.Black;
@@ -212,7 +212,7 @@ namespace VelneBex
                                         }
                                         break;
 
-                                    case TalviVel.GC.AnalogType.AnalogInputType.Analog_Cable:
+                                    case TalviVel.GC.AnalogType.AnalogInputType.aitCable:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Black;
                                             msiCable.ForeColor = System.Drawing.Color.Red;
@@ -226,11 +226,11 @@ namespace VelneBex
                             }
                             break;
 
-                        case TalviVel.GC.AnalogType.VideoSource.VideoSource_YPbPrInput:
+                        case TalviVel.GC.AnalogType.VideoSource.vidSrcYPbPr:
                             {
                                 switch (curYPbPrADSource)
                                 {
-                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.SOURCE_YPBPR1_TUNER:
+                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.yasNone:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Black;
                                             msiCable.ForeColor = System.Drawing.Color.Black;
@@ -241,7 +241,7 @@ namespace VelneBex
                                         }
                                         break;
 
-                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.SOURCE_EXTAV_A:
+                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.yasLineIn:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Black;
                                             msiCable.ForeColor = System.Drawing.Color.Black;
@@ -252,7 +252,7 @@ namespace VelneBex
                                         }
                                         break;
 
-                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.SOURCE_EXTAV_B:
+                                    case TalviVel.GC.AnalogType.YPbPrAudioSource.yasSPDIF:
                                         {
                                             msiAntenna.ForeColor = System.Drawing.Color.Black;
                                             msiCable.ForeColor = System.Drawing.Color.Black;
@@ -340,52 +340,52 @@ namespace VelneBex
         /// </summary>
         private void msiAntenna_Click(object sender, EventArgs e)
         {
-            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.VideoSource_Tuner);
-            analogTV.setTunerType(TalviVel.GC.AnalogType.AnalogInputType.Analog_Antenna);
-            LoadChannelTable(TalviVel.GC.AnalogType.AnalogInputType.Analog_Antenna);
+            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner);
+            analogTV.setTunerType(TalviVel.GC.AnalogType.AnalogInputType.aitAntenna);
+            LoadChannelTable(TalviVel.GC.AnalogType.AnalogInputType.aitAntenna);
             UpdateSourceStatus(eSource.Antenna);
         }
         private void msiCable_Click(object sender, EventArgs e)
         {
-            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.VideoSource_Tuner);
-            analogTV.setTunerType(TalviVel.GC.AnalogType.AnalogInputType.Analog_Cable);
-            LoadChannelTable(TalviVel.GC.AnalogType.AnalogInputType.Analog_Cable);
+            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner);
+            analogTV.setTunerType(TalviVel.GC.AnalogType.AnalogInputType.aitCable);
+            LoadChannelTable(TalviVel.GC.AnalogType.AnalogInputType.aitCable);
             UpdateSourceStatus(eSource.Cable);
         }
         private void msiComposite_Click(object sender, EventArgs e)
         {
-            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.VideoSource_CompositeInput1);
-            TalviVel.GC.AnalogType.VideoStandard curDecoderFormat = TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_None;
-            analogTV.getVideoStandard(out curDecoderFormat);
+            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.vidSrcComposite);
+            TalviVel.GC.AnalogType.VideoStandard curDecoderFormat = TalviVel.GC.AnalogType.VideoStandard.vsNone;
+            analogTV.getVideoStandard(ref curDecoderFormat);
             // A configured standard of 0 means NTSC. The standard is only changed when the current
             // decoder format belongs to the other family, so NTSC-M-J and any non-NTSC standard
             // the user has already chosen are kept. Any non-NTSC setting falls back to PAL-B.
             if (InitWindow.MainPanel.CompositeStandard == 0)	// NTSC
             {
-                if (curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M && curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M_J)
-                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M);
+                if (curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M && curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M_J)
+                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M);
             }
             else
             {
-                if (curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M || curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M_J)
-                   analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_PAL_B);
+                if (curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M || curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M_J)
+                   analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.vsPAL_BG);
             }
             UpdateSourceStatus(eSource.Composite);
         }
         private void msiSVideo_Click(object sender, EventArgs e)
         {
-            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.VideoSource_SVideoInput1);
-            TalviVel.GC.AnalogType.VideoStandard curDecoderFormat = TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_None;
-            analogTV.getVideoStandard(out curDecoderFormat);
+            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.vidSrcSVideo);
+            TalviVel.GC.AnalogType.VideoStandard curDecoderFormat = TalviVel.GC.AnalogType.VideoStandard.vsNone;
+            analogTV.getVideoStandard(ref curDecoderFormat);
             if (InitWindow.MainPanel.SVideoStandard == 0)	// NTSC
             {
-                if (curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M && curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M_J)
-                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M);
+                if (curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M && curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M_J)
+                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M);
             }
             else
             {
-                if (curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M || curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M_J)
-                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_PAL_B);
+                if (curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M || curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M_J)
+                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.vsPAL_BG);
             }
             UpdateSourceStatus(eSource.S_Video);
         }
@@ -394,36 +394,36 @@ namespace VelneBex
             // YPbPr and SerialDigital both use the YPbPr video source and differ only in the audio
             // source: EXTAV_A here, EXTAV_B for SerialDigital. Both follow the YpbprStandard
             // setting.
-            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.VideoSource_YPbPrInput, TalviVel.GC.AnalogType.YPbPrAudioSource.SOURCE_EXTAV_A);
-            TalviVel.GC.AnalogType.VideoStandard curDecoderFormat = TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_None;
-            analogTV.getVideoStandard(out curDecoderFormat);
+            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.vidSrcYPbPr, TalviVel.GC.AnalogType.YPbPrAudioSource.yasLineIn);
+            TalviVel.GC.AnalogType.VideoStandard curDecoderFormat = TalviVel.GC.AnalogType.VideoStandard.vsNone;
+            analogTV.getVideoStandard(ref curDecoderFormat);
             if (InitWindow.MainPanel.YpbprStandard == 0)	// NTSC
             {
-                if (curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M && curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M_J)
-                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M);
+                if (curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M && curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M_J)
+                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M);
             }
             else
             {
-                if (curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M || curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M_J)
-                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_PAL_B);
+                if (curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M || curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M_J)
+                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.vsPAL_BG);
             }
             UpdateSourceStatus(eSource.YPBPR);
         }
 
         private void msiSerialDigital_Click(object sender, EventArgs e)
         {
-            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.VideoSource_YPbPrInput, TalviVel.GC.AnalogType.YPbPrAudioSource.SOURCE_EXTAV_B);
-            TalviVel.GC.AnalogType.VideoStandard curDecoderFormat = TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_None;
-            analogTV.getVideoStandard(out curDecoderFormat);
+            analogTV.setVideoSource(TalviVel.GC.AnalogType.VideoSource.vidSrcYPbPr, TalviVel.GC.AnalogType.YPbPrAudioSource.yasSPDIF);
+            TalviVel.GC.AnalogType.VideoStandard curDecoderFormat = TalviVel.GC.AnalogType.VideoStandard.vsNone;
+            analogTV.getVideoStandard(ref curDecoderFormat);
             if (InitWindow.MainPanel.YpbprStandard == 0)	// NTSC
             {
-                if (curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M && curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M_J)
-                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M);
+                if (curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M && curDecoderFormat != TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M_J)
+                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M);
             }
             else
             {
-                if (curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M || curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_NTSC_M_J)
-                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.AnalogVideo_PAL_B);
+                if (curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M || curDecoderFormat == TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M_J)
+                    analogTV.setVideoStandard(TalviVel.GC.AnalogType.VideoStandard.vsPAL_BG);
             }
             UpdateSourceStatus(eSource.SerialDigital);
         }

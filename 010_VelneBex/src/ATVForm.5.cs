@@ -1,5 +1,5 @@
 using Microsoft.Win32;
-using PanelForm;
+using static VelneBex.PanelForm;
 using System;
 using System.Drawing;
 using System.IO;
@@ -9,9 +9,6 @@ using System.Windows.Forms;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using KW.SDK.UpdateFW;
-using KW_DynamicLib_CSharp;
-using TalviVelInterface.DigitalTV;
 
 
 namespace VelneBex

@@ -17,9 +17,9 @@ using System.Windows;
 using System.IO;
 
 using TalviVel.GC;
+using AnalogType = TalviVel.GC.AnalogType;
 
 
-using KW.SDK.UpdateFW;
 
 namespace VelneBex
 {
@@ -213,7 +213,7 @@ namespace VelneBex
                 streammode = PanelForm.StreamMode.WMV;
                 AnalogType.EncParam aparam = new AnalogType.EncParam();
 
-                aparam.captureFormat = (AnalogType.CaptureFormatType)((int)AnalogType.CaptureFormatType.AnalogCapture);
+                aparam.captureFormat = (AnalogType.CaptureFormatType)((int)AnalogType.CaptureFormatType.cfpWMVStream);
                 analogTV.startCapture(aparam);
                 UpdateATVStatus(eATVStatus.Stream);
 
@@ -675,7 +675,7 @@ namespace VelneBex
             if (Flag == 1)
                 if ((url.Length < 5) || (streamKey.Length < 5))
                 {
-                    string text = "url:" + InitWindow.StartForm.wpfSetup.OEMSF.LiveSetup.url + "\r\n, Streamkey:" + InitWindow.StartForm.wpfSetup.OEMSF.LiveSetup.streamKey + "\r\n, can not work!!";
+                    string text = "url:" + url + "\r\n, Streamkey:" + streamKey + "\r\n, can not work!!";
                     System.Windows.Forms.MessageBox.Show(text);
 
                     return false;

@@ -8,6 +8,7 @@ using ChannelConfig;
 using TalviVel.GC;
 using TalviVel.GC.AnalogType;
 using TalviVelUtility;
+using Resolution = TalviVel.GC.AnalogType.Resolution;
 
 namespace VelneBex
 {
@@ -35,7 +36,7 @@ namespace VelneBex
                 graphState.countryCode = InitWindow.MainPanel.CountryCode;
                 graphState.videoSource = Source;
                 graphState.tunerType = TunerType;
-                graphState.sdkLayer = SDKLayer.DShow15;
+                graphState.sdkLayer = SDKLayer.slDisplayLayer;
 
                 RegistryKey skey;
                 skey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
@@ -44,61 +45,60 @@ namespace VelneBex
                 else
                     graphState.frequency = 415250000;
 
-                if (Source == VideoSource.VS_Tuner)
+                if (Source == VideoSource.vidSrcTVTuner)
                     graphState.videoStandard = (VideoStandard)InitWindow.MainPanel.VideoStandard;
-                else if (Source == VideoSource.VS_SVideo)
+                else if (Source == VideoSource.vidSrcSVideo)
                 {
                     // For S-Video, Composite and YPbPr/SDI inputs, a stored standard of 0 selects
                     // NTSC_M and any other value selects PAL_B.
                     if (InitWindow.MainPanel.SVideoStandard == 0)
-                        graphState.videoStandard = VideoStandard.NTSC_M;
+                        graphState.videoStandard = VideoStandard.vsNTSC_M;
                     else
-                        graphState.videoStandard = VideoStandard.PAL_B;
+                        graphState.videoStandard = VideoStandard.vsPAL_BG;
                 }
-                else if (Source == VideoSource.VS_Composite)
+                else if (Source == VideoSource.vidSrcComposite)
                 {
                     if (InitWindow.MainPanel.CompositeStandard == 0)
-                        graphState.videoStandard = VideoStandard.NTSC_M;
+                        graphState.videoStandard = VideoStandard.vsNTSC_M;
                     else
-                        graphState.videoStandard = VideoStandard.PAL_B;
+                        graphState.videoStandard = VideoStandard.vsPAL_BG;
                 }
-                else if (Source == VideoSource.VS_YPbPr || Source == VideoSource.VS_SDI)
+                else if (Source == VideoSource.vidSrcYPbPr || Source == VideoSource.vidSrcSerialDigital)
                 {
                     if (InitWindow.MainPanel.YpbprStandard == 0)
-                        graphState.videoStandard = VideoStandard.NTSC_M;
+                        graphState.videoStandard = VideoStandard.vsNTSC_M;
                     else
-                        graphState.videoStandard = VideoStandard.PAL_B;
+                        graphState.videoStandard = VideoStandard.vsPAL_BG;
                 }
                 else
-                    graphState.videoStandard = VideoStandard.NTSC_M;
+                    graphState.videoStandard = VideoStandard.vsNTSC_M;
 
                 // The capture size follows the line count of the standard. NTSC variants use
                 // 720x480. PAL and SECAM variants, including PAL_M and PAL_60, use 720x576. Any
                 // value not listed falls back to 720x480.
                 switch (graphState.videoStandard)
                 {
-                    case VideoStandard.NTSC_M:
-                    case VideoStandard.NTSC_443:
-                    case VideoStandard.NTSC_M_J:
+                    case VideoStandard.vsNTSC_M:
+                    case VideoStandard.vsNTSC_443:
+                    case VideoStandard.vsNTSC_M_J:
                         graphState.pResolution = new Resolution(720, 480);
                         break;
-                    case VideoStandard.PAL_B:
-                    case VideoStandard.PAL_D:
-                    case VideoStandard.PAL_G:
-                    case VideoStandard.PAL_H:
-                    case VideoStandard.PAL_M:
-                    case VideoStandard.PAL_N:
-                    case VideoStandard.PAL_60:
-                    case VideoStandard.PAL_B1:
+                    case VideoStandard.vsPAL_BG:
+                    case VideoStandard.vsPAL_DK:
+                    case VideoStandard.vsPAL_G:
+                    case VideoStandard.vsPAL_H:
+                    case VideoStandard.vsPAL_M:
+                    case VideoStandard.vsPAL_N:
+                    case VideoStandard.vsPAL_60:
                         graphState.pResolution = new Resolution(720, 576);
                         break;
-                    case VideoStandard.SECAM_L:
-                    case VideoStandard.SECAM_B:
-                    case VideoStandard.SECAM_D:
-                    case VideoStandard.SECAM_G:
-                    case VideoStandard.SECAM_H:
-                    case VideoStandard.SECAM_K:
-                    case VideoStandard.SECAM_K1:
+                    case VideoStandard.vsSECAM_L:
+                    case VideoStandard.vsSECAM_B:
+                    case VideoStandard.vsSECAM_D:
+                    case VideoStandard.vsSECAM_G:
+                    case VideoStandard.vsSECAM_H:
+                    case VideoStandard.vsSECAM_K:
+                    case VideoStandard.vsSECAM_K1:
                         graphState.pResolution = new Resolution(720, 576);
                         break;
                     default:
@@ -112,7 +112,7 @@ namespace VelneBex
                 if (InitWindow.MainPanel.DeviceIs[DeviceID].isNXP7160)
                 {
                     graphState.pResolution = new Resolution(768, 480);
-                    graphState.videoStandard = VideoStandard.NTSC_M;
+                    graphState.videoStandard = VideoStandard.vsNTSC_M;
                 }
 
                 // Launch_analogTV reads graphState, so every field must be set before this call.
@@ -122,9 +122,9 @@ namespace VelneBex
 
             else
             {
-                VideoSource oldsource = VideoSource.VS_Tuner;
-                AnalogInputType oldTuner = AnalogInputType.AIT_Antenna;
-                YPbPrAudioSource aSrc = YPbPrAudioSource.YPbPrAutomatic;
+                VideoSource oldsource = VideoSource.vidSrcTVTuner;
+                AnalogInputType oldTuner = AnalogInputType.aitAntenna;
+                YPbPrAudioSource aSrc = YPbPrAudioSource.yasNone;
 
                 // An existing graph is changed only when getVideoSource returns 0. On any other
                 // result nothing is changed and false is returned, with the form left hidden.
@@ -149,7 +149,7 @@ namespace VelneBex
 
                     #region Frequency
 
-                    if (Source == VideoSource.VS_Tuner)
+                    if (Source == VideoSource.vidSrcTVTuner)
                     {
                         analogTV.setVideoStandard((VideoStandard)InitWindow.MainPanel.VideoStandard);
                         // The channel table is reloaded only for the tuner input and only while
@@ -157,32 +157,32 @@ namespace VelneBex
                         if (Enabled)
                             LoadChannelTable(TunerType);
                     }
-                    else if (Source == VideoSource.VS_SVideo)
+                    else if (Source == VideoSource.vidSrcSVideo)
                     {
                         if (InitWindow.MainPanel.SVideoStandard == 0)
-                            analogTV.setVideoStandard(VideoStandard.NTSC_M);
+                            analogTV.setVideoStandard(VideoStandard.vsNTSC_M);
                         else
-                            analogTV.setVideoStandard(VideoStandard.PAL_B);
+                            analogTV.setVideoStandard(VideoStandard.vsPAL_BG);
                     }
-                    else if (Source == VideoSource.VS_Composite)
+                    else if (Source == VideoSource.vidSrcComposite)
                     {
                         if (InitWindow.MainPanel.CompositeStandard == 0)
-                            analogTV.setVideoStandard(VideoStandard.NTSC_M);
+                            analogTV.setVideoStandard(VideoStandard.vsNTSC_M);
                         else
-                            analogTV.setVideoStandard(VideoStandard.PAL_B);
+                            analogTV.setVideoStandard(VideoStandard.vsPAL_BG);
                     }
-                    else if (Source == VideoSource.VS_YPbPr || Source == VideoSource.VS_SDI)
+                    else if (Source == VideoSource.vidSrcYPbPr || Source == VideoSource.vidSrcSerialDigital)
                     {
                         if (InitWindow.MainPanel.YpbprStandard == 0)
-                            analogTV.setVideoStandard(VideoStandard.NTSC_M);
+                            analogTV.setVideoStandard(VideoStandard.vsNTSC_M);
                         else
-                            analogTV.setVideoStandard(VideoStandard.PAL_B);
+                            analogTV.setVideoStandard(VideoStandard.vsPAL_BG);
                     }
                     else
-                        analogTV.setVideoStandard(VideoStandard.NTSC_M);
+                        analogTV.setVideoStandard(VideoStandard.vsNTSC_M);
                     #endregion
 
-                    VideoStandard videostandard = VideoStandard.NTSC_M;
+                    VideoStandard videostandard = VideoStandard.vsNTSC_M;
                     // The standard is read back from the graph, so the resolution follows whatever
                     // the graph accepted rather than the value requested.
                     analogTV.getVideoStandard(ref videostandard);
@@ -190,28 +190,27 @@ namespace VelneBex
                     Resolution tmpRes;
                     switch (videostandard)
                     {
-                        case VideoStandard.NTSC_M:
-                        case VideoStandard.NTSC_443:
-                        case VideoStandard.NTSC_M_J:
+                        case VideoStandard.vsNTSC_M:
+                        case VideoStandard.vsNTSC_443:
+                        case VideoStandard.vsNTSC_M_J:
                             tmpRes = new Resolution(720, 480);
                             break;
-                        case VideoStandard.PAL_B:
-                        case VideoStandard.PAL_D:
-                        case VideoStandard.PAL_G:
-                        case VideoStandard.PAL_H:
-                        case VideoStandard.PAL_M:
-                        case VideoStandard.PAL_N:
-                        case VideoStandard.PAL_60:
-                        case VideoStandard.PAL_B1:
+                        case VideoStandard.vsPAL_BG:
+                        case VideoStandard.vsPAL_DK:
+                        case VideoStandard.vsPAL_G:
+                        case VideoStandard.vsPAL_H:
+                        case VideoStandard.vsPAL_M:
+                        case VideoStandard.vsPAL_N:
+                        case VideoStandard.vsPAL_60:
                             tmpRes = new Resolution(720, 576);
                             break;
-                        case VideoStandard.SECAM_L:
-                        case VideoStandard.SECAM_B:
-                        case VideoStandard.SECAM_D:
-                        case VideoStandard.SECAM_G:
-                        case VideoStandard.SECAM_H:
-                        case VideoStandard.SECAM_K:
-                        case VideoStandard.SECAM_K1:
+                        case VideoStandard.vsSECAM_L:
+                        case VideoStandard.vsSECAM_B:
+                        case VideoStandard.vsSECAM_D:
+                        case VideoStandard.vsSECAM_G:
+                        case VideoStandard.vsSECAM_H:
+                        case VideoStandard.vsSECAM_K:
+                        case VideoStandard.vsSECAM_K1:
                             tmpRes = new Resolution(720, 576);
                             break;
                         default:
@@ -224,7 +223,7 @@ namespace VelneBex
                         tmpRes = new Resolution(768, 480);
                         // This sets graphState, not the graph itself, and graphState is not passed
                         // to the graph on this update path.
-                        graphState.videoStandard = VideoStandard.NTSC_M;
+                        graphState.videoStandard = VideoStandard.vsNTSC_M;
                     }
                     // On this device type, preview is stopped around setResolution and restarted
                     // after it.
@@ -371,38 +370,38 @@ namespace VelneBex
                         int renderType = Convert.ToInt32(regKey.GetValue("VMRType"));
 
                         // set vmr type again for setting changed after video restart. 
-                        VideoRenderType vrtype = VideoRenderType.VR_VMR9Windowless;
+                        VideoRenderType vrtype = VideoRenderType.vrtEVR;
                         analogTV.getVRType(ref vrtype);
 
                         switch (vrtype)
                         {
-                            case VideoRenderType.VR_Normal:
+                            case VideoRenderType.vrtVMR7:
                                 break;
 
-                            case VideoRenderType.VR_VMR9Windowless:
+                            case VideoRenderType.vrtEVR:
                                 {
                                     if (renderType == 1)
-                                        analogTV.setVRType(VideoRenderType.VR_VMR9Renderless);
+                                        analogTV.setVRType(VideoRenderType.vrtOverlay);
                                     else if (renderType == 2)
-                                        analogTV.setVRType(VideoRenderType.VR_VMR9WithoutMixing);
+                                        analogTV.setVRType(VideoRenderType.vrtVMR9);
                                 }
                                 break;
 
-                            case VideoRenderType.VR_VMR9Renderless:
+                            case VideoRenderType.vrtOverlay:
                                 {
                                     if (renderType == 0)
-                                        analogTV.setVRType(VideoRenderType.VR_VMR9Windowless);
+                                        analogTV.setVRType(VideoRenderType.vrtEVR);
                                     else if (renderType == 2)
-                                        analogTV.setVRType(VideoRenderType.VR_VMR9WithoutMixing);
+                                        analogTV.setVRType(VideoRenderType.vrtVMR9);
                                 }
                                 break;
 
-                            case VideoRenderType.VR_VMR9WithoutMixing:
+                            case VideoRenderType.vrtVMR9:
                                 {
                                     if (renderType == 0)
-                                        analogTV.setVRType(VideoRenderType.VR_VMR9Windowless);
+                                        analogTV.setVRType(VideoRenderType.vrtEVR);
                                     else if (renderType == 1)
-                                        analogTV.setVRType(VideoRenderType.VR_VMR9Renderless);
+                                        analogTV.setVRType(VideoRenderType.vrtOverlay);
                                 }
                                 break;
 
@@ -457,19 +456,19 @@ namespace VelneBex
                     // channel and preview code skip them.
                     switch (graphState.videoSource)
                     {
-                        case VideoSource.VS_Composite:
+                        case VideoSource.vidSrcComposite:
                             aInfo = new AnalogCHInfo[0];
                             UpdateSourceStatus(eSource.Composite);
                             break;
-                        case VideoSource.VS_SVideo:
+                        case VideoSource.vidSrcSVideo:
                             aInfo = new AnalogCHInfo[0];
                             UpdateSourceStatus(eSource.S_Video);
                             break;
-                        case VideoSource.VS_YPbPr:
+                        case VideoSource.vidSrcYPbPr:
                             aInfo = new AnalogCHInfo[0];
                             UpdateSourceStatus(eSource.YPBPR);
                             break;
-                        case VideoSource.VS_SDI:
+                        case VideoSource.vidSrcSerialDigital:
                             aInfo = new AnalogCHInfo[0];
                             UpdateSourceStatus(eSource.SerialDigital);
                             break;
@@ -527,7 +526,7 @@ namespace VelneBex
         {
 
             String default_CHANNEL_NAME = "Antenna";
-            if (it == AnalogInputType.AIT_Antenna)
+            if (it == AnalogInputType.aitAntenna)
             {
                 default_CHANNEL_NAME = "Antenna";
                 isAntennaMode = true;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Diagnostics;
 using System.Windows.Media.Imaging;
-using INIFile;
 using TalviVel;
 
 namespace VelneBex

@@ -713,7 +713,7 @@ namespace VelneBex
             // the form.
             if (Width - BorderWidth * 2 > 0)
             {
-                ControlForm.Width = (Width - BorderWidth * 2) / this.InitWindow.MainPanel.DPI;
+                ControlForm.Width = (Width - BorderWidth * 2) / InitWindow.MainPanel.DPI;
             }
             else
                 ControlForm.Width = 0;
@@ -728,10 +728,10 @@ namespace VelneBex
 
             if (!InitWindow.MainPanel.isHideBar)
             {
-                ControlForm.Left = (this.Left + BorderWidth) / this.InitWindow.MainPanel.DPI;
-                ControlForm.Top = (this.Top + Height - BorderWidth) / this.InitWindow.MainPanel.DPI - ControlForm.Height;
-                SizeForm.Left = (this.Left + Width - BorderWidth) / this.InitWindow.MainPanel.DPI - SizeForm.Width;
-                SizeForm.Top = (this.Top + BorderWidth) / this.InitWindow.MainPanel.DPI;
+                ControlForm.Left = (this.Left + BorderWidth) / InitWindow.MainPanel.DPI;
+                ControlForm.Top = (this.Top + Height - BorderWidth) / InitWindow.MainPanel.DPI - ControlForm.Height;
+                SizeForm.Left = (this.Left + Width - BorderWidth) / InitWindow.MainPanel.DPI - SizeForm.Width;
+                SizeForm.Top = (this.Top + BorderWidth) / InitWindow.MainPanel.DPI;
             }
             
             // The EPG and OSD are parked off screen after any resize and are shown again when they
@@ -749,7 +749,7 @@ namespace VelneBex
             ScrollForm.Height = ScrollForm.tbScrollText.FontSize * 1.3;
             if (this.Width - BorderWidth > 0)
             {
-                ScrollForm.Width = (Width - BorderWidth) / this.InitWindow.MainPanel.DPI;
+                ScrollForm.Width = (Width - BorderWidth) / InitWindow.MainPanel.DPI;
             }
 
             // PIP tiles sit on a 3-column grid: tile i goes in column i%3 and row i/3. Each tile
@@ -767,7 +767,7 @@ namespace VelneBex
                     }
                 }
             }
-            ChannelListWindow.Height = this.Height / this.InitWindow.MainPanel.DPI;
+            ChannelListWindow.Height = this.Height / InitWindow.MainPanel.DPI;
         }
 
         /// <summary>
@@ -789,7 +789,7 @@ namespace VelneBex
             }
             catch (Exception ex)
             {
-                this.InitWindow.MainPanel.WriteErrorMessage("DVBC msiApplytoAllChannel_Click error: " + ex.Message);
+                InitWindow.MainPanel.WriteErrorMessage("DVBC msiApplytoAllChannel_Click error: " + ex.Message);
             }
         }
 
@@ -834,7 +834,7 @@ namespace VelneBex
                 }
                 catch (Exception ex)
                 {
-                    this.InitWindow.MainPanel.WriteErrorMessage("SwitchRatio error:" + ex.Message);
+                    InitWindow.MainPanel.WriteErrorMessage("SwitchRatio error:" + ex.Message);
                 }
             }
             else
@@ -962,7 +962,7 @@ namespace VelneBex
 
                     // Each channel entry gets fixed arrays with room for 10 audio tracks before
                     // the table is read into them.
-                    cInfo = new DVBTCHInfo[i];
+                    cInfo = new ChannelConfig.DVBTCHInfo[i];
                     for (int j = 0; j < i; j++)
                     {
                         cInfo[j].AudioPID = new long[10];
@@ -1006,43 +1006,43 @@ namespace VelneBex
                         int iVMRType = Convert.ToInt32(rkApp.GetValue("VMRType"));
 
                         VideoRendererType curVMR = new VideoRendererType();
-                        curVMR = VideoRendererType.VideoRendererType_VideoMixingRenderer;
+                        curVMR = VideoRendererType.VMR7;
 
                         CTV.getVideoRendererType(ref curVMR);
 
                         switch (curVMR)
                         {
-                            case VideoRendererType.VideoRendererType_VideoMixingRenderer9:
+                            case VideoRendererType.VMR9:
                                 if (iVMRType == 0)
                                 {
-                                    CTV.setVideoRendererType(VideoRendererType.VideoRendererType_VideoMixingRenderer);
+                                    CTV.setVideoRendererType(VideoRendererType.VMR7);
                                 }
                                 else if (iVMRType == 1)
                                 {
-                                    CTV.setVideoRendererType(VideoRendererType.VideoRendererType_EnhancedVideoRenderer);
+                                    CTV.setVideoRendererType(VideoRendererType.EVR);
                                 }
                                 break;
-                            case VideoRendererType.VideoRendererType_VideoMixingRenderer:
+                            case VideoRendererType.VMR7:
                                 if (iVMRType == 1)
                                 {
-                                    CTV.setVideoRendererType(VideoRendererType.VideoRendererType_EnhancedVideoRenderer);
+                                    CTV.setVideoRendererType(VideoRendererType.EVR);
                                 }
                                 else if (iVMRType == 2)
                                 {
-                                    CTV.setVideoRendererType(VideoRendererType.VideoRendererType_VideoMixingRenderer9);
+                                    CTV.setVideoRendererType(VideoRendererType.VMR9);
                                 }
                                 break;
-                            case VideoRendererType.VideoRendererType_EnhancedVideoRenderer:
+                            case VideoRendererType.EVR:
                                 if (iVMRType == 0)
                                 {
-                                    CTV.setVideoRendererType(VideoRendererType.VideoRendererType_VideoMixingRenderer);
+                                    CTV.setVideoRendererType(VideoRendererType.VMR7);
                                 }
                                 else if (iVMRType == 2)
                                 {
-                                    CTV.setVideoRendererType(VideoRendererType.VideoRendererType_VideoMixingRenderer9);
+                                    CTV.setVideoRendererType(VideoRendererType.VMR9);
                                 }
                                 break;
-                            case VideoRendererType.VideoRendererType_sysdefault:
+                            case VideoRendererType.DEFAULT:
                                 break;
                             default:
                                 break;

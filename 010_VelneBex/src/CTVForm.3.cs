@@ -576,10 +576,10 @@ namespace VelneBex
                     if (cInfo.Length > 0 && ChannelNow != -1)
                     {
                         // A channel with no video but with audio is recorded as radio sound. The
-                        // stop branch resets this to TVCapture.
+                        // stop branch resets this to AV_BOTH.
                         if (cInfo[ChannelNow].VideoPID == 0 && cInfo[ChannelNow].TotalAudioCount != 0)
                         {
-                            this.dCaptureType = TalviVel.GC.DigitalType.CaptureType.RadioSoundCapture;
+                            this.dCaptureType = TalviVel.GC.DigitalType.CaptureType.ONLY_AUDIO;
                         }
                         CaptureName = "_CH" + cInfo[ChannelNow].CHNum + "_" + cInfo[ChannelNow].CHName;
                         GetCurrentEPG();
@@ -719,7 +719,7 @@ namespace VelneBex
                         tmCaptureTime.Enabled = false;
                         tmSchedule.Enabled = false;
                         tmDiskFreeSpace.Enabled = false;
-                        this.dCaptureType = CaptureType.TVCapture;
+                        this.dCaptureType = CaptureType.AV_BOTH;
                         UpdateDVBCStatus(eDVBCStatus.Live);
                         if (isSubtitleMode)
                         {
@@ -821,7 +821,7 @@ namespace VelneBex
                 multiVF = new VideoFormat[chCount];
                 for (int i = 0; i < chCount; i++)
                 {
-                    multiVF[i] = VideoFormat.VF_MPEG2; // default
+                    multiVF[i] = VideoFormat.MPEG2_MAIN; // default
                     multiVF[i] = ((VideoFormat)(cInfo[mvChannel[i]].VideoType));
                 }
                 // The main playback is stopped before multi-view is enabled, and run() restarts it

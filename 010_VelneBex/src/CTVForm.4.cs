@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using System.Threading;
 using System.IO;
-using KW.THWSDK.DigitalTV.DVBT;
-using KW.THWSDK.DigitalTV.ATSC;
 using TalviVelUtility;
 
 namespace VelneBex

@@ -8,77 +8,13 @@ using System.Drawing.Imaging;
 using System.Collections.Generic;
 using Microsoft.Win32;
 using ChannelConfig;
-using KWCommonObject;
 using TalviVel.GC;
-using KW.Utility;
 using VelneBex.CTV;
 
 namespace VelneBex
 {
-    public class CTVForm : Form
+    public partial class CTVForm : Form
     {
-        #region Define
-
-        public DVBT CTV;
-        int offect = 0;
-        public DVBTCHInfo[] cInfo = null;
-        public bool bCLScramble = true;
-        public int capturetime = 0;
-
-        int chCount = 0;
-        bool ShowPanel = true;
-        ToolStripMenuItem[] msiChannel = null;
-
-        public bool isTSMode = false;
-        public bool isTeletextMode = false;
-        public bool isSubtitleMode = false;
-        public bool isMuteMode = false;
-        public bool isMultiViewMode = false;
-        ToolStripMenuItem msiFullScreen;
-        ToolStripMenuItem msiSizableScreen;
-        ToolStripMenuItem msiWindowScreen;
-        ToolStripMenuItem msiTop;
-        ToolStripMenuItem msiStartMV;
-        ToolStripMenuItem msiStream;
-        ToolStripMenuItem msiTeletext;
-        ToolStripMenuItem msiSubtitle;
-        ToolStripMenuItem msiHidePanel;
-        ToolStripMenuItem msiChannelList;
-        ToolStripMenuItem msiMute;        
-        System.Windows.Forms.Timer tmCheckMouse;
-
-        ToolStripMenuItem msiNormal;
-        ToolStripMenuItem msiMyFavorite;
-        ToolStripMenuItem msiVideo;
-        ToolStripMenuItem msiRadio;
-        ToolStripMenuItem msiNotScramble;
-        ToolStripMenuItem msiNotScrambleVideo;
-        
-        int LastChannel = -1;
-        public int ChannelNow = 0;
-        public CControlForm ControlForm = null;
-        public CSizeForm SizeForm = null;
-        public CEPGForm EPGForm = null;
-
-        System.Windows.Forms.Timer tmShowEPG;
-        System.Windows.Forms.Timer tmHideEPG;
-        System.Windows.Forms.Timer tmWheel;
-
-        public int DeviceID;
-        public int CtunerID;
-        public int FileSizeLimit = 0;
-        public String TimeMessage;
-        int ChannelListType = -1;
-        int iZoom = 1;
-        public bool bCLNotScramble = true;
-        public bool bCLTV = true;
-        public bool bCLRadio = true;
-        public bool bCLFavorite = true;
-        public bool bCLNotFavorite = true;
-        List<int> mvChannel = new List<int>();
-        public string[] EPGProgram;
-        #endregion
-
         #region Control Timer
         private void tmCaptureTime_Tick(object sender, EventArgs e)
         {
@@ -100,7 +36,6 @@ namespace VelneBex
             }
         }
 
-        bool isCursorShow;
         private void tmHideCursor_Tick(object sender, EventArgs e)
         {
             isCursorShow = false;

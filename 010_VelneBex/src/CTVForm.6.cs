@@ -10,15 +10,10 @@ using System.Windows.Media;
 using System.IO;
 using System.Resources;
 using VelneBex.CTV;
-using KW.SDK.DeviceRW.FX2;
 using ChannelConfig;
-using INIFile;
 using System.Security.Principal;
 using System.Management;
-using Facebook;
-using Facebook.Rest;
 using System.Xml.Serialization;
-using VelneBex.CTV.ProgramInfo;
 using ScheduledRecording;
 using Color = System.Drawing.Color;
 
@@ -397,15 +392,6 @@ namespace VelneBex
                 ShowBorders();
                 TopPanel.ContextMenuStrip = cmsMain;
             }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
     }
 }

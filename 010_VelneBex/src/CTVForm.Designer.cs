@@ -1266,7 +1266,7 @@ namespace VelneBex
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator5;
-        private System.Windows.Forms.Timer OSDtimer;
+        public System.Windows.Forms.Timer OSDtimer;
         private System.Windows.Forms.Timer Signaltimer;
         private System.Windows.Forms.Timer ChPreviewtimer;
         private System.Windows.Forms.PictureBox pbTop;
@@ -1362,7 +1362,7 @@ namespace VelneBex
         private System.Windows.Forms.Timer tmShowEPG;
         private System.Windows.Forms.Timer tmHideEPG;
         private System.Windows.Forms.Timer tmWheel;
-        private System.Windows.Forms.Timer CHListTimer;
+        public System.Windows.Forms.Timer CHListTimer;
         private System.Windows.Forms.ContextMenuStrip cmsGadget;
         private System.Windows.Forms.ToolStripMenuItem msiOpacity;
         private System.Windows.Forms.ToolStripMenuItem msiOpacity100;

@@ -14,8 +14,6 @@ namespace VelneBex
         public TalviVel.GC.DVBT CTV;
 
         #region Variable
-        public int BorderWidth { get; set; }
-
         private int LastChannel = -1;
         public int ChannelNow = -1;
         private int keyChar = 0;
@@ -39,7 +37,7 @@ namespace VelneBex
         private bool tempMute = false;
         public bool isSaveTSFile = false;
         public bool Focusable = false;
-        public TalviVel.GC.DigitalType.CaptureType dCaptureType = TalviVel.GC.DigitalType.CaptureType.NoCapture;
+        public TalviVel.GC.DigitalType.CaptureType dCaptureType = TalviVel.GC.DigitalType.CaptureType.AV_BOTH;
         public int DeviceID = -1;
         public int CtunerID = -1;
         private int ChannelListType = -1;

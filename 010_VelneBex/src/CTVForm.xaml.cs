@@ -11,15 +11,9 @@ using Microsoft.Win32;
 using ChannelConfig;
 using VelneBex.CTV;
 using VelneBex.DTV;
-using TiVme.Service;
-using TalviVel.DeviceInfo;
 using System.Xml.Serialization;
 using TalviVelUtility;
-using PanelForm;
-using TalviVel.TVSDK.DigitalTV.DVBT;
-using TalviVel.TVSDK.Playback;
-using TELRINIA.TVSDK.DigitalTV.ATSC;
-using TELRINIA.TVSDK.AnalogTV;
+using static VelneBex.PanelForm;
 #endregion
 
 namespace VelneBex

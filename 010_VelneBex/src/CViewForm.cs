@@ -2,7 +2,6 @@ using System;
 using System.Resources;
 using System.Windows.Forms;
 using System.Drawing;
-using KW.UTILITY;
 
 namespace VelneBex
 {

@@ -5,10 +5,6 @@ using System.Windows.Interop;
 using System.IO;
 using Microsoft.Win32;
 using KW.TVSDK;
-using KW.TVSDK.Playback;
-using KW.TVSDK.DigitalTV.DVBT;
-using KW.TVSDK.DigitalTV.ATSC;
-using KW.SDK.UpdateFW;
 using VelneBex.CaptureTV;
 using KW.TVSDK.AnalogTV;
 

@@ -5,15 +5,8 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using System.Xml.Serialization;
 using System.Linq;
-using TiVme.CaptureTV;
 using TalviVel.GC;
-using TalviVel.GC.Constants;
-using TalviVel.GC.DShowNET;
-using TalviVel.GC.DigitalMce.Atsc;
-using TalviVel.GC.DigitalMce.Dvbt;
-using TalviVel.GC.Utility;
-using PanelForm;
-using Performance;
+using static VelneBex.PanelForm;
 
 
 namespace VelneBex

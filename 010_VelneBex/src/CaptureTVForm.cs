@@ -231,7 +231,7 @@ namespace VelneBex
                     capTV.setUsbmodeApi(0);
                     Thread.Sleep(300);
                     capTV.setUsbmodeApi(0);
-                    if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.YPBPR)
+                    if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.vidSrcYPbPr)
                     {
                         RegistryKey rkApp;
                         bool bYPbPrConnect;
@@ -256,7 +256,7 @@ namespace VelneBex
                         }
 
                     }
-                    else if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.SDI)
+                    else if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.vidSrcSerialDigital)
                     {
                         CheckResValue = capTV.CheUsbmodeRes(0);
                         capTV.SwitchSource(0);
@@ -301,7 +301,7 @@ namespace VelneBex
                                 // numbering that the non-H5x branch reads below: 0 is the mixer
                                 // renderer, 1 is VMR9, 2 is VMR7. Hardware acceleration forces 2.
                                 rkUTHAPP.SetValue("VMRType", 2);
-                                capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.Vmr7);
+                                capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtVMR7);
                                 capTV.changeSpecialFilter(1, "{A2983DA7-B9BC-4a95-A60F-B4BFF2EB3CF5}");
                             }
                             else
@@ -309,12 +309,12 @@ namespace VelneBex
                                 if (InitWindow.MainPanel.isSWConnectVMRFlag)
                                 {
                                     rkUTHAPP.SetValue("VMRType", 0);
-                                    capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.VideoMixerRenderFilter);
+                                    capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtEVR);
                                 }
                                 else
                                 {
                                     rkUTHAPP.SetValue("VMRType", 2);
-                                    capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.Vmr7);
+                                    capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtVMR7);
                                 }
                                 capTV.changeSpecialFilter(0, "{6F697AD2-F390-4aa1-A3E5-08A811797C8E}");
                             }
@@ -325,12 +325,12 @@ namespace VelneBex
                             if (InitWindow.MainPanel.isSWConnectVMRFlag)
                             {
                                 rkUTHAPP.SetValue("VMRType", 0);
-                                capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.VideoMixerRenderFilter);
+                                capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtEVR);
                             }
                             else
                             {
                                 rkUTHAPP.SetValue("VMRType", 2);
-                                capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.Vmr7);
+                                capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtVMR7);
                             }
                             capTV.changeSpecialFilter(0, "{6F697AD2-F390-4aa1-A3E5-08A811797C8E}");
                         }
@@ -348,47 +348,47 @@ namespace VelneBex
                             // saved type differs from it, and a saved value outside 0–2 leaves the
                             // renderer unchanged.
                             iVMRType = Convert.ToInt32(rkApp.GetValue("VMRType"));
-                            TalviVel.GC.AnalogType.VideoRenderType VRType = TalviVel.GC.AnalogType.VideoRenderType.VideoMixerRenderFilter;
+                            TalviVel.GC.AnalogType.VideoRenderType VRType = TalviVel.GC.AnalogType.VideoRenderType.vrtEVR;
                             capTV.getVRType(ref VRType);
                             switch (VRType)
                             {
                                 // The plain video renderer is never switched away from by a saved
                                 // setting.
-                                case TalviVel.GC.AnalogType.VideoRenderType.VideoRender:
+                                case TalviVel.GC.AnalogType.VideoRenderType.vrtOverlay:
                                     break;
-                                case TalviVel.GC.AnalogType.VideoRenderType.VideoMixerRenderFilter:
+                                case TalviVel.GC.AnalogType.VideoRenderType.vrtEVR:
                                     #region//switch VMR
                                     if (iVMRType == 1)
                                     {
-                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.Vmr9);
+                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtVMR9);
                                     }
                                     else if (iVMRType == 2)
                                     {
-                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.Vmr7);
+                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtVMR7);
                                     }
                                     #endregion
                                     break;
-                                case TalviVel.GC.AnalogType.VideoRenderType.Vmr9:
+                                case TalviVel.GC.AnalogType.VideoRenderType.vrtVMR9:
                                     #region//switch VR VMR
                                     if (iVMRType == 0)
                                     {
-                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.VideoMixerRenderFilter);
+                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtEVR);
                                     }
                                     else if (iVMRType == 2)
                                     {
-                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.Vmr7);
+                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtVMR7);
                                     }
                                     #endregion
                                     break;
-                                case TalviVel.GC.AnalogType.VideoRenderType.Vmr7:
+                                case TalviVel.GC.AnalogType.VideoRenderType.vrtVMR7:
                                     #region//switch VR VMR9
                                     if (iVMRType == 0)
                                     {
-                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.VideoMixerRenderFilter);
+                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtEVR);
                                     }
                                     else if (iVMRType == 1)
                                     {
-                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.Vmr9);
+                                        capTV.setVRType(TalviVel.GC.AnalogType.VideoRenderType.vrtVMR9);
                                     }
                                     #endregion
                                     break;
@@ -464,22 +464,22 @@ namespace VelneBex
                     }
                     // Only these four sources unmute here. Any other source stays muted from the
                     // Mute(1, false) call above.
-                    if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.Comp)
+                    if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.vidSrcComposite)
                     {
                         UpdateSourceStatus(eSource.Composite);
                         Mute(0, true);
                     }
-                    else if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.SVideo)
+                    else if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.vidSrcSVideo)
                     {
                         UpdateSourceStatus(eSource.S_Video);
                         Mute(0, true);
                     }
-                    else if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.YPBPR)
+                    else if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.vidSrcYPbPr)
                     {
                         UpdateSourceStatus(eSource.YPBPR);
                         Mute(0, true);
                     }
-                    else if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.SDI)
+                    else if (graphState.videoSource == TalviVel.GC.AnalogType.VideoSource.vidSrcSerialDigital)
                     {
                         UpdateSourceStatus(eSource.SerialDigital);
                         Mute(0, true);

@@ -647,14 +647,14 @@ namespace VelneBex
                         // when the focused analog tuner is in composite mode at this moment.
                         if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].isCompositeMode)
                         {
-                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.CompositeMode, 0);
+                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.vidSrcComposite, 0);
                         }
                     }
                     else if (InitWindow.MainPanel.FocusCaptureID != -1)
                     {
                         if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].isCompositeMode)
                         {
-                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].ExecuteCaptureTV(TalviVel.GC.AnalogType.VideoSource.CompositeMode, 0);
+                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].ExecuteCaptureTV(TalviVel.GC.AnalogType.VideoSource.vidSrcComposite, 0);
                         }
                     }
                 }
@@ -679,14 +679,14 @@ namespace VelneBex
                     {
                         if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].isSVideoMode)
                         {
-                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.SVideoMode, 0);
+                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.vidSrcSVideo, 0);
                         }
                     }
                     else if (InitWindow.MainPanel.FocusCaptureID != -1)
                     {
                         if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].isSVideoMode)
                         {
-                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].ExecuteCaptureTV(TalviVel.GC.AnalogType.VideoSource.SVideoMode, 0);
+                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].ExecuteCaptureTV(TalviVel.GC.AnalogType.VideoSource.vidSrcSVideo, 0);
                         }
                     }
                 }
@@ -715,14 +715,14 @@ namespace VelneBex
                     {
                         if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].isYPbPrMode)
                         {
-                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.YPbPrMode, 0);
+                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.vidSrcYPbPr, 0);
                         }
                     }
                     else if (InitWindow.MainPanel.FocusCaptureID != -1)
                     {
                         if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].isYPbPrMode)
                         {
-                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].ExecuteCaptureTV(TalviVel.GC.AnalogType.VideoSource.YPbPrMode, 0);
+                            InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].ExecuteCaptureTV(TalviVel.GC.AnalogType.VideoSource.vidSrcYPbPr, 0);
                         }
                     }
                 }

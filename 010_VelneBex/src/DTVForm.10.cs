@@ -2,8 +2,9 @@ namespace VelneBex
 {
     using ChannelConfig;
     using TalviVel.GC;
+    using DigitalType = TalviVel.GC.DigitalType;
     using TalviVelUtility;
-    using PanelForm;
+    using static VelneBex.PanelForm;
     using System;
     using System.ComponentModel;
     using System.Drawing;
@@ -615,7 +616,7 @@ namespace VelneBex
             {
                 if ((url.Length < 5) || (streamKey.Length < 5))
                 {
-                    sShows = "url:" + InitWindow.StartForm.wpfSetup.OEMSF.LiveSetup.url + "\r\n, Streamkey:" + InitWindow.StartForm.wpfSetup.OEMSF.LiveSetup.streamKey + "\r\n, can not work!!";
+                    sShows = "url:" + url + "\r\n, Streamkey:" + streamKey + "\r\n, can not work!!";
                     MessageBox.Show(sShows);
                     return false;
                 }

@@ -2,14 +2,12 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using KW.TVSDK;
-using KW.TVSDK.Playback;
 using System.Drawing;
 using System.Net.Sockets;
 using System.Threading;
 using System.Security.Cryptography;
 using ScheduledRecording;
 using KW.TVSDK.DigitalTV;
-using KW.TVSDK.DigitalTV.DVBT;
 using System.Management;
 using System.Security.Cryptography.X509Certificates;
 

@@ -9,17 +9,15 @@
 using System.Drawing;
 using System.Windows.Forms;
 using TalviVel.GC.DigitalType;
-using TalviVel.GC.DigitalDevice;
 using TalviVelUtility;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.IO;
-using KW.SDK.UpdateFW;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 #if SerchChannelNow
-using TalviVelChannelConfig;
+using ChannelConfig;
 #endif
 
 

@@ -6,8 +6,7 @@ using System.Drawing;
 using TalviVelUtility;
 using TalviVel.GC;
 using TalviVel.GC.DigitalType;
-using TalviVel.GC.WMEncoderLib;
-using PanelForm;
+using static VelneBex.PanelForm;
 using Microsoft.Win32;
 using System.IO;
 using System.Diagnostics;
@@ -21,15 +20,8 @@ using System.Security.Policy;
 
 
 using Facebook;
-using Facebook.Entity;
-using Google.YouTube;
-using Google.GData.Client;
-using Google.GData.YouTube;
-using Google.GData.Extensions;
 
 
-using TalviVel.SDK.UpdateFW;
-using TalviVel.SDK.UpdateFW.LibClasses;
 using Application = System.Windows.Forms.Application;
 using MessageBox = System.Windows.Forms.MessageBox;
 namespace VelneBex
@@ -592,38 +584,38 @@ namespace VelneBex
                         // differs from the saved VMRType: 0 is VMR7, 1 is EVR and 2 is VMR9.
                         int iVMRType = Convert.ToInt32(regtw.GetValue("VMRType"));
 
-                        VideoRendererType iRetType = VideoRendererType.EnhancedVideoRenderWindowLess;
+                        VideoRendererType iRetType = VideoRendererType.EVR;
                         digitalTV.getVideoRendererType(ref iRetType);
                         switch (iRetType)
                         {
-                            case VideoRendererType.VideoMixingRenderWindowLess: 
+                            case VideoRendererType.VMR9: 
                                 if (iVMRType == 0)
                                 {
-                                    digitalTV.setVideoRendererType(VideoRendererType.VideoMixingRenderWindowLess7);
+                                    digitalTV.setVideoRendererType(VideoRendererType.VMR7);
                                 }
                                 else if (iVMRType == 1)
                                 {
-                                    digitalTV.setVideoRendererType(VideoRendererType.EnhancedVideoRenderWindowLess);
+                                    digitalTV.setVideoRendererType(VideoRendererType.EVR);
                                 }
                                 break;
-                            case VideoRendererType.VideoMixingRenderWindowLess7:
+                            case VideoRendererType.VMR7:
                                 if (iVMRType == 1)
                                 {
-                                    digitalTV.setVideoRendererType(VideoRendererType.EnhancedVideoRenderWindowLess);
+                                    digitalTV.setVideoRendererType(VideoRendererType.EVR);
                                 }
                                 else if (iVMRType == 2)
                                 {
-                                    digitalTV.setVideoRendererType(VideoRendererType.VideoMixingRenderWindowLess);
+                                    digitalTV.setVideoRendererType(VideoRendererType.VMR9);
                                 }
                                 break;
-                            case VideoRendererType.EnhancedVideoRenderWindowLess:
+                            case VideoRendererType.EVR:
                                 if (iVMRType == 0)
                                 {
-                                    digitalTV.setVideoRendererType(VideoRendererType.VideoMixingRenderWindowLess7);
+                                    digitalTV.setVideoRendererType(VideoRendererType.VMR7);
                                 }
                                 else if (iVMRType == 2)
                                 {
-                                    digitalTV.setVideoRendererType(VideoRendererType.VideoMixingRenderWindowLess);
+                                    digitalTV.setVideoRendererType(VideoRendererType.VMR9);
                                 }
                                 break;
                         }

@@ -6,6 +6,7 @@ using System.Security.Permissions;
 using System.Drawing;
 using Microsoft.Win32;
 using TalviVel.GC;
+using DigitalType = TalviVel.GC.DigitalType;
 
 namespace VelneBex
 {
@@ -229,7 +230,7 @@ namespace VelneBex
                         // stream whatever type was set before.
                         if (dInfo[ChannelNow].VideoPID == 0 && dInfo[ChannelNow].TotalAudioCount != 0)
                         {
-                            dCaptureType = DigitalType.CaptureType.TransportStream;
+                            dCaptureType = DigitalType.CaptureType.ONLY_AUDIO;
                         }
 
                         // Channel names longer than 10 characters are cut to their first 10 to
@@ -579,7 +580,7 @@ namespace VelneBex
                             tmDiskFreeSpace.Enabled = false;
                             // The capture type is reset here so a TransportStream type forced for
                             // a radio channel does not carry over to the next recording.
-                            dCaptureType = DigitalType.CaptureType.None;
+                            dCaptureType = DigitalType.CaptureType.AV_BOTH;
                             UpdateDTVStatus(eDTVStatus.Live);
                             if (isSubtitleMode)
                             {
@@ -607,7 +608,7 @@ namespace VelneBex
                             tmCaptureTime.Enabled = false;
                             tmSchedule.Enabled = false;
                             tmDiskFreeSpace.Enabled = false;
-                            dCaptureType = DigitalType.CaptureType.None;
+                            dCaptureType = DigitalType.CaptureType.AV_BOTH;
                             UpdateDTVStatus(eDTVStatus.Live);
                             if (isSubtitleMode)
                             {
@@ -676,7 +677,7 @@ namespace VelneBex
                     {
                         if (dInfo[ChannelNow].VideoPID == 0 && dInfo[ChannelNow].TotalAudioCount != 0)
                         {
-                            dCaptureType = DigitalType.CaptureType.TransportStream;
+                            dCaptureType = DigitalType.CaptureType.ONLY_AUDIO;
                         }
 
                         // The channel name is not truncated here, unlike in the bool overload.
@@ -938,7 +939,7 @@ namespace VelneBex
                         tmFileSizeLimit.Enabled = false;
                         tmCaptureTime.Enabled = false;
                         tmSchedule.Enabled = false;
-                        dCaptureType = DigitalType.CaptureType.None;
+                        dCaptureType = DigitalType.CaptureType.AV_BOTH;
                         UpdateDTVStatus(eDTVStatus.Live);
                         if (isSubtitleMode)
                         {

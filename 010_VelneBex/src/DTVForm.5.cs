@@ -10,12 +10,8 @@ using Windows = System.Windows;
 using Drawing = System.Drawing;
 using Forms = System.Windows.Forms;
 using DirectShowLib;
-using DirectShowLib.SBE;
-using OpenCvSharp;
 using TalviVelUtility;
 using TalviVel.GC;
-using PluginTV;
-using NPNS;
 
 namespace VelneBex
 {
@@ -48,7 +44,7 @@ namespace VelneBex
                         // Time shifting is enabled only for a non-radio, unscrambled channel with
                         // a nonzero video PID. In every other case its image and menu item keep
                         // whatever state the previous mode left them in.
-                        if (dInfo[ChannelNow].VideoType != VideoType.Radio && dInfo[ChannelNow].IsScrambled == false
+                        if (dInfo[ChannelNow].VideoType != (int)TalviVel.GC.DigitalType.VideoType.Radio && dInfo[ChannelNow].IsScrambled == false
                             && dInfo[ChannelNow].VideoPID != 0)
                         {
                             Uri u8 = new Uri(InitWindow.UIFolder + @"\TVR\TimeShifting.png", System.UriKind.Absolute);
@@ -699,7 +695,7 @@ namespace VelneBex
                                 // primary-text path.
                                 if (InitWindow.MainPanel.Language == "Chinese(Traditional)")
                                 {
-                                    if (data.EventText2ndCodepage == (uint)CODEPAGE.MS950)
+                                    if (data.EventText2ndCodepage == (uint)TalviVel.GC.DigitalType.CODEPAGE.MS950)
                                     {
                                         srcBytes = dstEncoding.GetBytes(data.EventText2nd);
                                     }
@@ -722,7 +718,7 @@ namespace VelneBex
                                 // added, so a later copy of the same event ID can still be stored.
                                 if (InitWindow.MainPanel.Language == "Chinese(Traditional)")
                                 {
-                                    if (data.EventTitle2ndCodepage == (uint)CODEPAGE.MS950)
+                                    if (data.EventTitle2ndCodepage == (uint)TalviVel.GC.DigitalType.CODEPAGE.MS950)
                                     {
                                         srcBytes = dstEncoding.GetBytes(data.EventTitle2nd);
                                     }

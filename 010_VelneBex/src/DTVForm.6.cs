@@ -1,4 +1,3 @@
-using InitVariable;
 using System;
 using System.Data;
 using System.Drawing;
@@ -11,7 +10,6 @@ using TalviVel.GC.DigitalType;
 using TalviVelUtility;
 using Microsoft.Win32;
 using System.IO;
-using K7DTV_Setting;
 using ImageSource = System.Windows.Media.ImageSource;
 using Brushes = System.Windows.Media.Brushes;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using TalviVel.GC.DigitalType;
-using TalviVel.GC.Windows.FormController;
 using System.Drawing;
 using Microsoft.Win32;
 using System.Text;

@@ -9,14 +9,12 @@ using System.Drawing.Imaging;
 using TalviVel.GC;
 using System.Management;
 using Microsoft.Win32;
-using KW.TVSDK.DigitalTV.DVBT;
 using ChannelConfig;
 using System.Windows.Interop;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows;
 using System.Runtime.InteropServices.ComTypes;
-using KW.TVSDK.DigitalTV.DVBT.Device;
 using TalviVelUtility;
 using Color = System.Drawing.Color;
 using SetInifile = TalviVel.SetInifile;
@@ -437,11 +435,9 @@ namespace VelneBex
                         }
                         this.Invoke(new Action(delegate
                    {
-                       // This reloads the table from Digital.ini on the UI thread. Afterwards
-                       // dInfo refers to ChannelConfig.DigitalCHInfo itself.
-                       ChannelConfig.chDigitalInfo(InitWindow.SettingFolder, "\\ChannelTable\\Digital.ini", ref ChannelConfig.DigitalCHInfo, ref ChannelConfig.DigitalPreCHInfo);
-                       dInfo = null;
-                       dInfo = ChannelConfig.DigitalCHInfo;
+                       // This reloads the table from Digital.ini on the UI thread into the
+                       // new dInfo.
+                       ChannelConfig.getRecordbyFilename(InitWindow.SettingFolder, "\\ChannelTable\\Digital.ini", ref dInfo);
                    }
                    ));
                         #endregion Set Channel List

@@ -9,14 +9,11 @@ using System.Management;
 using Microsoft.Win32;
 
 using TalviVel.GC;
+using AnalogType = TalviVel.GC.AnalogType;
 using ChannelConfig;
-using SerialNum;
-using RegisterGN;
-using TalviVelStruct;
 using TalviVelUtility;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
-using GenericTypeDictionary;
 using Visibility = System.Windows.Visibility;
 
 namespace VelneBex
@@ -125,7 +122,7 @@ namespace VelneBex
         public bool bCLNotFavorite = true;
 
         private TalviVel.GC.AnalogType.GraphState graphState = new TalviVel.GC.AnalogType.GraphState();
-        private TalviVel.GC.AnalogType.CaptureFormatType mCaptureFormat = TalviVel.GC.AnalogType.CaptureFormatType.CAPFORM_WMA;
+        private TalviVel.GC.AnalogType.CaptureFormatType mCaptureFormat = TalviVel.GC.AnalogType.CaptureFormatType.cfpWMA;
 
         /// <summary>
         /// The switch for signal Capturing source status.
@@ -1193,12 +1190,12 @@ namespace VelneBex
             {
                 graphState.countryCode = InitWindow.MainPanel.CountryCode;
                 graphState.frequency = 89700000;
-                graphState.tunerType = AnalogType.AnalogInputType.InputType_Digital_TV;
-                graphState.videoSource = AnalogType.VideoSource.ConexantFMRadio;
-                graphState.videoStandard = AnalogType.VideoStandard.NTSC_M;
+                graphState.tunerType = AnalogType.AnalogInputType.aitAntenna;
+                graphState.videoSource = AnalogType.VideoSource.vidSrcNone;
+                graphState.videoStandard = AnalogType.VideoStandard.vsNTSC_M;
                 graphState.pResolution.width = 720;
                 graphState.pResolution.height = 480;
-                graphState.sdkLayer = AnalogType.SDKLayer.SDKLAYER_GC;
+                graphState.sdkLayer = AnalogType.SDKLayer.slDisplayLayer;
 
                 Launch_FM();
             }
@@ -1398,9 +1395,9 @@ namespace VelneBex
             {
                 // Only WAVE, WMA and AAC are accepted. Any other value is ignored and the previous
                 // format is kept.
-                if ((value == AnalogType.CaptureFormatType.CAPFORM_WAVE) || 
-                    (value == AnalogType.CaptureFormatType.CAPFORM_WMA) || 
-                    (value == AnalogType.CaptureFormatType.CAPFORM_AAC))
+                if ((value == AnalogType.CaptureFormatType.cfpWAVE) || 
+                    (value == AnalogType.CaptureFormatType.cfpWMA) || 
+                    (value == AnalogType.CaptureFormatType.cfpAAC))
                 {
                     mCaptureFormat = value;
                 }
@@ -1506,13 +1503,13 @@ namespace VelneBex
                     // the same path, so the two mappings must agree for the formats in use.
                     switch (CaptureFormat)
                     {
-                        case AnalogType.CaptureFormatType.CAPFORM_AAC:
+                        case AnalogType.CaptureFormatType.cfpAAC:
                             ext = ext + ".mpg";
                             break;
-                        case AnalogType.CaptureFormatType.CAPFORM_WAVE:
+                        case AnalogType.CaptureFormatType.cfpWAVE:
                             ext = ext + ".wav";
                             break;
-                        case AnalogType.CaptureFormatType.CAPFORM_WMA:
+                        case AnalogType.CaptureFormatType.cfpWMA:
                             ext = ext + ".wma";
                             break;
                         default:
@@ -1608,13 +1605,13 @@ namespace VelneBex
                 string SourcePath = InitWindow.MainPanel.VideoFolder + "\\" + RecordingFileName;
                 switch (CaptureFormat)
                 {
-                    case AnalogType.CaptureFormatType.CAPFORM_AAC:
+                    case AnalogType.CaptureFormatType.cfpAAC:
                         SourcePath = SourcePath + ".mpg";
                         break;
-                    case AnalogType.CaptureFormatType.CAPFORM_WAVE:
+                    case AnalogType.CaptureFormatType.cfpWAVE:
                         SourcePath = SourcePath + ".wav";
                         break;
-                    case AnalogType.CaptureFormatType.CAPFORM_WMA:
+                    case AnalogType.CaptureFormatType.cfpWMA:
                         SourcePath = SourcePath + ".wma";
                         break;
                     default:
@@ -1657,7 +1654,7 @@ namespace VelneBex
             if (Flag != null)
             {
                 Flag.SetValue("FMCaptureFormat", 0);
-                CaptureFormat = AnalogType.CaptureFormatType.CAPFORM_WAVE;
+                CaptureFormat = AnalogType.CaptureFormatType.cfpWAVE;
                 Recording(0);
             }
         }
@@ -1667,7 +1664,7 @@ namespace VelneBex
             if (Flag != null)
             {
                 Flag.SetValue("FMCaptureFormat", 1);
-                CaptureFormat = AnalogType.CaptureFormatType.CAPFORM_WMA;
+                CaptureFormat = AnalogType.CaptureFormatType.cfpWMA;
                 Recording(0);
             }
         }
@@ -1677,7 +1674,7 @@ namespace VelneBex
             if (Flag != null)
             {
                 Flag.SetValue("FMCaptureFormat", 2);
-                CaptureFormat = AnalogType.CaptureFormatType.CAPFORM_AAC;
+                CaptureFormat = AnalogType.CaptureFormatType.cfpAAC;
                 Recording(0);
             }
         }

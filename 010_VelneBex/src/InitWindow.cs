@@ -7,9 +7,6 @@ namespace VelneBex
     using System.Windows;
     using System.Windows.Controls;
     using TalviVelUtility;
-    using TalviVel.Playback;
-    using TalviVel.Welredor;
-    using INIFile;
     using Microsoft.Win32;
     using System.Threading;
     using System.Management;

@@ -1,9 +1,6 @@
 using DirectShowLib;
 using KW.TVSDK.DigitalTV;
-using KW.TVSDK.DigitalTV.Scan;
-using KW.UpdateFW;
 using TalviVel;
-using TalviVel.INI;
 using TalviVelUtility;
 using System;
 using System.Threading;
@@ -482,7 +479,7 @@ namespace VelneBex
 			Action showProgress = null;
 			bool isLock = false;
 			// A static flag, shared by every instance of this form.
-			OEMSetupForm.isFinishThread = false;
+			this.isFinishThread = false;
 			// The loop runs once per entry of iAfreqtable, and scanch is a field, so it holds the
 			// next index when the loop ends. isScan is checked before each channel, so clearing it
 			// stops the scan after the channel being tuned now.
@@ -667,7 +664,7 @@ namespace VelneBex
 				this.btCountryBack.IsEnabled = true;
 				// The finish flag is set last, after the buttons are enabled again, so code
 				// waiting on it sees a usable form.
-				OEMSetupForm.isFinishThread = true;
+				this.isFinishThread = true;
 			}), DispatcherPriority.ApplicationIdle, new object[0]);
 		}
 		private void CheckA_timer_Tick(object sender, EventArgs e)

@@ -9,9 +9,6 @@ using System.Windows.Interop;
 using System.Windows.Media.Animation;
 using DirectShowLib;
 using DirectShowLib.Utils;
-using Talvivel.TVSDK.Playback;
-using Talvivel.TVSDK.DigitalTV.DVBT;
-using Talvivel.TVSDK.DigitalTV.ATSC;
 using Application = System.Windows.Forms.Application;
 namespace VelneBex
 {

@@ -9,7 +9,6 @@ using System.Diagnostics;
 using Microsoft.Win32;
 using TalviVel.GC;
 using TalviVel.GC.DigitalType;
-using KW.SDK.PBTV;
 using KW.TVSDK.AnalogTV;
 using ChannelConfig;
 using ALT = TalviVel.GC.ATSCType;
@@ -283,7 +282,7 @@ namespace VelneBex
                 // lock.
                 if (isLock || !InitWindow.MainPanel.CheckLock)
                 {
-                    pProgramInfo.Clear(); 
+                    tProgramInfo.Clear();
                     InitWindow.MainPanel.DeviceNow[SelectedDeviceIndex].ATSCForm[SelectedTunerIndex].atsctv.researchProgram(tProgramInfo);
                     for (int chInfoNum = 0; chInfoNum < tProgramInfo.Count; chInfoNum++)
                     {
@@ -374,11 +373,11 @@ namespace VelneBex
                             {
                                 if (iTfreqtable[scanch][2] == 0)
                                 {
-                                    tInfo.CHGroup = group.isAir;
+                                    tInfo.CHGroup = group.ATSC_VSB;
                                 }
                                 else
                                 {
-                                    tInfo.CHGroup = group.isCable;
+                                    tInfo.CHGroup = group.ATSC_QAM;
                                 }
                             }
                             tInfo.TotalAudioCount = tProgramInfo[chInfoNum].Audio.Count;
@@ -410,11 +409,11 @@ namespace VelneBex
                             try
                             {
 
-                                ChannelConfig.chConfig chConfig = new ChannelConfig.chConfig(System.Windows.Forms.Application.StartupPath);
+                                ChannelConfig.chConfig tConfig = new ChannelConfig.chConfig(System.Windows.Forms.Application.StartupPath);
                                 // Each channel is written to ATSC_temp.ini as soon as it is found.
                                 // A write failure is only logged, and the channel is still
                                 // counted.
-                                chConfig.setRecord(InitWindow.SettingFolder, @"\ChannelTable\ATSC_temp.ini", false, tInfo);
+                                tConfig.setRecord(InitWindow.SettingFolder, @"\ChannelTable\ATSC_temp.ini", false, tInfo);
                             }
                             catch (Exception e)
                             {

@@ -9,11 +9,7 @@ using System.IO;
 using System.Windows.Interop;
 using System.Management;
 
-using TVPanel;
 using ChannelConfig;
-using TalviVel.TVSDK;
-using TalviVel.GC.MainInterface;
-using TalviVel.GC.AdvMPUI;
 using TalviVel.GC.DigitalType;
 using System.Security.Principal;
 

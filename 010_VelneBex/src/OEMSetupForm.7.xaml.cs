@@ -96,15 +96,15 @@ namespace VelneBex
                                 // the last two branches behave the same.
                                 if (cbInputType.SelectedItem.ToString().Contains(TalviVelUtility.Utility.GetLanuageString("Cable", "Cable")))
                                 {
-                                    InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.Source_Tuner, TalviVel.GC.AnalogType.AnalogInputType.InputCableTV);
+                                    InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner, TalviVel.GC.AnalogType.AnalogInputType.aitCable);
                                 }
                                 else if (cbInputType.SelectedItem.ToString().Contains(TalviVelUtility.Utility.GetLanuageString("Antenna", "Antenna")))
                                 {
-                                    InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.Source_Tuner, TalviVel.GC.AnalogType.AnalogInputType.InputAntennaTV);
+                                    InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner, TalviVel.GC.AnalogType.AnalogInputType.aitAntenna);
                                 }
                                 else
                                 {
-                                    InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.Source_Tuner, TalviVel.GC.AnalogType.AnalogInputType.InputAntennaTV);
+                                    InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner, TalviVel.GC.AnalogType.AnalogInputType.aitAntenna);
                                 }
                                 // On E390 devices a registry flag under HKCU is set before
                                 // scanning. If the key does not exist, nothing is written and the

@@ -8,10 +8,7 @@ using TalviVel;
 using Microsoft.Win32;
 using System.IO;
 using TalviVelUtility;
-using KW.TVSDK.DigitalTV.DVBT;
-using KW.TVSDK.DigitalTV.ATSC;
 using System.Windows.Controls.Primitives;
-using PExpress;
 
 namespace VelneBex
 {
@@ -271,7 +268,7 @@ namespace VelneBex
                 cbSkipTestChannel.Visibility = System.Windows.Visibility.Hidden;
                 cbSkipScramble.Visibility = System.Windows.Visibility.Visible;
                 grDiseqclist.Visibility = System.Windows.Visibility.Visible;
-                RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+                regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                 if (regKey != null)
                 {
                     // The registry key is built by plain concatenation of device index, tuner

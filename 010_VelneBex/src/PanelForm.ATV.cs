@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using TalviVel.GC;
+using AnalogType = TalviVel.GC.AnalogType;
 using Microsoft.Win32;
 using System.Windows;
 using System.Drawing;
@@ -213,7 +214,7 @@ namespace VelneBex
                   }
                   // Quality is not read from the registry. It is always set to Better whenever the
                   // key exists.
-                  CaptureQuality = AnalogType.CaptureQuality.Better;
+                  CaptureQuality = AnalogType.CaptureQuality.cqHigher;
             }
               // The companion windows get the same device/tuner IDs whether or not the registry
               // key existed, so they read and write the same per-tuner settings.

@@ -1,7 +1,5 @@
 using KW.TVSDK.DigitalTV;
 using KW.TVSDK.AnalogTV;
-using KW.TVSDK.DigitalTV.ATSC;
-using KW.TVSDK.Playback;
 
 namespace VelneBex
 {

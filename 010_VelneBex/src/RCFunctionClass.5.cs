@@ -1,15 +1,9 @@
 using System.Windows.Forms;
-using SDK.DigtialTV.ATSC;
-using SDK.AnalogTV;
-using SDK.DigtialTV.DVBT;
-using SDK.BDA;
-using SDK.Playback;
 using System.Xml.Serialization;
 using DirectShowLib;
 using System.Management;
 using System.IO.Ports;
 using System.Net.Sockets;
-using KingNetWork;
 
 namespace VelneBex
 {

@@ -225,8 +225,8 @@ namespace VelneBex
 
                     Visible = true;
                     this.OSDForm.Visibility = System.Windows.Visibility.Visible;
-                    STVForm.EPGForm.Visibility = System.Windows.Visibility.Visible;
-                    STVForm.ScrollForm.Visibility = System.Windows.Visibility.Visible;
+                    this.EPGForm.Visibility = System.Windows.Visibility.Visible;
+                    this.ScrollForm.Visibility = System.Windows.Visibility.Visible;
                     this.CHListForm.Visibility = System.Windows.Visibility.Visible;
                     this.ChannelListWindow.Visibility = System.Windows.Visibility.Visible;
                     // Focus moves to this satellite tuner. All the other tuner kinds get -1, so

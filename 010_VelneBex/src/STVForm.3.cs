@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.Win32;
-using KW.Vcl.Playback;
-using DevInfo;
 using TalviVelUtility;
 using System.Windows;
-using KW.TVSDK.Includes;
 using System.Threading;
 using System.Windows.Media.Imaging;
-using KW.TVSDK.MediaBox;
 
 namespace VelneBex
 {
@@ -263,8 +259,8 @@ namespace VelneBex
 
         private void Signaltimer_Tick(object sender, EventArgs e)
         {
-            long Siglevel = 0;
-            long Sigquality = 0;
+            int Siglevel = 0;
+            int Sigquality = 0;
 
             if (satelliteTV == null)
                 return;

@@ -1,41 +1,7 @@
 using System.Collections.Generic;
-using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
-using System.Net.NetworkInformation;
-using System.Management;
-using System.Security.Cryptography;
 using System.Windows.Forms;
-using TiVMEPlayer;
-using KW.DeviceInfo;
-using DShowNET;
-using KW.TVSDK.AnalogTV;
-using KW.TVSDK.DigitalTV.DVBT;
-using KW.TVSDK.DigitalTV.DVBT2;
-using KW.TVSDK.DigitalTV.ATSC;
-using KW.TVSDK.MediaPlayer;
-using TalviVel.ScheduleRecording;
-using KW.SDK.Update;
-using KW.SDK.UpdateFW;
-using KW.SDK.XmlConfig;
-using KWEvent;
-using KWADTools;
-using TalviVel.DistributeFramework;
-using TalviVel.DistributeFramework.ChannelConfig;
-using TalviVel.GC.MheV3;
 using TalviVel.GC.DigitalType;
-using TalviVel.GC.CustomType;
-using Message;
-using MPEG_SI_Service;
-using CSMPEG_SI_Service.Tools;
-using CSMPEG_SI_Service.Tools.DVBTable;
-using CSMPEG_SI_Service.Tools.Enum;
-using CSMPEG_SI_Service.Tools.DVBTable.SDT;
-using System.Text.RegularExpressions;
 
-using Drawing = System.Drawing;
-using KW.TvConfig;
-using TVPanel.Menu.MenuCtl;
-using EPG_SI_Service;
 
 namespace VelneBex
 {

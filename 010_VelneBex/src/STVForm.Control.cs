@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using TalviVelUtility;
 using TalviVel.GC;
 using TalviVel.GC.DigitalType;
-using TalviVel.SDK.UpdateFW;
 using VelneBex.STV;
 
 namespace VelneBex
@@ -119,7 +118,7 @@ namespace VelneBex
                 multiVF = new VideoFormat[chCount];
                 for (int i = 0; i < chCount; i++)
                 {
-                    multiVF[i] = VideoFormat.VIDEOFORMAT_UNKNOW;
+                    multiVF[i] = VideoFormat.NONE;
                     multiVF[i] = (VideoFormat)sInfo[mvChannel[i]].VideoType;
                 }
 
@@ -454,7 +453,7 @@ namespace VelneBex
 
             for (int i = 0; i < iCount; i++)
             {
-                format[i] = VideoFormat.VIDEOFORMAT_UNKNOW;
+                format[i] = VideoFormat.NONE;
                 format[i] = (VideoFormat)sInfo[ChannelNow].VideoType;
             }
 

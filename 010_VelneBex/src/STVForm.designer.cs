@@ -1184,5 +1184,143 @@ namespace VelneBex
 
         #endregion
 
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Releases the designer's components (timers, context menus) with the form.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private System.Windows.Forms.Panel panelNorth;
+        private System.Windows.Forms.PictureBox borderN;
+        private System.Windows.Forms.PictureBox borderNW;
+        private System.Windows.Forms.PictureBox borderNE;
+        private System.Windows.Forms.PictureBox borderE;
+        private System.Windows.Forms.PictureBox borderW;
+        private System.Windows.Forms.Panel plTV;
+        private System.Windows.Forms.ContextMenuStrip cmsMain;
+        private System.Windows.Forms.ToolStripMenuItem msiTop;
+        private System.Windows.Forms.ToolStripMenuItem msiRatio;
+        private System.Windows.Forms.ToolStripMenuItem msiFree;
+        private System.Windows.Forms.ToolStripMenuItem msi43;
+        private System.Windows.Forms.ToolStripMenuItem msi169;
+        private System.Windows.Forms.ToolStripMenuItem msiBaseOnSource;
+        private System.Windows.Forms.ToolStripMenuItem msiApplytoAllChannel;
+        private System.Windows.Forms.ToolStripMenuItem msiSize;
+        private System.Windows.Forms.ToolStripMenuItem msiFullScreen;
+        private System.Windows.Forms.ToolStripMenuItem msiSizableScreen;
+        private System.Windows.Forms.ToolStripMenuItem msiWindowScreen;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator4;
+        private System.Windows.Forms.ToolStripMenuItem msiChannelListType;
+        private System.Windows.Forms.ToolStripMenuItem msiNormal;
+        private System.Windows.Forms.ToolStripMenuItem msiMyFavorite;
+        private System.Windows.Forms.ToolStripMenuItem msiVideo;
+        private System.Windows.Forms.ToolStripMenuItem msiRadio;
+        private System.Windows.Forms.ToolStripMenuItem msiNotScramble;
+        private System.Windows.Forms.ToolStripMenuItem msiNotScrambleVideo;
+        private System.Windows.Forms.ToolStripMenuItem msiChannelList;
+        private System.Windows.Forms.ToolStripMenuItem msiChannelPreview;
+        private System.Windows.Forms.ToolStripMenuItem msi3x3;
+        private System.Windows.Forms.ToolStripMenuItem msi4x4;
+        private System.Windows.Forms.ToolStripMenuItem msi5x5;
+        private System.Windows.Forms.ToolStripMenuItem msiLType;
+        private System.Windows.Forms.ToolStripMenuItem msiOType;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
+        private System.Windows.Forms.ToolStripMenuItem msiCapture;
+        private System.Windows.Forms.ToolStripMenuItem msiCaptureTS;
+        private System.Windows.Forms.ToolStripMenuItem msiCapturePS;
+        private System.Windows.Forms.ToolStripMenuItem msiTimeShifting;
+        private System.Windows.Forms.ToolStripMenuItem msiSnapshot;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
+        private System.Windows.Forms.ToolStripMenuItem msiMultiView;
+        private System.Windows.Forms.ToolStripMenuItem msiStartMV;
+        private System.Windows.Forms.ToolStripMenuItem msiStream;
+        private System.Windows.Forms.ToolStripMenuItem msiMV3;
+        private System.Windows.Forms.ToolStripMenuItem msiMV4;
+        private System.Windows.Forms.ToolStripMenuItem msiMV5;
+        private System.Windows.Forms.ToolStripMenuItem msiMV6;
+        private System.Windows.Forms.ToolStripMenuItem msiMV7;
+        private System.Windows.Forms.ToolStripMenuItem msiMV8;
+        private System.Windows.Forms.ToolStripMenuItem msiMV9;
+        private System.Windows.Forms.ToolStripMenuItem msiEPG;
+        private System.Windows.Forms.ToolStripMenuItem msiSap;
+        private System.Windows.Forms.ToolStripMenuItem msiTeletext;
+        private System.Windows.Forms.ToolStripMenuItem msiSubtitle;
+        private System.Windows.Forms.ToolStripMenuItem msiDigitalZoom;
+        private System.Windows.Forms.ToolStripMenuItem msiOriginalZoom;
+        private System.Windows.Forms.ToolStripMenuItem msi2Zoom;
+        private System.Windows.Forms.ToolStripMenuItem msi3Zoom;
+        private System.Windows.Forms.ToolStripMenuItem msi4Zoom;
+        private System.Windows.Forms.ToolStripMenuItem msiPIP;
+        private System.Windows.Forms.ToolStripMenuItem msiPOP;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
+        private System.Windows.Forms.ToolStripMenuItem msiAddtomyfavorite;
+        private System.Windows.Forms.ToolStripMenuItem msiChannelUp;
+        private System.Windows.Forms.ToolStripMenuItem msiChannelDown;
+        private System.Windows.Forms.ToolStripMenuItem msiChannelRecall;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator5;
+        private System.Windows.Forms.ToolStripMenuItem msiMute;
+        private System.Windows.Forms.ToolStripMenuItem msiVolumeUp;
+        private System.Windows.Forms.ToolStripMenuItem msiVolumeDown;
+        private System.Windows.Forms.ToolStripMenuItem msiHidePanel;
+        private System.Windows.Forms.ToolStripMenuItem msiGadgetMode;
+        private System.Windows.Forms.ToolStripMenuItem msiExit;
+        public System.Windows.Forms.Timer OSDtimer;
+        private System.Windows.Forms.Timer Signaltimer;
+        private System.Windows.Forms.Timer ChPreviewtimer;
+        private System.Windows.Forms.PictureBox pbTop;
+        private System.Windows.Forms.Timer tmCaptureTime;
+        private System.Windows.Forms.ContextMenuStrip cmsStopChannelPreview;
+        private System.Windows.Forms.ToolStripMenuItem msiStopChannelPreview;
+        private System.Windows.Forms.ContextMenuStrip cmsTimeShifting;
+        private System.Windows.Forms.ToolStripMenuItem msiPlayTS;
+        private System.Windows.Forms.ToolStripMenuItem msiPauseTS;
+        private System.Windows.Forms.ToolStripMenuItem msiForwardTS;
+        private System.Windows.Forms.ToolStripMenuItem msiBackwardTS;
+        private System.Windows.Forms.ToolStripMenuItem msiStopTS;
+        private System.Windows.Forms.ToolStripMenuItem msiSwitchToPreview;
+        private System.Windows.Forms.Panel plTimeShifting;
+        private System.Windows.Forms.Timer tmSwitchChannel;
+        private System.Windows.Forms.PictureBox borderSE;
+        private System.Windows.Forms.PictureBox borderSW;
+        private System.Windows.Forms.PictureBox borderS;
+        private System.Windows.Forms.Panel panelSouth;
+        private TransPanel TopPanel;
+        private System.Windows.Forms.Timer tmHideCursor;
+        private System.Windows.Forms.ContextMenuStrip cmsStopCapture;
+        private System.Windows.Forms.ToolStripMenuItem msiStopCapture;
+        private System.Windows.Forms.Timer tmRecordingTimeLimit;
+        private System.Windows.Forms.Timer tmFileSizeLimit;
+        private System.Windows.Forms.Timer tmCheckMouse;
+        private System.Windows.Forms.Timer tmSchedule;
+        private System.Windows.Forms.Timer tmShowEPG;
+        private System.Windows.Forms.Timer tmHideEPG;
+        private System.Windows.Forms.Timer tmWheel;
+        public System.Windows.Forms.Timer CHListTimer;
+        private System.Windows.Forms.ContextMenuStrip cmsGadget;
+        private System.Windows.Forms.ToolStripMenuItem msiOpacity;
+        private System.Windows.Forms.ToolStripMenuItem msiOpacity100;
+        private System.Windows.Forms.ToolStripMenuItem msiOpacity80;
+        private System.Windows.Forms.ToolStripMenuItem msiOpacity60;
+        private System.Windows.Forms.ToolStripMenuItem msiOpacity40;
+        private System.Windows.Forms.ToolStripMenuItem msiOpacity20;
+        private System.Windows.Forms.ToolStripMenuItem msiTopmost;
+        private System.Windows.Forms.ToolStripMenuItem msiNormalMode;
+        private System.Windows.Forms.ContextMenuStrip cmsStopMultiView;
+        private System.Windows.Forms.ToolStripMenuItem msiPOPMV;
+        private System.Windows.Forms.ToolStripMenuItem msiPIPMV;
+        private System.Windows.Forms.ToolStripMenuItem msiStopMV;
+        private System.Windows.Forms.ToolStripMenuItem msiMVCapture;
+        private System.Windows.Forms.ToolStripMenuItem msiMVCapture_TS;
+        private System.Windows.Forms.ToolStripMenuItem msiMVCapture_PS;
+        private System.Windows.Forms.Timer tmCheckCACIfile;
+
     }
 }

@@ -86,7 +86,7 @@ namespace VelneBex
             this.tmHideToolbar = new System.Windows.Forms.Timer(this.components);
             this.pbTop = new System.Windows.Forms.PictureBox();
             this.tmCaptureTime = new System.Windows.Forms.Timer(this.components);
-            this.TopPanel = new TVPanel.TransPanel();
+            this.TopPanel = new TransPanel();
             this.panelSouth.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.borderS)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.borderSW)).BeginInit();

@@ -1,15 +1,8 @@
 using System;
 using System.Windows.Forms;
-using KWDigitalTV.Channel;
-using KWUTILS;
-using KWDigitalTV.SatelliteTV;
 using System.Threading;
-using IStunerTVSDK.DigitalTV;
 using System.Xml.Serialization;
-using KWDigitalTV.Service;
-using DirectShowLib;
 using System.Drawing;
-using TVPanel;
 
 namespace VelneBex
 {

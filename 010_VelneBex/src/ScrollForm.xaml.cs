@@ -34,6 +34,7 @@ namespace VelneBex
         /// Sets the pause between passes, counted in whole seconds from StopInterval.
         /// </summary>
         public System.Windows.Threading.DispatcherTimer RestartTimer;
+        public int DeviceID = -1, AtunerID = -1;
 
         public ScrollForm()
         {
@@ -44,7 +45,7 @@ namespace VelneBex
             RegistryKey rkey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
             if (rkey != null)
             {
-                if (InitWindow.isTranspatent)
+                if (InitWindow.MainPanel.isTranspatent)
                 {
                     this.AllowsTransparency = true;
                     this.Background = System.Windows.Media.Brushes.Transparent;

@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
-using KW.TVSDK.DigitalTV.DVBT;
-using KW.TVSDK.DigitalTV.ATSC;
 using KW.TVSDK.AnalogTV;
-using KW.SDK.UpdateFW;
 using TalviVel;
 using ChannelConfig;
 using TalviVelUtility;
@@ -15,7 +12,6 @@ using System.Security.Cryptography;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Diagnostics;
-using DevInfo;
 using System.Management;
 using System.Windows.Threading;
 using System.Windows.Controls;

@@ -48,7 +48,7 @@ namespace VelneBex
         /// <summary>
         /// The analog channel table has a fixed size of 160 entries.
         /// </summary>
-        TalviVel.GC.AnalogType.ChannelConfig.AnalogCHInfo[] aInfo = new TalviVel.GC.AnalogType.ChannelConfig.AnalogCHInfo[160];
+        ChannelConfig.AnalogCHInfo[] aInfo = new ChannelConfig.AnalogCHInfo[160];
 
         List<int[]> iSfreqtable = new List<int[]>();
 
@@ -500,12 +500,12 @@ namespace VelneBex
                 {
                     string strvalue = Convert.ToString(inFile.GetStrValue("List", i.ToString(), "English"));
 
+                    cbMultiLanguage.Items.Add(strvalue);
+
                     if (strvalue == InitWindow.MainPanel.Language)
                     {
                         cbMultiLanguage.SelectedIndex = i - 1;
                     }
-
-                    cbMultiLanguage.Items.Add(strvalue);
                 }
                 nochange = false;
                 inFile.Dispose();

@@ -14,16 +14,7 @@ using Microsoft.Win32;
 using System.Windows.Threading;
 
 using TalviVelUtility;
-using KW.SDK.UpdateFW;
-using KW.SDK.UpdateFW.Downloader;
-using KW.TVSDK.DigitalTV.ATSC;
-using KW.TVSDK.DigitalTV.DVBT;
-using KW.TVSDK.Channels;
-using KW.TVSDK.AnalogTV.Tuners;
 using KW.TVSDK.AnalogTV;
-using KW.TVSDK.AnalogTV.Backends;
-using KW.TVSDK.DigitalTV.ATSC.Backends;
-using KW.TVSDK.DigitalTV.DVBT.Backends;
 
 namespace VelneBex
 {

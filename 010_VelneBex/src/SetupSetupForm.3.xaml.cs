@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using ChannelConfig;
 using TalviVel.GC.DigitalType;
 using TalviVel.GC.ATSCType;
-using TalviVel.MultiMedia;
 
 using Microsoft.Win32;
 

@@ -2,12 +2,8 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using KW.SDK.Utility;
 using System.IO;
-using KW.TVSDK.Playback;
 using KW.TVSDK.AnalogTV;
-using KW.TVSDK.DigitalTV.ATSC;
-using KW.TVSDK.DigitalTV.DVBT;
 using TalviVel.GC.AnalogType;
 using TalviVelUtility;
 using System.Windows.Forms;
@@ -70,7 +66,7 @@ namespace VelneBex
                                 aInfo[i].IsLock = false;
                                 aInfo[i].Standard = InitWindow.MainPanel.VideoStandard;
                                 aInfo[i].Frequency = iAfreqtable[i];
-                                aInfo[i].AudioMode = (int)AudioMode.Stereo;
+                                aInfo[i].AudioMode = (int)TVAudioMode.tvAudioStereo;
                             }
 
                             // The form's array is replaced only when it holds fewer than 160
@@ -160,11 +156,11 @@ namespace VelneBex
                             InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].Enabled = false;
                             InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].Mute((int)VideoMute.ON);
                             if (this.cbInputType.SelectedItem.ToString().Contains(TalviVelUtility.Utility.GetLanuageString(TalviVelUtility.Utility.AnalogInputString.CableValue.Key, TalviVelUtility.Utility.AnalogInputString.CableValue.Value)))
-                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(VideoSource.Connector_x1, AnalogInputType.Cable_Connector);
+                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(VideoSource.vidSrcTVTuner, AnalogInputType.aitCable);
                             else if (this.cbInputType.SelectedItem.ToString().Contains(TalviVelUtility.Utility.GetLanuageString(TalviVelUtility.Utility.AnalogInputString.AirValue.Key, TalviVelUtility.Utility.AnalogInputString.AirValue.Value)))
-                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(VideoSource.Connector_x1, AnalogInputType.Airlink_Connector);
+                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(VideoSource.vidSrcTVTuner, AnalogInputType.aitAntenna);
                             else
-                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(VideoSource.Connector_x1, AnalogInputType.Airlink_Connector);
+                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(VideoSource.vidSrcTVTuner, AnalogInputType.aitAntenna);
 
                             if (InitWindow.MainPanel.DeviceIs[cbDevice.SelectedIndex].E390)
                             {

@@ -4,7 +4,6 @@ namespace VelneBex
     using System.Windows;
     using System.Windows.Input;
 
-    using ProgramSetting;
     using System.IO;
     using TalviVel;
     using System.Management;

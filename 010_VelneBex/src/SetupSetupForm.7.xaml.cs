@@ -6,16 +6,7 @@ using System.Windows.Shapes;
 using System.Windows.Forms;
 
 using TalviVelUtility;
-using TiVme.Update;
-using KW.TVSDK.UI;
-using KW.TVSDK.Tuner;
 using KW.TVSDK.AnalogTV;
-using KW.TVSDK.AnalogTV.TunerCore;
-using KW.TVSDK.DigitalTV.ATSC;
-using KW.TVSDK.DigitalTV.DVBT;
-using KW.TVSDK.DigitalTV.Track;
-using KW.TVSDK.Playback;
-using KW.SDK.UpdateFW;
 
 using Rectangle = System.Drawing.Rectangle;
 using MessageBox = System.Windows.MessageBox;

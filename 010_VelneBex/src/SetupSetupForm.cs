@@ -5,8 +5,7 @@ using System.IO;
 using Microsoft.Win32;
 using System.Windows.Threading;
 using System.Timers;
-using TVPanel;
-using PanelForm;
+using static VelneBex.PanelForm;
 using TalviVelUtility;
 
 namespace VelneBex

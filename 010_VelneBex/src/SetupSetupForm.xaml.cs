@@ -1,20 +1,13 @@
 using System;
 using System.IO;
-using System.Management;
 using System.Windows;
-using System.Windows.Forms;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Threading;
-using Downloader;
-using INIFile;
-using KW.TVSDK.AnalogTV;
-using KW.TVSDK.DigitalTV;
-using KW.SDK.UpdateFW;
+using Microsoft.Win32;
 using ChannelConfig;
-using DeviceInfo;
-using KW.TVSDK.Playback.AnalogTV;
-using TiVme.AppFiles;
-using TVControl.Class;
-using Controls = System.Windows.Controls;
+using TalviVelUtility;
 
 namespace VelneBex
 {
@@ -24,7 +17,7 @@ namespace VelneBex
     public partial class SetupSetupForm : System.Windows.Window
     {
         #region Definitions
-        DispatcherTimer SleepTimer = new DispatcherTimer();
+        DispatcherTimer SleepTimer;
         DispatcherTimer CheckUpdateTimer = new DispatcherTimer();
 
         /// <summary>
@@ -78,482 +71,600 @@ namespace VelneBex
 
         #endregion
 
-        #region Controls
 
-        internal SetupSetupForm SetupPage;
-        internal Controls.Grid baseGrid;
-        internal Controls.StackPanel ItemPanel;
-        internal Controls.Button btSleep;
-        internal Controls.TextBlock tbSleep;
-        internal Controls.Button btAnalogSetting;
-        internal Controls.TextBlock tbAnalogSetting;
-        internal Controls.Button btMarquee;
-        internal Controls.TextBlock tbMarquee;
-        internal Controls.Button btUpdate;
-        internal Controls.TextBlock tbUpdate;
-        internal Controls.Button btSnapshot;
-        internal Controls.TextBlock tbSnapshot;
-        internal Controls.Button btScan;
-        internal Controls.TextBlock tbScan;
-        internal Controls.Button btUI;
-        internal Controls.TextBlock tbUI;
-        internal Controls.Button btOther;
-        internal Controls.TextBlock tbOther;
-        internal Controls.Button btMultiView;
-        internal Controls.TextBlock tbMultiView;
-        internal Controls.DockPanel ButtonPanel;
-        internal Controls.Button btApply;
-        internal Controls.Button btCancel;
-        internal Controls.Button btOK;
-        internal Controls.Grid SleepPanel;
-        internal Controls.Slider sliTime;
-        internal Controls.Label lbTime;
-        internal Controls.RadioButton rLogOff;
-        internal Controls.RadioButton rReboot;
-        internal Controls.RadioButton rShutdown;
-        internal Controls.Button btPower;
-        internal Controls.RadioButton rHibernate;
-        internal Controls.Button btCancelSleep;
-        internal Controls.Label lbMin;
-        internal Controls.RadioButton rCloseAP;
-        internal Controls.Grid MarqueePanel;
-        internal Controls.CheckBox cbRepeatCount;
-        internal Controls.Slider sliRepeatCount;
-        internal Controls.Label lbRepeatCountValue;
-        internal Controls.Slider sliDistance;
-        internal Controls.Label lbDistanceValue;
-        internal Controls.Slider sliMoveInterval;
-        internal Controls.Label lbMoveIntervalValue;
-        internal Controls.Label lbDistance;
-        internal Controls.Label lbMoveInterval;
-        internal Controls.Slider sliNextInterval;
-        internal Controls.Label lbNextIntervalValue;
-        internal Controls.Label lbNextInterval;
-        internal Controls.Label lbRepeatCountValueUnit;
-        internal Controls.Label lbDistanceValueUnit;
-        internal Controls.Label lbMoveIntervalValueUnit;
-        internal Controls.Label lbNextInteralValueUnit;
-        internal Controls.TextBox tbMarqueeContent;
-        internal Controls.Label lbMarqueeContent;
-        internal Controls.TextBox tbMarqueeTextFile;
-        internal Controls.Button btApplyText;
-        internal Controls.Button btSelectTextFile;
-        internal Controls.RadioButton rbInputText;
-        internal Controls.RadioButton rbSelectFile;
-        internal Controls.Button btStartMarquee;
-        internal Controls.Grid ATVPanel;
-        internal Controls.Label lbDenoiselevel;
-        internal Controls.Slider sliDenoise;
-        internal Controls.CheckBox cbAdvDenoise;
-        internal Controls.Label lbDenoiseValue;
-        internal Controls.ComboBox cbAnalogAudioOutput;
-        internal Controls.Label lbAnalogAudioOutput;
-        internal Controls.Grid OtherPanel;
-        internal Controls.ComboBox cbMultiLanguage;
-        internal Controls.Label lbMultiLnaguage;
-        internal Controls.CheckBox cbEnableDefaultSource;
-        internal Controls.TextBlock tbEnableDEfaultSource;
-        internal Controls.Button btRM;
-        internal Controls.Label lbBoss;
-        internal Controls.ComboBox cbFNkey;
-        internal Controls.Label lbMinKey;
-        internal Controls.Label lbMinAdd;
-        internal Controls.ComboBox cbMinAlphakey;
-        internal Controls.Label lbRestoreKey;
-        internal Controls.ComboBox cbRestoreAlphakey;
-        internal Controls.Label lbFNKey;
-        internal Controls.ComboBox cbTimeZone;
-        internal Controls.Label lbTimeZone;
-        internal Controls.Grid UpdatePanel;
-        internal Controls.CheckBox cbAutoUpdate;
-        internal Controls.Button btUpdateCheck;
-        internal Controls.Button btUpdateStart;
-        internal Controls.Button btUpdatePause;
-        internal Controls.Button btUpdateAbort;
-        internal Controls.Label lbStatus;
-        internal Controls.Label lbDownloaded;
-        internal Controls.Label lbStatusMsg;
-        internal Controls.Label lbDownloadedMsg;
-        internal Controls.ProgressBar pbUpdateState;
-        internal Controls.TextBox tbUpdateLog;
-        internal Controls.Grid SnapshotPanel;
-        internal Controls.Grid ScanPanel;
-        internal Controls.ComboBox cbDevice;
-        internal Controls.Label lbDevice;
-        internal Controls.Button btDevice;
-        internal Controls.ComboBox cbSource;
-        internal Controls.Label lbSource;
-        internal Controls.Button btSource;
-        internal Controls.Button btSourceBack;
-        internal Controls.ComboBox cbInputType;
-        internal Controls.Label lbInputType;
-        internal Controls.Button btInputType;
-        internal Controls.Button btInputTypeBack;
-        internal Controls.ComboBox cbCountry;
-        internal Controls.Label lbCountry;
-        internal Controls.Button btCountryBack;
-        internal Controls.Button btDefaultTable;
-        internal Controls.Button btScanNow;
-        internal Controls.Label lbChannelCount;
-        internal Controls.ProgressBar pbScan;
-        internal Controls.ComboBox cbSpacing;
-        internal Controls.TextBox tbScanResult;
-        internal Controls.Label lbScanTime;
-        internal Controls.CheckBox cb8VSB;
-        internal Controls.CheckBox cbQAMSTD;
-        internal Controls.CheckBox cbQAMHRC;
-        internal Controls.CheckBox cbQAMIRC;
-        internal Controls.Label lbAdvOption;
-        internal Controls.CheckBox cbCheckLock;
-        internal Controls.CheckBox cbAntenna;
-        internal Controls.CheckBox cbSkipTestChannel;
-        internal Controls.TextBox tbDebug;
-        internal Controls.CheckBox cbSkipScramble;
-        internal Controls.Grid grAV;
-        internal Controls.Label lbSVideoStandard;
-        internal Controls.ComboBox cbSVideoStandard;
-        internal Controls.Label lbCompositeStandard;
-        internal Controls.ComboBox cbCompositeStandard;
-        internal Controls.Label lbYpbprStandard;
-        internal Controls.ComboBox cbYpbprStandard;
-        internal Controls.ComboBox cbSymbolRate;
-        internal Controls.Label lbSymbolRate;
-        internal Controls.Grid grDiseqc;
-        internal Controls.Label lbSatelliteName;
-        internal Controls.ComboBox cbSatelliteName;
-        internal Controls.Label lbLowOscillator;
-        internal Controls.Label lbHighOscillator;
-        internal Controls.Label lbLNBSwitch;
-        internal Controls.Label lbMHZ1;
-        internal Controls.Label lbMHZ2;
-        internal Controls.Label lbMHZ3;
-        internal Controls.TextBox tbLowOscillator;
-        internal Controls.TextBox tbHighOscillator;
-        internal Controls.TextBox tbLNBSwitch;
-        internal Controls.Label lbSelectLNB;
-        internal Controls.ComboBox cbSelectLNB;
-        internal Controls.Button btDiseqcOK;
-        internal Controls.Button btDiseqcCancel;
-        internal Controls.Grid grDiseqclist;
-        internal Controls.ComboBox cbDiseqc;
-        internal Controls.Label lbDiseqcCount;
-        internal Controls.CheckBox cbFirstSatellite;
-        internal Controls.CheckBox cbSecondSatellite;
-        internal Controls.CheckBox cbThirdSatellite;
-        internal Controls.CheckBox cbFourthSatellite;
-        internal Controls.Button btFirstSatellite;
-        internal Controls.Button btSecondSatellite;
-        internal Controls.Button btThirdSatellite;
-        internal Controls.Button btFourthSatellite;
-        internal Controls.Grid UIPanel;
-        internal Controls.CheckBox cbTransparent;
-        internal Controls.ComboBox cbColor;
-        internal Controls.Label lbColor;
-        internal Controls.ComboBox cbBackgroundColor;
-        internal Controls.Label lbBackgroundColor;
-        internal Controls.Label lbBorderSize;
-        internal Controls.Slider sliBorderSize;
-        internal Controls.CheckBox cbBackground;
-        internal Controls.ComboBox cbChangeThtme;
-        internal Controls.Label lbChangeTheme;
-        internal Controls.TextBox tbBackgroundPath;
-        internal Controls.Button btBackground;
-        internal Controls.Label lbTransparentlevel;
-        internal Controls.Slider sliTransparentlevel;
-        internal Controls.Label lbPanelSize;
-        internal Controls.Slider sliPanelSize;
-        internal Controls.Grid MultiViewPanel;
-        internal Controls.ComboBox cbCountMV;
-        internal Controls.Label lbMultiView;
-        internal Controls.Label lbDefaultMVnumber;
-        internal Controls.Label lbModeMV;
-        internal Controls.RadioButton rbMVPOP;
-        internal Controls.RadioButton rbMVPIP;
-        internal Controls.Label lbTVWall;
-        internal Controls.Label lbModeTW;
-        internal Controls.RadioButton rbTWPOP;
-        internal Controls.RadioButton rbTWPIP;
-        internal Controls.ComboBox cbCountTW;
-        internal Controls.Label lbDefaultTWnumber;
+        #region Scan steps
 
-        #endregion
-
-        public SetupSetupForm()
+        /// <summary>
+        /// Device step -> source step: the device's sources are listed with the tuner index of
+        /// each entry in TunerIndex (the same list as the wizard's source step).
+        /// </summary>
+        private void btDevice_Click(object sender, RoutedEventArgs e)
         {
-            Title = Utils.GetText("Setup");
-            InitializeComponent();
-            // Channel information and the main menu are loaded after InitializeComponent because
-            // both need the XAML-created controls.
-            UpdateChannelInformation();
-            LoadMainMenu();
-            //make timer to delay CPU readschedule 
-            CheckUpdateTimer.Interval = new TimeSpan(0, 0, 1);
-            CheckUpdateTimer.Tick += OnTimer_CheckUpdate;
-            //0831 atsc SetupSource data
-            if (Global.inputType >= (int)Utils.InputType.ATSC || Global.inputType == (int)Utils.InputType.NTSC)
+            if (cbDevice.SelectedIndex == -1)
             {
-                Utils.GetChanData(Global.inputType);
-
-                UpdateAnalogSig();
-                UpdateDigitalSig();
+                return;
             }
-            else if (Global.inputType <= (int)Utils.InputType.DVBC)
-            {
-                Utils.GetChanData(Global.inputType);
-                UpdateDigitalSig();
+            SelectedDeviceIndex = cbDevice.SelectedIndex;
+            Wizard.GetSourceList(SelectedDeviceIndex, cbSource.Items, TunerIndex);
+            if (cbSource.Items.Count > 0)
+                cbSource.SelectedIndex = 0;
 
-            }
-            else if (Global.inputType == (int)Utils.InputType.Analog)
-            {
-                Utils.GetChanData(Global.inputType);
-                UpdateAnalogSig();
-
-            }
-            else
-            {
-                Utils.GetChanData(Global.inputType);
-                UpdateAnalogSig();
-            }
-
+            btDevice.Visibility = Visibility.Hidden;
+            lbDevice.Visibility = Visibility.Hidden;
+            cbDevice.Visibility = Visibility.Hidden;
+            btSource.Visibility = Visibility.Visible;
+            cbSource.Visibility = Visibility.Visible;
+            lbSource.Visibility = Visibility.Visible;
+            btSourceBack.Visibility = Visibility.Visible;
         }
 
-        #region Event Processing
-        private void SetupForm_Loaded(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// Source step -> input-type step (analog, ATSC), country step (digital, FM, DVB-C), DiSEqC
+        /// list (DVB-S) or the AV standards (capture device), as in OEMSetupForm.
+        /// </summary>
+        private void btSource_Click(object sender, RoutedEventArgs e)
         {
-            // The taskbar is hidden while this window is open and shown again in
-            // SetupSetupForm_Closed; the two calls must stay paired.
-            Win32.SetTaskbar(false);
-            btSleep.Focusable = true;
-            btSleep.Focus();
-            // Marks this window as the active screen for the rest of the program.
-            Global.MainActivity = Utils.GetActivityIndex(StatusCode.TVActivity.ACTIVITY_SetupSetupForm);
-
-        }
-        private void SetupSetupForm_Closed(object sender, EventArgs e)
-        {
-            Win32.SetTaskbar(true);
-            // Focus returns to the home window on close, and playback restarts only when a change
-            // made here set bNeedRestart.
-            Global.HomeAct.Activate();
-            if (bNeedRestart == true)
-                Home.Instance.StartTVPlaying();
-        }
-        private void OnTimer_Sleep(object sender, EventArgs e)
-        {
-            // The remaining time is read back from the label's text, so the label is the countdown
-            // state: the power action fires only when it shows exactly "0", and any other text,
-            // including an empty label, just advances the countdown.
-            switch (lbTime.Content.ToString())
+            if (cbSource.SelectedIndex == -1)
             {
-                case "0":
-                    // The timer is stopped before the power action runs so a later tick cannot
-                    // start the same action a second time while logoff, shutdown or the close is
-                    // still in progress.
-                    SleepTimer.Stop();
-                    // Only one action runs per expiry, picked by Global.SleepAndPower; a value
-                    // matching none of the five branches stops the timer and does nothing else.
-                    if (Global.SleepAndPower == (int)Utils.SleepAndPower.LogOff)
-                    {
-                        TVLogic.LogOffWindow();
-                    }
-                    else if (Global.SleepAndPower == (int)Utils.SleepAndPower.Shutdown)
-                    {
-                        TVLogic.ShutDownWindow();
-                    }
-                    else if (Global.SleepAndPower == (int)Utils.SleepAndPower.Reboot)
-                    {
-                        TVLogic.RestartWindow();
-                    }
-                    else if (Global.SleepAndPower == (int)Utils.SleepAndPower.Hibernate)
-                    {
-                        TVLogic.HibernateWindow();
-                    }
-                    else if (Global.SleepAndPower == (int)Utils.SleepAndPower.CloseAP)
-                    {
-                        TVLogic.TVClose();
-                    }
-                    break;
-                default:
-                    timetostring();
-                    break;
-            }
-        }
-
-        private void OnTimer_CheckUpdate(object sender, EventArgs e)
-        {
-            // The check is one-shot per tick: the timer is stopped first and restarted only while
-            // the agent still reports processing, so every other result ends the polling.
-            CheckUpdateTimer.Stop();
-            UpdateAgent update = UpdateAgent.Instance;
-
-            if (update == null)
-            {
-                lbDownloadedMsg.Content = "fail to load update agent";
                 return;
             }
 
-            // The download is marked unfinished at every poll so a completion that arrives later
-            // is noticed by OnDownloadCompleted or OnDownloadProgress.
-            bDownloadEnd = false;
-
-            switch (update.get_flag_checkprogram())
+            btSource.Visibility = Visibility.Hidden;
+            cbSource.Visibility = Visibility.Hidden;
+            lbSource.Visibility = Visibility.Hidden;
+            RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (regKey != null)
             {
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_PROCESSING:
-                    lbDownloadedMsg.Content = Utils.GetText("UPDATE_VERSION_CHK");
-                    // The first check waits one second after construction; while the agent is
-                    // still working, later checks poll every 500 ms until a final result arrives.
-                    CheckUpdateTimer.Interval = new TimeSpan(0, 0, 0, 0, 500);
-                    CheckUpdateTimer.Start();
-                    break;
-
-                // An already updated program shows the same message as a missing program file.
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_UPDATED:   //already updated
-                    lbDownloadedMsg.Content = Utils.GetText("UPDATE_PROGRAM_NO_FOUND");
-                    break;
-
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_NOT_FOUND: //no program file
-                    lbDownloadedMsg.Content = Utils.GetText("UPDATE_PROGRAM_NO_FOUND");
-                    break;
-
-                // A new version is not expected as the polling result here and is shown as an
-                // unknown status.
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_NEW:       // we should not reach this state
-                    lbDownloadedMsg.Content = "Unknown update status";
-                    break;
-
-
-                default:
-                    lbDownloadedMsg.Content = "Unknown update status";
-                    break;
+                InitWindow.MainPanel.CheckLock = Convert.ToBoolean(regKey.GetValue("CheckLock", true));
+                cbCheckLock.IsChecked = InitWindow.MainPanel.CheckLock;
             }
-        }
+            SelectedTunerIndex = TunerIndex[cbSource.SelectedIndex];
+            string source = cbSource.Items[cbSource.SelectedIndex].ToString();
 
-        void OnDownloadCompleted(object sender, string status)
-        {
-            // The end flag is set even while polling continues, so the next progress event can
-            // still finish the display if ends_update is skipped below.
-            bDownloadEnd = true;
-            btUpdateStart.Content = Utils.GetText("btOK");
-            // The final status is shown only when no version check is polling; otherwise the
-            // pending check would overwrite the message on its next tick.
-            if (CheckUpdateTimer.IsEnabled == false)
-                ends_update(0);
-        }
-
-        void OnDownloadProgress(object sender, double progress, int received, int total, object state)
-        {
-            pbUpdateState.Value = progress;
-            lbDownloadedMsg.Content =
-                String.Format("{0} / {1} B ({2}%)", received, total, progress);
-
-            // Once the download has ended, the bar and text are forced to 100% with received shown
-            // equal to total, whatever the progress event reported.
-            if (bDownloadEnd == true)
+            if (source.Contains(Utility.GetLanuageString("Analog", "Analog")))
             {
-                pbUpdateState.Value = 100;
+                cbInputType.Items.Clear();
+                cbInputType.Items.Add(Utility.GetLanuageString("Antenna", "Antenna"));
+                cbInputType.Items.Add(Utility.GetLanuageString("Cable", "Cable"));
+                cbInputType.SelectedIndex = 0;
+                cbSpacing.Visibility = Visibility.Hidden;
 
-                // Both places use argument {0}, so the line reads as total / total, for example
-                // "5000 / 5000 B (100%)".
-                lbDownloadedMsg.Content =
-                    String.Format("{0} / {0} B (100%)", total);
-                btUpdateStart.Content = Utils.GetText("btOK");
-                ends_update(0);
+                btInputType.Visibility = Visibility.Visible;
+                cbInputType.Visibility = Visibility.Visible;
+                lbInputType.Visibility = Visibility.Visible;
+                btInputTypeBack.Visibility = Visibility.Visible;
+                cbCheckLock.Visibility = Visibility.Hidden;
+                cbSkipTestChannel.Visibility = Visibility.Hidden;
+                cbSkipScramble.Visibility = Visibility.Hidden;
+            }
+            else if (source.Contains(Utility.GetLanuageString("Digital", "Digital")))
+            {
+                cbCountry.Items.Clear();
+                GetDigitalCountryList();
+                cbSpacing.Visibility = Visibility.Hidden;
+
+                cbCountry.Visibility = Visibility.Visible;
+                lbCountry.Visibility = Visibility.Visible;
+                btCountryBack.Visibility = Visibility.Visible;
+                cbCheckLock.Visibility = Visibility.Visible;
+                cbSkipTestChannel.Visibility = Visibility.Visible;
+                cbSkipScramble.Visibility = Visibility.Hidden;
+            }
+            else if (source.Contains(Utility.GetLanuageString("FM", "FM")))
+            {
+                cbCountry.Items.Clear();
+                GetFMCountryList();
+                cbSpacing.Visibility = Visibility.Visible;
+
+                cbCountry.Visibility = Visibility.Visible;
+                lbCountry.Visibility = Visibility.Visible;
+                btCountryBack.Visibility = Visibility.Visible;
+                cbCheckLock.Visibility = Visibility.Hidden;
+                cbSkipTestChannel.Visibility = Visibility.Hidden;
+                cbSkipScramble.Visibility = Visibility.Hidden;
+            }
+            else if (source.Contains(Utility.GetLanuageString("ATSC", "ATSC")))
+            {
+                // Not localized: the input-type text is also the ATSC channel-table folder name.
+                cbInputType.Items.Clear();
+                cbInputType.Items.Add("Antenna");
+                cbInputType.Items.Add("Cable");
+                cbInputType.Items.Add("South Korea");
+                cbInputType.Items.Add("Advance Option");
+                cbInputType.SelectedIndex = 0;
+                cbSpacing.Visibility = Visibility.Hidden;
+
+                btInputType.Visibility = Visibility.Visible;
+                cbInputType.Visibility = Visibility.Visible;
+                lbInputType.Visibility = Visibility.Visible;
+                btInputTypeBack.Visibility = Visibility.Visible;
+                cbCountry.Visibility = Visibility.Hidden;
+                cbCheckLock.Visibility = Visibility.Visible;
+                cbSkipTestChannel.Visibility = Visibility.Hidden;
+                cbSkipScramble.Visibility = Visibility.Visible;
+            }
+            else if (source.Contains(Utility.GetLanuageString("DVBC", "DVB-C")))
+            {
+                // DVB-C uses the analog country list.
+                cbCountry.Items.Clear();
+                GetAnalogCountryList();
+                cbSpacing.Visibility = Visibility.Hidden;
+
+                cbCountry.Visibility = Visibility.Visible;
+                lbCountry.Visibility = Visibility.Visible;
+                btCountryBack.Visibility = Visibility.Visible;
+                cbCheckLock.Visibility = Visibility.Visible;
+                cbSkipTestChannel.Visibility = Visibility.Hidden;
+                cbSkipScramble.Visibility = Visibility.Visible;
+                cbSymbolRate.Visibility = Visibility.Visible;
+                lbSymbolRate.Visibility = Visibility.Visible;
+            }
+            else if (source.Contains(Utility.GetLanuageString("DVBS", "DVB-S")))
+            {
+                cbSatelliteName.Items.Clear();
+                GetSatelliteList();
+                cbSpacing.Visibility = Visibility.Hidden;
+                btSourceBack.Visibility = Visibility.Hidden;
+                btScanNow.Visibility = Visibility.Visible;
+                btCountryBack.Visibility = Visibility.Visible;
+                cbCheckLock.Visibility = Visibility.Visible;
+                cbSkipTestChannel.Visibility = Visibility.Hidden;
+                cbSkipScramble.Visibility = Visibility.Visible;
+                grDiseqclist.Visibility = Visibility.Visible;
+                if (regKey != null)
+                {
+                    string prefix = SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString();
+                    cbDiseqc.SelectedIndex = Convert.ToInt32(regKey.GetValue(prefix + "DiseqcCount", 0));
+                    cbDiseqc_SelectionChanged(null, null);
+                    cbFirstSatellite.Content = "1: " + Convert.ToString(regKey.GetValue(prefix + "SatelliteName1", "------------- "));
+                    cbSecondSatellite.Content = "2: " + Convert.ToString(regKey.GetValue(prefix + "SatelliteName2", "------------- "));
+                    cbThirdSatellite.Content = "3: " + Convert.ToString(regKey.GetValue(prefix + "SatelliteName3", "------------- "));
+                    cbFourthSatellite.Content = "4: " + Convert.ToString(regKey.GetValue(prefix + "SatelliteName4", "------------- "));
+                }
+            }
+            else if (source.Contains(Utility.GetLanuageString("CaptureDevice", "Capture Device")))
+            {
+                // A capture device has no channels to scan: its step holds the AV standards.
+                grAV.Visibility = Visibility.Visible;
+                btInputTypeBack.Visibility = Visibility.Visible;
             }
         }
 
         /// <summary>
-        /// Maps an update result code to the status text; 0 is not a CHECK_PROGRAM_RESULT case here
-        /// and means the download finished and is ready to install. Any unlisted code gives
-        /// "Unknown status".
+        /// Input-type step -> country step (analog) or scan step (ATSC; "Advance Option" shows the
+        /// modulation choices), as in OEMSetupForm.
         /// </summary>
-        void ends_update(int updatedStatus)
+        private void btInputType_Click(object sender, RoutedEventArgs e)
         {
-            string errString = "Unknown status";
-            switch (updatedStatus)
+            if (cbInputType.SelectedIndex == -1)
             {
-                case 0:
-                    errString = "Ready to Update";
-                    break;
-
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_ERROR_FLD:
-                    errString = "대상 디렉토리 오류입니다. 시스템 관리자에게 문의 바랍니다.";
-                    break;
-
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_ERROR_ZIP:
-                    errString = "Downloaded File is corrupted";
-                    break;
-
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_ERROR_EXE:
-                    errString = "Cannot invoke the updater : UpdateMgr.exe";
-                    break;
-
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_NOT_READY:
-                    errString = "Updatable file has not been downloaded yet";
-                    break;
-
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_NEW:
-                    errString = "New Version available";
-                    break;
-
-                case (int)UpdateAgent.CHECK_PROGRAM_RESULT.CHECK_PROGRAM_NOT_FOUND:
-                    errString = "Update File Not Found";
-                    break;
-
-                default:
-                    errString = "Unknown status";
-                    break;
+                return;
             }
 
-            lbDownloadedMsg.Content = errString;
+            if (cbSource.Items[cbSource.SelectedIndex].ToString().Contains(Utility.GetLanuageString("Analog", "Analog")))
+            {
+                cbCountry.Items.Clear();
+                GetAnalogCountryList();
+
+                cbInputType.Visibility = Visibility.Hidden;
+                lbInputType.Visibility = Visibility.Hidden;
+                btInputType.Visibility = Visibility.Hidden;
+                cbCountry.Visibility = Visibility.Visible;
+                lbCountry.Visibility = Visibility.Visible;
+                btScanNow.Visibility = Visibility.Visible;
+                btCountryBack.Visibility = Visibility.Visible;
+                cbSkipTestChannel.Visibility = Visibility.Hidden;
+                cbSkipScramble.Visibility = Visibility.Hidden;
+            }
+            else if (cbSource.Items[cbSource.SelectedIndex].ToString().Contains(Utility.GetLanuageString("ATSC", "ATSC")))
+            {
+                btDefaultTable.Visibility = Visibility.Hidden;
+                cbSkipTestChannel.Visibility = Visibility.Hidden;
+                cbSkipScramble.Visibility = Visibility.Hidden;
+                cbInputType.Visibility = Visibility.Hidden;
+                lbInputType.Visibility = Visibility.Hidden;
+                btInputType.Visibility = Visibility.Hidden;
+                cbCountry.Visibility = Visibility.Hidden;
+                btScanNow.Visibility = Visibility.Visible;
+                btCountryBack.Visibility = Visibility.Visible;
+
+                // Index 3 is "Advance Option", added last in btSource_Click.
+                if (cbInputType.SelectedIndex == 3)
+                {
+                    cbCountry.Items.Clear();
+                    cbAntenna.Visibility = Visibility.Visible;
+                    cb8VSB.Visibility = Visibility.Visible;
+                    cbQAMSTD.Visibility = Visibility.Visible;
+                    cbQAMHRC.Visibility = Visibility.Visible;
+                    cbQAMIRC.Visibility = Visibility.Visible;
+                    lbAdvOption.Visibility = Visibility.Visible;
+                }
+                else
+                {
+                    lbCountry.Visibility = Visibility.Hidden;
+                }
+            }
         }
 
         /// <summary>
-        /// Stops the overall scan clock and every per-source scan and check timer so no tick from
-        /// an earlier scan can touch the scan controls after a reset. Timers that are not running
-        /// are left as they are.
+        /// The ATSC default table folder is named by the input-type text itself.
         /// </summary>
-        void ResetScanTimers()
+        private void cbInputType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (CountScanTime.IsEnabled)
-                CountScanTime.Stop();
+            if (cbSource.SelectedIndex != -1 && cbSource.Items[cbSource.SelectedIndex].ToString().Contains(Utility.GetLanuageString("ATSC", "ATSC")) && (cbInputType.SelectedValue != null))
+            {
+                if (File.Exists(System.Windows.Forms.Application.StartupPath + @"\ChannelTable\ATSC\" + cbInputType.SelectedValue.ToString() + @"\Default.tbl"))
+                {
+                    btDefaultTable.Visibility = Visibility.Visible;
+                }
+                else
+                {
+                    btDefaultTable.Visibility = Visibility.Hidden;
+                }
+            }
+        }
 
-            if (CScan_timer.IsEnabled)
-                CScan_timer.Stop();
+        private void cbCheckLock_Checked(object sender, RoutedEventArgs e)
+        {
+            Wizard.SaveCheckLock(true);
+        }
 
-            if (CheckC_timer.IsEnabled)
-                CheckC_timer.Stop();
+        private void cbCheckLock_Unchecked(object sender, RoutedEventArgs e)
+        {
+            Wizard.SaveCheckLock(false);
+        }
 
-            if (DScan_timer.IsEnabled)
-                DScan_timer.Stop();
+        private void cbCompositeStandard_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (myKey != null)
+            {
+                myKey.SetValue("CompositeStandard", cbCompositeStandard.SelectedIndex);
+                InitWindow.MainPanel.CompositeStandard = cbCompositeStandard.SelectedIndex;
+            }
+        }
 
-            if (CheckD_timer.IsEnabled)
-                CheckD_timer.Stop();
+        private void cbSVideoStandard_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (myKey != null)
+            {
+                myKey.SetValue("SVideoStandard", cbSVideoStandard.SelectedIndex);
+                InitWindow.MainPanel.SVideoStandard = cbSVideoStandard.SelectedIndex;
+            }
+        }
 
-            if (TScan_timer.IsEnabled)
-                TScan_timer.Stop();
+        private void cbYpbprStandard_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (myKey != null)
+            {
+                myKey.SetValue("YpbprStandard", cbYpbprStandard.SelectedIndex);
+                InitWindow.MainPanel.YpbprStandard = cbYpbprStandard.SelectedIndex;
+            }
+        }
 
-            if (CheckT_timer.IsEnabled)
-                CheckT_timer.Stop();
+        /// <summary>Oscillator and switch frequencies are whole MHz numbers (-1 = none).</summary>
+        private void tbLowOscillator_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            e.Handled = !Wizard.IsNumberKey(e.Key);
+        }
 
-            if (AScan_timer.IsEnabled)
-                AScan_timer.Stop();
+        private void tbHighOscillator_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            e.Handled = !Wizard.IsNumberKey(e.Key);
+        }
 
-            if (CheckA_timer.IsEnabled)
-                CheckA_timer.Stop();
+        private void tbLNBSwitch_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            e.Handled = !Wizard.IsNumberKey(e.Key);
+        }
 
-            if (FScan_timer.IsEnabled)
-                FScan_timer.Stop();
-
-            if (CheckF_timer.IsEnabled)
-                CheckF_timer.Stop();
-
-            if (SScan_timer.IsEnabled)
-                SScan_timer.Stop();
-
-            if (CheckS_timer.IsEnabled)
-                CheckS_timer.Stop();
+        /// <summary>Elapsed time of the analog scan (the other scans count from ScanTime).</summary>
+        private void CountScanTime_Tick(object sender, EventArgs e)
+        {
+            PassTime = PassTime.Add(new TimeSpan(0, 0, 1));
         }
 
         #endregion
+
+        #region UI page
+
+        /// <summary>
+        /// The panel reads "Transparent" when it starts; the level slider is only offered while
+        /// transparency is on.
+        /// </summary>
+        private void cbTransparent_Checked(object sender, RoutedEventArgs e)
+        {
+            SetTransparent(true);
+        }
+
+        private void cbTransparent_Unchecked(object sender, RoutedEventArgs e)
+        {
+            SetTransparent(false);
+        }
+
+        private void SetTransparent(bool value)
+        {
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("Transparent", value);
+                InitWindow.MainPanel.isTranspatent = value;
+            }
+            lbTransparentlevel.IsEnabled = value;
+            sliTransparentlevel.IsEnabled = value;
+        }
+
+        private void cbColor_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (cbColor.SelectedIndex == -1)
+                return;
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("PanelFontColor", cbColor.SelectedIndex);
+                InitWindow.MainPanel.FormColor = ((ComboBoxItem)cbColor.SelectedItem).Foreground;
+            }
+        }
+
+        /// <summary>The setup windows take MainPanel.BackgroundColor as their background.</summary>
+        private void cbBackgroundColor_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (cbBackgroundColor.SelectedIndex == -1)
+                return;
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("PanelColor", cbBackgroundColor.SelectedIndex);
+                InitWindow.MainPanel.BackgroundColor = ((ComboBoxItem)cbBackgroundColor.SelectedItem).Background;
+            }
+        }
+
+        /// <summary>Viewers opened from now on take MainPanel.BorderSize as their border width.</summary>
+        private void sliBorderSize_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            InitWindow.MainPanel.BorderSize = Convert.ToInt32(sliBorderSize.Value);
+        }
+
+        private void sliBorderSize_LostFocus(object sender, RoutedEventArgs e)
+        {
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("BorderSize", Convert.ToInt32(sliBorderSize.Value));
+            }
+        }
+
+        private void sliTransparentlevel_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (InitWindow.MainPanel.isTranspatent)
+                InitWindow.StartForm.Opacity = sliTransparentlevel.Value / 100;
+        }
+
+        private void sliTransparentlevel_LostMouseCapture(object sender, MouseEventArgs e)
+        {
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("TransparentLevel", Convert.ToInt32(sliTransparentlevel.Value));
+            }
+        }
+
+        private void sliPanelSize_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            InitWindow.StartForm.LayoutTransform = new ScaleTransform(sliPanelSize.Value, sliPanelSize.Value);
+        }
+
+        /// <summary>Stored with a '.' decimal point, as the constructor reads it back.</summary>
+        private void sliPanelSize_LostMouseCapture(object sender, MouseEventArgs e)
+        {
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("PanelSize", sliPanelSize.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
+        }
+
+        /// <summary>
+        /// The skin is the chosen folder under UI; the panel reads "UIFolder" when it starts and the
+        /// buttons load their pictures from InitWindow.UIFolder.
+        /// </summary>
+        private void cbChangeThtme_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (cbChangeThtme.SelectedIndex == -1)
+                return;
+            string folder = ((ComboBoxItem)cbChangeThtme.SelectedItem).Content.ToString() + "\\";
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("UIFolder", folder);
+                InitWindow.UIFolder = folder;
+                InitWindow.BackgroundSkin = folder + "\\Background.png";
+                InitWindow.FunctionPanelSkin = folder + "\\FunctionPanel.png";
+                if (cbBackground.IsChecked != true)
+                    SetPanelBackground(InitWindow.BackgroundSkin);
+            }
+        }
+
+        private void cbBackground_Checked(object sender, RoutedEventArgs e)
+        {
+            tbBackgroundPath.IsEnabled = true;
+            btBackground.IsEnabled = true;
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("CustomBackground", true);
+            }
+            if (File.Exists(tbBackgroundPath.Text))
+                SetPanelBackground(tbBackgroundPath.Text);
+        }
+
+        private void cbBackground_Unchecked(object sender, RoutedEventArgs e)
+        {
+            tbBackgroundPath.IsEnabled = false;
+            btBackground.IsEnabled = false;
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("CustomBackground", false);
+            }
+            SetPanelBackground(InitWindow.BackgroundSkin);
+        }
+
+        private void btBackground_Click(object sender, RoutedEventArgs e)
+        {
+            System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
+            openFileDialog.Filter = "Image files (*.png;*.jpg;*.bmp)|*.png;*.jpg;*.bmp";
+            openFileDialog.InitialDirectory = InitWindow.MainPanel.PictureFolder;
+            if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                tbBackgroundPath.Text = openFileDialog.FileName;
+                RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+                if (key != null)
+                {
+                    key.SetValue("CustomBackgroundPath", tbBackgroundPath.Text);
+                }
+                SetPanelBackground(tbBackgroundPath.Text);
+            }
+        }
+
+        private void SetPanelBackground(string file)
+        {
+            try
+            {
+                InitWindow.StartForm.imBackground.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(file, UriKind.Absolute));
+            }
+            catch (Exception ex)
+            {
+                InitWindow.MainPanel.WriteErrorMessage("Panel background error: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The language is kept as "Language" (Utility.GetLanguage reads it) and every panel
+        /// window takes its texts again. Changes made while the list is filled are not the user's.
+        /// </summary>
+        private void cbMultiLanguage_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (nochange || cbMultiLanguage.SelectedIndex == -1)
+                return;
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (key != null)
+            {
+                key.SetValue("Language", cbMultiLanguage.SelectedItem.ToString());
+                InitWindow.MainPanel.Language = cbMultiLanguage.SelectedItem.ToString();
+                InitWindow.StartForm.ResetLanguage();
+            }
+        }
+
+        #endregion
+
+        public void ResetLanguage()
+        {
+            Title = Utility.GetLanuageString("Setup", "Setup");
+            tbSleep.Text = Utility.GetLanuageString("SleepTimer", "Sleep Timer");
+            tbAnalogSetting.Text = Utility.GetLanuageString("AnalogSetting", "Analog Setting");
+            tbMarquee.Text = Utility.GetLanuageString("Marquee", "Marquee");
+            tbUpdate.Text = Utility.GetLanuageString("Update", "Update");
+            tbSnapshot.Text = Utility.GetLanuageString("Snapshot", "Snapshot");
+            tbScan.Text = Utility.GetLanuageString("Scan", "Scan");
+            tbUI.Text = Utility.GetLanuageString("UI", "UI");
+            tbOther.Text = Utility.GetLanuageString("Other", "Other");
+            tbMultiView.Text = Utility.GetLanuageString("MultiView", "Multi View");
+            btOK.Content = btDiseqcOK.Content = Utility.GetLanuageString("OK", "OK");
+            btCancel.Content = btDiseqcCancel.Content = Utility.GetLanuageString("Cancel", "Cancel");
+            btApply.Content = Utility.GetLanuageString("Apply", "Apply");
+
+            lbMin.Content = Utility.GetLanuageString("Minute", "Min(s)");
+            rLogOff.Content = Utility.GetLanuageString("LogOff", "Log Off");
+            rReboot.Content = Utility.GetLanuageString("Reboot", "Reboot");
+            rShutdown.Content = Utility.GetLanuageString("Shutdown", "Shut Down");
+            rHibernate.Content = Utility.GetLanuageString("Hibernate", "Hibernate");
+            rCloseAP.Content = Utility.GetLanuageString("CloseAP", "Close TiVme");
+            btPower.Content = Utility.GetLanuageString("Start", "Start");
+            btCancelSleep.Content = Utility.GetLanuageString("Cancel", "Cancel");
+
+            cbRepeatCount.Content = Utility.GetLanuageString("RepeatForever", "Repeat Forever");
+            lbRepeatCountValueUnit.Content = Utility.GetLanuageString("Times", "Time(s)");
+            lbDistance.Content = Utility.GetLanuageString("MarqueeDistance", "Move Distance");
+            lbDistanceValueUnit.Content = Utility.GetLanuageString("Pixel", "Pixel(s)");
+            lbMoveInterval.Content = Utility.GetLanuageString("MarqueeMoveInterval", "Move Interval");
+            lbMoveIntervalValueUnit.Content = Utility.GetLanuageString("MilliSecond", "ms");
+            lbNextInterval.Content = Utility.GetLanuageString("MarqueeNextInterval", "Next Interval");
+            lbNextInteralValueUnit.Content = Utility.GetLanuageString("Second", "Sec(s)");
+            lbMarqueeContent.Content = Utility.GetLanuageString("MarqueeContent", "Marquee Content");
+            rbInputText.Content = Utility.GetLanuageString("InputText", "Input Text");
+            rbSelectFile.Content = Utility.GetLanuageString("SelectTextFile", "Select Text File");
+            btApplyText.Content = Utility.GetLanuageString("Apply", "Apply");
+            btSelectTextFile.Content = Utility.GetLanuageString("Browse", "Browse");
+            btStartMarquee.Content = Utility.GetLanuageString("Start", "Start");
+
+            lbDenoiselevel.Content = Utility.GetLanuageString("DenoiseLevel", "Denoise Level");
+            cbAdvDenoise.Content = Utility.GetLanuageString("AdvDenoise", "Advanced Denoise");
+            lbAnalogAudioOutput.Content = Utility.GetLanuageString("AudioOutput", "Audio Output");
+
+            lbMultiLnaguage.Content = Utility.GetLanuageString("Language", "Language");
+            tbEnableDEfaultSource.Text = Utility.GetLanuageString("EnableDefaultSource", "Open the last source when the program starts");
+            lbBoss.Content = Utility.GetLanuageString("BossKey", "Boss Key");
+            btRM.Content = Utility.GetLanuageString("RemoteMapping", "Remote Mapping");
+            lbMinKey.Content = Utility.GetLanuageString("MinimizeKey", "Minimize");
+            lbRestoreKey.Content = Utility.GetLanuageString("RestoreKey", "Restore");
+            lbTimeZone.Content = Utility.GetLanuageString("TimeZone", "Time Zone");
+
+            cbAutoUpdate.Content = Utility.GetLanuageString("AutoUpdate", "Auto Update");
+            btUpdateCheck.Content = Utility.GetLanuageString("Check", "Check");
+            btUpdateStart.Content = Utility.GetLanuageString("Start", "Start");
+            btUpdatePause.Content = Utility.GetLanuageString("Pause", "Pause");
+            btUpdateAbort.Content = Utility.GetLanuageString("Abort", "Abort");
+            lbStatus.Content = Utility.GetLanuageString("Status", "Status");
+            lbDownloaded.Content = Utility.GetLanuageString("Downloaded", "Downloaded");
+
+            lbDevice.Content = Utility.GetLanuageString("Device", "Device");
+            lbSource.Content = Utility.GetLanuageString("Source", "Source");
+            lbInputType.Content = Utility.GetLanuageString("InputType", "Input Type");
+            lbCountry.Content = Utility.GetLanuageString("Country", "Country");
+            btDevice.Content = btSource.Content = btInputType.Content = Utility.GetLanuageString("Next", "Next");
+            btSourceBack.Content = btInputTypeBack.Content = btCountryBack.Content = Utility.GetLanuageString("Back", "Back");
+            btDefaultTable.Content = Utility.GetLanuageString("DefaultTable", "Default Table");
+            btScanNow.Content = Utility.GetLanuageString("Scan", "Scan");
+            lbSymbolRate.Content = Utility.GetLanuageString("SymbolRate", "Symbol Rate");
+            cbCheckLock.Content = Utility.GetLanuageString("CheckLock", "Check Lock");
+            cbSkipTestChannel.Content = Utility.GetLanuageString("SkipTestChannel", "Skip Test Channel");
+            cbSkipScramble.Content = Utility.GetLanuageString("SkipScramble", "Skip Scrambled Channel");
+            lbAdvOption.Content = Utility.GetLanuageString("AdvanceOption", "Advance Option");
+            cbAntenna.Content = Utility.GetLanuageString("Antenna", "Antenna");
+            cb8VSB.Content = "Cable 8VSB";
+            cbQAMSTD.Content = "QAM STD";
+            cbQAMHRC.Content = "QAM HRC";
+            cbQAMIRC.Content = "QAM IRC";
+            lbCompositeStandard.Content = Utility.GetLanuageString("CompositeStandard", "Composite Standard");
+            lbSVideoStandard.Content = Utility.GetLanuageString("SVideoStandard", "S-Video Standard");
+            lbYpbprStandard.Content = Utility.GetLanuageString("YpbprStandard", "YPbPr Standard");
+            lbDiseqcCount.Content = Utility.GetLanuageString("DiseqcCount", "Count of DiSEqC");
+            lbSatelliteName.Content = Utility.GetLanuageString("Satellite", "Satellite");
+            lbSelectLNB.Content = Utility.GetLanuageString("SelectLNB", "LNB Type");
+            lbLowOscillator.Content = Utility.GetLanuageString("LowOscillator", "Low Oscillator");
+            lbHighOscillator.Content = Utility.GetLanuageString("HighOscillator", "High Oscillator");
+            lbLNBSwitch.Content = Utility.GetLanuageString("LNBSwitch", "LNB Switch");
+            btFirstSatellite.Content = btSecondSatellite.Content = btThirdSatellite.Content = btFourthSatellite.Content = ">>";
+
+            cbTransparent.Content = Utility.GetLanuageString("Transparent", "Transparent");
+            lbColor.Content = Utility.GetLanuageString("FontColor", "Font Color");
+            lbBackgroundColor.Content = Utility.GetLanuageString("BackgroundColor", "Background Color");
+            lbBorderSize.Content = Utility.GetLanuageString("BorderSize", "Border Size");
+            lbTransparentlevel.Content = Utility.GetLanuageString("TransparentLevel", "Transparent Level");
+            lbChangeTheme.Content = Utility.GetLanuageString("ChangeTheme", "Skin");
+            cbBackground.Content = Utility.GetLanuageString("CustomBackground", "Custom Background");
+            lbPanelSize.Content = Utility.GetLanuageString("PanelSize", "Panel Size");
+
+            lbMultiView.Content = Utility.GetLanuageString("MultiView", "Multi View");
+            lbDefaultMVnumber.Content = Utility.GetLanuageString("DefaultMVNumber", "Count of views");
+            lbModeMV.Content = lbModeTW.Content = Utility.GetLanuageString("Mode", "Mode");
+            rbMVPOP.Content = rbTWPOP.Content = "POP";
+            rbMVPIP.Content = rbTWPIP.Content = "PIP";
+            lbTVWall.Content = Utility.GetLanuageString("TVWall", "TV Wall");
+            lbDefaultTWnumber.Content = Utility.GetLanuageString("DefaultTWNumber", "Count of views");
+        }
     }
 }

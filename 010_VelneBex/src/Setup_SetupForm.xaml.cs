@@ -10,12 +10,7 @@ namespace VelneBex
     using System.IO;
     using System.Windows.Controls.Primitives;
     using System.Windows.Threading;
-    using KW.SDK.UpdateFW;
-    using INIFile;
-    using KW.TVSDK.DigitalTV.ATSC;
-    using KW.TVSDK.DigitalTV.DVBT;
     using KW.TVSDK.AnalogTV;
-    using KW.SDK.UpdateFW.Model;
 
     /// <summary>
     /// Interaction logic for Setup_SetupForm.xaml

@@ -6,8 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using VelneBex;
-using INIFile;
 using ChannelConfig;
+using KW.TVSDK.DigitalTV;
 
 
 namespace VelneBex
@@ -260,36 +260,36 @@ namespace VelneBex
 					if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceFilter != string.Empty)
 					{
 						//Digital
-						if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)Source.DIGITAL)
+						if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)eDTV_SourceType.SRC_DVBT)
 						{
 							CreateDigitalButton( InitWindow.MainPanel.DevInformation[j].DevName+DevNumber+" - "+TalviVelUtility.Utility.GetLanuageString("Digital","Digital")+TunerNumber , SourceCount , j , i );
 							SourceCount++;
 						}
 						//DVBS
-						else if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)Source.DVBS)
+						else if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)eDTV_SourceType.SRC_DVBS)
 						{
 							CreateDVBSButton( InitWindow.MainPanel.DevInformation[j].DevName+DevNumber+" - "+TalviVelUtility.Utility.GetLanuageString("DVBS","DVB-S")+TunerNumber , SourceCount , j , i);
 							SourceCount++;
 						}
 						//ATSC
-						else if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)Source.ATSC)
+						else if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)eDTV_SourceType.SRC_ATSC)
 						{
 							CreateATSCButton( InitWindow.MainPanel.DevInformation[j].DevName+DevNumber+" - "+TalviVelUtility.Utility.GetLanuageString("ATSC","ATSC")+TunerNumber , SourceCount , j , i);
 							SourceCount++;
 						}
 						//DVBC
-						else if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)Source.DVBC)
+						else if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)eDTV_SourceType.SRC_DVBC)
 						{
 							CreateDVBCButton( InitWindow.MainPanel.DevInformation[j].DevName+DevNumber+" - "+TalviVelUtility.Utility.GetLanuageString("DVBC","DVB-C")+TunerNumber , SourceCount , j , i);
 							SourceCount++;
 						}
 						//ISDBT
-						else if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)Source.ISDBT)
+						else if(InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType == (int)eDTV_SourceType.SRC_ISDBT)
 						{
 							// ISDB-T is converted to the generic digital type in the shared device
 							// information and flagged is1Seq before its button is built. Later
 							// code sees DIGITAL and never ISDBT for this entry.
-							InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType = (int)Source.DIGITAL ;
+							InitWindow.MainPanel.DevInformation[j].DigitalInfo[i].SourceType = (int)eDTV_SourceType.SRC_DVBT ;
 							InitWindow.MainPanel.DeviceIs[j].is1Seq = true;
 							CreateDigitalButton( InitWindow.MainPanel.DevInformation[j].DevName+DevNumber+" - "+TalviVelUtility.Utility.GetLanuageString("Digital","Digital")+TunerNumber , SourceCount , j , i );
 							SourceCount++;

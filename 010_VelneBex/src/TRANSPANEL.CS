@@ -1,15 +1,17 @@
 using WindowsFormsApplication1;
-using VelneBex;
 using System.Windows.Forms;
 using System.Windows;
 
-internal class TransPanel : DrawingArea
+namespace VelneBex
 {
-    protected override void OnDraw()
+    internal class TransPanel : DrawingArea
     {
-    }
+        protected override void OnDraw()
+        {
+        }
 
-    public TransPanel()
-    {
+        public TransPanel()
+        {
+        }
     }
 }

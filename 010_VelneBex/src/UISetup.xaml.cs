@@ -5,12 +5,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using PanelIO;
-using TVPanel;
-using TVPanelAnalog;
 using TalviVel.GC.AnalogType;
 using TalviVelUtility;
-using KWSkins;
 using Registry = Microsoft.Win32.Registry;
 using RegistryKey = Microsoft.Win32.RegistryKey;
 
@@ -85,6 +81,8 @@ namespace VelneBex
             
             // Font sizes are set in code, so they override the sizes from the markup.
             ChangeFontSize();
+            SetAllColorEnable();
+            SetHWCheckBoxStatus();
 
             // In game mode there is no "apply to all" button.
             if (InitWindow.MainPanel.isGameMode)

@@ -15,7 +15,6 @@ namespace VelneBex
     using System.Windows.Markup;
     using System.Windows.Media.Animation;
     using System.Windows.Threading;
-    using TVInterFace;
 
     public partial class Wizard : Window, IComponentConnector
     {
@@ -245,7 +244,7 @@ namespace VelneBex
                 // locked or not.
                 if (isLock || !InitWindow.MainPanel.CheckLock)
                 {
-                    this.pProgramInfo.Clear();
+                    this.tProgramInfo.Clear();
                     InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].ATSCForm[this.SelectedTunerIndex].atsctv.researchProgram(this.tProgramInfo);
                     for (int i = 0; i < this.tProgramInfo.Count; i++)
                     {
@@ -334,11 +333,11 @@ namespace VelneBex
                         {
                             if (this.iTfreqtable[this.scanch][2] == 0)
                             {
-                                tInfo.CHGroup = group.air;
+                                tInfo.CHGroup = group.ATSC_VSB;
                             }
                             else
                             {
-                                tInfo.CHGroup = group.cable;
+                                tInfo.CHGroup = group.ATSC_QAM;
                             }
                         }
                         tInfo.TotalAudioCount = this.tProgramInfo[i].Audio.Count;

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Microsoft.Win32;
 
-using TalviVelSetting;
 using TalviVelUtility;
 
 namespace VelneBex

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using ChannelConfig;
 using System.Windows.Threading;
-using ShareVideoInfo;
 
 namespace VelneBex
 {

@@ -3,8 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
 
-using TalviVel.GC;
 using System.Windows.Controls.Primitives;
+using TalviVelUtility;
+using AnalogType = TalviVel.GC.AnalogType;
+using DigitalType = TalviVel.GC.DigitalType;
+using ATSCType = TalviVel.GC.ATSCType;
 
 namespace VelneBex
 {
@@ -42,7 +45,7 @@ namespace VelneBex
 
                     // EVR is the starting value in case getVRType leaves the ref argument
                     // unchanged. In that case the EVR case of the switch is taken.
-                    AnalogType.VideoRenderType videorenderertype = AnalogType.VideoRenderType.EVR;
+                    AnalogType.VideoRenderType videorenderertype = AnalogType.VideoRenderType.vrtEVR;
                     // Get current renderer
                     InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.getVRType(ref videorenderertype);
 
@@ -55,40 +58,40 @@ namespace VelneBex
                     // renderer. Picking the renderer already in use falls through with no call.
                     switch (videorenderertype)
                     {
-                        case AnalogType.VideoRenderType.VMR9:
+                        case AnalogType.VideoRenderType.vrtVMR9:
                             if (cbVMRType.SelectedIndex == 0)
                             {
                                 // Change renderer from VMR9 to EVR
-                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.EVR);
+                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.vrtEVR);
                             }
                             else if (cbVMRType.SelectedIndex == 1)
                             {
                                 // Change renderer from VMR9 to NVR
-                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.SYNCNVR);
+                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.vrtOverlay);
                             }
                             break;
-                        case AnalogType.VideoRenderType.EVR:
+                        case AnalogType.VideoRenderType.vrtEVR:
                             if (cbVMRType.SelectedIndex == 1)
                             {
                                 // Change renderer from EVR to NVR
-                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.SYNCNVR);
+                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.vrtOverlay);
                             }
                             else if (cbVMRType.SelectedIndex == 2)
                             {
                                 // Change renderer from EVR to VMR9
-                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.VMR9);
+                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.vrtVMR9);
                             }
                             break;
-                        case AnalogType.VideoRenderType.SYNCNVR:
+                        case AnalogType.VideoRenderType.vrtOverlay:
                             if (cbVMRType.SelectedIndex == 0)
                             {
                                 // Change renderer from NVR to EVR
-                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.EVR);
+                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.vrtEVR);
                             }
                             else if (cbVMRType.SelectedIndex == 2)
                             {
                                 // Change renderer from NVR to VMR9
-                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.VMR9);
+                                InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].analogTV.setVRType(AnalogType.VideoRenderType.vrtVMR9);
                             }
                             break;
                     }
@@ -109,7 +112,7 @@ namespace VelneBex
                         AnalogType.VideoRenderType videorenderertype;
                         videorenderertype = new AnalogType.VideoRenderType();
                         // EVR is the fallback if getVRType does not write the ref argument.
-                        videorenderertype = AnalogType.VideoRenderType.EVR;
+                        videorenderertype = AnalogType.VideoRenderType.vrtEVR;
                         // Get current renderer
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.getVRType(ref videorenderertype);
 
@@ -118,40 +121,40 @@ namespace VelneBex
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].WindowState = System.Windows.Forms.FormWindowState.Minimized;
                         switch (videorenderertype)
                         {
-                            case AnalogType.VideoRenderType.VMR9:
+                            case AnalogType.VideoRenderType.vrtVMR9:
                                 if (cbVMRType.SelectedIndex == 0)
                                 {
                                     // Change renderer from VMR9 to EVR
-                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.EVR);
+                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.vrtEVR);
                                 }
                                 else if (cbVMRType.SelectedIndex == 1)
                                 {
                                     // Change renderer from VMR9 to NVR
-                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.SYNCNVR);
+                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.vrtOverlay);
                                 }
                                 break;
-                            case AnalogType.VideoRenderType.EVR:
+                            case AnalogType.VideoRenderType.vrtEVR:
                                 if (cbVMRType.SelectedIndex == 1)
                                 {
                                     // Change renderer from EVR to NVR
-                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.SYNCNVR);
+                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.vrtOverlay);
                                 }
                                 else if (cbVMRType.SelectedIndex == 2)
                                 {
                                     // Change renderer from EVR to VMR9
-                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.VMR9);
+                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.vrtVMR9);
                                 }
                                 break;
-                            case AnalogType.VideoRenderType.SYNCNVR:
+                            case AnalogType.VideoRenderType.vrtOverlay:
                                 if (cbVMRType.SelectedIndex == 0)
                                 {
                                     // Change renderer from NVR to EVR
-                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.EVR);
+                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.vrtEVR);
                                 }
                                 else if (cbVMRType.SelectedIndex == 2)
                                 {
                                     // Change renderer from NVR to VMR9
-                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.VMR9);
+                                    InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].capTV.setVRType(AnalogType.VideoRenderType.vrtVMR9);
                                 }
                                 break;
                         }
@@ -640,6 +643,152 @@ namespace VelneBex
                     InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].WindowState = System.Windows.Forms.FormWindowState.Normal;
                 }
             }
+        }
+
+
+        /// <summary>
+        /// Picture presets of the display-mode list (cbDModeType 0 to 3), one value per slider in
+        /// slider order. Index 4, the user mode, reads the channel's own U* values instead.
+        /// </summary>
+        static readonly int[][] PresetModes = new int[][]
+        {
+            new int[] { 0, 0, 0, 0, 0 },
+            new int[] { 50, 0, 0, 50, 50 },
+            new int[] { 100, 0, 0, 100, 100 },
+            new int[] { -50, 0, 0, -50, -50 }
+        };
+
+        public void SetDefaultMode()
+        {
+            SetPresetMode(0, Utility.GetLanuageString("DefaultMode", "Default Mode"));
+        }
+
+        public void SetMode1()
+        {
+            SetPresetMode(1, Utility.GetLanuageString("Mode1", "Mode 1"));
+        }
+
+        public void SetMode2()
+        {
+            SetPresetMode(2, Utility.GetLanuageString("Mode2", "Mode 2"));
+        }
+
+        public void SetMode3()
+        {
+            SetPresetMode(3, Utility.GetLanuageString("Mode3", "Mode 3"));
+        }
+
+        /// <summary>
+        /// Like SetUserMode: loads the preset into the sliders, shows its name on the focused source
+        /// and pushes all five sliders to it.
+        /// </summary>
+        private void SetPresetMode(int mode, string name)
+        {
+            if (InitWindow.MainPanel.FocusDeviceID == -1)
+                return;
+            sliColor1.Value = PresetModes[mode][0];
+            sliColor2.Value = PresetModes[mode][1];
+            sliColor3.Value = PresetModes[mode][2];
+            sliColor4.Value = PresetModes[mode][3];
+            sliColor5.Value = PresetModes[mode][4];
+            PanelForm.DeviceForms now = InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID];
+            if (InitWindow.MainPanel.FocusAtunerID != -1)
+                now.ATVForm[InitWindow.MainPanel.FocusAtunerID].ShowOSD(name);
+            else if (InitWindow.MainPanel.FocusCaptureID != -1)
+                now.CaptureTVForm[InitWindow.MainPanel.FocusCaptureID].ShowOSD(name);
+            else if (InitWindow.MainPanel.FocusDtunerID != -1)
+                now.DTVForm[InitWindow.MainPanel.FocusDtunerID].ShowOSD(name);
+            else if (InitWindow.MainPanel.FocusTtunerID != -1)
+                now.ATSCForm[InitWindow.MainPanel.FocusTtunerID].ShowOSD(name);
+            else if (InitWindow.MainPanel.FocusCtunerID != -1)
+                now.CTVForm[InitWindow.MainPanel.FocusCtunerID].ShowOSD(name);
+            else if (InitWindow.MainPanel.FocusStunerID != -1)
+                now.STVForm[InitWindow.MainPanel.FocusStunerID].ShowOSD(name);
+            ApplyAllColorSetting();
+        }
+
+        /// <summary>
+        /// Copies the five slider values into every channel of the focused tuner, in the same
+        /// slider-to-field pairing as VideoSetupForm_Deactivated, and saves the whole list once.
+        /// </summary>
+        private void btApplyToAll_Click(object sender, RoutedEventArgs e)
+        {
+            if (InitWindow.MainPanel.FocusDeviceID == -1)
+                return;
+            int c1 = System.Convert.ToInt32(sliColor1.Value), c2 = System.Convert.ToInt32(sliColor2.Value), c3 = System.Convert.ToInt32(sliColor3.Value);
+            int c4 = System.Convert.ToInt32(sliColor4.Value), c5 = System.Convert.ToInt32(sliColor5.Value);
+            PanelForm.DeviceForms now = InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID];
+            if (InitWindow.MainPanel.FocusAtunerID != -1)
+            {
+                ATVForm f = now.ATVForm[InitWindow.MainPanel.FocusAtunerID];
+                for (int i = 0; i < f.aInfo.Length; i++)
+                {
+                    f.aInfo[i].VideoBrightness = c1; f.aInfo[i].VideoContrast = c2; f.aInfo[i].VideoHue = c3;
+                    f.aInfo[i].VideoSaturation = c4; f.aInfo[i].VideoSharpness = c5;
+                }
+                f.SaveAllSettingToFile();
+            }
+            else if (InitWindow.MainPanel.FocusDtunerID != -1)
+            {
+                DTVForm f = now.DTVForm[InitWindow.MainPanel.FocusDtunerID];
+                for (int i = 0; i < f.dInfo.Length; i++)
+                {
+                    f.dInfo[i].VideoBrightness = c1; f.dInfo[i].VideoHueCb = c2; f.dInfo[i].VideoHueCr = c3;
+                    f.dInfo[i].VideoContrast = c4; f.dInfo[i].VideoSaturation = c5;
+                }
+                f.SaveAllSettingToFile();
+            }
+            else if (InitWindow.MainPanel.FocusTtunerID != -1)
+            {
+                ZALRIMEXForm f = now.ATSCForm[InitWindow.MainPanel.FocusTtunerID];
+                for (int i = 0; i < f.tInfo.Length; i++)
+                {
+                    f.tInfo[i].VideoBrightness = c1; f.tInfo[i].VideoHueCb = c2; f.tInfo[i].VideoHueCr = c3;
+                    f.tInfo[i].VideoContrast = c4; f.tInfo[i].VideoSaturation = c5;
+                }
+                f.SaveAllSettingToFile();
+            }
+            else if (InitWindow.MainPanel.FocusCtunerID != -1)
+            {
+                CTVForm f = now.CTVForm[InitWindow.MainPanel.FocusCtunerID];
+                for (int i = 0; i < f.cInfo.Length; i++)
+                {
+                    f.cInfo[i].VideoBrightness = c1; f.cInfo[i].VideoHueCb = c2; f.cInfo[i].VideoHueCr = c3;
+                    f.cInfo[i].VideoContrast = c4; f.cInfo[i].VideoSaturation = c5;
+                }
+                f.SaveAllSettingToFile();
+            }
+            else if (InitWindow.MainPanel.FocusStunerID != -1)
+            {
+                STVForm f = now.STVForm[InitWindow.MainPanel.FocusStunerID];
+                for (int i = 0; i < f.sInfo.Length; i++)
+                {
+                    f.sInfo[i].VideoBrightness = c1; f.sInfo[i].VideoHueCb = c2; f.sInfo[i].VideoHueCr = c3;
+                    f.sInfo[i].VideoContrast = c4; f.sInfo[i].VideoSaturation = c5;
+                }
+                f.SaveAllSettingToFile();
+            }
+        }
+
+        public void ResetLanguage()
+        {
+            lbDMType.Content = Utility.GetLanuageString("DisplayMode", "Display Mode");
+            ((ComboBoxItem)cbDModeType.Items[0]).Content = Utility.GetLanuageString("DefaultMode", "Default Mode");
+            ((ComboBoxItem)cbDModeType.Items[1]).Content = Utility.GetLanuageString("Mode1", "Mode 1");
+            ((ComboBoxItem)cbDModeType.Items[2]).Content = Utility.GetLanuageString("Mode2", "Mode 2");
+            ((ComboBoxItem)cbDModeType.Items[3]).Content = Utility.GetLanuageString("Mode3", "Mode 3");
+            ((ComboBoxItem)cbDModeType.Items[4]).Content = Utility.GetLanuageString("UserMode", "User Mode");
+            lbColor1.Content = Utility.GetLanuageString("AColor1", "Brightness");
+            lbColor2.Content = Utility.GetLanuageString("AColor2", "Contrast");
+            lbColor3.Content = Utility.GetLanuageString("AColor3", "Hue");
+            lbColor4.Content = Utility.GetLanuageString("AColor4", "Saturation");
+            lbColor5.Content = Utility.GetLanuageString("AColor5", "Sharpness");
+            tbApplyToAll.Text = Utility.GetLanuageString("ApplyToAll", "Apply To All Channel");
+            lbVMRType.Content = Utility.GetLanuageString("VideoRenderer", "Video Renderer");
+            HWCheckBox.Content = Utility.GetLanuageString("HardwareAcceleration", "Hardware Acceleration");
+            lbPreviewSize.Content = Utility.GetLanuageString("PreviewSize", "Preview Size");
+            lbTVPosition.Content = Utility.GetLanuageString("TVPosition", "TV Position");
+            btRestTVPosition.Content = Utility.GetLanuageString("Reset", "Reset");
         }
 
         #endregion Event Handler

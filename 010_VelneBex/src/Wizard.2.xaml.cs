@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using TalviVelUtility;
-using KW.TVSDK.DigitalTV.ATSC;
-using KW.SDK.UpdateFW;
 using DirectShowLib;
 using DirectShowLib.Utils;
 using Application = System.Windows.Forms.Application;

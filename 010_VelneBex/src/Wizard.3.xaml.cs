@@ -8,21 +8,15 @@ using System.Windows.Threading;
 
 
 using Microsoft.Win32;     //add for reg
-using KWBDAAPI;
 using DirectShowLib;
 using System.Windows.Interop;
 using System.Diagnostics;
-using KWAPI;
-using KW.Config;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using DeviceInfo;
 using System.Windows.Threading;
 using ChannelConfig;
 using KW.TVSDK.AnalogTV;
-using KW.TVSDK.DigitalTV.DVBT;
-using KW.TVSDK.DigitalTV.ATSC;
-using KW.SDK.UpdateFW;
 using TalviVel;
 using TalviVelUtility;
 
@@ -567,7 +561,7 @@ namespace VelneBex
                 if (iAfreqtable[scanch] != 0)
                 {
                     InitWindow.MainPanel.DeviceNow[SelectedDeviceIndex].ATVForm[SelectedTunerIndex].analogTV.setFrequency(iAfreqtable[scanch]);
-                    InitWindow.MainPanel.DeviceNow[SelectedDeviceIndex].ATVForm[SelectedTunerIndex].analogTV.getIsLocked(out  isLock);
+                    InitWindow.MainPanel.DeviceNow[SelectedDeviceIndex].ATVForm[SelectedTunerIndex].analogTV.getIsLocked(ref isLock);
 
                     aInfo[scanch].IndexNum = scanch;
                     aInfo[scanch].CHName = "CH "+(scanch+1);

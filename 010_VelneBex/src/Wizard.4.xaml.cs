@@ -498,7 +498,7 @@ namespace VelneBex
 				{
 					// For country code 81, SwitchChannel may rewrite Digital.ini, so the table is
 					// read again afterwards.
-					SwitchChannel(pInfo);
+					SwitchChannel(pInfo, iDfreqtableNumber, iDfreqoneseqCount, iDfreqfullseqCount);
 					audioPIDConfig.getRecordbyFilename(InitWindow.SettingFolder, @"\ChannelTable\Digital.ini", ref pInfo);
 				}
 				InitWindow.MainPanel.DeviceNow[SelectedDeviceIndex].DTVForm[SelectedTunerIndex].ChannelNow = -1;

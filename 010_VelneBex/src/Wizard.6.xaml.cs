@@ -10,7 +10,6 @@ using TalviVelUtility;
 using TalviVel.GC;
 using ChannelConfig;
 using VelneBex;
-using TiVme.Utility;
 
 namespace VelneBex
 {
@@ -95,15 +94,15 @@ namespace VelneBex
                             InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].Mute(1);
                             if (cbInputType.SelectedItem.ToString().Contains(TalviVelUtility.Utility.GetLanuageString("Cable", "Cable")))
                             {
-                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.VIPTuner, TalviVel.GC.AnalogType.AnalogInputType.Cable);
+                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner, TalviVel.GC.AnalogType.AnalogInputType.aitCable);
                             }
                             else if (cbInputType.SelectedItem.ToString().Contains(TalviVelUtility.Utility.GetLanuageString("Antenna", "Antenna")))
                             {
-                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.VIPTuner, TalviVel.GC.AnalogType.AnalogInputType.Antenna);
+                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner, TalviVel.GC.AnalogType.AnalogInputType.aitAntenna);
                             }
                             else
                             {
-                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.VIPTuner, TalviVel.GC.AnalogType.AnalogInputType.Antenna);
+                                InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATVForm[SelectedTunerIndex].ExecuteATV(TalviVel.GC.AnalogType.VideoSource.vidSrcTVTuner, TalviVel.GC.AnalogType.AnalogInputType.aitAntenna);
                             }
 
                             // Only E390 devices get this registry flag set before scanning. The

@@ -1,31 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using KW.SDK.UpdateFW;
 using KW.TVSDK.DigitalTV.Utility;
-using KW.TVSDK.Playback;
 
-using KWStringKey = KW.TVSDK.Playback.KWLanguage.StringKey;
-using KWPanelStringKey = KW.TVSDK.Playback.KWLanguage.PanelStringKey;
-using KWCommonButtonStringKey = KW.TVSDK.Playback.KWLanguage.CommonButtonStringKey;
-using KWUSBDetectorStringKey = KW.TVSDK.Playback.KWLanguage.USBDetectorStringKey;
-using KWVUMeterStringKey = KW.TVSDK.Playback.KWLanguage.VUMeterStringKey;
-using KWDialogBoxPageStringKey = KW.TVSDK.Playback.KWLanguage.DialogBoxPageStringKey;
-using KWPCToTVPageStringKey = KW.TVSDK.Playback.KWLanguage.PCToTVPageStringKey;
-using KWRecordPageStringKey = KW.TVSDK.Playback.KWLanguage.RecordPageStringKey;
-using KWEPGPageStringKey = KW.TVSDK.Playback.KWLanguage.EPGPageStringKey;
-using KWVideoOSDPageStringKey = KW.TVSDK.Playback.KWLanguage.VideoOSDPageStringKey;
-using KWChannelListPageStringKey = KW.TVSDK.Playback.KWLanguage.ChannelListPageStringKey;
-using KWMessageBoxStringKey = KW.TVSDK.Playback.KWLanguage.MessageBoxStringKey;
-using KWAddChannelPageStringKey = KW.TVSDK.Playback.KWLanguage.AddChannelPageStringKey;
-using KWMessageBoxOKandCancelStringKey = KW.TVSDK.Playback.KWLanguage.MessageBoxOKandCancelStringKey;
-using KWAutoScanPageStringKey = KW.TVSDK.Playback.KWLanguage.AutoScanPageStringKey;
-using KWManualScanPageStringKey = KW.TVSDK.Playback.KWLanguage.ManualScanPageStringKey;
-using KWChannelEditPageStringKey = KW.TVSDK.Playback.KWLanguage.ChannelEditPageStringKey;
-using KWTelecineEditPageStringKey = KW.TVSDK.Playback.KWLanguage.TelecineEditPageStringKey;
-using KWDVBTextFileReader = KW.TVSDK.Playback.KWDVBTextFileReader;
 
 namespace VelneBex
 {
@@ -41,6 +21,13 @@ namespace VelneBex
         /// </summary>
         private void getAnalogFreqList(string Type)
         {
+            iAfreqtable = AnalogFreqList(cbCountry, Type);
+        }
+
+        /// <summary>The table of getAnalogFreqList for the country chosen in cbCountry (also used by OEMSetupForm).</summary>
+        internal static int[] AnalogFreqList(ComboBox cbCountry, string Type)
+        {
+            int[] iAfreqtable = new int[0];
             string CountryItem = "";
             TalviVel.GetIniFile objCountryIni = new TalviVel.GetIniFile(System.Windows.Forms.Application.StartupPath + "\\Country.ini");
 
@@ -59,21 +46,21 @@ namespace VelneBex
                 // follow its family: 0 for the NTSC entries, 1 for every PAL and SECAM entry.
                 if (AnalogStandardName == "NTSC_M")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_NTSC_M;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M;
                     InitWindow.MainPanel.SVideoStandard = 0;
                     InitWindow.MainPanel.CompositeStandard = 0;
                     InitWindow.MainPanel.YpbprStandard = 0;
                 }
                 else if (AnalogStandardName == "NTSC_M_J")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_NTSC_M_J;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M_J;
                     InitWindow.MainPanel.SVideoStandard = 0;
                     InitWindow.MainPanel.CompositeStandard = 0;
                     InitWindow.MainPanel.YpbprStandard = 0;
                 }
                 else if (AnalogStandardName == "PAL_BG")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_PAL_B;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsPAL_BG;
 
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
@@ -81,7 +68,7 @@ namespace VelneBex
                 }
                 else if (AnalogStandardName == "PAL_DK")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_PAL_D;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsPAL_DK;
 
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
@@ -89,7 +76,7 @@ namespace VelneBex
                 }
                 else if (AnalogStandardName == "PAL_I")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_PAL_I;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsPAL_I;
 
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
@@ -97,77 +84,77 @@ namespace VelneBex
                 }
                 else if (AnalogStandardName == "PAL_M")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_PAL_M;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsPAL_M;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else if (AnalogStandardName == "PAL_N")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_PAL_N;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsPAL_N;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else if (AnalogStandardName == "PAL_60")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_PAL_60;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsPAL_60;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else if (AnalogStandardName == "SECAM_BG")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_SECAM_B;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsSECAM_B;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else if (AnalogStandardName == "SECAM_B")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_SECAM_B;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsSECAM_B;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else if (AnalogStandardName == "SECAM_DK")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_SECAM_D;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsSECAM_D;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else if (AnalogStandardName == "SECAM_D")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_SECAM_D;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsSECAM_D;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else if (AnalogStandardName == "SECAM_G")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_SECAM_G;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsSECAM_G;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else if (AnalogStandardName == "SECAM_K")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_SECAM_K;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsSECAM_K;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else if (AnalogStandardName == "SECAM_L")
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_SECAM_L;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsSECAM_L;
                     InitWindow.MainPanel.SVideoStandard = 1;
                     InitWindow.MainPanel.CompositeStandard = 1;
                     InitWindow.MainPanel.YpbprStandard = 1;
                 }
                 else
                 {
-                    InitWindow.MainPanel.VideoStandard = (int)KW.TVSDK.AnalogTV.KWVideoStandard.VIDEOSTANDARD_NTSC_M;
+                    InitWindow.MainPanel.VideoStandard = (int)TalviVel.GC.AnalogType.VideoStandard.vsNTSC_M;
                     InitWindow.MainPanel.SVideoStandard = 0;
                     InitWindow.MainPanel.CompositeStandard = 0;
                     InitWindow.MainPanel.YpbprStandard = 0;
@@ -186,7 +173,7 @@ namespace VelneBex
                 // The table is sized from the count key; with a count of 0, or a Type other than
                 // the two handled below, it stays an empty array.
                 int FreqCount = objFreqIni.GetIntValue(CountryItem, Type, 0);
-                this.iAfreqtable = new int[FreqCount];
+                iAfreqtable = new int[FreqCount];
                 if (Type == "AntennaCount")
                 {
                     for (int i = 1; i <= FreqCount; i++)
@@ -198,7 +185,7 @@ namespace VelneBex
                         // A line with fewer than two fields or a non-numeric second field throws,
                         // which lands in the catch below; entries filled before that point stay in
                         // the table.
-                        this.iAfreqtable[i - 1] = Convert.ToInt32(AntennaParameter[1]);
+                        iAfreqtable[i - 1] = Convert.ToInt32(AntennaParameter[1]);
                     }
                 }
                 else if (Type == "CableCount")
@@ -209,7 +196,7 @@ namespace VelneBex
                         // antenna entries.
                         string temp = objFreqIni.GetStrValue(CountryItem, "C" + i.ToString(), "0");
                         string[] CableParameter = temp.Split(',');
-                        this.iAfreqtable[i - 1] = Convert.ToInt32(CableParameter[1]);
+                        iAfreqtable[i - 1] = Convert.ToInt32(CableParameter[1]);
                     }
                 }
                 objFreqIni.Dispose();
@@ -218,6 +205,7 @@ namespace VelneBex
             {
                 InitWindow.MainPanel.WriteErrorMessage("LoadChannelFileFail error: " + ex.Message);
             }
+            return iAfreqtable;
         }
 
         /// <summary>
@@ -225,6 +213,11 @@ namespace VelneBex
         /// which defaults to "DVBT_8M".
         /// </summary>
         private void getDigitalFreqList()
+        {
+            iDfreqtable = DigitalFreqList(cbCountry);
+        }
+
+        internal static int[][] DigitalFreqList(ComboBox cbCountry)
         {
             TalviVel.GetIniFile objCountryIni = new TalviVel.GetIniFile(System.Windows.Forms.Application.StartupPath + "\\Country.ini");
             string CountryItem = objCountryIni.GetStrValue(cbCountry.Items[cbCountry.SelectedIndex].ToString(), "DItem", "DVBT_8M");
@@ -248,7 +241,7 @@ namespace VelneBex
             }
 
             int Antenna_Count = objFreqIni.GetIntValue(CountryItem, "DCount", 0);
-            this.iDfreqtable = new int[Antenna_Count][];
+            int[][] iDfreqtable = new int[Antenna_Count][];
             for (int i = 1; i <= Antenna_Count; i++)
             {
                 string temp = objFreqIni.GetStrValue(CountryItem, "D" + i.ToString(), "0");
@@ -259,18 +252,19 @@ namespace VelneBex
                 {
                     // A line with a single field gives an empty row here, while the non-PLP branch
                     // needs at least three fields and throws otherwise.
-                    this.iDfreqtable[i - 1] = new int[DigitalParameter.Length - 1];
+                    iDfreqtable[i - 1] = new int[DigitalParameter.Length - 1];
                     for (int j = 1; j < DigitalParameter.Length; j++)
                     {
-                        this.iDfreqtable[i - 1][j - 1] = Convert.ToInt32(DigitalParameter[j]);
+                        iDfreqtable[i - 1][j - 1] = Convert.ToInt32(DigitalParameter[j]);
                     }
                 }
                 else
                 {
-                    this.iDfreqtable[i - 1] = new int[2] { Convert.ToInt32(DigitalParameter[1]), Convert.ToInt32(DigitalParameter[2]) };
+                    iDfreqtable[i - 1] = new int[2] { Convert.ToInt32(DigitalParameter[1]), Convert.ToInt32(DigitalParameter[2]) };
                 }
             }
             objFreqIni.Dispose();
+            return iDfreqtable;
         }
 
         /// <summary>
@@ -279,6 +273,12 @@ namespace VelneBex
         /// </summary>
         private void getFMFreqList()
         {
+            iFfreqtable = FMFreqList(cbCountry, cbSpacing);
+        }
+
+        internal static int[] FMFreqList(ComboBox cbCountry, ComboBox cbSpacing)
+        {
+            int[] iFfreqtable = new int[0];
             int FMCount = 0;
             int Start = 87500000;
             int End = 108000000;
@@ -298,17 +298,17 @@ namespace VelneBex
                         // Integer division sets the count: 50 kHz in Japan gives 14000000 / 50000
                         // = 280 entries.
                         FMCount = (End - Start) / FMFrequecySpacing;
-                        this.iFfreqtable = new int[FMCount];
+                        iFfreqtable = new int[FMCount];
                         break;
                     case 1:
                         FMFrequecySpacing = 100 * 1000;
                         FMCount = (End - Start) / FMFrequecySpacing;
-                        this.iFfreqtable = new int[FMCount];
+                        iFfreqtable = new int[FMCount];
                         break;
                     case 2:
                         FMFrequecySpacing = 200 * 1000;
                         FMCount = (End - Start) / FMFrequecySpacing;
-                        this.iFfreqtable = new int[FMCount];
+                        iFfreqtable = new int[FMCount];
                         break;
                 }
 
@@ -327,17 +327,17 @@ namespace VelneBex
                         // At 100 kHz outside Japan the count is 20500000 / 100000 = 205, running
                         // from 87500000 to 107900000; End itself is never included.
                         FMCount = (End - Start) / FMFrequecySpacing;
-                        this.iFfreqtable = new int[FMCount];
+                        iFfreqtable = new int[FMCount];
                         break;
                     case 1:
                         FMFrequecySpacing = 100 * 1000;
                         FMCount = (End - Start) / FMFrequecySpacing;
-                        this.iFfreqtable = new int[FMCount];
+                        iFfreqtable = new int[FMCount];
                         break;
                     case 2:
                         FMFrequecySpacing = 200 * 1000;
                         FMCount = (End - Start) / FMFrequecySpacing;
-                        this.iFfreqtable = new int[FMCount];
+                        iFfreqtable = new int[FMCount];
                         break;
                 }
             }
@@ -346,6 +346,7 @@ namespace VelneBex
             {
                 iFfreqtable[index] = Start + FMFrequecySpacing * index;
             }
+            return iFfreqtable;
         }
 
         /// <summary>
@@ -354,20 +355,26 @@ namespace VelneBex
         /// </summary>
         private void getATSCFreqList()
         {
+            iTfreqtable = ATSCFreqList(cbInputType, cbAntenna, cb8VSB, cbQAMSTD, cbQAMHRC, cbQAMIRC);
+        }
+
+        internal static int[][] ATSCFreqList(ComboBox cbInputType, CheckBox cbAntenna, CheckBox cb8VSB, CheckBox cbQAMSTD, CheckBox cbQAMHRC, CheckBox cbQAMIRC)
+        {
+            int[][] iTfreqtable = new int[0][];
             TalviVel.GetIniFile objFreqIni = new TalviVel.GetIniFile(System.Windows.Forms.Application.StartupPath + "\\Frequency.ini");
             if (cbInputType.SelectedIndex == 0)
             {
                 // The count defaults apply only when the key is missing: 69 for Antenna, 158 for
                 // the standard cable plans, 125 for HRC and IRC, 32 for South Korea.
                 int Antenna_Count = objFreqIni.GetIntValue("Antenna", "Count", 69);
-                this.iTfreqtable = new int[Antenna_Count][];
+                iTfreqtable = new int[Antenna_Count][];
                 for (int i = 1; i <= Antenna_Count; i++)
                 {
                     string temp = objFreqIni.GetStrValue("Antenna", "T" + i.ToString(), "0");
                     string[] TPPar = temp.Split(',');
                     // The third element marks the entry type: 0 for antenna and 8VSB entries, 1
                     // for QAM cable entries.
-                    this.iTfreqtable[i - 1] = new int[3] { Convert.ToInt32(TPPar[1]), Convert.ToInt32(TPPar[3]), 0 };
+                    iTfreqtable[i - 1] = new int[3] { Convert.ToInt32(TPPar[1]), Convert.ToInt32(TPPar[3]), 0 };
                 }
             }
             else if (cbInputType.SelectedIndex == 1)
@@ -375,18 +382,18 @@ namespace VelneBex
                 int Cable8VSB_Count = objFreqIni.GetIntValue("CableSTD 64QAM", "Count", 158);
                 Cable8VSB_Count = 0;
                 int CableQAM_Count = Cable8VSB_Count + objFreqIni.GetIntValue("CableSTD 256QAM", "Count", 158);
-                this.iTfreqtable = new int[CableQAM_Count][];
+                iTfreqtable = new int[CableQAM_Count][];
                 for (int i = 1; i <= Cable8VSB_Count; i++)
                 {
                     string temp = objFreqIni.GetStrValue("CableSTD 64QAM", "T" + i.ToString(), "0");
                     string[] TPPar = temp.Split(',');
-                    this.iTfreqtable[i - 1] = new int[3] { Convert.ToInt32(TPPar[1]), Convert.ToInt32(TPPar[3]), 1 };
+                    iTfreqtable[i - 1] = new int[3] { Convert.ToInt32(TPPar[1]), Convert.ToInt32(TPPar[3]), 1 };
                 }
                 for (int i = 1; i <= CableQAM_Count - Cable8VSB_Count; i++)
                 {
                     string temp = objFreqIni.GetStrValue("CableSTD 256QAM", "T" + i.ToString(), "0");
                     string[] TPPar = temp.Split(',');
-                    this.iTfreqtable[i - 1 + Cable8VSB_Count] = new int[3] { Convert.ToInt32(TPPar[1]), Convert.ToInt32(TPPar[3]), 1 };
+                    iTfreqtable[i - 1 + Cable8VSB_Count] = new int[3] { Convert.ToInt32(TPPar[1]), Convert.ToInt32(TPPar[3]), 1 };
                 }
             }
             else if (cbInputType.SelectedIndex == 2)
@@ -394,12 +401,12 @@ namespace VelneBex
                 // South Korea rows hold only two elements, with no type marker, unlike the other
                 // input types.
                 int Antenna_Count = objFreqIni.GetIntValue("South Korea", "Count", 32);
-                this.iTfreqtable = new int[Antenna_Count][];
+                iTfreqtable = new int[Antenna_Count][];
                 for (int i = 1; i <= Antenna_Count; i++)
                 {
                     string temp = objFreqIni.GetStrValue("South Korea", "T" + i.ToString(), "0");
                     string[] TPPar = temp.Split(',');
-                    this.iTfreqtable[i - 1] = new int[2] { Convert.ToInt32(TPPar[1]), Convert.ToInt32(TPPar[3])};
+                    iTfreqtable[i - 1] = new int[2] { Convert.ToInt32(TPPar[1]), Convert.ToInt32(TPPar[3])};
                 }
             }
             else if (cbInputType.SelectedIndex == 3)
@@ -509,6 +516,7 @@ namespace VelneBex
             // The code page is saved before returning, on every input type.
             InitWindow.MainPanel.SaveCodepage();
             objFreqIni.Dispose();
+            return iTfreqtable;
         }
 
         /// <summary>
@@ -517,6 +525,12 @@ namespace VelneBex
         /// </summary>
         private void getDVBCFreqList()
         {
+            iDfreqtable = DVBCFreqList(cbCountry);
+        }
+
+        internal static int[][] DVBCFreqList(ComboBox cbCountry)
+        {
+            int[][] iDfreqtable;
             TalviVel.GetIniFile objCountryIni = new TalviVel.GetIniFile(System.Windows.Forms.Application.StartupPath + "\\Country.ini");
             string CountryItem = objCountryIni.GetStrValue(cbCountry.Items[cbCountry.SelectedIndex].ToString(), "CItem", "");
 
@@ -529,7 +543,7 @@ namespace VelneBex
 
                 TalviVel.GetIniFile objFreqIni = new TalviVel.GetIniFile(System.Windows.Forms.Application.StartupPath + "\\Frequency.ini");
                 int Cable_Count = objFreqIni.GetIntValue(CountryItem, "CableCount", 0);
-                this.iDfreqtable = new int[Cable_Count][];
+                iDfreqtable = new int[Cable_Count][];
                 for (int i = 1; i <= Cable_Count; i++)
                 {
                     string temp = objFreqIni.GetStrValue(CountryItem, "C" + i.ToString(), "0");
@@ -537,7 +551,7 @@ namespace VelneBex
                     // Each analog cable frequency is divided by 1000 and offset by 2750, with a
                     // fixed 6900000 as the second value; for example 474000000 becomes 474000 +
                     // 2750 = 476750.
-                    this.iDfreqtable[i - 1] = new int[2] { Convert.ToInt32(DigitalParameter[1]) / 1000 + 2750, 6900000 };
+                    iDfreqtable[i - 1] = new int[2] { Convert.ToInt32(DigitalParameter[1]) / 1000 + 2750, 6900000 };
                 }
                 objFreqIni.Dispose();
             }
@@ -547,15 +561,16 @@ namespace VelneBex
                 // The dedicated cable list counts with "CCount" and takes fields 1 and 2 of each
                 // "C" entry as stored, with no conversion.
                 int Cable_Count = objFreqIni.GetIntValue(CountryItem, "CCount", 0);
-                this.iDfreqtable = new int[Cable_Count][];
+                iDfreqtable = new int[Cable_Count][];
                 for (int i = 1; i <= Cable_Count; i++)
                 {
                     string temp = objFreqIni.GetStrValue(CountryItem, "C" + i.ToString(), "0");
                     string[] DigitalParameter = temp.Split(',');
-                    this.iDfreqtable[i - 1] = new int[2] { Convert.ToInt32(DigitalParameter[1]), Convert.ToInt32(DigitalParameter[2]) };
+                    iDfreqtable[i - 1] = new int[2] { Convert.ToInt32(DigitalParameter[1]), Convert.ToInt32(DigitalParameter[2]) };
                 }
                 objFreqIni.Dispose();
             }
+            return iDfreqtable;
         }
 
         /// <summary>
@@ -564,11 +579,17 @@ namespace VelneBex
         /// </summary>
         private bool getSatelliteFreqList()
         {
+            return SatelliteFreqList(cbFirstSatellite, cbSecondSatellite, cbThirdSatellite, cbFourthSatellite, SelectedDeviceIndex, SelectedTunerIndex, LowOscillator, HighOscillator, LNBSwitch, iSfreqtable);
+        }
+
+        internal static bool SatelliteFreqList(CheckBox cbFirstSatellite, CheckBox cbSecondSatellite, CheckBox cbThirdSatellite, CheckBox cbFourthSatellite,
+            int SelectedDeviceIndex, int SelectedTunerIndex, int[] LowOscillator, int[] HighOscillator, int[] LNBSwitch, List<int[]> iSfreqtable)
+        {
             // The temporary channel table is deleted first; File.Delete does not throw when the
             // file is absent.
             System.IO.File.Delete(InitWindow.SettingFolder + "\\ChannelTable\\DVBS_temp.ini");
             // The list is cleared so that each call reflects only the slots selected now.
-            this.iSfreqtable.Clear();
+            iSfreqtable.Clear();
 
             if (cbFirstSatellite.IsChecked == true && cbFirstSatellite.IsVisible)
             {
@@ -583,7 +604,7 @@ namespace VelneBex
                 }
                 // Slot numbers 1 to 4 are passed on and stored in each entry, while the oscillator
                 // and switch arrays use 0 to 3.
-                SaveSatelliteFreqList(1);
+                SaveSatelliteFreqList(1, SelectedDeviceIndex, SelectedTunerIndex, iSfreqtable);
             }
             if (cbSecondSatellite.IsChecked == true && cbSecondSatellite.IsVisible)
             {
@@ -594,7 +615,7 @@ namespace VelneBex
                     HighOscillator[1] = Convert.ToInt32(MyReg.GetValue("" + (SelectedDeviceIndex).ToString() + (SelectedTunerIndex).ToString() + "HighOscillator" + "2"));
                     LNBSwitch[1] = Convert.ToInt32(MyReg.GetValue("" + (SelectedDeviceIndex).ToString() + (SelectedTunerIndex).ToString() + "LNBSwitch" + "2"));
                 }
-                SaveSatelliteFreqList(2);
+                SaveSatelliteFreqList(2, SelectedDeviceIndex, SelectedTunerIndex, iSfreqtable);
             }
             if (cbThirdSatellite.IsChecked == true && cbThirdSatellite.IsVisible)
             {
@@ -605,7 +626,7 @@ namespace VelneBex
                     HighOscillator[2] = Convert.ToInt32(MyReg.GetValue("" + (SelectedDeviceIndex).ToString() + (SelectedTunerIndex).ToString() + "HighOscillator" + "3"));
                     LNBSwitch[2] = Convert.ToInt32(MyReg.GetValue("" + (SelectedDeviceIndex).ToString() + (SelectedTunerIndex).ToString() + "LNBSwitch" + "3"));
                 }
-                SaveSatelliteFreqList(3);
+                SaveSatelliteFreqList(3, SelectedDeviceIndex, SelectedTunerIndex, iSfreqtable);
             }
             if (cbFourthSatellite.IsChecked == true && cbFourthSatellite.IsVisible)
             {
@@ -616,7 +637,7 @@ namespace VelneBex
                     HighOscillator[3] = Convert.ToInt32(MyReg.GetValue("" + (SelectedDeviceIndex).ToString() + (SelectedTunerIndex).ToString() + "HighOscillator" + "4"));
                     LNBSwitch[3] = Convert.ToInt32(MyReg.GetValue("" + (SelectedDeviceIndex).ToString() + (SelectedTunerIndex).ToString() + "LNBSwitch" + "4"));
                 }
-                SaveSatelliteFreqList(4);
+                SaveSatelliteFreqList(4, SelectedDeviceIndex, SelectedTunerIndex, iSfreqtable);
             }
             // The code page is saved only when some transponder was found; a false return means
             // nothing was loaded.
@@ -633,7 +654,7 @@ namespace VelneBex
         /// Appends the transponders of the satellite stored for slot index to iSfreqtable, reading
         /// its section from Frequency.ini by the satellite name held in the registry.
         /// </summary>
-        private void SaveSatelliteFreqList(int index)
+        private static void SaveSatelliteFreqList(int index, int SelectedDeviceIndex, int SelectedTunerIndex, List<int[]> iSfreqtable)
         {
             TalviVel.GetIniFile objFreqIni = new TalviVel.GetIniFile(System.Windows.Forms.Application.StartupPath + "\\Frequency.ini");
 
@@ -766,7 +787,7 @@ namespace VelneBex
             objFreqIni.Dispose();
         }
 
-        private bool CheckCountryCode(int Countrycode)
+        internal static bool CheckCountryCode(int Countrycode)
         {
             if (Countrycode == InitWindow.MainPanel.CountryCode)
             {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using TalviVelUtility;
 using ChannelConfig;
-using KW.SDK.UpdateFW;
 
 namespace VelneBex
 {
@@ -20,7 +19,7 @@ namespace VelneBex
         /// result to Digital.ini. The write-back loop copies only dInfo.Length entries, so dInfo
         /// must hold at most 160 entries.
         /// </summary>
-        private void SwitchChannel(ChannelConfig.DVBTCHInfo[] dInfo)
+        internal static void SwitchChannel(ChannelConfig.DVBTCHInfo[] dInfo, int[] iDfreqtableNumber, int[] iDfreqoneseqCount, int[] iDfreqfullseqCount)
         {
             // Every slot gets fresh 10-entry audio arrays before any copy, so slots that no
             // scanned channel fills still carry non-null audio arrays.

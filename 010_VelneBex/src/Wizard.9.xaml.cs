@@ -1,19 +1,9 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using TVScanTable;
 
-using TV;
 using ChannelConfig;
-using INIFile;
 using DeviceInfo;
-using Downloader;
-using Video;
-using RCU;
-using DataBase;
-using KW.UpdateFW;
-using IPTVService;
-using SchedRec;
 
 
 namespace VelneBex

@@ -6,16 +6,11 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Microsoft.Win32;
 
-using TalviVel.SDK.UpdateFW;
 using TalviVelUtility;
 using ChannelConfig;
-using Language;
-using TalviVel.GC.AllType;
 using TalviVel.GC.AnalogType;
 using TalviVel.GC.DigitalType;
 using TalviVel.GC.ATSCType;
-using TalviVel.GC.DVBCType;
-using TalviVel.GC.DVBSType;
 
 
 
@@ -45,11 +40,11 @@ namespace VelneBex
         /// </summary>
         private ChannelConfig.AnalogCHInfo[] aInfo = new AnalogCHInfo[160];
 
-        private List<DVBTCHInfo> pProgramInfo = new List<DVBTCHInfo>();
+        private List<TalviVel.GC.DigitalType.DVBTCHInfo> pProgramInfo = new List<TalviVel.GC.DigitalType.DVBTCHInfo>();
 
         private FMInfo[] fInfo;
 
-        private List<ATSCCHInfo> tProgramInfo = new List<ATSCCHInfo>();
+        private List<TalviVel.GC.ATSCType.ATSCCHInfo> tProgramInfo = new List<TalviVel.GC.ATSCType.ATSCCHInfo>();
 
         private List<int[]> iSfreqtable = new List<int[]>();
 
@@ -640,6 +635,331 @@ namespace VelneBex
         }
         #endregion        
         
+                #region 頁面切換
+        /// <summary>
+        /// Device step -> source step: lists the sources of the chosen device, with the tuner index
+        /// of each entry in TunerIndex (same order as cbSource).
+        /// </summary>
+        void btDevice_Click(object sender, RoutedEventArgs e)
+        {
+            if (cbDevice.SelectedIndex == -1)
+            {
+                return;
+            }
+            SelectedDeviceIndex = cbDevice.SelectedIndex;
+            GetSourceList(SelectedDeviceIndex, cbSource.Items, TunerIndex);
+            if (cbSource.Items.Count > 0)
+                cbSource.SelectedIndex = 0;
+
+            btDevice.Visibility = Visibility.Hidden;
+            lbDevice.Visibility = Visibility.Hidden;
+            cbDevice.Visibility = Visibility.Hidden;
+            btSource.Visibility = Visibility.Visible;
+            cbSource.Visibility = Visibility.Visible;
+            lbSource.Visibility = Visibility.Visible;
+            btSourceBack.Visibility = Visibility.Visible;
+            tbMemo.Text = Utility.GetLanuageString("SelectSourceInput", "Select the source input type you want to scan or set, and click “Next” to go the next step");
+        }
+
+        /// <summary>
+        /// The sources a device offers, as the names the source steps match on; tuners gets the
+        /// tuner index of each entry. Digital SourceType: 1/7 DVB-T (ISDB-T), 2 DVB-S, 3 ATSC, 6 DVB-C.
+        /// </summary>
+        internal static void GetSourceList(int device, ItemCollection items, List<int> tuners)
+        {
+            items.Clear();
+            tuners.Clear();
+            if (device >= InitWindow.MainPanel.DevInfo.TotalDeviceCount)
+            {
+                // No counted device (MB86H5x capture): only the capture input.
+                items.Add(Utility.GetLanuageString("CaptureDevice", "Capture Device"));
+                tuners.Add(0);
+                return;
+            }
+            DeviceInfo.AnalogDevInfo a;
+            for (int t = 0; t < InitWindow.MainPanel.DevInformation[device].AnalogInfo.Count; t++)
+            {
+                a = InitWindow.MainPanel.DevInformation[device].AnalogInfo[t];
+                if (a.TVTunerFilter != string.Empty)
+                {
+                    items.Add(Utility.GetLanuageString("Analog", "Analog"));
+                    tuners.Add(t);
+                }
+                if (a.FM)
+                {
+                    items.Add(Utility.GetLanuageString("FM", "FM"));
+                    tuners.Add(t);
+                }
+                if (a.Composite || a.SVideo || a.Ypbpr || a.SerialDigital)
+                {
+                    items.Add(Utility.GetLanuageString("CaptureDevice", "Capture Device"));
+                    tuners.Add(t);
+                }
+            }
+            for (int t = 0; t < InitWindow.MainPanel.DevInformation[device].DigitalInfo.Count; t++)
+            {
+                switch (InitWindow.MainPanel.DevInformation[device].DigitalInfo[t].SourceType)
+                {
+                    case 2:
+                        items.Add(Utility.GetLanuageString("DVBS", "DVB-S"));
+                        break;
+                    case 3:
+                        items.Add(Utility.GetLanuageString("ATSC", "ATSC"));
+                        break;
+                    case 6:
+                        items.Add(Utility.GetLanuageString("DVBC", "DVB-C"));
+                        break;
+                    default:
+                        items.Add(Utility.GetLanuageString("Digital", "Digital"));
+                        break;
+                }
+                tuners.Add(t);
+            }
+        }
+
+        private void btInputType_Click(object sender, RoutedEventArgs e)
+        {
+            if ((cbInputType.SelectedIndex == -1) && !InitWindow.MainPanel.isLineInDeivce)
+            {
+                return;
+            }
+
+            tbMemo.Text = string.Empty;
+            if (cbSource.Items[cbSource.SelectedIndex].ToString().Contains(Utility.GetLanuageString("Analog", "Analog")))
+            {
+                cbCountry.Items.Clear();
+                GetAnalogCountryList();
+
+                cbInputType.Visibility = Visibility.Hidden;
+                lbInputType.Visibility = Visibility.Hidden;
+                btInputType.Visibility = Visibility.Hidden;
+                cbCountry.Visibility = Visibility.Visible;
+                lbCountry.Visibility = Visibility.Visible;
+                btScanNow.Visibility = Visibility.Visible;
+                btCountryBack.Visibility = Visibility.Visible;
+
+                cbSkipTestChannel.Visibility = Visibility.Hidden;
+                cbSkipScramble.Visibility = Visibility.Hidden;
+            }
+            else if (cbSource.Items[cbSource.SelectedIndex].ToString().Contains(Utility.GetLanuageString("ATSC", "ATSC")))
+            {
+                btDefaultTable.Visibility = Visibility.Hidden;
+
+                cbSkipTestChannel.Visibility = Visibility.Hidden;
+                cbSkipScramble.Visibility = Visibility.Hidden;
+
+                if (cbInputType.SelectedIndex == 3)
+                {
+                    cbCountry.Items.Clear();
+
+                    cbAntenna.Visibility = Visibility.Visible;
+                    cb8VSB.Visibility = Visibility.Visible;
+                    cbQAMSTD.Visibility = Visibility.Visible;
+                    cbQAMHRC.Visibility = Visibility.Visible;
+                    cbQAMIRC.Visibility = Visibility.Visible;
+
+                    cbInputType.Visibility = Visibility.Hidden;
+                    lbInputType.Visibility = Visibility.Hidden;
+                    btInputType.Visibility = Visibility.Hidden;
+                    cbCountry.Visibility = Visibility.Hidden;
+                    lbAdvOption.Visibility = Visibility.Visible;
+                    btScanNow.Visibility = Visibility.Visible;
+                    btCountryBack.Visibility = Visibility.Visible;
+                }
+                else
+                {
+                    cbInputType.Visibility = Visibility.Hidden;
+                    lbInputType.Visibility = Visibility.Hidden;
+                    btInputType.Visibility = Visibility.Hidden;
+                    cbCountry.Visibility = Visibility.Hidden;
+                    lbCountry.Visibility = Visibility.Hidden;
+                    btScanNow.Visibility = Visibility.Visible;
+                    btCountryBack.Visibility = Visibility.Visible;
+                }
+            }
+            else if (cbSource.Items[cbSource.SelectedIndex].ToString().Contains(Utility.GetLanuageString("CaptureDevice", "Capture Device")))
+            {
+                grAV.Visibility = Visibility.Hidden;
+                grAudioSource.Visibility = Visibility.Visible;
+                btCountryBack.Visibility = Visibility.Visible;
+                btInputType.Visibility = Visibility.Hidden;
+            }
+        }
+
+        private void cbInputType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (cbSource.Items[cbSource.SelectedIndex].ToString().Contains(Utility.GetLanuageString("ATSC", "ATSC")) && (cbInputType.SelectedValue != null))
+            {
+                if (System.IO.File.Exists(System.Windows.Forms.Application.StartupPath + @"\ChannelTable\ATSC\" + cbInputType.SelectedValue.ToString() + @"\Default.tbl"))
+                {
+                    btDefaultTable.Visibility = Visibility.Visible;
+                }
+                else
+                {
+                    btDefaultTable.Visibility = Visibility.Hidden;
+                }
+            }
+        }
+
+        private void btInputCountry_Click(object sender, RoutedEventArgs e)
+        {
+            btInputCountry.Visibility = Visibility.Hidden;
+            cbCountry.Visibility = Visibility.Hidden;
+            cbCity.Visibility = Visibility.Visible;
+            btCountryBack.Visibility = Visibility.Hidden;
+            btCityBack.Visibility = Visibility.Visible;
+            lbCountry.Visibility = Visibility.Hidden;
+            btScanNow.Visibility = Visibility.Visible;
+        }
+
+        private void btCityBack_Click(object sender, RoutedEventArgs e)
+        {
+            btInputCountry.Visibility = Visibility.Visible;
+            cbCountry.Visibility = Visibility.Visible;
+            cbCity.Visibility = Visibility.Hidden;
+            btCountryBack.Visibility = Visibility.Visible;
+            btCityBack.Visibility = Visibility.Hidden;
+            lbCountry.Visibility = Visibility.Visible;
+            btScanNow.Visibility = Visibility.Hidden;
+        }
+        #endregion
+
+        #region 選項
+        /// <summary>Scan only locked frequencies: kept in the registry ("CheckLock") and in MainPanel.</summary>
+        private void cbCheckLock_Checked(object sender, RoutedEventArgs e)
+        {
+            SaveCheckLock(true);
+        }
+
+        private void cbCheckLock_Unchecked(object sender, RoutedEventArgs e)
+        {
+            SaveCheckLock(false);
+        }
+
+        internal static void SaveCheckLock(bool value)
+        {
+            InitWindow.MainPanel.CheckLock = value;
+            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (myKey != null)
+                myKey.SetValue("CheckLock", value);
+        }
+
+        private void cbCompositeStandard_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            SaveAVStandard("CompositeStandard", cbCompositeStandard.SelectedIndex);
+        }
+
+        private void cbSVideoStandard_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            SaveAVStandard("SVideoStandard", cbSVideoStandard.SelectedIndex);
+        }
+
+        private void cbYpbprStandard_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            SaveAVStandard("YpbprStandard", cbYpbprStandard.SelectedIndex);
+        }
+
+        /// <summary>
+        /// The AV input standard (0 NTSC, 1 PAL), kept in the registry value of that name and in
+        /// MainPanel, where the capture viewers read it when they switch input.
+        /// </summary>
+        internal static void SaveAVStandard(string name, int index)
+        {
+            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (myKey != null)
+            {
+                myKey.SetValue(name, index);
+                if (name == "CompositeStandard")
+                    InitWindow.MainPanel.CompositeStandard = index;
+                else if (name == "SVideoStandard")
+                    InitWindow.MainPanel.SVideoStandard = index;
+                else
+                    InitWindow.MainPanel.YpbprStandard = index;
+            }
+        }
+
+        /// <summary>Oscillator and switch frequencies are whole MHz numbers (-1 = none).</summary>
+        private void tbLowOscillator_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            e.Handled = !IsNumberKey(e.Key);
+        }
+
+        private void tbHighOscillator_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            e.Handled = !IsNumberKey(e.Key);
+        }
+
+        private void tbLNBSwitch_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            e.Handled = !IsNumberKey(e.Key);
+        }
+
+        internal static bool IsNumberKey(Key key)
+        {
+            return (key >= Key.D0 && key <= Key.D9) || (key >= Key.NumPad0 && key <= Key.NumPad9) || key == Key.Subtract || key == Key.OemMinus
+                || key == Key.Back || key == Key.Delete || key == Key.Left || key == Key.Right || key == Key.Tab;
+        }
+
+        /// <summary>Elapsed scan time of the analog scan (the other scans count from ScanTime).</summary>
+        private void CountScanTime_Tick(object sender, EventArgs e)
+        {
+            PassTime = PassTime.Add(new TimeSpan(0, 0, 1));
+        }
+
+        /// <summary>Apply takes the chosen source like OK does.</summary>
+        void btApply_Click(object sender, RoutedEventArgs e)
+        {
+            btOK_Click(sender, e);
+        }
+        #endregion
+
+        #region 語言與外觀
+        private void LoadImage()
+        {
+            Background = InitWindow.MainPanel.FormColor;
+            grBase.Background = InitWindow.MainPanel.BackgroundColor;
+        }
+
+        public void ResetLanguage()
+        {
+            Title = Utility.GetLanuageString("Wizard", "Wizard");
+            lbDevice.Content = Utility.GetLanuageString("Device", "Device");
+            lbSource.Content = Utility.GetLanuageString("Source", "Source");
+            lbInputType.Content = Utility.GetLanuageString("InputType", "Input Type");
+            lbCountry.Content = Utility.GetLanuageString("Country", "Country");
+            lbSelectSource.Content = Utility.GetLanuageString("Source", "Source");
+            btDevice.Content = btSource.Content = btInputType.Content = btInputCountry.Content = btSelectSource.Content = Utility.GetLanuageString("Next", "Next");
+            btSourceBack.Content = btInputTypeBack.Content = btCountryBack.Content = btCityBack.Content = btStandardBack.Content = Utility.GetLanuageString("Back", "Back");
+            btDefaultTable.Content = Utility.GetLanuageString("DefaultTable", "Default Table");
+            btScanNow.Content = Utility.GetLanuageString("Scan", "Scan");
+            lbSymbolRate.Content = Utility.GetLanuageString("SymbolRate", "Symbol Rate");
+            cbCheckLock.Content = Utility.GetLanuageString("CheckLock", "Check Lock");
+            cbSkipTestChannel.Content = Utility.GetLanuageString("SkipTestChannel", "Skip Test Channel");
+            cbSkipScramble.Content = Utility.GetLanuageString("SkipScramble", "Skip Scrambled Channel");
+            lbAdvOption.Content = Utility.GetLanuageString("AdvanceOption", "Advance Option");
+            cbAntenna.Content = Utility.GetLanuageString("Antenna", "Antenna");
+            cb8VSB.Content = "Cable 8VSB";
+            cbQAMSTD.Content = "QAM STD";
+            cbQAMHRC.Content = "QAM HRC";
+            cbQAMIRC.Content = "QAM IRC";
+            lbCompositeStandard.Content = Utility.GetLanuageString("CompositeStandard", "Composite Standard");
+            lbSVideoStandard.Content = Utility.GetLanuageString("SVideoStandard", "S-Video Standard");
+            lbYpbprStandard.Content = Utility.GetLanuageString("YpbprStandard", "YPbPr Standard");
+            lbAudioFilter.Content = Utility.GetLanuageString("AudioSource", "Audio Source");
+            lbAduioIndex.Content = Utility.GetLanuageString("AudioInput", "Audio Input");
+            lbDiseqcCount.Content = Utility.GetLanuageString("DiseqcCount", "Count of DiSEqC");
+            lbSatelliteName.Content = Utility.GetLanuageString("Satellite", "Satellite");
+            lbSelectLNB.Content = Utility.GetLanuageString("SelectLNB", "LNB Type");
+            lbLowOscillator.Content = Utility.GetLanuageString("LowOscillator", "Low Oscillator");
+            lbHighOscillator.Content = Utility.GetLanuageString("HighOscillator", "High Oscillator");
+            lbLNBSwitch.Content = Utility.GetLanuageString("LNBSwitch", "LNB Switch");
+            btDiseqcOK.Content = btOK.Content = Utility.GetLanuageString("OK", "OK");
+            btDiseqcCancel.Content = btCancel.Content = Utility.GetLanuageString("Cancel", "Cancel");
+            btApply.Content = Utility.GetLanuageString("Apply", "Apply");
+            tbMemo.Text = Utility.GetLanuageString("SelectDevice", "Please select the device and click “Next” to go the next step");
+        }
+        #endregion
+
         #endregion
     }
 }

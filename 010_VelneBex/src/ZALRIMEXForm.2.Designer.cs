@@ -900,10 +900,12 @@ namespace VelneBex
 			// tmShowEPG
 			// 
 			tmShowEPG.Interval = 1000;
+			tmShowEPG.Tick += tmShowEPG_Tick;
 			// 
 			// tmHideEPG
 			// 
 			tmHideEPG.Interval = 5000;
+			tmHideEPG.Tick += tmHideEPG_Tick;
 			// 
 			// tmWheel
 			// 

@@ -6,18 +6,12 @@ using System.IO;
 
 using TalviVel.GC;
 using ChannelConfig;
-using TeletextDecoder;
-using Downloader;
 using Microsoft.Win32;
 using System.Windows;
 using System.Drawing;
-using AudioRecord;
-using AudioPlayer;
-using YouTube;
-using TalviVel.YahooWidget;
 using TalviVel.GC;
-using TVRecorder;
 using Point = System.Drawing.Point;
+using VMRtype = TalviVel.GC.ATSCType.VMRtype;
 
 namespace VelneBex
 {
@@ -852,7 +846,7 @@ namespace VelneBex
             }
             if (InitWindow.MainPanel.DevInformation[DeviceID].DigitalInfo.Count > 0)
             {
-                atsctv = new ATSC();
+                atsctv = new TalviVel.GC.ATSC();
                 string device = string.Empty;
                 if (InitWindow.MainPanel.DevInformation[DeviceID].DigitalInfo.Count > 1)
                 {
@@ -1127,7 +1121,7 @@ namespace VelneBex
             {
                 // The chosen grid type is stored before starting, so ChannelPreview can read it
                 // back from the registry.
-                subKey.SetValue("ChannelPreview Type", (int)ChannelPreviewType._3x3);
+                subKey.SetValue("ChannelPreview Type", (int)PanelForm.ChannelPreviewType._3x3);
             }
             ChannelPreview();
         }

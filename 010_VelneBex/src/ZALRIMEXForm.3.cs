@@ -5,6 +5,7 @@ using TalviVel;
 using TalviVel.GC;
 using System.IO;
 using TalviVelUtility;
+using ATSCType = TalviVel.GC.ATSCType;
 
 namespace VelneBex
 {

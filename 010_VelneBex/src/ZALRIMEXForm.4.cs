@@ -14,15 +14,9 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Threading;
 using Microsoft.Win32;
-using KW.SDK.UpdateFW;
-using KW.TVSDK.AnalogTV;
-using KW.TVSDK.DigitalTV.ATSC;
-using KW.TVSDK.DigitalTV.DVBT;
 using TalviVelUtility;
 using TalviVel.GC.ATSCType;
 using ScheduledRecording;
-using Google.GData.Client;
-using Google.GData.YouTube;
 
 namespace VelneBex
 {
@@ -1137,6 +1131,9 @@ namespace VelneBex
         /// </summary>
         void tmHideEPG_Tick(object sender, System.EventArgs e)
         {
+            this.EPGForm.Top = -1000;
+            this.EPGForm.tbOSD.Text = String.Empty;
+            this.tmHideEPG.Enabled = false;
         }
 
         /// <summary>

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using TalviVelUtility.Base;
 using System.Drawing;
 using System.Windows.Forms;
-using KW.SDK;
 using Microsoft.Win32;
 using System.Windows.Interop;
-using KW.MediaPlayback;
-using KW.HD;
 using ChannelConfig;
 using System.Windows.Threading;
 using System.Windows;

@@ -5,7 +5,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using TalviVel.GC.ATSCType;
 using Microsoft.Win32;
-using TiVme.kwUtility;
 using TalviVelUtility;
 using System.Collections.Generic;
 using System.Drawing;

@@ -11,16 +11,10 @@ using System.Management;
 using System.Text;
 using System.Windows;
 using System.Windows.Forms;
-using TalviVel.TViewer;
 #if FACEBOOK
-using Facebook;
 #endif
 using Microsoft.Win32;
 using TalviVel.GC.ATSCType;
-using TalviVel.GCReport;
-using TalviVel.TVSDK.DigitalTV.Base;
-using TalviVel.TVSDK.AnalogTV.PTDFWrapperNet;
-using TalviVel.TVSDK.DigitalTV.ATSCWrapperNet;
 
 namespace VelneBex
 {

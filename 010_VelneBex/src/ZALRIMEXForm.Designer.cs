@@ -5,8 +5,6 @@
 using System.Resources;
 using System.Windows.Forms;
 using TalviVel.GC.ATSCType;
-using TalviVel.TVSDK.AnalogTV.PTDFWrapperNet;
-using TalviVel.TVSDK.DigitalTV.ATSCWrapperNet;
 
 namespace VelneBex
 {

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Input;
 using System.Windows.Interop;
-using KWMediaPlayer;
 using Microsoft.Win32;
 
 namespace VelneBex

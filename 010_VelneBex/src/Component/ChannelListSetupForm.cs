@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TalviVelUtility;
-using KWDebugLog;
 
 namespace VelneBex.Component
 {

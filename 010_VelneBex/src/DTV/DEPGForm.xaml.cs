@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Microsoft.Win32;
 
-using FileHandle;
 
 using WinMedia = System.Windows.Media;
 

@@ -8,7 +8,6 @@ using System.IO;
 using Microsoft.Win32;
 
 using TalviVelUtility;
-using FileHandle;
 
 using WinForm = System.Windows.Forms;
 using WinDraw = System.Drawing;

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using KW.SDK.TVR.KWWDMSDK;
 using System.Windows.Threading;
 using System.IO;
 using System.Timers;
