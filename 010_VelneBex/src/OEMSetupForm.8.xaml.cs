@@ -58,9 +58,6 @@ namespace VelneBex
 
         /// <summary>The digital channels found by the scan, one row each (the scan page's list).</summary>
         private ScanDataSet DScanDataSet = new ScanDataSet();
-
-        /// <summary>The live-streaming address and key that the viewers' upload error message shows.</summary>
-        public LiveStreamSetting LiveSetup = new LiveStreamSetting();
         #endregion
 
         public OEMSetupForm()
@@ -282,12 +279,6 @@ namespace VelneBex
                     DScan.Columns.Add(name);
                 Tables.Add(DScan);
             }
-        }
-
-        public class LiveStreamSetting
-        {
-            public string url = string.Empty;
-            public string streamKey = string.Empty;
         }
     }
 }
