@@ -60,11 +60,8 @@ namespace DirectShowLib
         Output,
     }
 
-    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct PinInfo
     {
-        public IBaseFilter filter;
-        public PinDirection dir;
         public string name;
     }
 
@@ -123,24 +120,22 @@ namespace DirectShowLib
         {
             if (next >= device.InputPins.Length || cPins < 1)
                 return 1;
-            ppPins[0] = new Pin(this, device.InputPins[next++]);
+            ppPins[0] = new Pin(device.InputPins[next++]);
             return 0;
         }
 
         class Pin : IPin
         {
-            readonly IBaseFilter owner;
             readonly string name;
 
-            public Pin(IBaseFilter owner, string name)
+            public Pin(string name)
             {
-                this.owner = owner;
                 this.name = name;
             }
 
             public int QueryPinInfo(out PinInfo pInfo)
             {
-                pInfo = new PinInfo { filter = owner, dir = PinDirection.Input, name = name };
+                pInfo = new PinInfo { name = name };
                 return 0;
             }
 

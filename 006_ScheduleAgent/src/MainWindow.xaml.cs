@@ -33,7 +33,7 @@ namespace Schedule_Agent
 
         // Sent to the TV program (TVpanel.exe): get ready to record, then start recording.
         public const int WM_READY_SRECORD = Scheduled.WM_READY_TO_RECORD;
-        public const int WM_START_SRECORD = 9501;
+        public const int WM_START_SRECORD = Scheduled.WM_START_SRECORD;
 
         private string RegKey = "Software\\Renmelio\\TiVme";
         private string SettingFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Renmelio\\TiVme\\";

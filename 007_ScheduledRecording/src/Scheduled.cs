@@ -54,6 +54,10 @@ namespace ScheduledRecording
         /// </summary>
         public const int WM_READY_TO_RECORD = WM_USER + 9324;
         /// <summary>
+        /// Start to record the next items (ScheduleAgent to the TV program)
+        /// </summary>
+        public const int WM_START_SRECORD = 9501;
+        /// <summary>
         /// 設定與輸入衝突
         /// </summary>
         public const int WM_SUPPORT_CONFLICT = WM_USER + 9325;

@@ -523,21 +523,7 @@ namespace VelneBex
         {
             if (!SnapShot_timer.IsEnabled)
             {
-                RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-                if (Count == 0)
-                    Count = regKey != null ? Convert.ToInt16(regKey.GetValue("SnapShotCount", 1)) : 1;
-                if (Interval == 0)
-                    Interval = regKey != null ? Convert.ToInt16(regKey.GetValue("SnapShotInterval", 1000)) : 1000;
-                SnapFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
-                if (regKey != null)
-                {
-                    SnapFolder = regKey.GetValue("PicturePath", SnapFolder).ToString();
-                    if (!Directory.Exists(SnapFolder))
-                    {
-                        SnapFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
-                        regKey.SetValue("PicturePath", SnapFolder);
-                    }
-                }
+                SnapFolder = SnapshotSettings(ref Count, ref Interval);
                 SnapShot_timer.Interval = new TimeSpan(0, 0, 0, 0, Interval);
                 totalcount = Count;
                 snapshotcount = 0;
@@ -551,6 +537,31 @@ namespace VelneBex
                 ShowOSD(Utility.GetLanuageString("SnapshotStop", "Snapshot Stop"));
             }
             return false;
+        }
+
+        /// <summary>
+        /// The snapshot settings that the viewers share: a Count or Interval of 0 takes the
+        /// registry's (1 shot and 1000 ms without a key); the folder is "PicturePath", or My
+        /// Pictures (written back) when that folder is not there.
+        /// </summary>
+        internal static string SnapshotSettings(ref int Count, ref int Interval)
+        {
+            RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (Count == 0)
+                Count = regKey != null ? Convert.ToInt16(regKey.GetValue("SnapShotCount", 1)) : 1;
+            if (Interval == 0)
+                Interval = regKey != null ? Convert.ToInt16(regKey.GetValue("SnapShotInterval", 1000)) : 1000;
+            string SnapFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+            if (regKey != null)
+            {
+                SnapFolder = regKey.GetValue("PicturePath", SnapFolder).ToString();
+                if (!Directory.Exists(SnapFolder))
+                {
+                    SnapFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+                    regKey.SetValue("PicturePath", SnapFolder);
+                }
+            }
+            return SnapFolder;
         }
 
         void SnapShot_timer_Tick(object sender, EventArgs e)
@@ -588,33 +599,7 @@ namespace VelneBex
                 ShowOSD(snapshotcount.ToString() + "/" + totalcount.ToString() + " " + Utility.GetLanuageString("SnapshotOK", "Snapshot OK"));
             else
                 ShowOSD(Utility.GetLanuageString("SnapshotOK", "Snapshot OK"));
-            ConvertFormat(SnapFolder + "\\" + SnapFile);
-        }
-
-        /// <summary>
-        /// Saves the device's .bmp in the snapshot format chosen in the settings; BMP keeps it.
-        /// </summary>
-        void ConvertFormat(string Filename)
-        {
-            System.Drawing.Imaging.ImageFormat format;
-            string ext;
-            switch (InitWindow.MainPanel.SnapshotFormat)
-            {
-                case PanelForm.ImageFormat.JPG:
-                    format = System.Drawing.Imaging.ImageFormat.Jpeg; ext = ".jpg";
-                    break;
-                case PanelForm.ImageFormat.PNG:
-                    format = System.Drawing.Imaging.ImageFormat.Png; ext = ".png";
-                    break;
-                case PanelForm.ImageFormat.TIFF:
-                    format = System.Drawing.Imaging.ImageFormat.Tiff; ext = ".tiff";
-                    break;
-                default:
-                    return;
-            }
-            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(Filename + ".bmp"))
-                bmp.Save(Filename + ext, format);
-            File.Delete(Filename + ".bmp");
+            DTVForm.ConvertFormat(SnapFolder + "\\" + SnapFile);
         }
         #endregion
 

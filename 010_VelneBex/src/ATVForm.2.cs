@@ -630,6 +630,19 @@ namespace VelneBex
     }
 
     /// <summary>
+    /// A scheduled recording (the panel's message 9501): tunes the item's channel, starts capture
+    /// and lets tmSchedule end it after the item's duration.
+    /// </summary>
+    public void StartScheduledRecord(int channel, TimeSpan duration)
+    {
+      SwitchChannel(channel, true);
+      if (!Recording(1))
+        return;
+      tmSchedule.Interval = (int) duration.TotalMilliseconds;
+      tmSchedule.Enabled = true;
+    }
+
+    /// <summary>
     /// Each preset handler saves the label to the registry, sets the format and any fixed bitrate
     /// and resolution, then calls Recording(0). Because that call toggles, choosing a preset during
     /// a capture stops it. Without the registry key nothing changes.

@@ -808,6 +808,21 @@ namespace VelneBex
                 TalviVelUtility.Utility.SendMessage(winHandle, 9502, 0, 0);
             }
         }
+
+        /// <summary>
+        /// A scheduled recording (the panel's message 9501): tunes the item's channel, starts a TS or
+        /// PS recording and lets tmSchedule end it after the item's duration.
+        /// </summary>
+        public void StartScheduledRecord(int channel, bool TS, TimeSpan duration)
+        {
+            SwitchChannel(channel);
+            Recording(TS, 1);
+            if (isCaptureMode)
+            {
+                tmSchedule.Interval = (int)duration.TotalMilliseconds;
+                tmSchedule.Enabled = true;
+            }
+        }
         #endregion
 
         #region Multi view

@@ -23,24 +23,7 @@ namespace VelneBex
                 return false;
             if (!SnapShot_timer.IsEnabled)
             {
-                Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-                if (Count == 0)
-                    Count = regKey != null ? System.Convert.ToInt16(regKey.GetValue("SnapShotCount", 1)) : 1;
-                if (Interval == 0)
-                    Interval = regKey != null ? System.Convert.ToInt16(regKey.GetValue("SnapShotInterval", 1000)) : 1000;
-                if (regKey != null)
-                {
-                    SnapFolder = regKey.GetValue("PicturePath", System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures)).ToString();
-                    // A stored picture folder that no longer exists is replaced by My Pictures.
-                    if (!System.IO.Directory.Exists(SnapFolder))
-                    {
-                        SnapFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
-                        regKey.SetValue("PicturePath", SnapFolder);
-                    }
-                }
-                else
-                    SnapFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
-
+                SnapFolder = ATVForm.SnapshotSettings(ref Count, ref Interval);
                 SnapShot_timer.Interval = new System.TimeSpan(0, 0, 0, 0, Interval);
                 totalcount = Count;
                 snapshotcount = 0;
@@ -99,36 +82,9 @@ namespace VelneBex
                         ShowOSD(snapshotcount.ToString() + "/" + totalcount.ToString() + " " + TalviVelUtility.Utility.GetLanuageString("SnapshotOK", "Snapshot OK"));
                     else
                         ShowOSD(TalviVelUtility.Utility.GetLanuageString("SnapshotOK", "Snapshot OK"));
-                    ConvertFormat(fTemp);
+                    DTVForm.ConvertFormat(fTemp);
                 }
             }
-        }
-        //*************************************************************************
-        void ConvertFormat(string Filename)
-        {
-            // The tuner writes a BMP; other formats are saved from it and the BMP is removed.
-            System.Drawing.Imaging.ImageFormat format;
-            string ext;
-            switch (InitWindow.MainPanel.SnapshotFormat)
-            {
-                case PanelForm.ImageFormat.JPG:
-                    format = System.Drawing.Imaging.ImageFormat.Jpeg;
-                    ext = ".jpg";
-                    break;
-                case PanelForm.ImageFormat.PNG:
-                    format = System.Drawing.Imaging.ImageFormat.Png;
-                    ext = ".png";
-                    break;
-                case PanelForm.ImageFormat.TIFF:
-                    format = System.Drawing.Imaging.ImageFormat.Tiff;
-                    ext = ".tiff";
-                    break;
-                default:
-                    return;
-            }
-            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(Filename + ".bmp"))
-                bmp.Save(Filename + ext, format);
-            System.IO.File.Delete(Filename + ".bmp");
         }
         //*************************************************************************
         public void SaveSettingToFile()

@@ -484,21 +484,7 @@ namespace VelneBex
         {
             if (!SnapShot_timer.IsEnabled)
             {
-                RegistryKey regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-                if (Count == 0)
-                    Count = regKey != null ? Convert.ToInt16(regKey.GetValue("SnapShotCount", 1)) : 1;
-                if (Interval == 0)
-                    Interval = regKey != null ? Convert.ToInt16(regKey.GetValue("SnapShotInterval", 1000)) : 1000;
-                SnapFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
-                if (regKey != null)
-                {
-                    SnapFolder = regKey.GetValue("PicturePath", SnapFolder).ToString();
-                    if (!Directory.Exists(SnapFolder))
-                    {
-                        SnapFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
-                        regKey.SetValue("PicturePath", SnapFolder);
-                    }
-                }
+                SnapFolder = ATVForm.SnapshotSettings(ref Count, ref Interval);
                 SnapShot_timer.Interval = new TimeSpan(0, 0, 0, 0, Interval);
                 totalcount = Count;
                 snapshotcount = 0;
@@ -538,30 +524,7 @@ namespace VelneBex
             if (snapshotcount >= totalcount)
                 SnapShot_timer.IsEnabled = false;
             ShowOSD((totalcount > 1 ? snapshotcount.ToString() + "/" + totalcount.ToString() + " " : string.Empty) + Utility.GetLanuageString("SnapshotOK", "Snapshot OK"));
-            ConvertFormat(SnapFolder + "\\" + SnapFile);
-        }
-
-        void ConvertFormat(string Filename)
-        {
-            System.Drawing.Imaging.ImageFormat format;
-            string ext;
-            switch (InitWindow.MainPanel.SnapshotFormat)
-            {
-                case PanelForm.ImageFormat.JPG:
-                    format = System.Drawing.Imaging.ImageFormat.Jpeg; ext = ".jpg";
-                    break;
-                case PanelForm.ImageFormat.PNG:
-                    format = System.Drawing.Imaging.ImageFormat.Png; ext = ".png";
-                    break;
-                case PanelForm.ImageFormat.TIFF:
-                    format = System.Drawing.Imaging.ImageFormat.Tiff; ext = ".tiff";
-                    break;
-                default:
-                    return;
-            }
-            using (Bitmap bmp = new Bitmap(Filename + ".bmp"))
-                bmp.Save(Filename + ext, format);
-            File.Delete(Filename + ".bmp");
+            DTVForm.ConvertFormat(SnapFolder + "\\" + SnapFile);
         }
 
         private void msiSnapshot_Click(object sender, EventArgs e)

@@ -617,7 +617,7 @@ namespace VelneBex
             }
         }
         //*************************************************************************
-        void ConvertFormat(string Filename)
+        internal static void ConvertFormat(string Filename)
         {
                 // The BMP is disposed before it is deleted, because the Bitmap keeps the source
                 // file locked while it is open.

@@ -1648,6 +1648,20 @@ namespace VelneBex
             }
         }
 
+        /// <summary>
+        /// A scheduled recording (the panel's message 9501): tunes the item's channel, starts capture
+        /// and lets tmSchedule end it after the item's duration.
+        /// </summary>
+        public void StartScheduledRecord(int channel, TimeSpan duration)
+        {
+            SwitchChannel(channel);
+            if (Recording(1) == true)
+            {
+                tmSchedule.Interval = (int)duration.TotalMilliseconds;
+                tmSchedule.Enabled = true;
+            }
+        }
+
         private void msiCaptureWave_Click(object sender, EventArgs e)
         {
             RegistryKey Flag = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);

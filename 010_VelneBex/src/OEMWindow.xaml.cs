@@ -1,10 +1,13 @@
 namespace VelneBex
 {
     using System;
+    using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Interop;
     using System.Windows.Media.Imaging;
+    using ScheduledRecording;
+    using AnalogType = TalviVel.GC.AnalogType;
 
     /// <summary>
     /// The visible main panel ("Personal TV Agent"): status lines, volume and the panel buttons.
@@ -18,6 +21,8 @@ namespace VelneBex
         const int WM_ISDBT_SUBTITLE = 5000;
         /// <summary>Message 6000: an ISDB-T channel-info pass ended; the viewer checks it.</summary>
         const int WM_ISDBT_CHANNELINFO = 6000;
+        /// <summary>The "Scheduled Record" agent's message at the start time of its next items.</summary>
+        const int WM_START_SRECORD = ScheduledRecording.Scheduled.WM_START_SRECORD;
 
         public SleepWindow SleepTimerWindow;
 
@@ -87,8 +92,105 @@ namespace VelneBex
                         handled = true;
                     }
                     break;
+                case WM_START_SRECORD:
+                    StartScheduledRecord();
+                    handled = true;
+                    break;
             }
             return IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// The items due now are those the agent keeps in nItemInfo.txt: it writes them there when it
+        /// arms its timers and only rewrites the file after this message (by then the schedule itself
+        /// has dropped a one-time item that starts now). Each item opens its source on the device
+        /// whose DirectShow path it keeps, tunes its channel and records in its format; the viewer's
+        /// tmSchedule ends the recording after the item's duration and tells the agent (9502).
+        /// </summary>
+        void StartScheduledRecord()
+        {
+            PanelForm p = InitWindow.MainPanel;
+            Scheduled scheduled = new Scheduled();
+            RecordingItemInfo due = new RecordingItemInfo();
+            due.ItemInfo = new List<RecordItem>();
+            scheduled.FileName = scheduled.nItemFileName;
+            scheduled.GetItemInfoformFile(ref due);
+            foreach (RecordItem item in due.ItemInfo)
+            {
+                try
+                {
+                    int t = item.TunerIndex;
+                    bool ts = item.DigitalFormatIndex == DigitalCaptureFormat.TS;
+                    int d;
+                    switch (item.CaptureSourceType)
+                    {
+                        case CaptureSource.TVAntenna:
+                        case CaptureSource.TVCable:
+                            d = FindDevice(item, false);
+                            if (item.CaptureSourceType == CaptureSource.TVAntenna ? p.Open_Antenna(d, t) : p.Open_Cable(d, t))
+                            {
+                                PanelForm.CaptureFormatList format;
+                                if (Enum.TryParse(item.RecordingFormatIndex.ToString(), out format))
+                                    p.DeviceNow[d].ATVForm[t].CaptureFormat = format;
+                                p.DeviceNow[d].ATVForm[t].StartScheduledRecord(item.ChannelIndex, item.Duration);
+                            }
+                            break;
+                        case CaptureSource.FM:
+                            d = FindDevice(item, false);
+                            if (p.Open_FM(d, t))
+                            {
+                                AnalogType.CaptureFormatType format;
+                                if (Enum.TryParse("cfp" + item.RecordingFormatIndex, out format))
+                                    p.DeviceNow[d].FMForm[t].CaptureFormat = format;
+                                p.DeviceNow[d].FMForm[t].StartScheduledRecord(item.ChannelIndex, item.Duration);
+                            }
+                            break;
+                        case CaptureSource.DVBT:
+                            d = FindDevice(item, true);
+                            if (p.Open_Digital(d, t))
+                                p.DeviceNow[d].DTVForm[t].StartScheduledRecord(item.ChannelIndex, ts, item.Duration);
+                            break;
+                        case CaptureSource.ATSC:
+                            d = FindDevice(item, true);
+                            if (p.Open_ATSC(d, t))
+                                p.DeviceNow[d].ATSCForm[t].StartScheduledRecord(item.ChannelIndex, ts, item.Duration);
+                            break;
+                        case CaptureSource.DVBC:
+                            d = FindDevice(item, true);
+                            if (p.Open_DVBC(d, t))
+                                p.DeviceNow[d].CTVForm[t].StartScheduledRecord(item.ChannelIndex, ts, item.Duration);
+                            break;
+                        case CaptureSource.DVBS:
+                            d = FindDevice(item, true);
+                            if (p.Open_DVBS(d, t))
+                                p.DeviceNow[d].STVForm[t].StartScheduledRecord(item.ChannelIndex, ts, item.Duration);
+                            break;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    p.WriteErrorMessage("Scheduled record error: " + ex.Message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The device whose tuner TunerIndex has the path the item keeps (a digital source's
+        /// SourcePath, an analog capture filter's CapturePath), or -1.
+        /// </summary>
+        static int FindDevice(RecordItem item, bool digital)
+        {
+            PanelForm p = InitWindow.MainPanel;
+            int t = item.TunerIndex;
+            for (int d = 0; d < p.DevInfo.TotalDeviceCount; d++)
+            {
+                if (digital ? t < p.DevInformation[d].DigitalInfo.Count && p.DevInformation[d].DigitalInfo[t].SourcePath == item.CaptureDevicePath
+                            : t < p.DevInformation[d].AnalogInfo.Count && p.DevInformation[d].AnalogInfo[t].CapturePath == item.CaptureDevicePath)
+                {
+                    return d;
+                }
+            }
+            return -1;
         }
 
         /// <summary>Which panel buttons a source offers.</summary>

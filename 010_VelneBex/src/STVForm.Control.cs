@@ -106,6 +106,21 @@ namespace VelneBex
         }
 
         /// <summary>
+        /// A scheduled recording (the panel's message 9501): tunes the item's channel, starts a TS or
+        /// PS recording and lets tmSchedule end it after the item's duration.
+        /// </summary>
+        public void StartScheduledRecord(int channel, bool TS, TimeSpan duration)
+        {
+            SwitchChannel(channel);
+            Recording(TS, 1);
+            if (isCaptureMode)
+            {
+                tmSchedule.Interval = (int)duration.TotalMilliseconds;
+                tmSchedule.Enabled = true;
+            }
+        }
+
+        /// <summary>
         /// Opens one view window per entry in mvChannel, each showing its own channel. Requires
         /// chCount &gt; 0, and mvChannel and sInfo must have at least chCount valid entries.
         /// </summary>

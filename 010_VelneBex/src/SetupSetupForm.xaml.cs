@@ -316,32 +316,17 @@ namespace VelneBex
 
         private void cbCompositeStandard_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-            if (myKey != null)
-            {
-                myKey.SetValue("CompositeStandard", cbCompositeStandard.SelectedIndex);
-                InitWindow.MainPanel.CompositeStandard = cbCompositeStandard.SelectedIndex;
-            }
+            Wizard.SaveAVStandard("CompositeStandard", cbCompositeStandard.SelectedIndex);
         }
 
         private void cbSVideoStandard_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-            if (myKey != null)
-            {
-                myKey.SetValue("SVideoStandard", cbSVideoStandard.SelectedIndex);
-                InitWindow.MainPanel.SVideoStandard = cbSVideoStandard.SelectedIndex;
-            }
+            Wizard.SaveAVStandard("SVideoStandard", cbSVideoStandard.SelectedIndex);
         }
 
         private void cbYpbprStandard_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-            if (myKey != null)
-            {
-                myKey.SetValue("YpbprStandard", cbYpbprStandard.SelectedIndex);
-                InitWindow.MainPanel.YpbprStandard = cbYpbprStandard.SelectedIndex;
-            }
+            Wizard.SaveAVStandard("YpbprStandard", cbYpbprStandard.SelectedIndex);
         }
 
         /// <summary>Oscillator and switch frequencies are whole MHz numbers (-1 = none).</summary>

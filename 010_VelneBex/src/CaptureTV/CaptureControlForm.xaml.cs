@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using static VelneBex.FM.FControlForm;
 
 namespace VelneBex.CaptureTV
 {
@@ -77,21 +78,11 @@ namespace VelneBex.CaptureTV
             this.imSetup.ToolTip = TalviVelUtility.Utility.GetLanuageString("Setup", "Setup");
         }
 
-        private void SetImage(Image image, string file)
-        {
-            image.Source = new BitmapImage(new Uri(InitWindow.UIFolder + file, UriKind.Absolute));
-        }
-
         public void LoadImage()
         {
             try
             {
-                if (InitWindow.MainPanel.isTranspatent == true)
-                    this.Background = Brushes.Transparent;
-                else if (System.IO.File.Exists(InitWindow.UIFolder + @"\TVR\ControlBar.png"))
-                    SetImage(this.imBack, @"\TVR\ControlBar.png");
-                else
-                    this.Background = InitWindow.MainPanel.BackgroundColor;
+                SetBackground(this, this.imBack);
                 SetImage(this.imCapture, @"\TVR\Capture.png");
                 SetImage(this.imTimeShifting, @"\TVR\TimeShifting.png");
                 SetImage(this.imSnapshot, @"\TVR\Snapshot.png");

@@ -111,27 +111,37 @@ namespace VelneBex.FM
             this.imForward.ToolTip = TalviVelUtility.Utility.GetLanuageString("Forward", "Forward");
         }
 
-        private void SetImage(Image image, string file)
+        /// <summary>Shows the skin picture UIFolder + file (CaptureControlForm uses it too).</summary>
+        internal static void SetImage(Image image, string file)
         {
             image.Source = new BitmapImage(new Uri(InitWindow.UIFolder + file, UriKind.Absolute));
+        }
+
+        /// <summary>
+        /// The bar's background: transparent, else the skin's ControlBar.png in imBack, else the
+        /// panel's background colour (CaptureControlForm uses it too).
+        /// </summary>
+        internal static void SetBackground(Window bar, Image imBack)
+        {
+            if (InitWindow.MainPanel.isTranspatent == true)
+            {
+                bar.Background = Brushes.Transparent;
+            }
+            else if (System.IO.File.Exists(InitWindow.UIFolder + @"\TVR\ControlBar.png"))
+            {
+                SetImage(imBack, @"\TVR\ControlBar.png");
+            }
+            else
+            {
+                bar.Background = InitWindow.MainPanel.BackgroundColor;
+            }
         }
 
         public void LoadImage()
         {
             try
             {
-                if (InitWindow.MainPanel.isTranspatent == true)
-                {
-                    this.Background = Brushes.Transparent;
-                }
-                else if (System.IO.File.Exists(InitWindow.UIFolder + @"\TVR\ControlBar.png"))
-                {
-                    SetImage(this.imBack, @"\TVR\ControlBar.png");
-                }
-                else
-                {
-                    this.Background = InitWindow.MainPanel.BackgroundColor;
-                }
+                SetBackground(this, this.imBack);
                 SetImage(this.imCapture, @"\TVR\Capture.png");
                 SetImage(this.imTimeShifting, @"\TVR\TimeShifting.png");
                 SetImage(this.imRDS, @"\TVR\RDS.png");
