@@ -47,7 +47,7 @@ namespace VelneBex
         public Color PopupMenuBackColor = SystemColors.Menu, FocusBorderColor = Color.Orange;
         public bool isXP, isTranspatent, isOEM, isGameMode, isNoPanelMode, isGadgetMode, isHideBar, isMB86H5x, isUTH5x, isHSUsbmode;
         public bool isHU347, isHU370, isHU378, isHS600, is28480, isEMPIABCAS, isMultiPLP, isLineInDeivce, isOnlyScan;
-        public bool isShowSnapshot, isShowChannelPreview = true, isSourceinputName, isSWConnectVMRFlag, isVMR7visable = true;
+        public bool isShowSnapshot = true, isShowChannelPreview = true, isSourceinputName, isSWConnectVMRFlag, isVMR7visable = true;
         public bool isHardwareAccelerationCheckboxEnable = true, isColor1Enable = true, isColor2Enable = true, isColor3Enable = true;
         public bool isColor4Enable = true, isColor5Enable = true, bDxVAenable, audioDeviceEnableFlag, _IsPaused;
         public int isHardwareAcceleration, micRatio = 50, selectAudioIndex = 999, audioCaptureCounts, UpdateCount;

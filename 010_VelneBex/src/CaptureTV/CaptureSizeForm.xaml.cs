@@ -54,7 +54,7 @@ namespace VelneBex.CaptureTV
                 imTop.Source = new BitmapImage(new Uri(InitWindow.UIFolder + "\\TVR\\Down.png", UriKind.Absolute));
                 imMin.Source = new BitmapImage(new Uri(InitWindow.UIFolder + "\\TVR\\Min.png", UriKind.Absolute));
                 imMax.Source = new BitmapImage(new Uri(InitWindow.UIFolder + "\\TVR\\Max.png", UriKind.Absolute));
-                imClose.Source = new BitmapImage(new Uri(InitWindow.UIFolder + "\\TVR\\Close.png", UriKind.Absolute));
+                imClose.Source = new BitmapImage(new Uri(InitWindow.UIFolder + "\\TVR\\Exit.png", UriKind.Absolute));
             }
             catch (Exception ex)
             {
