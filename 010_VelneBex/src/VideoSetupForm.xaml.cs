@@ -708,6 +708,18 @@ namespace VelneBex
         }
 
         /// <summary>
+        /// Saves the hardware acceleration choice under the value SetHWCheckBoxStatus and the
+        /// viewers read.
+        /// </summary>
+        private void HWCheckBox_Click(object sender, RoutedEventArgs e)
+        {
+            InitWindow.MainPanel.isHardwareAcceleration = HWCheckBox.IsChecked == true ? 1 : 0;
+            RegistryKey rk = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (rk != null)
+                rk.SetValue("HardwareAcceleration", InitWindow.MainPanel.isHardwareAcceleration);
+        }
+
+        /// <summary>
         /// Copies the five slider values into every channel of the focused tuner, in the same
         /// slider-to-field pairing as VideoSetupForm_Deactivated, and saves the whole list once.
         /// </summary>
