@@ -152,6 +152,25 @@ namespace Tests
         }
 
         [Fact]
+        public void DueItemsHandedOnInTheNextItemFileOutliveTheirExpiry()
+        {
+            // The agent keeps the next items beside the schedule; at the start time the panel reads
+            // them from there, after the agent's new Scheduled() has removed the expired one-time item.
+            var s = new Scheduled();
+            s.SaveItemInfoToFile(Schedule(Item("N", "d1", Now.AddSeconds(1), 30, RecordRule.Only_Once),
+                Item("L", "d2", Now.AddHours(2), 30, RecordRule.Only_Once)), false);
+            var next = Read(s);
+            next.ItemInfo = s.getNextItem().Where(i => i != null).ToList();
+            Assert.True(s.SaveItemInfoToFile(next, true));
+
+            System.Threading.Thread.Sleep(1500);
+            Assert.Equal(new[] { "L" }, Names(Read(new Scheduled()).ItemInfo));
+            var panel = new Scheduled();
+            panel.FileName = panel.nItemFileName;
+            Assert.Equal(new[] { "N" }, Names(Read(panel).ItemInfo));
+        }
+
+        [Fact]
         public void DeleteItemRemovesThatIndexAndRenumbers()
         {
             var s = new Scheduled();
