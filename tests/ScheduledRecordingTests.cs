@@ -157,13 +157,15 @@ namespace Tests
             // The agent keeps the next items beside the schedule; at the start time the panel reads
             // them from there, after the agent's new Scheduled() has removed the expired one-time item.
             var s = new Scheduled();
-            s.SaveItemInfoToFile(Schedule(Item("N", "d1", Now.AddSeconds(1), 30, RecordRule.Only_Once),
-                Item("L", "d2", Now.AddHours(2), 30, RecordRule.Only_Once)), false);
+            DateTime start = DateTime.Now.Date.Add(TimeSpan.FromSeconds((int)DateTime.Now.TimeOfDay.TotalSeconds + 2));
+            s.SaveItemInfoToFile(Schedule(Item("N", "d1", start, 30, RecordRule.Only_Once),
+                Item("L", "d2", start.AddHours(2), 30, RecordRule.Only_Once)), false);
             var next = Read(s);
             next.ItemInfo = s.getNextItem().Where(i => i != null).ToList();
             Assert.True(s.SaveItemInfoToFile(next, true));
 
-            System.Threading.Thread.Sleep(1500);
+            while (DateTime.Now < start.AddSeconds(1))
+                System.Threading.Thread.Sleep(100);
             Assert.Equal(new[] { "L" }, Names(Read(new Scheduled()).ItemInfo));
             var panel = new Scheduled();
             panel.FileName = panel.nItemFileName;
