@@ -33,7 +33,7 @@ namespace TalviVel.GC
         bool tsStream;
         readonly RtmpUpload rtmp = new RtmpUpload();
 
-        public DVBT() : base(VideoRendererType.DEFAULT)
+        public DVBT() : base(VideoRendererType.VMR9)
         {
         }
 

@@ -2,7 +2,8 @@
 // renderer that 005's TalviVel.GC.FilePlayback wrapper drives through a pointer. There is no
 // decoder or renderer behind it: it keeps what it is told (window, volume, balance, mute, rate,
 // position, play state, audio/subtitle/TS choices) and gives the play state back through
-// getPlaybackInfo, returning 0 for success. It knows no file length, so the duration is 0.
+// getPlaybackInfo, returning 0 for success. With no demuxer it takes the length from the file's
+// size at a nominal 6 Mbit/s, and the position runs with the clock while playing.
 using System;
 
 namespace TalviVel
@@ -35,6 +36,7 @@ namespace TalviVel
         public int CaptureSourceType;
         public bool CapturePS;
         public bool CaptureTS;
+        public long PlayStartTicks;      // when play() last started, DateTime.UtcNow.Ticks
 
         public FilePlayback(IntPtr fileName, IntPtr messageCallback) : this()
         {
@@ -43,15 +45,21 @@ namespace TalviVel
             Rate = 1.0;
         }
 
-        public int init(int window) { Window = window; Position = 0; PlayState = State.Stopped; return 0; }
+        public int init(int window)
+        {
+            Window = window; Position = 0; PlayState = State.Stopped;
+            string file = System.Runtime.InteropServices.Marshal.PtrToStringUni(FileName);
+            Duration = file != null && System.IO.File.Exists(file) ? (int)(new System.IO.FileInfo(file).Length / 750000) : 0;
+            return 0;
+        }
         public int setMute(bool isMute) { Mute = isMute; return 0; }
         public int setVolume(int volume) { Volume = volume; return 0; }
         public int setBalance(int balance) { Balance = balance; return 0; }
         public int setPlayRate(double rate) { Rate = rate; return 0; }
-        public int play() { PlayState = State.Playing; return 0; }
-        public int pause() { PlayState = State.Paused; return 0; }
-        public int stop() { PlayState = State.Stopped; return 0; }
-        public int setPosition(int position) { Position = position; return 0; }
+        public int play() { Position = CurrentPosition(); PlayStartTicks = DateTime.UtcNow.Ticks; PlayState = State.Playing; return 0; }
+        public int pause() { Position = CurrentPosition(); PlayState = State.Paused; return 0; }
+        public int stop() { PlayState = State.Stopped; Position = 0; return 0; }
+        public int setPosition(int position) { Position = position; PlayStartTicks = DateTime.UtcNow.Ticks; return 0; }
         public int setKeepRatio(bool keepRatio) { KeepRatio = keepRatio; return 0; }
         public int refleshVideoWindow() { return 0; }
         public int setTSChannel(int index) { TSChannel = index; return 0; }
@@ -70,9 +78,17 @@ namespace TalviVel
         public int StartCaptureSourceForPS(bool capture) { CapturePS = capture; return 0; }
         public int StartCaptureSourceForTS(bool capture) { CaptureTS = capture; return 0; }
 
+        int CurrentPosition()
+        {
+            if (PlayState != State.Playing)
+                return Position;
+            int position = Position + (int)((DateTime.UtcNow.Ticks - PlayStartTicks) / TimeSpan.TicksPerSecond * Rate);
+            return Duration > 0 ? Math.Min(position, Duration) : position;
+        }
+
         public int getPlaybackInfo(out int position, out int duration)
         {
-            position = Position;
+            position = CurrentPosition();
             duration = Duration;
             return 0;
         }

@@ -241,11 +241,11 @@ namespace VelneBex
                 try
                 {
                     // The mute state is stored per tuner under a value named DeviceID + CtunerID +
-                    // "CMute". Registry failures are logged and do not undo the mute change.
+                    // "DMute", which TVForm_Load reads back. Registry failures are logged and do not undo the mute change.
                     RegistryKey regkey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                     if (regkey != null)
                     {
-                        regkey.SetValue(DeviceID.ToString() + CtunerID.ToString() + "CMute", false);
+                        regkey.SetValue(DeviceID.ToString() + CtunerID.ToString() + "DMute", false);
                     }
                 }
                 catch (System.Exception err)
@@ -275,7 +275,7 @@ namespace VelneBex
                     RegistryKey regkey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                     if (regkey != null)
                     {
-                        regkey.SetValue(DeviceID.ToString() + CtunerID.ToString() + "CMute", true);
+                        regkey.SetValue(DeviceID.ToString() + CtunerID.ToString() + "DMute", true);
                     }
                 }
                 catch (System.Exception err)
