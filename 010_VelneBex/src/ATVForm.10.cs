@@ -13,15 +13,15 @@ namespace VelneBex
     {
         #region Channel
         /// <summary>
-        /// Tunes aInfo[Channel] and applies its stored audio mode, volume, picture position and
-        /// ratio. Force skips the channel list filter (a channel picked by number or at start).
-        /// Returns true only when the tuner accepted the frequency.
+        /// Tunes aInfo[Channel] on the antenna or cable input and applies its stored audio mode,
+        /// volume, picture position and ratio. Force skips the channel list filter (a channel
+        /// picked by number or at start). Returns true only when the tuner accepted the frequency.
         /// </summary>
         public bool SwitchChannel(int Channel, bool Force)
         {
             try
             {
-                if (analogTV != null && Channel >= 0 && Channel < aInfo.Length && !isTSMode && !isCaptureMode)
+                if (analogTV != null && (isAntennaMode || isCableMode) && Channel >= 0 && Channel < aInfo.Length && !isTSMode && !isCaptureMode)
                 {
                     if (!Force && !CheckChannelType(Channel))
                         return false;
@@ -434,6 +434,64 @@ namespace VelneBex
                 this.msiWindowScreen.Visible = true;
                 if (this.msiSizableScreen.ForeColor == System.Drawing.Color.Red)
                     this.ShowBorders();
+            }
+        }
+
+        /// <summary>
+        /// Saves what ATVForm_Load reads back (per DeviceID + AtunerID, "A" values), stops time
+        /// shifting, recording (a scheduled one is reported as ended), the stream, the marquee and
+        /// the preview, then hands the focus on; the last viewer ends a hidden or no-panel program.
+        /// </summary>
+        private void TVForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            if (analogTV == null)
+                return;
+            string id = DeviceID.ToString() + AtunerID.ToString();
+            RegistryKey myKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (myKey != null)
+            {
+                if (!(WindowState == FormWindowState.Maximized || InitWindow.MainPanel.isGadgetMode))
+                {
+                    if (this.Left >= 0)
+                        myKey.SetValue(id + "ALeft", this.Left);
+                    if (this.Top >= 0)
+                        myKey.SetValue(id + "ATop", this.Top);
+                    if (this.Width >= 180)
+                        myKey.SetValue(id + "AWidth", this.Width);
+                    if (this.Height >= 140)
+                        myKey.SetValue(id + "AHeight", this.Height);
+                }
+                myKey.SetValue(id + "AMute", isMuteMode);
+            }
+
+            if (isTSMode)
+                StopTS(isSaveTSFile);
+            else if (tmSchedule.Enabled)
+                tmSchedule_Tick(null, null);
+            else if (isCaptureMode)
+                Recording(-1);
+            stopStreamTV();
+            StopMarquee();
+            analogTV.stopPreview();
+            analogTV = null;
+
+            StatusMessage = string.Empty;
+            InitWindow.StartForm.lbStatus.Content = StatusMessage;
+            ChannelMessage = string.Empty;
+            InitWindow.StartForm.lbChannel.Content = ChannelMessage;
+            TimeMessage = string.Empty;
+            InitWindow.StartForm.lbTime.Content = TimeMessage;
+
+            InitWindow.MainPanel.FocusDeviceID = -1;
+            InitWindow.MainPanel.FocusAtunerID = -1;
+            InitWindow.MainPanel.ATVCount--;
+            InitWindow.StartForm.imShow.Visibility = Visibility.Hidden;
+
+            InitWindow.MainPanel.GetFocus();
+            if (!InitWindow.MainPanel.CheckFocus() && (InitWindow.StartForm.Visibility == Visibility.Hidden || InitWindow.MainPanel.isGameMode || InitWindow.MainPanel.isNoPanelMode))
+            {
+                InitWindow.MainPanel.Close();
+                System.Windows.Forms.Application.Exit();
             }
         }
         #endregion

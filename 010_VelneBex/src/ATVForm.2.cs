@@ -319,6 +319,7 @@ namespace VelneBex
         return false;
       }
       var encParam = new AnalogType.EncParam();
+      encParam.pVideoSize = new AnalogType.Resolution();
       encParam.bitRate = num1 * 1000;
       encParam.captureFormat = CaptureFormatItemToCaptureFormatList(CaptureFormat);
       var Standard = AnalogType.VideoStandard.vsNone;

@@ -491,9 +491,9 @@ namespace VelneBex
                 analogTV.stopTS(SaveFile);
                 this.UpdateATVStatus(eATVStatus.Live);
                 SetTSStatus(true);
-                InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].TimeMessage = string.Empty;
+                TimeMessage = string.Empty;
                 if (InitWindow.MainPanel.FocusDeviceID == DeviceID && InitWindow.MainPanel.FocusAtunerID == AtunerID)
-                    InitWindow.StartForm.lbTime.Content = InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].TimeMessage;
+                    InitWindow.StartForm.lbTime.Content = TimeMessage;
                 return true;
             }
 

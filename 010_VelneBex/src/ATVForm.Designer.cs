@@ -1389,6 +1389,7 @@ namespace VelneBex
             this.EnabledChanged += new System.EventHandler(this.ATVForm_EnabledChanged);
             this.SizeChanged += new System.EventHandler(this.TVForm_SizeChanged);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.TVForm_KeyUp);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.TVForm_FormClosed);
             this.cmsMain.ResumeLayout(false);
             this.cmsStopChannelPreview.ResumeLayout(false);
             this.cmsTimeShifting.ResumeLayout(false);

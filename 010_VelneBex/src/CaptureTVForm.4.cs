@@ -191,6 +191,7 @@ namespace VelneBex
             RecordingFileName = name;
 
             EncParam encParam = new EncParam();
+            encParam.pVideoSize = new Resolution();
             encParam.bitRate = bitrate * 1000;
             encParam.captureFormat = CaptureFormatType.cfpMPEG2;
             capTV.getResolution(rResolution);
@@ -765,6 +766,43 @@ namespace VelneBex
                 rk.SetValue(DeviceID.ToString() + CaptureID.ToString() + "ATop", this.Top);
                 rk.SetValue(DeviceID.ToString() + CaptureID.ToString() + "AWidth", this.Width);
                 rk.SetValue(DeviceID.ToString() + CaptureID.ToString() + "AHeight", this.Height);
+            }
+        }
+
+        /// <summary>
+        /// Stops time shifting or recording, the marquee and the preview, then hands the focus on;
+        /// the last viewer ends a hidden or no-panel program. The geometry ExecuteCaptureTV reads
+        /// back is saved as the window moves (TVForm_SizeChanged).
+        /// </summary>
+        private void TVForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            if (capTV == null)
+                return;
+            if (isTSMode)
+                StopTS(isSaveTSFile);
+            else if (isCaptureMode)
+                Recording(-1);
+            StopMarquee();
+            capTV.stopPreview();
+            capTV = null;
+
+            StatusMessage = string.Empty;
+            InitWindow.StartForm.lbStatus.Content = StatusMessage;
+            ChannelMessage = string.Empty;
+            InitWindow.StartForm.lbChannel.Content = ChannelMessage;
+            TimeMessage = string.Empty;
+            InitWindow.StartForm.lbTime.Content = TimeMessage;
+
+            InitWindow.MainPanel.FocusDeviceID = -1;
+            InitWindow.MainPanel.FocusCaptureID = -1;
+            InitWindow.MainPanel.ATVCount--;
+            InitWindow.StartForm.imShow.Visibility = System.Windows.Visibility.Hidden;
+
+            InitWindow.MainPanel.GetFocus();
+            if (!InitWindow.MainPanel.CheckFocus() && (InitWindow.StartForm.Visibility == System.Windows.Visibility.Hidden || InitWindow.MainPanel.isGameMode || InitWindow.MainPanel.isNoPanelMode))
+            {
+                InitWindow.MainPanel.Close();
+                Application.Exit();
             }
         }
 

@@ -654,6 +654,7 @@ namespace VelneBex
             this.SizeChanged += new System.EventHandler(this.TVForm_SizeChanged);
             this.LocationChanged += new System.EventHandler(this.TVForm_SizeChanged);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.TVForm_KeyUp);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.TVForm_FormClosed);
             this.cmsMain.ResumeLayout(false);
             this.cmsTimeShifting.ResumeLayout(false);
             this.cmsStopCapture.ResumeLayout(false);

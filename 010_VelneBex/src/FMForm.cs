@@ -284,7 +284,7 @@ namespace VelneBex
                         long abc1 = fInfo[ChannelIndex + offect].Frequency / 1000000;
                         long abc2 = (fInfo[ChannelIndex + offect].Frequency - (abc1 * 1000000)) / 10000;
 
-                        ShowOSD(fInfo[ChannelIndex + offect].CHNum + " - " + fInfo[ChannelIndex + offect].CHName + " - " + abc1.ToString() + "." + abc2.ToString() + " MHz");
+                        ShowOSD(fInfo[ChannelIndex + offect].CHNum + " - " + fInfo[ChannelIndex + offect].CHName + " - " + abc1.ToString() + "." + abc2.ToString("00") + " MHz");
 
                         tmWheel.Enabled = false;
                         tmWheel.Enabled = true;
@@ -311,7 +311,7 @@ namespace VelneBex
                         long abc1 = fInfo[ChannelIndex + offect].Frequency / 1000000;
                         long abc2 = (fInfo[ChannelIndex + offect].Frequency - (abc1 * 1000000)) / 10000;
 
-                        ShowOSD(fInfo[ChannelIndex + offect].CHNum + " - " + fInfo[ChannelIndex + offect].CHName + " - " + abc1.ToString() + "." + abc2.ToString() + " MHz");
+                        ShowOSD(fInfo[ChannelIndex + offect].CHNum + " - " + fInfo[ChannelIndex + offect].CHName + " - " + abc1.ToString() + "." + abc2.ToString("00") + " MHz");
                         tmWheel.Enabled = false;
                         tmWheel.Enabled = true;
                     }
@@ -3004,7 +3004,7 @@ namespace VelneBex
 
                         // Channel names from the table may be NUL-padded, so trailing '\0'
                         // characters are trimmed before display.
-                        ChannelMessage = fInfo[Channel].CHNum + " - " + fInfo[Channel].CHName.Trim('\0') + " - " + temp1.ToString() + "." + temp2.ToString() + " MHz";
+                        ChannelMessage = fInfo[Channel].CHNum + " - " + fInfo[Channel].CHName.Trim('\0') + " - " + temp1.ToString() + "." + temp2.ToString("00") + " MHz";
                         InitWindow.StartForm.lbChannel.Content = ChannelMessage;
 
                         // Both branches show the OSD. The else branch restarts OSDtimer so the
@@ -3336,7 +3336,7 @@ namespace VelneBex
                     // shown as "89.75 MHz".
                     long temp1 = freq / 1000000;
                     long temp2 = (freq - (temp1 * 1000000)) / 10000;
-                    ChannelMessage = temp1.ToString() + "." + temp2.ToString() + " MHz";
+                    ChannelMessage = temp1.ToString() + "." + temp2.ToString("00") + " MHz";
                     // update channelLable on control bar
                     InitWindow.StartForm.lbChannel.Content = ChannelMessage;
                     if (!OSDtimer.Enabled)
@@ -3372,7 +3372,7 @@ namespace VelneBex
                 {
                     long temp1 = freq / 1000000;
                     long temp2 = (freq - (temp1 * 1000000)) / 10000;
-                    ChannelMessage = temp1.ToString() + "." + temp2.ToString() + " MHz";
+                    ChannelMessage = temp1.ToString() + "." + temp2.ToString("00") + " MHz";
                     InitWindow.StartForm.lbChannel.Content = ChannelMessage;
                     if (!OSDtimer.Enabled)
                     {

@@ -49,8 +49,20 @@ namespace VelneBex
             wpfChannelPreview.LoadImage(); wpfEPG.LoadImage(); wpfOSD.LoadImage(); wpfSubtitle.LoadImage(); wpfTeletext.LoadImage();
             wpfSchedule.LoadImage(); wpfPlayback.LoadImage(); wpfSetup.LoadImage();
             ResetLanguage();
-            MouseLeftButtonDown += (s, e) => DragMove();
+            // The panel buttons act on MouseUp: only a press on the background drags the panel.
+            MouseLeftButtonDown += (s, e) => { if (e.OriginalSource == imBackground || e.OriginalSource == grBase) DragMove(); };
             SourceInitialized += OEMWindow_SourceInitialized;
+            // Shown again after the first-run wizard (InitWindow created it hidden at Top -1000): back on
+            // screen and in the taskbar. Checked once InitWindow's own Show/Hide is over; game and
+            // no-panel mode keep it off-screen, the second panel stays at -10000.
+            IsVisibleChanged += (s, e) => Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (IsVisible && Top < -500 && Top > -5000 && !InitWindow.MainPanel.isGameMode && !InitWindow.MainPanel.isNoPanelMode)
+                {
+                    Top = (SystemParameters.WorkArea.Height - ActualHeight) / 2;
+                    ShowInTaskbar = true;
+                }
+            }));
             Loaded += (s, e) => InitWindow.MainPanel.EnableDefaultSource();
             // Closing the panel (Alt+F4) exits like its Exit button.
             Closed += (s, e) => InitWindow.MainPanel.CloseWindow();

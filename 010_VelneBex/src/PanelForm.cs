@@ -93,7 +93,8 @@ namespace VelneBex
             isNoPanelMode = Array.Exists(args, a => a.ToLower() == "nopanel");
             RegistryKey product = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Renmelio\\TiVme");
             isOEM = product != null && Convert.ToBoolean(product.GetValue("OEM", false));
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            // Created here on the first run, before anything opens it, so that every setting write lands.
+            RegistryKey key = Registry.CurrentUser.CreateSubKey(InitWindow.RegKey);
             if (key == null)
             {
                 return;
@@ -356,7 +357,7 @@ namespace VelneBex
             {
                 if (DeviceNow[d].ATVForm[t] == null)
                 {
-                    DeviceNow[d].ATVForm[t] = new ATVForm();
+                    DeviceNow[d].ATVForm[t] = Track(new ATVForm());
                     DeviceNow[d].ATVForm[t].DeviceID = d;
                     DeviceNow[d].ATVForm[t].AtunerID = t;
                 }
@@ -370,7 +371,7 @@ namespace VelneBex
             {
                 if (DeviceNow[d].CaptureTVForm[t] == null)
                 {
-                    DeviceNow[d].CaptureTVForm[t] = new CaptureTVForm();
+                    DeviceNow[d].CaptureTVForm[t] = Track(new CaptureTVForm());
                     DeviceNow[d].CaptureTVForm[t].DeviceID = d;
                     DeviceNow[d].CaptureTVForm[t].CaptureID = t;
                 }
@@ -390,7 +391,7 @@ namespace VelneBex
             }
             if (DeviceNow[DeviceID].FMForm[TunerID] == null)
             {
-                DeviceNow[DeviceID].FMForm[TunerID] = new FMForm();
+                DeviceNow[DeviceID].FMForm[TunerID] = Track(new FMForm());
                 DeviceNow[DeviceID].FMForm[TunerID].DeviceID = DeviceID;
                 DeviceNow[DeviceID].FMForm[TunerID].FtunerID = TunerID;
                 DeviceNow[DeviceID].FMForm[TunerID].ExecuteFM();
@@ -412,7 +413,7 @@ namespace VelneBex
             if (!IsDigital(DeviceID, TunerID)) return false;
             if (DeviceNow[DeviceID].DTVForm[TunerID] == null)
             {
-                DeviceNow[DeviceID].DTVForm[TunerID] = new DTVForm();
+                DeviceNow[DeviceID].DTVForm[TunerID] = Track(new DTVForm());
                 DeviceNow[DeviceID].DTVForm[TunerID].DeviceID = DeviceID;
                 DeviceNow[DeviceID].DTVForm[TunerID].DtunerID = TunerID;
                 if (!DeviceNow[DeviceID].DTVForm[TunerID].ExecuteDTV())
@@ -432,7 +433,7 @@ namespace VelneBex
             if (!IsDigital(DeviceID, TunerID)) return false;
             if (DeviceNow[DeviceID].ATSCForm[TunerID] == null)
             {
-                DeviceNow[DeviceID].ATSCForm[TunerID] = new ZALRIMEXForm();
+                DeviceNow[DeviceID].ATSCForm[TunerID] = Track(new ZALRIMEXForm());
                 DeviceNow[DeviceID].ATSCForm[TunerID].DeviceID = DeviceID;
                 DeviceNow[DeviceID].ATSCForm[TunerID].TtunerID = TunerID;
                 if (!DeviceNow[DeviceID].ATSCForm[TunerID].ExecuteATSC())
@@ -452,7 +453,7 @@ namespace VelneBex
             if (!IsDigital(DeviceID, TunerID)) return false;
             if (DeviceNow[DeviceID].CTVForm[TunerID] == null)
             {
-                DeviceNow[DeviceID].CTVForm[TunerID] = new CTVForm();
+                DeviceNow[DeviceID].CTVForm[TunerID] = Track(new CTVForm());
                 DeviceNow[DeviceID].CTVForm[TunerID].DeviceID = DeviceID;
                 DeviceNow[DeviceID].CTVForm[TunerID].CtunerID = TunerID;
                 if (!DeviceNow[DeviceID].CTVForm[TunerID].ExecuteCTV())
@@ -472,7 +473,7 @@ namespace VelneBex
             if (!IsDigital(DeviceID, TunerID)) return false;
             if (DeviceNow[DeviceID].STVForm[TunerID] == null)
             {
-                DeviceNow[DeviceID].STVForm[TunerID] = new STVForm();
+                DeviceNow[DeviceID].STVForm[TunerID] = Track(new STVForm());
                 DeviceNow[DeviceID].STVForm[TunerID].DeviceID = DeviceID;
                 DeviceNow[DeviceID].STVForm[TunerID].StunerID = TunerID;
                 if (!DeviceNow[DeviceID].STVForm[TunerID].ExecuteSTV())
@@ -508,6 +509,16 @@ namespace VelneBex
         public void Close_FM(int DeviceID, int TunerID) { if (IsSlot(DeviceID)) CloseSlot(DeviceNow[DeviceID].FMForm, TunerID); }
         public void Close_CaptureTV(int DeviceID, int TunerID) { if (IsSlot(DeviceID)) CloseSlot(DeviceNow[DeviceID].CaptureTVForm, TunerID); }
 
+        /// <summary>Viewers whose closing goes on: their own FormClosed code must not hand them the focus again.</summary>
+        readonly List<Form> closing = new List<Form>();
+
+        T Track<T>(T form) where T : Form
+        {
+            form.FormClosing += (s, e) => { if (!e.Cancel) closing.Add(form); };
+            form.FormClosed += (s, e) => closing.Remove(form);
+            return form;
+        }
+
         /// <summary>Every open viewer with its device, tuner and kind (0 ATV, 1 capture, 2 FM, 3 DTV, 4 ATSC, 5 DVB-C, 6 DVB-S).</summary>
         List<Tuple<Form, int, int, int>> OpenViewers()
         {
@@ -520,7 +531,7 @@ namespace VelneBex
                 {
                     for (int t = 0; t < kinds[k].Length; t++)
                     {
-                        if (kinds[k][t] != null && !kinds[k][t].IsDisposed)
+                        if (kinds[k][t] != null && !kinds[k][t].IsDisposed && !closing.Contains(kinds[k][t]))
                         {
                             list.Add(Tuple.Create(kinds[k][t], d, t, k));
                         }
@@ -572,10 +583,14 @@ namespace VelneBex
             SetFocus(open[(now + 1) % open.Count]);
         }
 
-        /// <summary>The panel stays above the viewers while one of them is on top.</summary>
+        /// <summary>
+        /// The panel stays above the viewers while one of them is on top, but not over a full-screen one.
+        /// Worked out once the caller is done: a viewer leaving full screen calls this before it is Normal.
+        /// </summary>
         public void CheckTopMost()
         {
-            InitWindow.StartForm.Topmost = OpenViewers().Exists(v => v.Item1.TopMost);
+            InitWindow.StartForm.Dispatcher.BeginInvoke(new Action(() => InitWindow.StartForm.Topmost =
+                OpenViewers().Exists(v => v.Item1.TopMost && v.Item1.WindowState != FormWindowState.Maximized)));
         }
 
         public void EnableAllTVR()
@@ -594,15 +609,23 @@ namespace VelneBex
             }
         }
 
-        /// <summary>Gadget mode: the viewers become small windows on top; normal mode gives them the usual size.</summary>
+        /// <summary>Gadget mode: each open viewer becomes a small window, stacked down the screen's right edge; normal mode restores them.</summary>
         public void SetGadgetMode(bool on)
         {
             isGadgetMode = on;
+            int n = 0;
             foreach (Tuple<Form, int, int, int> v in OpenViewers())
             {
-                v.Item1.WindowState = FormWindowState.Normal;
-                v.Item1.Size = on ? new Size(240, 180) : new Size(InitWindow.FormWidth, InitWindow.FormHeight);
-                v.Item1.TopMost = on;
+                switch (v.Item1)
+                {
+                    case ATVForm f: f.GadgetMode(on, n++); break;
+                    case CaptureTVForm f: f.GadgetMode(on, n++); break;
+                    case FMForm f: f.GadgetMode(on, n++); break;
+                    case DTVForm f: f.GadgetMode(on, n++); break;
+                    case ZALRIMEXForm f: f.GadgetMode(on, n++); break;
+                    case CTVForm f: f.GadgetMode(on, n++); break;
+                    case STVForm f: f.GadgetMode(on, n++); break;
+                }
             }
         }
 

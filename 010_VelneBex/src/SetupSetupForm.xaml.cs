@@ -438,7 +438,7 @@ namespace VelneBex
 
         private void sliPanelSize_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            InitWindow.StartForm.LayoutTransform = new ScaleTransform(sliPanelSize.Value, sliPanelSize.Value);
+            InitWindow.StartForm.grBase.LayoutTransform = new ScaleTransform(sliPanelSize.Value, sliPanelSize.Value);
         }
 
         /// <summary>Stored with a '.' decimal point, as the constructor reads it back.</summary>

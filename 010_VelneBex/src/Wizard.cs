@@ -630,6 +630,7 @@ namespace VelneBex
             Visibility = Visibility.Hidden;
 
             InitWindow.StartForm.IsEnabled = true;
+            InitWindow.StartForm.Visibility = Visibility.Visible;
 
             InitWindow.MainPanel.EnableAllTVR();
         }
