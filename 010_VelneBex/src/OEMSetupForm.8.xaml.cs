@@ -64,6 +64,9 @@ namespace VelneBex
         {
             InitializeComponent();
             TunerIndex = new List<int>();
+            // The DVB-T2 frequency list that a country change refreshes on multi-PLP devices.
+            if (InitWindow.MainPanel.isMultiPLP)
+                DVBT2SetupSF = new DVBT2SetupForm();
 
             CheckA_timer = NewTimer(500, CheckA_timer_Tick);
             CheckD_timer = NewTimer(500, CheckD_timer_Tick);

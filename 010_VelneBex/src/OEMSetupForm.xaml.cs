@@ -447,8 +447,8 @@ namespace VelneBex
                             String Prestr = Convert.ToString(regKeyT2.GetValue("DigitalType", "DVBT_8M"));
                             regKeyT2.SetValue("DigitalType", str); 
                             // With multi-PLP, the DVB-T2 form is told to change its frequencies
-                            // after DigitalType is written, so it sees the new type. DVBT2SetupSF
-                            // must have been assigned before this point or the call throws.
+                            // after DigitalType is written, so it sees the new type (the OEM setup creates
+                            // DVBT2SetupSF for multi-PLP devices).
                             if (InitWindow.MainPanel.isMultiPLP)
                             {
                                 DVBT2SetupSF.changeFreq();
