@@ -63,6 +63,9 @@ namespace Schedule_Agent
 
         public MainWindow()
         {
+            // One agent: a running one already reads every change of the schedule (12321).
+            if (FindWindow(null, "Scheduled Record") != 0)
+                Environment.Exit(0);
             InitializeComponent();
             // The EPG screens of the TV program start the agent with " srec" when they add an
             // item: it then records in the background instead of coming up in front.
@@ -221,6 +224,9 @@ namespace Schedule_Agent
             OutputString("startAction " + start.ToString() + " wait " + wait.ToString());
             if (wait.TotalMilliseconds <= 0)
                 return;
+            // A DispatcherTimer takes at most Int32.MaxValue ms; a later item is armed again then.
+            if (wait.TotalMilliseconds > int.MaxValue)
+                wait = TimeSpan.FromMilliseconds(int.MaxValue);
             try
             {
                 CheckDeviceTimer.Interval = wait;
@@ -585,6 +591,11 @@ namespace Schedule_Agent
         /// </summary>
         private void CheckDeviceTimer_Tick(object sender, EventArgs e)
         {
+            if (nitem[0] != null && nitem[0].RuleCode == RecordRule.Only_Once && nitem[0].StartTime - DateTime.Now > DevTime + DevTime)
+            {
+                startAction();
+                return;
+            }
             
            
             bool[] dev = checkDevice();      //Check Device
@@ -684,7 +695,7 @@ namespace Schedule_Agent
                 {
                     monitorStr = GetLanuageString("StartRecord", "Start to Record");
                     scheduled.SaveLogFile(monitorStr);
-                    ExistRecordItem++;
+                    ExistRecordItem += nitem.Count(item => item != null);
                 }
             }
             // The schedule is reloaded before asking for the next item, so items added or used up
