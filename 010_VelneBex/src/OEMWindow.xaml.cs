@@ -6,6 +6,7 @@ namespace VelneBex
     using System.Windows.Input;
     using System.Windows.Interop;
     using System.Windows.Media.Imaging;
+    using System.Windows.Threading;
     using ScheduledRecording;
     using AnalogType = TalviVel.GC.AnalogType;
 
@@ -63,7 +64,24 @@ namespace VelneBex
                     ShowInTaskbar = true;
                 }
             }));
-            Loaded += (s, e) => InitWindow.MainPanel.EnableDefaultSource();
+            // Once the buttons' own Loaded code has switched them off; the second panel only opens the channel it was given.
+            Loaded += (s, e) => Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (Title != "Personal TV Agent 2")
+                {
+                    InitWindow.MainPanel.EnableDefaultSource();
+                }
+            }));
+            // The clock, while the sleep countdown does not show its minutes there.
+            DispatcherTimer clock = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+            clock.Tick += (s, e) =>
+            {
+                if (wpfSetup.SetupSF == null || !wpfSetup.SetupSF.IsSleeping)
+                {
+                    lbTimeNow.Content = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
+                }
+            };
+            clock.Start();
             // Closing the panel (Alt+F4) exits like its Exit button.
             Closed += (s, e) => InitWindow.MainPanel.CloseWindow();
         }
@@ -214,7 +232,7 @@ namespace VelneBex
             wpfEPG.IsEnabled = epg;
             wpfSubtitle.IsEnabled = subtitle;
             wpfTeletext.IsEnabled = teletext;
-            wpfCapture.IsEnabled = wpfTimeShifting.IsEnabled = wpfAudio.IsEnabled = true;
+            wpfCapture.IsEnabled = wpfTimeShifting.IsEnabled = wpfAudio.IsEnabled = wpfOSD.IsEnabled = true;
         }
 
         public void EnableAnalogItem() { SetItems(true, true, true, false, true, true); }

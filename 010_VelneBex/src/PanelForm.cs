@@ -64,7 +64,7 @@ namespace VelneBex
         public bool H264_iPod_Low, H264_iPod_Low_169, H264_iPod_High, H264_iPod_High_169;
         public Label lbChannel = new Label();
         public UpdateDownloader downloader;
-        bool exiting;
+        bool exiting, closed;
         #endregion
 
         public PanelForm()
@@ -79,6 +79,8 @@ namespace VelneBex
             downloader = new UpdateDownloader(this);
             LoadSettings();
             FindDevices();
+            // MainPanel.Close() (the remote's Power key, the last viewer in game or no-panel mode) exits.
+            FormClosed += (s, e) => { closed = true; CloseWindow(); };
         }
 
         /// <summary>The settings that the setup screens write (HKCU\Software\Renmelio\TiVme).</summary>
@@ -154,6 +156,8 @@ namespace VelneBex
                 }
                 return found[k];
             };
+            // A crossbar or TV audio filter only joins a device that a tuner or capture filter made.
+            Func<DsDevice, List<AnalogDevInfo>> analog = d => found.ContainsKey(Instance(d.DevicePath)) ? found[Instance(d.DevicePath)].AnalogInfo : new List<AnalogDevInfo>();
             foreach (DsDevice d in DsDevice.GetDevicesOfCat(FilterCategory.AMKSTVTuner))
             {
                 dev(d).AnalogInfo.Add(new AnalogDevInfo { TVTunerFilter = d.Name, TVTunerPath = d.DevicePath });
@@ -174,7 +178,7 @@ namespace VelneBex
             }
             foreach (DsDevice d in DsDevice.GetDevicesOfCat(FilterCategory.AMKSCrossbar))
             {
-                foreach (AnalogDevInfo a in dev(d).AnalogInfo)
+                foreach (AnalogDevInfo a in analog(d))
                 {
                     a.CrossbarFilter = d.Name;
                     a.CrossbarPath = d.DevicePath;
@@ -182,7 +186,7 @@ namespace VelneBex
             }
             foreach (DsDevice d in DsDevice.GetDevicesOfCat(FilterCategory.AMKSTVAudio))
             {
-                foreach (AnalogDevInfo a in dev(d).AnalogInfo)
+                foreach (AnalogDevInfo a in analog(d))
                 {
                     a.TVAudioFilter = d.Name;
                     a.TVAudioPath = d.DevicePath;
@@ -375,9 +379,12 @@ namespace VelneBex
                     DeviceNow[d].CaptureTVForm[t].DeviceID = d;
                     DeviceNow[d].CaptureTVForm[t].CaptureID = t;
                 }
-                if (!DeviceNow[d].CaptureTVForm[t].ExecuteCaptureTV(source, tunerType))
+                // A failed start may clear the slot itself (Close_CaptureTV then finds none): the form is disposed here.
+                CaptureTVForm form = DeviceNow[d].CaptureTVForm[t];
+                if (!form.ExecuteCaptureTV(source, tunerType))
                 {
                     Close_CaptureTV(d, t);
+                    form.Dispose();
                 }
                 return DeviceNow[d].CaptureTVForm[t] != null;
             }
@@ -551,6 +558,7 @@ namespace VelneBex
             FocusTtunerID = v.Item4 == 4 ? v.Item3 : -1;
             FocusCtunerID = v.Item4 == 5 ? v.Item3 : -1;
             FocusStunerID = v.Item4 == 6 ? v.Item3 : -1;
+            FocusPtunerID = -1;
             v.Item1.Activate();
         }
 
@@ -564,10 +572,33 @@ namespace VelneBex
             }
         }
 
-        /// <summary>True while a viewer or a playback window holds the focus.</summary>
+        /// <summary>
+        /// True while a viewer or a playback window holds the focus. The panel's buttons follow the
+        /// focused viewer's kind, less those that its time shifting turns off.
+        /// </summary>
         public bool CheckFocus()
         {
+            OEMWindow panel = InitWindow.StartForm;
+            foreach (Tuple<Form, int, int, int> v in OpenViewers().FindAll(IsFocused))
+            {
+                switch (v.Item1)
+                {
+                    case ATVForm f: panel.EnableAnalogItem(); if (f.isTSMode) panel.DisableAnalogTSItem(); break;
+                    case CaptureTVForm f: panel.EnableCaptureItem(); if (f.isTSMode) panel.DisableAnalogTSItem(); break;
+                    case FMForm f: panel.EnableFMItem(); if (f.isTSMode) panel.DisableFMTSItem(); break;
+                    case DTVForm f: panel.EnableDigitalItem(); if (f.isTSMode) panel.DisableDigitalTSItem(); break;
+                    case ZALRIMEXForm f: panel.EnableATSCItem(); if (f.isTSMode) panel.DisableATSCTSItem(); break;
+                    case CTVForm f: panel.EnableDigitalItem(); if (f.isTSMode) panel.DisableDigitalTSItem(); break;
+                    case STVForm f: panel.EnableDigitalItem(); if (f.isTSMode) panel.DisableDigitalTSItem(); break;
+                }
+            }
             return FocusDeviceID != -1 || FocusPtunerID != -1;
+        }
+
+        bool IsFocused(Tuple<Form, int, int, int> v)
+        {
+            return v.Item2 == FocusDeviceID && v.Item3 == new[] { FocusAtunerID, FocusCaptureID, FocusFtunerID,
+                FocusDtunerID, FocusTtunerID, FocusCtunerID, FocusStunerID }[v.Item4];
         }
 
         /// <summary>Moves the focus to the next open viewer.</summary>
@@ -578,8 +609,7 @@ namespace VelneBex
             {
                 return;
             }
-            int now = open.FindIndex(v => v.Item2 == FocusDeviceID && v.Item3 == new[] { FocusAtunerID, FocusCaptureID, FocusFtunerID,
-                FocusDtunerID, FocusTtunerID, FocusCtunerID, FocusStunerID }[v.Item4]);
+            int now = open.FindIndex(IsFocused);
             SetFocus(open[(now + 1) % open.Count]);
         }
 
@@ -677,7 +707,7 @@ namespace VelneBex
             {
                 WriteErrorMessage("ScreenSaver error: " + ex.Message);
             }
-            if (!IsDisposed)
+            if (!IsDisposed && !closed)
             {
                 Close();
             }

@@ -18,6 +18,7 @@ namespace VelneBex
     {
         #region Definitions
         DispatcherTimer SleepTimer;
+        public bool IsSleeping { get { return SleepTimer != null && SleepTimer.IsEnabled; } }
         DispatcherTimer CheckUpdateTimer = new DispatcherTimer();
 
         /// <summary>
