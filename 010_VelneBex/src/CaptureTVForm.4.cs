@@ -759,6 +759,8 @@ namespace VelneBex
                 SizeForm.Top = (this.Top + BorderWidth) / InitWindow.MainPanel.DPI;
             }
             OSDForm.Top = -1000;
+            if (this.Width - BorderWidth > 0)
+                ScrollForm.Width = (this.Width - BorderWidth) / InitWindow.MainPanel.DPI;
             RegistryKey rk = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
             if (rk != null && WindowState == FormWindowState.Normal && Visible)
             {

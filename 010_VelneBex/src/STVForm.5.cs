@@ -171,6 +171,9 @@ namespace VelneBex
                 SizeForm.Top = (this.Top + BorderWidth) / InitWindow.MainPanel.DPI;
             }
 
+            ControlForm.ResetLanguage();
+            SizeForm.ResetLanguage();
+            ChannelListWindow.ResetLanguage();
             InitWindow.StartForm.imSignal.Visibility = System.Windows.Visibility.Visible;
             SnapShot_timer.Tick += new EventHandler(SnapShot_timer_Tick);
 
