@@ -658,6 +658,7 @@ namespace VelneBex
                 this.Height = Convert.ToInt32(myKey.GetValue(DeviceID.ToString() + CtunerID.ToString() + "DHeight", 300));
                 SetTopMost(Convert.ToBoolean(myKey.GetValue(DeviceID.ToString() + CtunerID.ToString() + "DOnTop", false)));
                 CaptureTS = Convert.ToBoolean(myKey.GetValue("CaptureTS", false));
+                isSaveTSFile = Convert.ToBoolean(myKey.GetValue("DSaveTSFile", false));
                 isMuteMode = Convert.ToBoolean(myKey.GetValue(DeviceID.ToString() + CtunerID.ToString() + "DMute", false));
                 // Mute(1) is called here to reapply the saved mute state to the tuner.
                 if (isMuteMode)

@@ -485,6 +485,7 @@ namespace VelneBex
                 this.SetTopMost(Convert.ToBoolean(key2.GetValue(this.DeviceID.ToString() + this.DtunerID.ToString() + "DOnTop", false)));
                 // CaptureTS is read without the device prefix, so it is shared by all tuners.
                 CaptureTS = Convert.ToBoolean(key2.GetValue("CaptureTS", false));
+                isSaveTSFile = Convert.ToBoolean(key2.GetValue("DSaveTSFile", false));
                 isMuteMode = Convert.ToBoolean(key2.GetValue(this.DeviceID.ToString() + this.DtunerID.ToString() + "DMute", false));
                 if (this.isMuteMode == true)
                 {

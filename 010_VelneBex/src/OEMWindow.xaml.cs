@@ -235,9 +235,9 @@ namespace VelneBex
             wpfCapture.IsEnabled = wpfTimeShifting.IsEnabled = wpfAudio.IsEnabled = wpfOSD.IsEnabled = true;
         }
 
-        public void EnableAnalogItem() { SetItems(true, true, true, false, true, true); }
+        public void EnableAnalogItem() { SetItems(true, true, true, false, false, true); }
         public void EnableDigitalItem() { SetItems(true, true, true, true, true, true); }
-        public void EnableATSCItem() { SetItems(true, true, true, true, true, false); }
+        public void EnableATSCItem() { SetItems(true, true, true, true, false, false); }
         public void EnableFMItem() { SetItems(true, false, false, false, false, false); }
         public void EnableCaptureItem() { SetItems(false, true, false, false, false, false); }
 

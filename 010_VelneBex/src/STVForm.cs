@@ -45,6 +45,7 @@ namespace VelneBex
                 // CaptureTS is read without the device and tuner prefix, so every tuner shares
                 // this one setting.
                 CaptureTS = Convert.ToBoolean(hKCU.GetValue("CaptureTS", false));
+                isSaveTSFile = Convert.ToBoolean(hKCU.GetValue("SSaveTSFile", false));
                 isMuteMode = Convert.ToBoolean(hKCU.GetValue(DeviceID.ToString() + StunerID.ToString() + "SMute", false));
                 // Mute(1) is only applied when the saved state is muted. An unmuted saved state
                 // leaves the current audio state as it is.

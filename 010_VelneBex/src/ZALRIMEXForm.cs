@@ -785,6 +785,8 @@ namespace VelneBex
                 this.Width = System.Convert.ToInt32(HWRegSubkey.GetValue(DeviceID.ToString() + TtunerID.ToString() + "TWidth", 401));
                 this.Height = System.Convert.ToInt32(HWRegSubkey.GetValue(DeviceID.ToString() + TtunerID.ToString() + "THeight", 300));
                 this.SetTopMost(System.Convert.ToBoolean(HWRegSubkey.GetValue(DeviceID.ToString() + TtunerID.ToString() + "TOnTop",false)));
+                CaptureTS = System.Convert.ToBoolean(HWRegSubkey.GetValue("CaptureTS", false));
+                isSaveTSFile = System.Convert.ToBoolean(HWRegSubkey.GetValue("TSaveTSFile", false));
                 isMuteMode = System.Convert.ToBoolean(HWRegSubkey.GetValue(DeviceID.ToString() + TtunerID.ToString() + "TMute", false));
                 // The saved mute state is applied again through Mute(1), so the device matches the
                 // restored flag.
