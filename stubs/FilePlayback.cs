@@ -2,7 +2,7 @@
 // renderer that 005's TalviVel.GC.FilePlayback wrapper drives through a pointer. There is no
 // decoder or renderer behind it: it keeps what it is told (window, volume, balance, mute, rate,
 // position, play state, audio/subtitle/TS choices) and gives the play state back through
-// getPlaybackInfo, returning 0 for success. With no demuxer it takes the length from the file's
+// getPlaybackInfo, returning 0 for success (init refuses a file that is not there). With no demuxer it takes the length from the file's
 // size at a nominal 6 Mbit/s, and the position runs with the clock while playing.
 using System;
 
@@ -49,7 +49,9 @@ namespace TalviVel
         {
             Window = window; Position = 0; PlayState = State.Stopped;
             string file = System.Runtime.InteropServices.Marshal.PtrToStringUni(FileName);
-            Duration = file != null && System.IO.File.Exists(file) ? (int)(new System.IO.FileInfo(file).Length / 750000) : 0;
+            if (file == null || !System.IO.File.Exists(file))
+                return -1;
+            Duration = (int)(new System.IO.FileInfo(file).Length / 750000);
             return 0;
         }
         public int setMute(bool isMute) { Mute = isMute; return 0; }

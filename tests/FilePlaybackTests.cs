@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using TalviVel.GC;
 using Xunit;
 
@@ -9,7 +10,8 @@ namespace Tests
         [Fact]
         public void PlayPauseAndSeekComeBackThroughGetPlaybackInfo()
         {
-            var pl = new FilePlayback("C:\\Video\\rec.ts", cmd => { });
+            string file = Path.GetTempFileName();
+            var pl = new FilePlayback(file, cmd => { });
             Assert.Equal(0, pl.init(IntPtr.Zero));
             Assert.Equal(0, pl.play());
             Assert.Equal(0, pl.setPosition(125));
@@ -19,6 +21,7 @@ namespace Tests
             Assert.Equal(0, pl.getPlaybackInfo(out position, out duration));
             Assert.Equal(125, position);
             pl.ReleasePlayback();
+            File.Delete(file);
         }
 
         [Fact]

@@ -438,10 +438,10 @@ namespace VelneBex
                             c++;
                             EPGTextBox[c] = new System.Windows.Controls.Label();
                             EPGTextBox[c].Content = CTVForm.EPGData[j][k].EventTitle;
-                            // The tag holds date#time#duration#title#text#row, separated by '#'.
-                            // The hover panel reads fields 0 to 4 and SetScheduleInfo reads field
-                            // 5.
-                            EPGTextBox[c].Tag = dx.ToShortDateString() + "#" + dx.TimeOfDay + "#" + CTVForm.EPGData[j][k].DurTime + "#" + CTVForm.EPGData[j][k].EventTitle + "#" + CTVForm.EPGData[j][k].EventText + "#" + d.ToString();
+                            // The tag holds date#time#duration#title#text#channel, separated by '#'.
+                            // The hover panel reads fields 0 to 4 and SetScheduleInfo books field 5
+                            // as the channel index.
+                            EPGTextBox[c].Tag = dx.ToShortDateString() + "#" + dx.TimeOfDay + "#" + CTVForm.EPGData[j][k].DurTime + "#" + CTVForm.EPGData[j][k].EventTitle + "#" + CTVForm.EPGData[j][k].EventText + "#" + EPGChannel.ToString();
                             EPGTextBox[c].Visibility = System.Windows.Visibility.Visible;
                             // The time scale is 120 px per hour and 2 px per minute. For example,
                             // 13:45 starts at 13*120 + 45*2 = 1650 px, inside the 2880 px grid.

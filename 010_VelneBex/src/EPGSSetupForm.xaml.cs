@@ -407,7 +407,7 @@ namespace VelneBex
                             // fields by position and SetScheduleInfo reads fields 0, 1, 2 and 5,
                             // so the field order must stay fixed. A '#' inside the title or text
                             // adds extra fields and shifts the ones after it.
-                            EPGTextBox[ChannelIndex].Tag = tmpDT.ToShortDateString() + "#" + tmpDT.TimeOfDay + "#" + STVForm.EPGData[ServiceID][tKey].DurTime + "#" +STVForm.EPGData[ServiceID][tKey].EventTitle+"#"+ STVForm.EPGData[ServiceID][tKey].EventText+ "#"+ sCount.ToString();
+                            EPGTextBox[ChannelIndex].Tag = tmpDT.ToShortDateString() + "#" + tmpDT.TimeOfDay + "#" + STVForm.EPGData[ServiceID][tKey].DurTime + "#" +STVForm.EPGData[ServiceID][tKey].EventTitle+"#"+ STVForm.EPGData[ServiceID][tKey].EventText+ "#"+ EPGChannel.ToString();
                             EPGTextBox[ChannelIndex].Visibility = Visibility.Visible;
                             // Horizontal position is 120 px per hour plus 2 px per minute, scaled
                             // by iZoom. This matches the hour labels lb1..lb23, placed every 120

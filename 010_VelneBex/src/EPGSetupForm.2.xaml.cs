@@ -561,11 +561,11 @@ namespace VelneBex
                                     n++;
                                     EPGTextBox[n] = new Label();
                                     EPGTextBox[n].Content = DTVForm.EPGData[inx][j].EventTitle;
-                                    // The Tag layout is date#time#duration#title#text#h.
+                                    // The Tag layout is date#time#duration#title#text#channel.
                                     // EPGSetupForm_MouseEnter and SetScheduleInfo read it back by
                                     // index, and those indexes hold only while title and text
-                                    // contain no '#'. In this view h is the day offset from today.
-                                    EPGTextBox[n].Tag = dtTime.ToShortDateString() + "#" + dtTime.TimeOfDay + "#" + DTVForm.EPGData[inx][j].DurTime + "#" + DTVForm.EPGData[inx][j].EventTitle + "#" + DTVForm.EPGData[inx][j].EventText + "#" + h.ToString();
+                                    // contain no '#'. SetScheduleInfo books field 5 as the index into dInfo.
+                                    EPGTextBox[n].Tag = dtTime.ToShortDateString() + "#" + dtTime.TimeOfDay + "#" + DTVForm.EPGData[inx][j].DurTime + "#" + DTVForm.EPGData[inx][j].EventTitle + "#" + DTVForm.EPGData[inx][j].EventText + "#" + index.ToString();
                                     EPGTextBox[n].Visibility = Visibility.Visible;
                                     //20120831 fix GR-0455 GR0125數位頻道列播每小時節目時間不對
                                     EPGTextBox[n].Margin = new Thickness(Convert.ToInt32(Ary[0]) * 120 * iZoom + Convert.ToInt32(Ary[1]) * 2 * iZoom, (40 * h) + 20, 0, 0);

@@ -271,7 +271,7 @@ namespace VelneBex
         {
             if (pl != null)
             {
-                pl.setPosition(TotalDuration - 3);
+                pl.setPosition(Math.Max(0, TotalDuration - 3));
             }
         }
 
@@ -376,7 +376,8 @@ namespace VelneBex
         public void SetLRSAP()
         {
             LRMode = (LRMode + 1) % 3;
-            pl.setLRmode(LRMode);
+            if (pl != null)
+                pl.setLRmode(LRMode);
         }
 
         public void SwitchRatio()
