@@ -177,7 +177,10 @@ namespace Schedule_Agent
                     handled = true;
                     break;
                 case Scheduled.WM_SUPPORT_CONFLICT:
-                    MessageBox.Show(GetLanuageString("ScheduleConflict", "The item conflicts with another scheduled item and was not added"), Title);
+                    // The box has a caption of its own: FindWindow(null, "Scheduled Record") in the
+                    // senders would find a box captioned with the window's title while it is open.
+                    MessageBox.Show(GetLanuageString("ScheduleConflict", "The item conflicts with another scheduled item and was not added"),
+                        GetLanuageString("ScheduleConflictTitle", "Schedule Conflict"));
                     handled = true;
                     break;
             }
