@@ -2,11 +2,15 @@ namespace VelneBex
 {
     using System;
     using System.Collections.Generic;
+    using System.IO;
+    using System.Runtime.InteropServices;
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Interop;
+    using System.Windows.Media;
     using System.Windows.Media.Imaging;
     using System.Windows.Threading;
+    using Microsoft.Win32;
     using ScheduledRecording;
     using AnalogType = TalviVel.GC.AnalogType;
 
@@ -24,6 +28,19 @@ namespace VelneBex
         const int WM_ISDBT_CHANNELINFO = 6000;
         /// <summary>The "Scheduled Record" agent's message at the start time of its next items.</summary>
         const int WM_START_SRECORD = ScheduledRecording.Scheduled.WM_START_SRECORD;
+        /// <summary>A hot key registered with RegisterHotKey, its id in wParam: the boss keys.</summary>
+        const int WM_HOTKEY = 0x0312;
+        const int HOTKEY_MIN = 1, HOTKEY_RESTORE = 2;
+        const int MOD_ALT = 1, MOD_CONTROL = 2, MOD_SHIFT = 4;
+
+        [DllImport("user32.dll", SetLastError = true)]
+        static extern bool RegisterHotKey(IntPtr hWnd, int id, int fsModifiers, int vk);
+
+        [DllImport("user32.dll", SetLastError = true)]
+        static extern bool UnregisterHotKey(IntPtr hWnd, int id);
+
+        /// <summary>True while the panel's own volume steps set sliVolume.</summary>
+        bool volumeStepping;
 
         public SleepWindow SleepTimerWindow;
 
@@ -37,9 +54,22 @@ namespace VelneBex
                 Background = System.Windows.Media.Brushes.Transparent;
             }
             SleepTimerWindow = new SleepWindow();
+            // The UI page's opacity, panel size and custom background, as its handlers apply them.
+            string background = InitWindow.BackgroundSkin;
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey);
+            if (key != null)
+            {
+                if (InitWindow.MainPanel.isTranspatent)
+                    Opacity = Convert.ToInt32(key.GetValue("TransparentLevel", 100)) / 100.0;
+                double size = double.Parse(key.GetValue("PanelSize", 1).ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                grBase.LayoutTransform = new ScaleTransform(size, size);
+                if (Convert.ToBoolean(key.GetValue("CustomBackground", false)) && File.Exists(Convert.ToString(key.GetValue("CustomBackgroundPath", string.Empty))))
+                    background = Convert.ToString(key.GetValue("CustomBackgroundPath"));
+                key.Close();
+            }
             try
             {
-                imBackground.Source = new BitmapImage(new Uri(InitWindow.BackgroundSkin, UriKind.Absolute));
+                imBackground.Source = new BitmapImage(new Uri(background, UriKind.Absolute));
             }
             catch (Exception ex)
             {
@@ -53,6 +83,7 @@ namespace VelneBex
             // The panel buttons act on MouseUp: only a press on the background drags the panel.
             MouseLeftButtonDown += (s, e) => { if (e.OriginalSource == imBackground || e.OriginalSource == grBase) DragMove(); };
             SourceInitialized += OEMWindow_SourceInitialized;
+            sliVolume.ValueChanged += sliVolume_ValueChanged;
             // Shown again after the first-run wizard (InitWindow created it hidden at Top -1000): back on
             // screen and in the taskbar. Checked once InitWindow's own Show/Hide is over; game and
             // no-panel mode keep it off-screen, the second panel stays at -10000.
@@ -69,7 +100,21 @@ namespace VelneBex
             {
                 if (Title != "Personal TV Agent 2")
                 {
-                    InitWindow.MainPanel.EnableDefaultSource();
+                    PanelForm p = InitWindow.MainPanel;
+                    // The capture inputs of 28480 and HS-USB devices read the answer (TVConnected) when they open.
+                    RegistryKey settings = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey);
+                    if ((p.is28480 || p.isHSUsbmode) && settings != null && Convert.ToBoolean(settings.GetValue("TVConnectedSetup", true)))
+                    {
+                        new Component.TVConnectWindow().ShowDialog();
+                    }
+                    // Auto update: the Update page's check runs, on the setup form made without showing it.
+                    if (!p.isOEM && p.getAutoUpdateStatus())
+                    {
+                        if (wpfSetup.SetupSF == null)
+                            wpfSetup.SetupSF = new SetupSetupForm();
+                        wpfSetup.SetupSF.btUpdateCheck.RaiseEvent(new RoutedEventArgs(System.Windows.Controls.Primitives.ButtonBase.ClickEvent));
+                    }
+                    p.EnableDefaultSource();
                 }
             }));
             // The clock, while the sleep countdown does not show its minutes there.
@@ -98,6 +143,49 @@ namespace VelneBex
         void OEMWindow_SourceInitialized(object sender, EventArgs e)
         {
             HwndSource.FromHwnd(new WindowInteropHelper(this).Handle).AddHook(WndProc);
+            RegisterBossKeys();
+        }
+
+        /// <summary>
+        /// The Other page's boss keys: FNKey (Ctrl, Alt, Shift) with MinAlphaKey or RestoreAlphaKey
+        /// (A..Z). Registered again when the page changes them.
+        /// </summary>
+        public void RegisterBossKeys()
+        {
+            IntPtr hwnd = new WindowInteropHelper(this).Handle;
+            UnregisterHotKey(hwnd, HOTKEY_MIN);
+            UnregisterHotKey(hwnd, HOTKEY_RESTORE);
+            RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey);
+            if (key != null)
+            {
+                int fn = new[] { MOD_CONTROL, MOD_ALT, MOD_SHIFT }[Convert.ToInt32(key.GetValue("FNKey", 0))];
+                RegisterHotKey(hwnd, HOTKEY_MIN, fn, 'A' + Convert.ToInt32(key.GetValue("MinAlphaKey", 0)));
+                RegisterHotKey(hwnd, HOTKEY_RESTORE, fn, 'A' + Convert.ToInt32(key.GetValue("RestoreAlphaKey", 1)));
+                key.Close();
+            }
+        }
+
+        /// <summary>
+        /// The user's drag or click (the slider holds the mouse) steps the focused viewer's volume as
+        /// the remote's volume keys do, until it reaches the slider's place; each step sets the
+        /// slider to the viewer's volume, which ends the steps at either end.
+        /// </summary>
+        void sliVolume_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (volumeStepping || !sliVolume.IsMouseCaptureWithin)
+            {
+                return;
+            }
+            volumeStepping = true;
+            bool up = e.NewValue > e.OldValue;
+            double last;
+            do
+            {
+                last = sliVolume.Value;
+                RCFunctionClass.RCFunctionCall(up ? 401 : 402);
+            }
+            while (sliVolume.Value != last && (up ? sliVolume.Value < e.NewValue : sliVolume.Value > e.NewValue));
+            volumeStepping = false;
         }
 
         IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
@@ -124,6 +212,10 @@ namespace VelneBex
                     break;
                 case WM_START_SRECORD:
                     StartScheduledRecord();
+                    handled = true;
+                    break;
+                case WM_HOTKEY:
+                    p.SetBossMode(wParam.ToInt32() == HOTKEY_MIN);
                     handled = true;
                     break;
             }

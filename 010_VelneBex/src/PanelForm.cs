@@ -7,6 +7,7 @@ namespace VelneBex
     using System.Windows.Forms;
     using DeviceInfo;
     using DirectShowLib;
+    using DirectShowLib.Utils;
     using Microsoft.Win32;
     using TalviVel.GC.AnalogType;
     using TalviVelUtility;
@@ -133,6 +134,10 @@ namespace VelneBex
             micName = Convert.ToString(key.GetValue("MicName", "None"));
             micRatio = Convert.ToInt32(key.GetValue("MicRatio", 50));
             SnapshotFormat = (ImageFormat)Convert.ToInt32(key.GetValue("SnapShotFormat", 0));
+            // The UI page keeps the index in its colour lists (SetupSetupForm.xaml cbBackgroundColor, cbColor).
+            string[] colors = { "Black", "White", "Blue", "Red", "Green", "Yellow", "Gray" };
+            BackgroundColor = (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFromString(colors[Convert.ToInt32(key.GetValue("PanelColor", 0))]);
+            FormColor = (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFromString(colors[Convert.ToInt32(key.GetValue("PanelFontColor", 0))]);
             key.Close();
         }
 
@@ -172,9 +177,6 @@ namespace VelneBex
                 AnalogDevInfo a = info.AnalogInfo[0];
                 a.CaptureFilter = d.Name;
                 a.CapturePath = d.DevicePath;
-                a.Composite = a.SVideo = true;
-                a.Ypbpr = Has(d.Name, "YPbPr", "Component", "HD");
-                a.SerialDigital = Has(d.Name, "HDMI", "SDI");
             }
             foreach (DsDevice d in DsDevice.GetDevicesOfCat(FilterCategory.AMKSCrossbar))
             {
@@ -190,8 +192,21 @@ namespace VelneBex
                 {
                     a.TVAudioFilter = d.Name;
                     a.TVAudioPath = d.DevicePath;
-                    a.FM = Has(d.Name, "FM", "Radio");
                     a.MultiLanguage = true;
+                }
+            }
+            // The analog inputs are the input pins of the crossbar, the capture filter and the TV audio filter.
+            foreach (DeviceInformation info in found.Values)
+            {
+                foreach (AnalogDevInfo a in info.AnalogInfo)
+                {
+                    string pins = InputPins(FilterCategory.AMKSCrossbar, a.CrossbarFilter) + "|" + InputPins(FilterCategory.VideoInputDevice, a.CaptureFilter)
+                        + "|" + InputPins(FilterCategory.AMKSTVAudio, a.TVAudioFilter);
+                    a.Composite = Has(pins, "Composite");
+                    a.SVideo = Has(pins, "SVideo", "S-Video");
+                    a.Ypbpr = Has(pins, "YPbPr", "YRYBY", "Component");
+                    a.SerialDigital = Has(pins, "SerialDigital", "HDMI", "SDI");
+                    a.FM = Has(pins, "FM", "Radio");
                 }
             }
             List<string> audio = new List<string>();
@@ -283,6 +298,31 @@ namespace VelneBex
                 }
             }
             return false;
+        }
+
+        /// <summary>The names of a filter's input pins, '|' between them, from a graph that only holds the filter.</summary>
+        static string InputPins(Guid category, string name)
+        {
+            List<string> names = new List<string>();
+            IBaseFilter filter = name == string.Empty ? null : FilterGraphTools.AddFilterByName((IFilterGraph2)new FilterGraph(), category, name);
+            IEnumPins pinEnum;
+            if (filter == null || filter.EnumPins(out pinEnum) != 0)
+            {
+                return string.Empty;
+            }
+            IPin[] pin = new IPin[1];
+            while (pinEnum.Next(1, pin, IntPtr.Zero) == 0)
+            {
+                PinDirection direction;
+                PinInfo info;
+                pin[0].QueryDirection(out direction);
+                if (direction == PinDirection.Input)
+                {
+                    pin[0].QueryPinInfo(out info);
+                    names.Add(info.name);
+                }
+            }
+            return string.Join("|", names);
         }
 
         /// <summary>The digital standard of a BDA source filter from its name: 2 DVB-S, 3 ATSC, 6 DVB-C, 7 ISDB-T, else 1 DVB-T.</summary>
@@ -657,6 +697,32 @@ namespace VelneBex
                     case STVForm f: f.GadgetMode(on, n++); break;
                 }
             }
+        }
+
+        /// <summary>The opacities that the boss key took away, to give back.</summary>
+        readonly Dictionary<object, double> bossOpacity = new Dictionary<object, double>();
+
+        /// <summary>Boss keys (OEMWindow): the panel and every open viewer go to opacity 0, out of sight; restore gives each its opacity back.</summary>
+        public void SetBossMode(bool hide)
+        {
+            OEMWindow panel = InitWindow.StartForm;
+            if (hide)
+            {
+                if (!bossOpacity.ContainsKey(panel)) bossOpacity[panel] = panel.Opacity;
+                panel.Opacity = 0;
+                foreach (Tuple<Form, int, int, int> v in OpenViewers())
+                {
+                    if (!bossOpacity.ContainsKey(v.Item1)) bossOpacity[v.Item1] = v.Item1.Opacity;
+                    v.Item1.Opacity = 0;
+                }
+                return;
+            }
+            foreach (KeyValuePair<object, double> o in bossOpacity)
+            {
+                if (o.Key is Form f) f.Opacity = o.Value;
+                else panel.Opacity = o.Value;
+            }
+            bossOpacity.Clear();
         }
 
         /// <summary>Opens the last source when the user (or game / no-panel mode) asked for it.</summary>

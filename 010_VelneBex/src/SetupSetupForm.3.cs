@@ -685,6 +685,7 @@ namespace VelneBex
                 if (keyUserApp != null)
                 {
                     keyUserApp.SetValue("RestoreAlphaKey", cbRestoreAlphakey.SelectedIndex);
+                    InitWindow.StartForm.RegisterBossKeys();
                 }
             }
         }
@@ -709,6 +710,7 @@ namespace VelneBex
                 if (keyUserApp != null)
                 {
                     keyUserApp.SetValue("MinAlphaKey", cbMinAlphakey.SelectedIndex);
+                    InitWindow.StartForm.RegisterBossKeys();
                 }
             }
         }
@@ -720,6 +722,7 @@ namespace VelneBex
             if (keyUserApp != null)
             {
                 keyUserApp.SetValue("FNKey", cbFNkey.SelectedIndex);
+                InitWindow.StartForm.RegisterBossKeys();
             }
         }
 
