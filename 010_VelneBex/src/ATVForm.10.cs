@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Media;
@@ -199,19 +200,22 @@ namespace VelneBex
         }
 
         /// <summary>
-        /// Fills the 11 slots of the channel list popup, as DTVForm does: with more than 11
-        /// channels slot 6 holds index and the others its neighbours, wrapping at the ends; with
-        /// fewer every channel has its own slot.
+        /// Fills the 11 slots of the channel list popup, as DTVForm does, from the channels that
+        /// CheckChannelType lets through: with more than 11 slot 6 holds index (or the next
+        /// such channel) and the others its neighbours, wrapping at the ends; with fewer every
+        /// channel has its own slot.
         /// </summary>
         public void setCHList(int index)
         {
             if (ChannelListType != -1 || index < 0 || index >= aInfo.Length)
                 return;
-            if (aInfo.Length > 11)
+            int[] shown = Enumerable.Range(0, aInfo.Length).Where(CheckChannelType).ToArray();
+            if (shown.Length > 11)
             {
+                int at = Math.Max(Array.FindIndex(shown, ch => ch >= index), 0);
                 for (int slot = 0; slot < 11; slot++)
                 {
-                    int tCH = ((index + slot - 5) % aInfo.Length + aInfo.Length) % aInfo.Length;
+                    int tCH = shown[((at + slot - 5) % shown.Length + shown.Length) % shown.Length];
                     CHListForm.CHListLabel[slot].Content = aInfo[tCH].CHNum + " " + aInfo[tCH].CHName;
                     CHListForm.CHListLabel[slot].Foreground = Brushes.Black;
                     CHListForm.lbIndex[slot] = tCH;
@@ -222,13 +226,13 @@ namespace VelneBex
             else
             {
                 CHListForm.canWheel = false;
-                for (int i = 0; i < aInfo.Length; i++)
+                for (int i = 0; i < shown.Length; i++)
                 {
-                    CHListForm.CHListLabel[i].Content = aInfo[i].CHNum + " " + aInfo[i].CHName;
+                    CHListForm.CHListLabel[i].Content = aInfo[shown[i]].CHNum + " " + aInfo[shown[i]].CHName;
                     CHListForm.CHListLabel[i].Foreground = Brushes.Black;
-                    CHListForm.lbIndex[i] = aInfo[i].IndexNum;
+                    CHListForm.lbIndex[i] = aInfo[shown[i]].IndexNum;
                 }
-                CHListForm.Height = aInfo.Length * 25;
+                CHListForm.Height = shown.Length * 25;
                 CHListForm.SelectedChannel = ChannelNow;
             }
         }
@@ -330,6 +334,7 @@ namespace VelneBex
             ControlForm.imChannelPreview.Visibility = tuner ? Visibility.Visible : Visibility.Hidden;
             if (!tuner)
             {
+                ChannelNow = -1;
                 ChannelMessage = string.Empty;
                 InitWindow.StartForm.lbChannel.Content = string.Empty;
             }

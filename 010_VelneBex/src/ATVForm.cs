@@ -87,6 +87,7 @@ namespace VelneBex
                     case VideoStandard.vsPAL_DK:
                     case VideoStandard.vsPAL_G:
                     case VideoStandard.vsPAL_H:
+                    case VideoStandard.vsPAL_I:
                     case VideoStandard.vsPAL_M:
                     case VideoStandard.vsPAL_N:
                     case VideoStandard.vsPAL_60:
@@ -155,7 +156,10 @@ namespace VelneBex
                         // The channel table is reloaded only for the tuner input and only while
                         // the form is enabled.
                         if (Enabled)
+                        {
                             LoadChannelTable(TunerType);
+                            UpdateSourceStatus(TunerType == AnalogInputType.aitAntenna ? eSource.Antenna : eSource.Cable);
+                        }
                     }
                     else if (Source == VideoSource.vidSrcSVideo)
                     {
@@ -199,6 +203,7 @@ namespace VelneBex
                         case VideoStandard.vsPAL_DK:
                         case VideoStandard.vsPAL_G:
                         case VideoStandard.vsPAL_H:
+                        case VideoStandard.vsPAL_I:
                         case VideoStandard.vsPAL_M:
                         case VideoStandard.vsPAL_N:
                         case VideoStandard.vsPAL_60:
@@ -474,6 +479,7 @@ namespace VelneBex
                             break;
                         default:
                             LoadChannelTable(graphState.tunerType);
+                            UpdateSourceStatus(graphState.tunerType == AnalogInputType.aitAntenna ? eSource.Antenna : eSource.Cable);
                             break;
                     }
 
@@ -483,9 +489,9 @@ namespace VelneBex
 					{
                         // A stored channel other than 0 is switched to directly. For 0, channel 0
                         // is set first and then ChannelUp moves to the next entry.
-                        ChannelNow = Convert.ToInt32(gReg.GetValue(DeviceID.ToString() + AtunerID.ToString() + "ALastDChannel", 0));
 						if(aInfo.Length> 0)
 						{
+                            ChannelNow = Convert.ToInt32(gReg.GetValue(DeviceID.ToString() + AtunerID.ToString() + "ALastDChannel", 0));
 							if(ChannelNow != 0)
 								SwitchChannel(ChannelNow, true);
 							else

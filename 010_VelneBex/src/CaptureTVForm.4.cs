@@ -50,6 +50,8 @@ namespace VelneBex
             ControlForm.CaptureID = CaptureID;
             SizeForm.DeviceID = DeviceID;
             SizeForm.CaptureID = CaptureID;
+            ScrollForm.DeviceID = DeviceID;
+            ScrollForm.AtunerID = CaptureID;
             if (capTV != null)
             {
                 if (isCaptureMode)

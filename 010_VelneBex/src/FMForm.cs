@@ -628,7 +628,7 @@ namespace VelneBex
                         {
                             int keyChar1 = keyChar;
                             int keyChar2 = e.KeyValue - 48;
-                            keyChar = keyChar + ((e.KeyValue - 48) * 100000);
+                            keyChar = (keyChar * 10 + (e.KeyValue - 48)) * 100000;
                             decimalkey = false;
                             if (InitWindow.MainPanel.CountryCode == 81)
                             {

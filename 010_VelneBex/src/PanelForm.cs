@@ -40,8 +40,7 @@ namespace VelneBex
         public int VideoStandard, CompositeStandard, SVideoStandard, YpbprStandard, LineInInput;
         public int DVBTScanInterval = 150, ATSCScanInterval = 1000;
         public int OSDSize = 10, OSDX, OSDY, BorderSize = 3, MarqueeType, ScrollInterval = 50, StopInterval = 5, Distance = 1;
-        public int RepeatCount = 1, CountNow, TextCount, MVCount = 1, TWCount = 1;
-        public List<string> MarqueeText = new List<string>();
+        public int RepeatCount = 1, CountNow, MVCount = 1, TWCount = 1;
         public bool RepeatForever, ShowOSD = true, ShowChList, CheckLock = true, DisableFreeRadio, PIP, POP, MVPOP, TWPOP;
         public System.Windows.Media.Brush BackgroundColor = System.Windows.Media.Brushes.Black, FormColor = System.Windows.Media.Brushes.Black;
         public Color PopupMenuBackColor = SystemColors.Menu, FocusBorderColor = Color.Orange;

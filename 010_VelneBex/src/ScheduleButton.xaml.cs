@@ -51,7 +51,15 @@ namespace VelneBex
             Uri uri = new Uri(InitWindow.UIFolder + @"\buttons\Schedule_O.png", UriKind.Absolute);
             ImageSource imageSource = new BitmapImage(uri);
             imBack.Source = imageSource;
+            OpenSchedule();
+        }
 
+        /// <summary>
+        /// Starts the scheduler or brings it to the front; the capture viewer's control bar calls
+        /// it too.
+        /// </summary>
+        public void OpenSchedule()
+        {
             // The running scheduler is found by this exact window title, so a change to its title
             // makes every click start a new copy.
             string title = "Scheduled Record";

@@ -83,6 +83,36 @@ namespace VelneBex
           
         }
 
+        /// <summary>
+        /// The viewer this window scrolls for: the capture viewer of DeviceID/AtunerID when this
+        /// is its window, else the analog viewer; the text list and its index are that viewer's.
+        /// </summary>
+        private CaptureTVForm Capture
+        {
+            get
+            {
+                CaptureTVForm form = InitWindow.MainPanel.DeviceNow[DeviceID].CaptureTVForm[AtunerID];
+                return form != null && form.ScrollForm == this ? form : null;
+            }
+        }
+
+        private System.Collections.Generic.List<string> MarqueeText
+        {
+            get { return Capture != null ? Capture.MarqueeText : InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].MarqueeText; }
+        }
+
+        private int TextCount
+        {
+            get { return Capture != null ? Capture.TextCount : InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].TextCount; }
+            set
+            {
+                if (Capture != null)
+                    Capture.TextCount = value;
+                else
+                    InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].TextCount = value;
+            }
+        }
+
         private void RestartTimer_Tick(object sender, EventArgs e)
         {
             RestartTimer.Stop();
@@ -96,11 +126,11 @@ namespace VelneBex
         {
             // Leaves the text as it is when TextCount is past the end of the list, which includes
             // an empty list.
-            if (InitWindow.MainPanel.MarqueeText.Count <= InitWindow.MainPanel.TextCount)
+            if (MarqueeText.Count <= TextCount)
             {
                 return;
             }
-            this.tbScrollText.Text = InitWindow.MainPanel.MarqueeText[InitWindow.MainPanel.TextCount];
+            this.tbScrollText.Text = MarqueeText[TextCount];
             // Picks up interval changes made while the text is running, without building a new
             // timer.
             if (ScrollTimer.Interval.TotalMilliseconds != InitWindow.MainPanel.ScrollInterval)
@@ -119,12 +149,12 @@ namespace VelneBex
             }
             else
             {
-                InitWindow.MainPanel.TextCount++;
+                TextCount++;
                 // Wraps to the first text after the last one and counts one full pass through the
                 // list.
-                if (InitWindow.MainPanel.MarqueeText.Count <= InitWindow.MainPanel.TextCount)
+                if (MarqueeText.Count <= TextCount)
                 {
-                    InitWindow.MainPanel.TextCount = 0;
+                    TextCount = 0;
                     InitWindow.MainPanel.CountNow++;
                 }
                 // Keeps looping without checking RepeatCount, so CountNow is only compared when

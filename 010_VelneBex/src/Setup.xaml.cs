@@ -60,6 +60,14 @@ namespace VelneBex
             Uri uri = new Uri(InitWindow.UIFolder + @"\buttons\Setup_O.png", UriKind.Absolute);
             ImageSource MyImage = new BitmapImage(uri);
             imBack.Source = MyImage;
+            OpenSetup();
+        }
+
+        /// <summary>
+        /// Opens the setup screen; the capture viewer's control bar calls it too.
+        /// </summary>
+        public void OpenSetup()
+        {
             if (!InitWindow.MainPanel.isOEM)
             {
                 if (SetupSF == null)

@@ -226,7 +226,7 @@ namespace VelneBex
                             tbMarqueeTextFile.IsEnabled = true;
                             btSelectTextFile.IsEnabled = true;
 
-                            CallTVRtoSetMarquee(tbMarqueeContent.Text, true);
+                            CallTVRtoSetMarquee(tbMarqueeTextFile.Text, true);
                             break;
                     }
 

@@ -108,7 +108,14 @@ namespace VelneBex
             Uri uri = new Uri(InitWindow.UIFolder + @"\buttons\Playback_O.png", UriKind.Absolute);
             ImageSource imageSource = new BitmapImage(uri);
             imBack.Source = imageSource;
+            OpenPlayback();
+        }
 
+        /// <summary>
+        /// Plays a file or the saved playlist; the capture viewer's control bar calls it too.
+        /// </summary>
+        public void OpenPlayback()
+        {
             // Without the registry key, playback falls back to non-continuous play starting at
             // entry 1.
             bool contis = false;

@@ -29,6 +29,10 @@ namespace VelneBex.CaptureTV
             this.imSnapshot.MouseLeftButtonUp += new MouseButtonEventHandler(imSnapshot_MouseLeftButtonUp);
             this.imDenoise.MouseLeftButtonUp += new MouseButtonEventHandler(imDenoise_MouseLeftButtonUp);
             this.imRatio.MouseLeftButtonUp += new MouseButtonEventHandler(imRatio_MouseLeftButtonUp);
+            this.imSource.MouseLeftButtonUp += new MouseButtonEventHandler(imSource_MouseLeftButtonUp);
+            this.imSchedule.MouseLeftButtonUp += new MouseButtonEventHandler(imSchedule_MouseLeftButtonUp);
+            this.imFilelist.MouseLeftButtonUp += new MouseButtonEventHandler(imFilelist_MouseLeftButtonUp);
+            this.imSetup.MouseLeftButtonUp += new MouseButtonEventHandler(imSetup_MouseLeftButtonUp);
             this.Activated += new EventHandler(CaptureControlForm_Activated);
         }
 
@@ -125,6 +129,31 @@ namespace VelneBex.CaptureTV
         private void imRatio_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             Capture.SwitchRatio();
+        }
+
+        /// <summary>
+        /// The source chooser: one button per input of every device.
+        /// </summary>
+        private void imSource_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            SourceSetupForm sourceForm = new SourceSetupForm();
+            sourceForm.GetDeviceList();
+            sourceForm.Show();
+        }
+
+        private void imSchedule_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            InitWindow.StartForm.wpfSchedule.OpenSchedule();
+        }
+
+        private void imFilelist_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            InitWindow.StartForm.wpfPlayback.OpenPlayback();
+        }
+
+        private void imSetup_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            InitWindow.StartForm.wpfSetup.OpenSetup();
         }
     }
 }
