@@ -132,12 +132,17 @@ namespace VelneBex.CaptureTV
         }
 
         /// <summary>
-        /// The source chooser: one button per input of every device.
+        /// The source chooser: one button per input of every device, made once and reused.
         /// </summary>
+        SourceSetupForm sourceForm;
+
         private void imSource_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            SourceSetupForm sourceForm = new SourceSetupForm();
-            sourceForm.GetDeviceList();
+            if (sourceForm == null)
+            {
+                sourceForm = new SourceSetupForm();
+                sourceForm.GetDeviceList();
+            }
             sourceForm.Show();
         }
 
