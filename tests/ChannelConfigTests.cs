@@ -121,7 +121,7 @@ namespace Tests
             c.IndexNum = 4; c.CHNum = 7; c.CHName = "WXYZ"; c.ChannelMajorNum = 7; c.ChannelMinorNum = 2; c.ModulationMode = 8;
             c.TStreamID = 11; c.SourceID = 12; c.PMTPID = 13; c.Frequency = 177000; c.Bandwidth = 6; c.VideoType = 1; c.VideoPID = 49;
             c.TotalAudioCount = 1; c.AudioType[0] = 2; c.AudioPID[0] = 52; c.AudioDescript[0] = "spa"; c.CHDescript = "d";
-            c.IsRadio = true; c.IsHidden = true; c.BeParentalLocked = true; c.CHGroup = group.Four; c.volume = 50;
+            c.IsRadio = true; c.IsHidden = true; c.BeParentalLocked = true; c.CHGroup = group.ATSC_QAM; c.volume = 50;
             c.KeepRatioType = (int)RatioType.Keep; c.AudioBalance = 2; c.VideoContrast = 5; c.UVideoSaturation = 6;
             cfg.setRecord(dir, "ATSC.ini", false, new[] { c });
 

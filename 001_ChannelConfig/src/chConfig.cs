@@ -1203,6 +1203,14 @@ namespace ChannelConfig
             {
                 chgroup |= group.Ten;
             }
+            if (sgroup.Contains("ATSC_VSB"))
+            {
+                chgroup |= group.ATSC_VSB;
+            }
+            if (sgroup.Contains("ATSC_QAM"))
+            {
+                chgroup |= group.ATSC_QAM;
+            }
         }
 
         /// <summary>
@@ -2980,6 +2988,14 @@ namespace ChannelConfig
             if (group.Ten == (chGroup & group.Ten))
             {
                 Gname += group.Ten.ToString();
+            }
+            if (group.ATSC_VSB == (chGroup & group.ATSC_VSB))
+            {
+                Gname += group.ATSC_VSB.ToString();
+            }
+            if (group.ATSC_QAM == (chGroup & group.ATSC_QAM))
+            {
+                Gname += group.ATSC_QAM.ToString();
             }
 
             return Gname;

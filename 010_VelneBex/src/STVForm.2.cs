@@ -132,25 +132,6 @@ namespace VelneBex
                     RegistryKey sk1 = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                     if (sk1 != null)
                     {
-                        // Registry value names are the device ID and tuner ID written next to each
-                        // other, then the setting name. For example, device 1, tuner 0 gives
-                        // "10LowOscillator1". There are four LNB slots (1..4 map to indexes 0..3),
-                        // and -1 means the slot was never saved.
-                        iLowOscillator[0] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LowOscillator1", -1));
-                        iHighOscillator[0] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "HighOscillator1", -1));
-                        iLNBSwitch[0] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LNBSwitch1", -1));
-                        iLowOscillator[1] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LowOscillator2", -1));
-                        iHighOscillator[1] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "HighOscillator2", -1));
-                        iLNBSwitch[1] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LNBSwitch2", -1));
-                        iLowOscillator[2] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LowOscillator3", -1));
-                        iHighOscillator[2] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "HighOscillator3", -1));
-                        iLNBSwitch[2] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LNBSwitch3", -1));
-                        iLowOscillator[3] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LowOscillator4", -1));
-                        iHighOscillator[3] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "HighOscillator4", -1));
-                        iLNBSwitch[3] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LNBSwitch4", -1));
-                        // The stored DiSEqC count is zero-based. The default of -1 therefore
-                        // yields a count of 0, and a stored 3 yields 4.
-                        DisceqCount = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "DiseqcCount", -1)) + 1;
                         // SLastDChannel is the last channel index saved for this tuner. With no
                         // registry key at all, channel 0 is tuned instead.
                         SwitchChannel(Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "SLastDChannel", 0)));
@@ -272,6 +253,37 @@ namespace VelneBex
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// Reads this tuner's dish settings as the wizard and the setup screens last saved them;
+        /// SwitchChannel reads them on every switch.
+        /// </summary>
+        private void ReadDishSettings()
+        {
+            RegistryKey sk1 = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (sk1 != null)
+            {
+                // Registry value names are the device ID and tuner ID written next to each
+                // other, then the setting name. For example, device 1, tuner 0 gives
+                // "10LowOscillator1". There are four LNB slots (1..4 map to indexes 0..3),
+                // and -1 means the slot was never saved.
+                iLowOscillator[0] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LowOscillator1", -1));
+                iHighOscillator[0] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "HighOscillator1", -1));
+                iLNBSwitch[0] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LNBSwitch1", -1));
+                iLowOscillator[1] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LowOscillator2", -1));
+                iHighOscillator[1] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "HighOscillator2", -1));
+                iLNBSwitch[1] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LNBSwitch2", -1));
+                iLowOscillator[2] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LowOscillator3", -1));
+                iHighOscillator[2] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "HighOscillator3", -1));
+                iLNBSwitch[2] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LNBSwitch3", -1));
+                iLowOscillator[3] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LowOscillator4", -1));
+                iHighOscillator[3] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "HighOscillator4", -1));
+                iLNBSwitch[3] = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "LNBSwitch4", -1));
+                // The stored DiSEqC count is zero-based. The default of -1 therefore
+                // yields a count of 0, and a stored 3 yields 4.
+                DisceqCount = Convert.ToInt32(sk1.GetValue(DeviceID.ToString() + StunerID.ToString() + "DiseqcCount", -1)) + 1;
+            }
         }
 
         private void msiStopChannelPreview_Click(object sender, EventArgs e)

@@ -223,6 +223,7 @@ namespace VelneBex
                             return false;
                         }
 
+                        ReadDishSettings();
                         // DiseqcIndex is the satellite slot 1..4 the scan stored; the LNB arrays
                         // are indexed from 0. A high oscillator of -1 means none: the low one is
                         // passed instead.

@@ -80,8 +80,11 @@ namespace VelneBex
             btMultiView.Height = 35;
         }
 
+        SnapshotSetupForm SnapshotSF = new SnapshotSetupForm();
+
         /// <summary>
-        /// Shows only the snapshot page. The same visibility and height rule as the sleep page
+        /// Shows only the snapshot page and opens the snapshot settings (format, count, interval,
+        /// picture folder) beside it. The same visibility and height rule as the sleep page
         /// applies.
         /// </summary>
         private void btSnapshot_Click(object sender, RoutedEventArgs e)
@@ -105,6 +108,10 @@ namespace VelneBex
             btScan.Height = 35;
             btUI.Height = 35;
             btMultiView.Height = 35;
+
+            SnapshotSF.ResetLanguage();
+            SnapshotSF.Owner = this;
+            SnapshotSF.Show();
         }
 
         /// <summary>

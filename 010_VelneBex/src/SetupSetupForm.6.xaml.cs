@@ -470,8 +470,8 @@ namespace VelneBex
                     // The oscillator and switch values are stored per device, tuner and slot
                     // (1-4). A missing value converts to 0.
                     LowOscillator[0] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LowOscillator1"));
-                    HighOscillator[0] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch1"));
-                    LNBSwitch[0] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator1"));
+                    HighOscillator[0] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator1"));
+                    LNBSwitch[0] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch1"));
                 }
                 SaveSatelliteFreqList(1);
             }
@@ -481,8 +481,8 @@ namespace VelneBex
                 if (key != null)
                 {
                     LowOscillator[1] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LowOscillator2"));
-                    HighOscillator[1] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch2"));
-                    LNBSwitch[1] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator2"));
+                    HighOscillator[1] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator2"));
+                    LNBSwitch[1] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch2"));
                 }
                 SaveSatelliteFreqList(2);
             }
@@ -492,8 +492,8 @@ namespace VelneBex
                 if (key != null)
                 {
                     LowOscillator[2] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LowOscillator3"));
-                    HighOscillator[2] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch3"));
-                    LNBSwitch[2] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator3"));
+                    HighOscillator[2] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator3"));
+                    LNBSwitch[2] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch3"));
                 }
                 SaveSatelliteFreqList(3);
             }
@@ -503,8 +503,8 @@ namespace VelneBex
                 if (key != null)
                 {
                     LowOscillator[3] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LowOscillator4"));
-                    HighOscillator[3] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch4"));
-                    LNBSwitch[3] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator4"));
+                    HighOscillator[3] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator4"));
+                    LNBSwitch[3] = Convert.ToInt32(key.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch4"));
                 }
                 SaveSatelliteFreqList(4);
             }

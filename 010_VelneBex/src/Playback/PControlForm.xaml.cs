@@ -270,8 +270,8 @@ namespace VelneBex.Playback
                 // when a playback is attached. With PlayID -1 they keep their previous images.
                 if (PlayID != -1)
                 {
-                    // The previous button always starts disabled, because playback starts at the
-                    // first file. Next is enabled only when the list has more than one file.
+                    // The previous button starts disabled and next is enabled only when the list
+                    // has more than one file; PlayForm then sets both from the list position.
                     if (InitWindow.MainPanel.PbFile[PlayID].TotalFileCount > 1)
                     {
                         //======下一首========

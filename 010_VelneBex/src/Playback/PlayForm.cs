@@ -61,6 +61,9 @@ namespace VelneBex
             // The WPF windows are owned by this form's handle so they stay above it.
             new System.Windows.Interop.WindowInteropHelper(ControlForm).Owner = this.Handle;
             new System.Windows.Interop.WindowInteropHelper(ScrollForm).Owner = this.Handle;
+            // The control window's own Loaded handler resets previous/next; the list position is
+            // applied after it.
+            ControlForm.Loaded += (s, e) => UpdateFileButtons();
             ControlForm.ResetLanguage();
             ResetLanguage();
         }
