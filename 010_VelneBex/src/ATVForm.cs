@@ -167,6 +167,8 @@ namespace VelneBex
                             analogTV.setVideoStandard(VideoStandard.vsNTSC_M);
                         else
                             analogTV.setVideoStandard(VideoStandard.vsPAL_BG);
+                        aInfo = new AnalogCHInfo[0];
+                        UpdateSourceStatus(eSource.S_Video);
                     }
                     else if (Source == VideoSource.vidSrcComposite)
                     {
@@ -174,6 +176,8 @@ namespace VelneBex
                             analogTV.setVideoStandard(VideoStandard.vsNTSC_M);
                         else
                             analogTV.setVideoStandard(VideoStandard.vsPAL_BG);
+                        aInfo = new AnalogCHInfo[0];
+                        UpdateSourceStatus(eSource.Composite);
                     }
                     else if (Source == VideoSource.vidSrcYPbPr || Source == VideoSource.vidSrcSerialDigital)
                     {
@@ -181,6 +185,8 @@ namespace VelneBex
                             analogTV.setVideoStandard(VideoStandard.vsNTSC_M);
                         else
                             analogTV.setVideoStandard(VideoStandard.vsPAL_BG);
+                        aInfo = new AnalogCHInfo[0];
+                        UpdateSourceStatus(Source == VideoSource.vidSrcYPbPr ? eSource.YPBPR : eSource.SerialDigital);
                     }
                     else
                         analogTV.setVideoStandard(VideoStandard.vsNTSC_M);

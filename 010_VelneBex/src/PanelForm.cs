@@ -701,14 +701,15 @@ namespace VelneBex
         /// <summary>The opacities that the boss key took away, to give back.</summary>
         readonly Dictionary<object, double> bossOpacity = new Dictionary<object, double>();
 
-        /// <summary>Boss keys (OEMWindow): the panel and every open viewer go to opacity 0, out of sight; restore gives each its opacity back.</summary>
+        /// <summary>Boss keys (OEMWindow): the panel and every open viewer go to opacity 0, out of sight; restore gives each its opacity back.
+        /// A panel without AllowsTransparency stays black at opacity 0: it is hidden instead, and shown again if it was visible.</summary>
         public void SetBossMode(bool hide)
         {
             OEMWindow panel = InitWindow.StartForm;
             if (hide)
             {
-                if (!bossOpacity.ContainsKey(panel)) bossOpacity[panel] = panel.Opacity;
-                panel.Opacity = 0;
+                if (!bossOpacity.ContainsKey(panel) && (panel.AllowsTransparency || panel.IsVisible)) bossOpacity[panel] = panel.Opacity;
+                if (panel.AllowsTransparency) panel.Opacity = 0; else panel.Hide();
                 foreach (Tuple<Form, int, int, int> v in OpenViewers())
                 {
                     if (!bossOpacity.ContainsKey(v.Item1)) bossOpacity[v.Item1] = v.Item1.Opacity;
@@ -719,7 +720,7 @@ namespace VelneBex
             foreach (KeyValuePair<object, double> o in bossOpacity)
             {
                 if (o.Key is Form f) f.Opacity = o.Value;
-                else panel.Opacity = o.Value;
+                else if (panel.AllowsTransparency) panel.Opacity = o.Value; else panel.Show();
             }
             bossOpacity.Clear();
         }

@@ -67,6 +67,8 @@ namespace VelneBex
             }
 
             Deactivated += new EventHandler(SnapshotSetupForm_Deactivated);
+            // The Setup window reuses this one form: its close box only hides it.
+            Closing += (s, e) => { e.Cancel = true; Hide(); };
             this.MouseDown += new System.Windows.Input.MouseButtonEventHandler(SnapshotSetupForm_MouseDown);
             this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(SnapshotSetupForm_IsVisibleChanged);
             btPrevious.Click += new RoutedEventHandler(btPrevious_Click);

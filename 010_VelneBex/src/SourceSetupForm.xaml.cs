@@ -29,13 +29,14 @@ namespace VelneBex
 		private ArrayList ba = new ArrayList();
 		#region Constructors
 		/// <summary>
-		/// The window is reused rather than closed: every click handler and the Deactivated handler
+		/// The window is reused rather than closed: every click handler, the Deactivated handler and the close box
 		/// only hide it.
 		/// </summary>
 		public SourceSetupForm()
 		{
 			this.InitializeComponent();
 			this.Deactivated+=new EventHandler(SourceSetupForm_Deactivated);
+			this.Closing += (s, e) => { e.Cancel = true; Hide(); };
 			this.MouseDown+=new MouseButtonEventHandler(SourceSetupForm_MouseDown);
 			if (InitWindow.MainPanel.isOEM == true)
 			{
