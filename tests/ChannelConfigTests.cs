@@ -102,6 +102,32 @@ namespace Tests
         }
 
         [Fact]
+        public void GroupSectionIsNoChannelAndOutlivesASave()
+        {
+            AnalogCHInfo c = new AnalogCHInfo(0);
+            c.IndexNum = 0; c.CHNum = 5; c.CHName = "Five"; c.Frequency = 175250000;
+            cfg.setRecord(dir, "Analog.ini", false, new[] { c });
+            cfg.setRecord(dir, "Digital.ini", false, new[] { Dvbt(0, "A") });
+            foreach (string file in new[] { "Analog.ini", "Digital.ini" })
+                File.AppendAllText(Path.Combine(dir, file), "[Group]\r\n0=News\r\n1=Sport\r\n");
+
+            Assert.Equal(1, cfg.getTotalChannelCount(dir, "Analog.ini"));
+            AnalogCHInfo[] read = new AnalogCHInfo[1];
+            Assert.True(cfg.getRecordbyFilename(dir, "Analog.ini", ref read));
+            AssertSameFields(c, read[0]);
+            AssertSameFields(Dvbt(0, "A"), Assert.Single(ReadDvbt("Digital.ini")));
+
+            cfg.setRecord(dir, "Analog.ini", false, read);
+            cfg.setRecord(dir, "Digital.ini", false, new[] { Dvbt(0, "B") });
+            foreach (string file in new[] { "Analog.ini", "Digital.ini" })
+            {
+                string[] names = new string[10];
+                cfg.getGroupName(dir, file, ref names);
+                Assert.Equal(new[] { "News", "Sport", "" }, new[] { names[0], names[1], names[2] });
+            }
+        }
+
+        [Fact]
         public void FmListRoundTrips()
         {
             FMInfo c = new FMInfo(0);

@@ -72,8 +72,8 @@ namespace ChannelConfig
 
         /// <summary>
         /// Fills chInfo in section order. There is no bound check here, so chInfo must have at
-        /// least as many elements as the file has sections. Any section name that is not an integer
-        /// makes int.Parse throw.
+        /// least as many elements as the file has channel sections. The Group section is skipped;
+        /// any other section name that is not an integer makes int.Parse throw.
         /// </summary>
         public bool getRecordbyFilename(string DirPath, string fileName, ref AnalogCHInfo[] chInfo)
         {
@@ -96,6 +96,7 @@ namespace ChannelConfig
             getGroupName(DirPath, fileName, ref groupName);
             foreach (string str in secname)
             {
+                if (str == "Group") continue;
                 tempint = int.Parse(str);
                 chInfo[index].IndexNum = tempint;
                 chInfo[index].CHName = ini.GetStrValue(str, "CHName", "");
@@ -307,6 +308,7 @@ namespace ChannelConfig
             getGroupName(DirPath, fileName, ref groupName);
             foreach (string str in secname)
             {
+                if (str == "Group") continue;
                 if (index >= chInfo.Length) break;
 
                 OutputString("m = " + index.ToString());
@@ -464,6 +466,7 @@ namespace ChannelConfig
             getGroupName(DirPath, fileName, ref groupName);
             foreach (string str in secname)
             {
+                if (str == "Group") continue;
                 if (index >= chInfo.Length) break;
 
                 OutputString("m = " + index.ToString());
@@ -599,6 +602,7 @@ namespace ChannelConfig
             getGroupName(DirPath, fileName, ref groupName);
             foreach (string str in secname)
             {
+                if (str == "Group") continue;
                 if (index >= chInfo.Length) break;
 
                 OutputString("m = " + index.ToString());
@@ -1239,7 +1243,8 @@ namespace ChannelConfig
         }
 
         /// <summary>
-        /// Counts every section in the file. Returns 0 if the file is missing.
+        /// Counts every channel section in the file; the Group section is no channel. Returns 0 if
+        /// the file is missing.
         /// </summary>
         public int getTotalChannelCount(string DirPath, string fileName)
         {
@@ -1255,6 +1260,7 @@ namespace ChannelConfig
             string[] secname = ini.GetAllSection();
             foreach (string str in secname)
             {
+                if (str == "Group") continue;
                 recordCount++;
             }
             ini.Dispose();
@@ -1283,8 +1289,14 @@ namespace ChannelConfig
             }
 
             string path = DirPath + "\\" + fileName;
+            string[] keepGroup = new string[10];
+            bool hasGroup = false;
             if (System.IO.File.Exists(path))
             {
+                TalviVel.GetIniFile oldIni = new TalviVel.GetIniFile(path);
+                hasGroup = oldIni.GetAllSection().Contains("Group");
+                oldIni.Dispose();
+                if (hasGroup) getGroupName(DirPath, fileName, ref keepGroup);
                 System.IO.File.Delete(path);
             }
 
@@ -1338,6 +1350,13 @@ namespace ChannelConfig
                     vmpinfo.Add(chInfo[index].VMPHeight);
                     ini.SetStrValue(cinfo, "VMP", setVMP(vmpinfo));
                     vmpinfo.Clear();
+                }
+            }
+            if (hasGroup)
+            {
+                for (int i = 0; i < 10; i++)
+                {
+                    ini.SetStrValue("Group", i.ToString(), keepGroup[i]);
                 }
             }
             // UpdateFile is called before Dispose so the buffered values reach the file.
@@ -1510,8 +1529,14 @@ namespace ChannelConfig
             }
 
             string path = DirPath + "\\" + fileName;
+            string[] keepGroup = new string[10];
+            bool hasGroup = false;
             if (System.IO.File.Exists(path))
             {
+                TalviVel.GetIniFile oldIni = new TalviVel.GetIniFile(path);
+                hasGroup = oldIni.GetAllSection().Contains("Group");
+                oldIni.Dispose();
+                if (hasGroup) getGroupName(DirPath, fileName, ref keepGroup);
                 System.IO.File.Delete(path);
             }
 
@@ -1599,6 +1624,13 @@ namespace ChannelConfig
                     // PlpID is always written, because the DVB-T reader parses it without a
                     // default.
                     ini.SetStrValue(cinfo, "PlpID", chInfo[index].PlpID.ToString());
+                }
+            }
+            if (hasGroup)
+            {
+                for (int i = 0; i < 10; i++)
+                {
+                    ini.SetStrValue("Group", i.ToString(), keepGroup[i]);
                 }
             }
             ini.UpdateFile();
@@ -1715,8 +1747,14 @@ namespace ChannelConfig
             }
 
             string path = DirPath + "\\" + fileName;
+            string[] keepGroup = new string[10];
+            bool hasGroup = false;
             if (System.IO.File.Exists(path))
             {
+                TalviVel.GetIniFile oldIni = new TalviVel.GetIniFile(path);
+                hasGroup = oldIni.GetAllSection().Contains("Group");
+                oldIni.Dispose();
+                if (hasGroup) getGroupName(DirPath, fileName, ref keepGroup);
                 System.IO.File.Delete(path);
             }
 
@@ -1795,6 +1833,13 @@ namespace ChannelConfig
                     UVideoColor.Add(chInfo[index].UVideoSaturation);
                     ini.SetStrValue(cinfo, "UVColor", setVideoColor(UVideoColor));
                     UVideoColor.Clear();
+                }
+            }
+            if (hasGroup)
+            {
+                for (int i = 0; i < 10; i++)
+                {
+                    ini.SetStrValue("Group", i.ToString(), keepGroup[i]);
                 }
             }
             ini.UpdateFile();
@@ -1907,8 +1952,14 @@ namespace ChannelConfig
             }
 
             string path = DirPath + "\\" + fileName;
+            string[] keepGroup = new string[10];
+            bool hasGroup = false;
             if (System.IO.File.Exists(path))
             {
+                TalviVel.GetIniFile oldIni = new TalviVel.GetIniFile(path);
+                hasGroup = oldIni.GetAllSection().Contains("Group");
+                oldIni.Dispose();
+                if (hasGroup) getGroupName(DirPath, fileName, ref keepGroup);
                 System.IO.File.Delete(path);
             }
 
@@ -2001,6 +2052,13 @@ namespace ChannelConfig
                     ini.SetStrValue(cinfo, "ModulationType", Convert.ToInt32(chInfo[index].ModulationType).ToString());
                     ini.SetStrValue(cinfo, "Rolloff", Convert.ToInt32(chInfo[index].RollOff).ToString());
                     ini.SetStrValue(cinfo, "Pilot", Convert.ToInt32(chInfo[index].Pilot).ToString());
+                }
+            }
+            if (hasGroup)
+            {
+                for (int i = 0; i < 10; i++)
+                {
+                    ini.SetStrValue("Group", i.ToString(), keepGroup[i]);
                 }
             }
             ini.UpdateFile();
