@@ -423,9 +423,12 @@ namespace VelneBex.ATSC
             {
                 InitWindow.MainPanel.WriteErrorMessage("imMax_MouseEnter active error: " + ex.Message);
             }
-            // This call sits outside the try and the TtunerID guard. It runs even when the image
-            // update was skipped or failed, and any exception from it is not caught here.
-            InitWindow.MainPanel.DeviceNow[DeviceID].ATSCForm[TtunerID].SetFullScreen();
+            // This call sits outside the try, so it still runs when the image update failed. It is
+            // skipped while no tuner is attached or its slot has been cleared.
+            if (TtunerID != -1 && InitWindow.MainPanel.DeviceNow[DeviceID].ATSCForm[TtunerID] != null)
+            {
+                InitWindow.MainPanel.DeviceNow[DeviceID].ATSCForm[TtunerID].SetFullScreen();
+            }
         }
         #endregion
         #region Close Image Event
