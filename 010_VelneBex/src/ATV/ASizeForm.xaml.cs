@@ -199,6 +199,8 @@ namespace VelneBex.ATV
         /// </summary>
         private void imTop_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            if (InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID] == null)
+                return;
             if (InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].TopMost == false)
             {
                 Uri u = new Uri(InitWindow.UIFolder + "\\TVR\\Down_P.png", UriKind.Absolute);
@@ -215,6 +217,8 @@ namespace VelneBex.ATV
 
         private void imTop_MouseLeave(object sender, MouseEventArgs e)
         {
+            if (InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID] == null)
+                return;
             if (InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].TopMost == false)
             {
                 Uri u = new Uri(InitWindow.UIFolder + "\\TVR\\Down.png", UriKind.Absolute);
@@ -231,6 +235,8 @@ namespace VelneBex.ATV
 
         private void imTop_MouseEnter(object sender, MouseEventArgs e)
         {
+            if (InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID] == null)
+                return;
             if (InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].TopMost == false)
             {
                 Uri u = new Uri(InitWindow.UIFolder + "\\TVR\\Down_O.png", UriKind.Absolute);
@@ -253,6 +259,8 @@ namespace VelneBex.ATV
         /// </summary>
         private void imTop_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+            if (InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID] == null)
+                return;
             if (InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].TopMost == false)
             {
                 InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].SetTopMost(true);
@@ -302,6 +310,8 @@ namespace VelneBex.ATV
             ImageSource i = new BitmapImage(u);
             imMin.Source = i;
 
+            if (InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID] == null)
+                return;
             InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].WindowState = System.Windows.Forms.FormWindowState.Minimized;
             try
             {
