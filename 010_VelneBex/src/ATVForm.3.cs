@@ -198,9 +198,9 @@ namespace VelneBex
                 msiPauseTS.Visible = false;
                 msiForwardTS.Visible = false;
                 msiBackwardTS.Visible = false;
-                // Mute(-1) forces unmute and Mute(1) forces mute. Both go through SetTSMute
-                // because isTSMode is set at this point.
-                this.Mute(-1);
+                // The live tuner audio is set directly, because Mute would go through SetTSMute
+                // while isTSMode is set.
+                analogTV.setMute(false);
                 analogTV.setTSMute(true);
             }
             else
@@ -212,7 +212,7 @@ namespace VelneBex
                 msiPauseTS.Visible = true;
                 msiForwardTS.Visible = true;
                 msiBackwardTS.Visible = true;
-                this.Mute(1);
+                analogTV.setMute(true);
                 analogTV.setTSMute(false);
             }
 
@@ -239,10 +239,10 @@ namespace VelneBex
             {
                 this.ShowOSD(Utility.GetLanuageString("StartTimeShifting", "Start TimeShifting"));
 
-                // The file name is built from the date and time to the minute, with no zero
-                // padding. Two starts within the same minute produce the same name.
+                // The file name is built from the date and time to the second, with no zero
+                // padding. Two starts within the same second produce the same name.
                 string strTemp = System.DateTime.Now.Year.ToString() + "-" + System.DateTime.Now.Month.ToString() + "-" + System.DateTime.Now.Day.ToString()
-                    + "-" + System.DateTime.Now.Hour.ToString() + "-" + System.DateTime.Now.Minute.ToString();
+                    + "-" + System.DateTime.Now.Hour.ToString() + "-" + System.DateTime.Now.Minute.ToString() + "-" + System.DateTime.Now.Second.ToString();
                 int RetValue = analogTV.startTSCapture(InitWindow.MainPanel.VideoFolder + "\\", strTemp + "_TS");
                 if (RetValue != 0)
                 {
@@ -910,8 +910,8 @@ namespace VelneBex
 
         public void VolumeChange(bool increase)
         {
-            if (isMuteMode)
-                Mute(0);
+            if (isTSMode ? isTSMuteMode : isMuteMode)
+                Mute(-1);
             int processvalue = 0;
             analogTV.getVolume(ref processvalue);
 
