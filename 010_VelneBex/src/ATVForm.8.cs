@@ -383,7 +383,7 @@ namespace VelneBex
             else
             {
                 // The channel is reserved before the login and the upload start. A failed niconico
-                // login clears it again.
+                // login or upload start clears it again.
                 selectChannelIndex = ch;
             }
 
@@ -422,6 +422,10 @@ namespace VelneBex
                 {
                     msiLiveChannel.ForeColor = Color.Red;
                 }
+            }
+            else if (flag != 0)
+            {
+                selectChannelIndex = -1;
             }
         }
 
