@@ -148,6 +148,7 @@ namespace VelneBex
                                     InitWindow.MainPanel.FocusAtunerID].aInfo[
                                     tmpSelect].IsLock == false)
                                 {
+                                    int tries = 0;
                                     do
                                     {
                                         if (e.Delta < 0)
@@ -165,7 +166,7 @@ namespace VelneBex
                                     }
                                     while (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[
                                     InitWindow.MainPanel.FocusAtunerID].aInfo[
-                                    tmpSelect].IsLock == false);
+                                    tmpSelect].IsLock == false && ++tries < tmpC);
                                 }
                                 // Hands the new index to the tuner form, which rebuilds the list.
                                 // This method itself never writes SelectedChannel or lbIndex.
@@ -566,9 +567,8 @@ namespace VelneBex
                 }
                 if (index >= windowIndex)
                     index = windowIndex - 1;//最後一個CH不判斷，因為已有最後一個if判斷過了
-                // Slot 0 is excluded here, so pressing down while the top label is highlighted
-                // does not move the highlight.
-                if (index != 0)
+                // The last visible slot is excluded here, since it has no slot below it.
+                if (index < windowIndex - 1)
                 {
                     CHListLabel[index].Foreground = System.Windows.Media.Brushes.Black;
                     CHListLabel[index + 1].Foreground = System.Windows.Media.Brushes.Red;
