@@ -921,7 +921,7 @@ namespace VelneBex
                     }
                     else
                     {
-                        iTuningSpace = CTV.init(InitWindow.MainPanel.DevInformation[DeviceID].DigitalInfo[CtunerID].SourcePath, InitWindow.MainPanel.DevInformation[DeviceID].DigitalInfo[0].ReceiverPath, Convert.ToInt32(PanelForm.DigitalSourceType.DVBC));
+                        iTuningSpace = CTV.init(InitWindow.MainPanel.DevInformation[DeviceID].DigitalInfo[CtunerID].SourcePath, InitWindow.MainPanel.DevInformation[DeviceID].DigitalInfo[CtunerID].ReceiverPath, Convert.ToInt32(PanelForm.DigitalSourceType.DVBC));
                     }
                 }
                 catch (Exception ex)
