@@ -324,6 +324,8 @@ namespace VelneBex
             }
             // DoEvents lets the UI repaint between the tune and the next tick.
             Application.DoEvents();
+            if (!isChannelPreviewMode)
+                return;
             ChPreviewtimer.Enabled = true;            
         }
 
