@@ -74,9 +74,8 @@ namespace VelneBex
                                     ControlForm.imTeletext.Source = imageSrc2;
                                     ControlForm.imTeletext.IsEnabled = false;
 
-                                    // Visible is set false here, but the other branch only sets
-                                    // Enabled. A menu item hidden on one channel stays hidden
-                                    // after switching to a channel that has teletext.
+                                    // Visible is set false here, and the other branch sets it
+                                    // true again when the channel has teletext.
                                     this.msiTeletext.Visible = false;
                                 }
                                 else
@@ -85,6 +84,7 @@ namespace VelneBex
                                     System.Windows.Media.ImageSource imageSrc2 = new System.Windows.Media.Imaging.BitmapImage(uriSource2);
                                     ControlForm.imTeletext.Source = imageSrc2;
                                     ControlForm.imTeletext.IsEnabled = true;
+                                    this.msiTeletext.Visible = true;
                                     this.msiTeletext.Enabled = true;
                                 }
 
@@ -100,6 +100,7 @@ namespace VelneBex
                                     Uri uriSource3 = new Uri(InitWindow.UIFolder + "\\TVR\\subtitle.png", UriKind.Absolute);
                                     System.Windows.Media.ImageSource imageSrc3 = new System.Windows.Media.Imaging.BitmapImage(uriSource3);
                                     ControlForm.imSubtitle.Source = imageSrc3; ControlForm.imSubtitle.IsEnabled = true;
+                                    this.msiSubtitle.Visible = true;
                                     this.msiSubtitle.Enabled = true;
                                 }
 
