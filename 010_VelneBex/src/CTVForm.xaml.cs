@@ -742,10 +742,9 @@ namespace VelneBex
         public bool SetSAP()
         {
             int isNextAudio = 0;
-            // ID is read before the checks below, and the index is never checked against -1. With
-            // ChannelNow at -1 the cInfo access throws.
+            // ID is read before the checks below. With ChannelNow at -1 nothing is changed.
             int ID = InitWindow.MainPanel.DeviceNow[DeviceID].CTVForm[CtunerID].ChannelNow;
-            if (CtunerID != -1 && InitWindow.MainPanel.DeviceNow[DeviceID].CTVForm[CtunerID].CTV != null && InitWindow.MainPanel.DeviceNow[DeviceID].CTVForm[CtunerID].cInfo.Length > 0)
+            if (CtunerID != -1 && ID != -1 && InitWindow.MainPanel.DeviceNow[DeviceID].CTVForm[CtunerID].CTV != null && InitWindow.MainPanel.DeviceNow[DeviceID].CTVForm[CtunerID].cInfo.Length > 0)
             {
                 if (InitWindow.MainPanel.DeviceNow[DeviceID].CTVForm[CtunerID].cInfo[ID].TotalAudioCount > 1)
                 {
