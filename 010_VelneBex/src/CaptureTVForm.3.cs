@@ -133,6 +133,8 @@ namespace VelneBex
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "CompositeTop", 0);
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "CompositeRight", 0);
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "CompositeBottom", 0);
+                    multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "CompositeHeight", 0);
+                    multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "CompositeWidth", 0);
                     capTV.adjustVideoPos(0, 0, 0, 0);
                 }
             }
@@ -145,6 +147,8 @@ namespace VelneBex
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "SVideoTop", 0);
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "SVideoRight", 0);
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "SVideoBottom", 0);
+                    multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "SVideoHeight", 0);
+                    multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "SVideoWidth", 0);
                     capTV.adjustVideoPos(0, 0, 0, 0);
                 }
             }
@@ -157,6 +161,8 @@ namespace VelneBex
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrTop", 0);
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrRight", 0);
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrBottom", 0);
+                    multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrHeight", 0);
+                    multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrWidth", 0);
                     capTV.adjustVideoPos(0, 0, 0, 0);
                 }
             }
@@ -167,6 +173,8 @@ namespace VelneBex
                 {
                     // Serial digital mode clears the same YPbPr values, which also resets the
                     // offset seen in YPbPr mode.
+                    multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrHeight", 0);
+                    multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrWidth", 0);
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrLeft", 0);
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrTop", 0);
                     multi_mediaKey.SetValue(this.DeviceID.ToString() + this.CaptureID.ToString() + "YPbPrRight", 0);
