@@ -335,7 +335,7 @@ namespace VelneBex
                             capTV.changeSpecialFilter(0, "{6F697AD2-F390-4aa1-A3E5-08A811797C8E}");
                         }
                     }
-                    else if (!InitWindow.MainPanel.isHU347 || !InitWindow.MainPanel.isHU370)
+                    else if (!InitWindow.MainPanel.isHU347 && !InitWindow.MainPanel.isHU370)
                     {
                         RegistryKey rkApp;
                         int iVMRType;
