@@ -1346,19 +1346,22 @@ namespace VelneBex
                     dchannelinfo[i].AudioType = new int[10];
                 }
 
-                // Only entries that exist in both the old array and the grid are carried over.
-                // With 12 old records and 10 rows, 10 are copied. With 15 rows, 12 are copied, and
-                // rows 13 to 15 start from default fields with fresh arrays. When dchannelinfo was
-                // null, maxCH is 0 and nothing is copied.
+                // Each row carries over the old entry named by its row Tag, which the load and
+                // save set to the entry's index. Rows added with New or AddRow have no Tag and
+                // start from default fields with fresh arrays. When dchannelinfo was null, nothing
+                // is copied.
                 if (dgvChannel.RowCount < maxCH)
                 {
                     maxCH = dgvChannel.RowCount;
                 }
                 try
                 {
-                    for (int i = 0; i < maxCH; i++)
+                    for (int i = 0; i < dgvChannel.RowCount; i++)
                     {
-                        dchannelinfo[i] = temp[i];
+                        if (dgvChannel.Rows[i].Tag != null)
+                        {
+                            dchannelinfo[i] = temp[(int)dgvChannel.Rows[i].Tag];
+                        }
                     }
                 }
                 catch (Exception err)
@@ -1368,6 +1371,7 @@ namespace VelneBex
             }
             for (int i = 0; i < dgvChannel.RowCount; i++)
             {
+                dgvChannel.Rows[i].Tag = i;
                 // Each row has its own try, so a bad cell affects only its own row. Fields are
                 // assigned in order. If, say, the PID cell holds text, that row's name and
                 // frequency are already updated, and the fields after PID keep their old values.
@@ -1546,6 +1550,7 @@ namespace VelneBex
                     }
                     for (int i = 0; i < dchannelinfo.Length; i++)
                     {
+                        dgvChannel.Rows[i].Tag = i;
                         // A record with a negative IndexNum still has a row, because Rows.Add used
                         // the full count, but its cells stay empty. The save methods skip such a
                         // row, since column 0 converts to 0.
@@ -2327,7 +2332,7 @@ namespace VelneBex
                 }
             }
             {
-                if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].aInfo.Length < achannelinfo.Length)
+                if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].aInfo.Length != achannelinfo.Length)
                 {
                     InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].aInfo = new ChannelConfig.AnalogCHInfo[achannelinfo.Length];
                 }
