@@ -8,10 +8,13 @@ namespace VelneBex.Component
     /// </summary>
     public partial class ChannelListSetupForm : System.Windows.Window
     {
+        // Set while the controls are filled from code, so ApplySetting leaves the tuner untouched.
+        private bool bLoading = false;
+
         /// <summary>
         /// Creates the window, attaches the change handlers, then fills the combo boxes. Handlers
-        /// are attached before ResetLanguage runs, so the SelectedIndex assignments made there
-        /// already reach ApplySetting and write to whichever tuner has focus at construction time.
+        /// are attached before ResetLanguage runs, but bLoading is set around it, so the
+        /// SelectedIndex assignments made there leave the focused tuner untouched.
         /// </summary>
         public ChannelListSetupForm()
         {
@@ -36,8 +39,8 @@ namespace VelneBex.Component
             this.cbDiseqc3.Click += new System.Windows.RoutedEventHandler(cbDiseqc3_Click);
             this.cbDiseqc4.Click += new System.Windows.RoutedEventHandler(cbDiseqc4_Click);
             // Combo boxes use SelectionChanged, which also fires on assignments from code. Every
-            // SelectedIndex assignment made while loading, relabelling, or by the Select All and
-            // Default buttons therefore ends in ApplySetting.
+            // SelectedIndex assignment made while relabelling, or by the Select All and Default
+            // buttons therefore ends in ApplySetting; those made while loading are skipped there.
             this.cbScramble.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(cbScramble_SelectionChanged);
             this.cbTV.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(cbTV_SelectionChanged);
             this.cbFavorite.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(cbFavorite_SelectionChanged);
@@ -46,7 +49,9 @@ namespace VelneBex.Component
             this.btDefault.Click += new System.Windows.RoutedEventHandler(btDefault_Click);
             // ResetLanguage must run after InitializeComponent because it fills the named
             // controls. It sets the starting index of each combo box.
+            bLoading = true;
             ResetLanguage();
+            bLoading = false;
             ChangeFontSize();
             LoadImage();
         }
@@ -131,6 +136,7 @@ namespace VelneBex.Component
             // but the grid stays Visible, the tuner state is reloaded again.
             if (grBase.Visibility == System.Windows.Visibility.Visible && InitWindow.MainPanel.FocusDeviceID != -1)
             {
+                bLoading = true;
                 // Tuner kinds are tested in a fixed order: analog, FM, digital, ATSC, cable,
                 // satellite. The first focus ID that is not -1 wins. ApplySetting uses the same
                 // order, so both methods always address the same tuner.
@@ -144,8 +150,8 @@ namespace VelneBex.Component
                     {
                         if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATVForm[InitWindow.MainPanel.FocusAtunerID].bCLNotFavorite == true)
                         {
-                            // Each assignment here raises SelectionChanged, so ApplySetting runs
-                            // and writes the same flags back, then refreshes the channel list.
+                            // Each assignment here raises SelectionChanged, but ApplySetting skips
+                            // it while bLoading is set, so the flags stay as loaded.
                             cbFavorite.SelectedIndex = 2;
                         }
                         else
@@ -501,6 +507,7 @@ namespace VelneBex.Component
                     
                     
                 }
+                bLoading = false;
             }
         }
 
@@ -512,6 +519,10 @@ namespace VelneBex.Component
         /// </summary>
         public void ApplySetting()
         {
+            if (bLoading)
+            {
+                return;
+            }
             // Without a focused device there is no tuner to write to. Changes made in that state
             // remain only in the controls.
             if (InitWindow.MainPanel.FocusDeviceID != -1)
@@ -876,7 +887,7 @@ namespace VelneBex.Component
             cbScramble.Items.Add(Utility.GetLanuageString("NotScrambleChannel", "Not Scramble Channel"));
             cbScramble.Items.Add(Utility.GetLanuageString("ShowAllChannel", "Show All Channel"));
             // This assignment raises SelectionChanged and so calls ApplySetting for the focused
-            // tuner.
+            // tuner, unless bLoading is set.
             cbScramble.SelectedIndex = index;
 
             index = cbTV.SelectedIndex;
