@@ -64,6 +64,10 @@ namespace VelneBex.Component
             else
             {
                 System.Windows.Forms.MessageBox.Show(facebookOAuthResult.ErrorDescription);
+                youform.btnStartUpload1.Content = TalviVelUtility.Utility.GetLanuageString("StartUploadVideo", "Start Upload");
+                youform. IsYoutube.IsEnabled = true;
+                youform.txIsuploading.Text = "false";
+                isLogin = false;
                 return;
             }
         }
