@@ -422,6 +422,10 @@ namespace VelneBex
                             this.msiLiveChannel.ForeColor = Color.Red;
                         }
                     }
+                    else if (Flag != 0)
+                    {
+                        this.selectChannelIndex = -1;
+                    }
                 }
             }
         }
@@ -448,12 +452,12 @@ namespace VelneBex
             httpRequest.CookieContainer = container;
             httpRequest.ContentType = "application/x-www-form-urlencoded";
             httpRequest.ContentLength = bytedata.Length;
-            System.IO.Stream reqStream = httpRequest.GetRequestStream();
-            reqStream.Write(bytedata, 0, bytedata.Length);
-            reqStream.Close();
             HttpWebResponse httpRes = null;
             try
             {
+                System.IO.Stream reqStream = httpRequest.GetRequestStream();
+                reqStream.Write(bytedata, 0, bytedata.Length);
+                reqStream.Close();
                 httpRes = (HttpWebResponse)httpRequest.GetResponse();
             }
             catch (Exception ex)
@@ -464,7 +468,17 @@ namespace VelneBex
             System.IO.Stream resStream = httpRes.GetResponseStream();
             System.IO.StreamReader readStream = new System.IO.StreamReader(resStream, encode);
             string sResponse = readStream.ReadToEnd();
-            xmlDoc.LoadXml(sResponse);
+            readStream.Close();
+            httpRes.Close();
+            try
+            {
+                xmlDoc.LoadXml(sResponse);
+            }
+            catch (XmlException ex)
+            {
+                InitWindow.MainPanel.WriteErrorMessage("password Failed: " + ex.Message);
+                return 0;
+            }
             string ticket = "";
             // The login ticket is read from a direct child of the root element. If none is found,
             // the method stops before the second request.
@@ -505,7 +519,17 @@ namespace VelneBex
             resStream = httpRes.GetResponseStream();
             readStream = new System.IO.StreamReader(resStream, encode);
             sResponse = readStream.ReadToEnd();
-            xmlDoc.LoadXml(sResponse);
+            readStream.Close();
+            httpRes.Close();
+            try
+            {
+                xmlDoc.LoadXml(sResponse);
+            }
+            catch (XmlException ex)
+            {
+                InitWindow.MainPanel.WriteErrorMessage("account Failed: " + ex.Message);
+                return 0;
+            }
             int val = 0;
             foreach (XmlNode docNode in xmlDoc.ChildNodes)
             {
