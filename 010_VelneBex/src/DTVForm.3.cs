@@ -280,6 +280,10 @@ namespace VelneBex
                     {
                         Extension = ".ts";
                     }
+                    if (InitWindow.MainPanel.CountryCode == 81)
+                    {
+                        Extension = ".rts";
+                    }
 
                     // The first free name is the bare name, then _1, _2 and so on. The numeric
                     // suffix is appended to the base name each time, not stacked onto the previous
@@ -408,8 +412,8 @@ namespace VelneBex
                         // With country code 81 the PS branch builds an explicit PID list before
                         // capturing: first reset, then PID 0, PMT, service, video, every audio
                         // PID, subtitle and teletext.
-                        int ret = 0;
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        int ret = -1;
+                        if (InitWindow.MainPanel.CountryCode == 81 && dInfo.Length > 0 && ChannelNow != -1)
                         {
                             ret = digitalTV.resetCapturePID();
                             ret = digitalTV.setCapturePID((int)0);
@@ -427,7 +431,7 @@ namespace VelneBex
                             // startMPEGTSCapture decides whether the follow-up steps run.
                             ret = digitalTV.startMPEGTSCapture(InitWindow.MainPanel.VideoFolder + "\\" + RecordingFileName + ".rts");
                         }
-                        else
+                        else if (InitWindow.MainPanel.CountryCode != 81)
                         {
                             ret = digitalTV.startCapture(InitWindow.MainPanel.VideoFolder + "\\" + RecordingFileName + ".mpg", false, dCaptureType);
                         }
@@ -729,7 +733,9 @@ namespace VelneBex
                     {
                         // The channel's video type is passed as a VideoFormat for the WMV encoder,
                         // so ChannelNow must point at a valid entry whenever EVR capture starts.
-                        int ret = digitalTV.startCapture(InitWindow.MainPanel.VideoFolder + "\\" + RecordingFileName + ".wmv", DigitalType.CaptureFormat.EVR, dCaptureType, (DigitalType.VideoFormat)dInfo[ChannelNow].VideoType);
+                        int ret = -1;
+                        if (dInfo.Length > 0 && ChannelNow != -1)
+                            ret = digitalTV.startCapture(InitWindow.MainPanel.VideoFolder + "\\" + RecordingFileName + ".wmv", DigitalType.CaptureFormat.EVR, dCaptureType, (DigitalType.VideoFormat)dInfo[ChannelNow].VideoType);
                         if (ret == 0)
                         {
                             if (isSilentRecord && !isMuteMode)
