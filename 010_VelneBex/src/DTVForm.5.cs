@@ -729,6 +729,10 @@ namespace VelneBex
                                         // the same.
                                         return;
                                     }
+                                    else
+                                    {
+                                        srcBytes = dstEncoding.GetBytes(data.EventTitle);
+                                    }
                                 }
                                 else if (data.EventTitle != string.Empty)
                                 {
