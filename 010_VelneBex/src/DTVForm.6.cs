@@ -717,7 +717,7 @@ namespace VelneBex
                     return;
                 if (InitWindow.MainPanel.isOEM == false)
                 {
-                    setCHList(ChannelNow);
+                    setCHList(ChannelNow < 0 ? 0 : ChannelNow);
                     CHListForm.Left = (Left + BorderWidth) / InitWindow.MainPanel.DPI;
                     CHListForm.Top = (Top + BorderWidth + 50) / InitWindow.MainPanel.DPI;
                     CHListForm.Visibility = Visibility.Visible;
