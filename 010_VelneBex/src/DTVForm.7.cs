@@ -45,10 +45,10 @@ namespace VelneBex
                     {
                         if ((dInfo[i].BeFavorite && bCLFavorite) || (!dInfo[i].BeFavorite && bCLNotFavorite))
                         {
-                            // The segment test has no "both" case. bCLFullSegment true keeps only
-                            // "full" rows, and false keeps only "1-seg" rows. Any other CHDescript
-                            // value is never listed, whatever the other filters say.
-                            if ((dInfo[i].CHDescript == "full" && bCLFullSegment) || (dInfo[i].CHDescript == "1-seg" && !bCLFullSegment))
+                            // The segment test only applies for CountryCode 81 and has no "both"
+                            // case. bCLFullSegment true keeps only "full" rows, and false keeps
+                            // only "1-seg" rows. There, any other CHDescript value is never listed.
+                            if (InitWindow.MainPanel.CountryCode != 81 || (dInfo[i].CHDescript == "full" && bCLFullSegment) || (dInfo[i].CHDescript == "1-seg" && !bCLFullSegment))
                             {
                                 // IndexNum is shown 1-based, so dInfo index 0 appears as 1.
                                 // IsRadio is stored negated here, so the list row's flag is true
@@ -153,9 +153,9 @@ namespace VelneBex
         public bool SetSAP()
         {
             int tempAudioIndex = 0;
-            // This reads ChannelNow through the DeviceNow table before the DtunerID != -1 check
-            // below. It therefore relies on DtunerID being a valid index at this point.
-            int tempChannelNow = InitWindow.MainPanel.DeviceNow[DeviceID].DTVForm[DtunerID].ChannelNow;
+            // This reads ChannelNow through the DeviceNow table only when a tuner is selected.
+            // Otherwise it stays -1 and the check below skips the rest.
+            int tempChannelNow = (DtunerID != -1) ? InitWindow.MainPanel.DeviceNow[DeviceID].DTVForm[DtunerID].ChannelNow : -1;
 
             if ((DtunerID != -1) && (InitWindow.MainPanel.DeviceNow[DeviceID].DTVForm[DtunerID].digitalTV != null) && (InitWindow.MainPanel.DeviceNow[DeviceID].DTVForm[DtunerID].dInfo.Length > 0))
             {
