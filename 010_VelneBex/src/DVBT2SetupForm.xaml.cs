@@ -162,6 +162,7 @@ namespace VelneBex
         public void changeFreq()
         {
             Microsoft.Win32.RegistryKey regUser = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            int selected = cbFrequency.SelectedIndex;
             dgvChannel.Rows.Clear();
             cbFrequency.Items.Clear();
             if (regUser != null)
@@ -223,6 +224,10 @@ namespace VelneBex
                 setOnlyScanIni.UpdateFile();
                 setOnlyScanIni.Dispose();
                 getIniFrequency.Dispose();
+                if (selected >= 0 && selected < cbFrequency.Items.Count)
+                {
+                    cbFrequency.SelectedIndex = selected;
+                }
             }
         }
         /// <summary>
