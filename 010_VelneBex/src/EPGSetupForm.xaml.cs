@@ -239,12 +239,17 @@ namespace VelneBex
            if (this.EPGType == 0)
            {
                this.EPGType = 1;
+               this.EPGDay = 0;
+               this.btChannelDown.IsEnabled = false;
+               this.btChannelUp.IsEnabled = true;
                this.EPGCount = 0;
                this.RefEPG();
            }
            else if (this.EPGType == 1)
            {
                this.EPGType = 0;
+               this.btChannelDown.IsEnabled = true;
+               this.btChannelUp.IsEnabled = true;
                this.EPGCount = 0;
                this.RefEPG();
            }
@@ -533,6 +538,12 @@ namespace VelneBex
                 {
                     
                     #region for epg event
+                    // Each entry can add a program label and one filler, so the array must hold
+                    // twice the entry count.
+                    if (this.EPGTextBox.Length < ZALRIMEXForm.EPGData[PSIP].Count * 2)
+                    {
+                        Array.Resize(ref this.EPGTextBox, ZALRIMEXForm.EPGData[PSIP].Count * 2);
+                    }
                     foreach (int key in ZALRIMEXForm.EPGData[PSIP].Keys)
                     {
                         string CultureInfos = "en-US";
@@ -738,7 +749,7 @@ namespace VelneBex
                 {
                     
                         #region re new or close epg program
-                        if (this.EPGCount > ZALRIMEXForm.EPGData[PSIP].Count || this.EPGChannel != InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelNow)
+                        if (this.EPGCount > this.GetEPGTotalCount() || this.EPGChannel != InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelNow)
                         {
                             this.EPGCount = 0;
                         }
@@ -752,7 +763,7 @@ namespace VelneBex
 
                     // In the one-day view, labels are rebuilt only when the entry count grows or
                     // EPGCount was reset. Otherwise the existing drawing is kept.
-                    if (this.EPGCount < ZALRIMEXForm.EPGData[PSIP].Count)
+                    if (this.EPGCount < this.GetEPGTotalCount())
                     {
                         InitWindow.isTEPGOn = false;
                         this.grEPG_List.Children.Clear();
@@ -793,11 +804,11 @@ namespace VelneBex
                                             day++;
                                             this.EPGTextBox[day] = new System.Windows.Controls.Label();
                                             this.EPGTextBox[day].Content = ZALRIMEXForm.EPGData[PSINum][key].ChannelDescriptor;
-                                            // This Tag has four fields. MouseEnter therefore
-                                            // leaves the description empty, and SetScheduleInfo
-                                            // still finds date, time and duration at fields 0 to
-                                            // 2.
-                                            this.EPGTextBox[day].Tag = dt.ToShortDateString() + "#" + dt.TimeOfDay + "#" + ZALRIMEXForm.EPGData[PSINum][key].DurTime + "#" + ZALRIMEXForm.EPGData[PSINum][key].ChannelDescriptor;
+                                            // Field 4 of this Tag is empty, so MouseEnter leaves
+                                            // the description empty. SetScheduleInfo finds date,
+                                            // time and duration at fields 0 to 2 and the channel
+                                            // row at field 5.
+                                            this.EPGTextBox[day].Tag = dt.ToShortDateString() + "#" + dt.TimeOfDay + "#" + ZALRIMEXForm.EPGData[PSINum][key].DurTime + "#" + ZALRIMEXForm.EPGData[PSINum][key].ChannelDescriptor + "##" + x.ToString();
                                             this.EPGTextBox[day].Visibility = Visibility.Visible;
                                             this.EPGTextBox[day].Margin = new Thickness((Convert.ToInt32(ps[0]) * 120 * iZoom) + (Convert.ToInt32(ps[1]) * 2 * iZoom), 40 * x, 0, 0);
                                             this.EPGTextBox[day].HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
@@ -828,7 +839,7 @@ namespace VelneBex
                                                 LastX = this.EPGTextBox[day].Margin.Left + this.EPGTextBox[day].Width;
                                             }
                                         }
-                                        this.EPGCount = ZALRIMEXForm.EPGData[PSIP].Count;
+                                        this.EPGCount = this.GetEPGTotalCount();
                                     }
                                 }
                             }
@@ -902,6 +913,19 @@ namespace VelneBex
         }
 
         /// <summary>
+        /// Total number of EPG entries over all channels.
+        /// </summary>
+        private int GetEPGTotalCount()
+        {
+            int total = 0;
+            foreach (int k in ZALRIMEXForm.EPGData.Keys)
+            {
+                total += ZALRIMEXForm.EPGData[k].Count;
+            }
+            return total;
+        }
+
+        /// <summary>
         /// Channel labels carry their index in Tag.
         /// </summary>
         private void EPGSetupForm_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -953,8 +977,7 @@ namespace VelneBex
             {
                 (sender as System.Windows.Controls.Label).Background = this.sf;
             }
-            // Tags from the one-day view have only four fields, so field 4 is read only when it
-            // exists.
+            // Field 4 is read only when it exists.
             string[] ss = (sender as System.Windows.Controls.Label).Tag.ToString().Split('#');
             this.lbDate.Content = ss[0];
             this.lbTime.Content = ss[1];
@@ -1035,10 +1058,11 @@ namespace VelneBex
                     ri.CaptureDeviceName = InitWindow.MainPanel.DevInformation[this.EPGDeviceID].DigitalInfo[this.EPGTunerID].SourceFilter;
                     ri.CaptureDevicePath = InitWindow.MainPanel.DevInformation[this.EPGDeviceID].DigitalInfo[this.EPGTunerID].SourcePath;
                     ri.CaptureSourceType = CaptureSource.AirDigital;
-                    // EPGChannel records the channel drawn last, so the recording uses that
-                    // channel and not the row that was clicked.
-                    ri.ChannelIndex = this.EPGChannel;
-                    ri.ChannelName = InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo[this.EPGChannel].CHName;
+                    // In the one-day view the Tag carries the clicked row's channel in field 5;
+                    // otherwise EPGChannel, the channel drawn last, is used.
+                    int channel = (this.EPGType == 1 && ss.Length > 5) ? Convert.ToInt32(ss[5]) : this.EPGChannel;
+                    ri.ChannelIndex = channel;
+                    ri.ChannelName = InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo[channel].CHName;
 
                     ri.StartTime = DateTime.Parse(dt.ToString());
                     string[] timeStr = ss[2].Split(':');
