@@ -47,27 +47,31 @@ namespace VelneBex
 		}
 		private void btDiseqcOK_Click(object sender, RoutedEventArgs e)
 		{
+			int lowValue, highValue, switchValue;
+			if (!int.TryParse(this.tbLowOscillator.Text, out lowValue) || !int.TryParse(this.tbHighOscillator.Text, out highValue) || !int.TryParse(this.tbLNBSwitch.Text, out switchValue))
+			{
+				return;
+			}
 			Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
 			if (registryKey != null)
 			{
 				// The value name joins device index, tuner index, field name and slot. Example:
 				// device 1, tuner 0, slot 2 gives "10SatelliteName2".
 				registryKey.SetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "SatelliteName" + DiseqcIndex.ToString(), this.cbSatelliteName.SelectedValue);
-				// DiseqcIndex is 1 to 4, and the arrays use 0 to 3. Text that is not a number
-				// makes Convert.ToInt32 throw, and the satellite name has already been saved by
-				// then.
-				this.LowOscillator[DiseqcIndex - 1] = Convert.ToInt32(this.tbLowOscillator.Text);
+				// DiseqcIndex is 1 to 4, and the arrays use 0 to 3. The three texts were checked
+				// to be numbers before anything was saved.
+				this.LowOscillator[DiseqcIndex - 1] = lowValue;
 				// -1 in the high field means the LNB has only one oscillator, so the high value
 				// copies the low value.
-				if (Convert.ToInt32(this.tbHighOscillator.Text) != -1)
+				if (highValue != -1)
 				{
-					this.HighOscillator[DiseqcIndex - 1] = Convert.ToInt32(this.tbHighOscillator.Text);
+					this.HighOscillator[DiseqcIndex - 1] = highValue;
 				}
 				else
 				{
 					this.HighOscillator[DiseqcIndex - 1] = this.LowOscillator[DiseqcIndex - 1];
 				}
-				this.LNBSwitch[DiseqcIndex - 1] = Convert.ToInt32(this.tbLNBSwitch.Text);
+				this.LNBSwitch[DiseqcIndex - 1] = switchValue;
 				registryKey.SetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LowOscillator" + DiseqcIndex.ToString(), this.LowOscillator[DiseqcIndex - 1]);
 				registryKey.SetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator" + DiseqcIndex.ToString(), this.HighOscillator[DiseqcIndex - 1]);
 				registryKey.SetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch" + DiseqcIndex.ToString(), this.LNBSwitch[DiseqcIndex - 1]);
