@@ -459,6 +459,10 @@ namespace VelneBex
         /// </summary>
         private void cbAdudioFilter_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (cbAdudioFilter.SelectedValue == null)
+            {
+                return;
+            }
             InitWindow.MainPanel.LineInFilterName = cbAdudioFilter.SelectedValue.ToString();
             Microsoft.Win32.RegistryKey retkey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
             if (retkey != null)
