@@ -94,6 +94,7 @@ namespace VelneBex
                 Thread.Sleep(InitWindow.MainPanel.DVBTScanInterval);
                 Application.DoEvents();
                 bool flag4 = false;
+                offect = 0;
                 if (!InitWindow.MainPanel.DeviceIs[this.SelectedDeviceIndex].IsRealtek)
                 {
                     Thread.Sleep(InitWindow.MainPanel.DVBTScanInterval);
