@@ -229,13 +229,13 @@ namespace VelneBex
                             sInfo.AudioPID = new long[10];
                             sInfo.AudioDescript = new string[10];
                             sInfo.AudioType = new int[10];
-                            for (int j = 0; j < pProgramInfo[i].Audio.Count; j++)
+                            for (int j = 0; j < pProgramInfo[i].Audio.Count && j < sInfo.AudioPID.Length; j++)
                             {
                                 sInfo.AudioPID[j] = pProgramInfo[i].Audio[j].PID;
                                 sInfo.AudioType[j] = pProgramInfo[i].Audio[j].Type;
                                 sInfo.AudioDescript[j] = pProgramInfo[i].Audio[j].Descript;
                             }
-                            sInfo.TotalAudioCount = pProgramInfo[i].Audio.Count;
+                            sInfo.TotalAudioCount = Math.Min(pProgramInfo[i].Audio.Count, sInfo.AudioPID.Length);
                             this.Dispatcher.Invoke(new Action(() =>
                             {
                                 tbScanResult.Text += sInfo.CHName;
