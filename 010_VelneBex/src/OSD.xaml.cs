@@ -226,6 +226,7 @@ namespace VelneBex
             // The pointer is turned into screen coordinates, so the window opens at the click
             // point.
             System.Windows.Point p = this.PointToScreen(System.Windows.Input.Mouse.GetPosition(this));
+            p = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice.Transform(p);
             //if the form will over the boundary, adjust it 
             if (p.X + OSDSF.Width > SystemParameters.PrimaryScreenWidth)
             {
