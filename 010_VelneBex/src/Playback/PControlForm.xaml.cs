@@ -420,7 +420,7 @@ namespace VelneBex.Playback
 
             // Continuous play resumes from the position saved under PLPosition in the current
             // user's registry key.
-            if (InitWindow.MainPanel.PbFile[PlayID].bContinuous)
+            if (PlayID != -1 && InitWindow.MainPanel.PbFile[PlayID].bContinuous)
             {
                 RegistryKey R_local = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                 int iPosition = 0;
@@ -1117,6 +1117,7 @@ namespace VelneBex.Playback
         {
             // On leave, next is drawn disabled once PlayOrder has reached or passed
             // TotalFileCount.
+            if (PlayID == -1) return;
             if (InitWindow.MainPanel.PbFile[PlayID].PlayOrder >= InitWindow.MainPanel.PbFile[PlayID].TotalFileCount)
             {
                 Uri uri = new Uri(InitWindow.UIFolder + "\\Playback\\NextFile_D.png", UriKind.Absolute);
@@ -1143,7 +1144,8 @@ namespace VelneBex.Playback
 
         private void imNextFile_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            InitWindow.MainPanel.PbFile[PlayID].NextFile();
+            if (PlayID != -1)
+                InitWindow.MainPanel.PbFile[PlayID].NextFile();
         }
 
         private void imPreviousFile_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -1157,6 +1159,7 @@ namespace VelneBex.Playback
         private void imPreviousFile_MouseLeave(object sender, MouseEventArgs e)
         {
             // On leave, previous is drawn enabled only when PlayOrder is past the first file.
+            if (PlayID == -1) return;
             if (InitWindow.MainPanel.PbFile[PlayID].PlayOrder > 1)
             {
                 Uri uri = new Uri(InitWindow.UIFolder + "\\Playback\\PreviousFile.png", UriKind.Absolute);
@@ -1183,7 +1186,8 @@ namespace VelneBex.Playback
 
         private void imPreviousFile_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            InitWindow.MainPanel.PbFile[PlayID].PreviousFile();
+            if (PlayID != -1)
+                InitWindow.MainPanel.PbFile[PlayID].PreviousFile();
         }
 
         private void imForward_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -1370,6 +1374,7 @@ namespace VelneBex.Playback
         {
             // On leave, the button shows the _On image whenever subtitles or captions are active,
             // and the plain image otherwise.
+            if (PlayID == -1) return;
             if (InitWindow.MainPanel.PbFile[PlayID].isSubtitleOn)
             {
                 Uri uri;
@@ -1396,6 +1401,7 @@ namespace VelneBex.Playback
 
         private void imSubtitle_MouseEnter(object sender, MouseEventArgs e)
         {
+            if (PlayID == -1) return;
             if (InitWindow.MainPanel.PbFile[PlayID].isSubtitleOn)
             {
                 Uri uri;
@@ -1426,6 +1432,7 @@ namespace VelneBex.Playback
         /// </summary>
         private void imSubtitle_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+            if (PlayID == -1) return;
             if (InitWindow.MainPanel.PbFile[PlayID].isSubtitleOn)
             {
                 if (1 == InitWindow.MainPanel.CountryCode || 82 == InitWindow.MainPanel.CountryCode)
