@@ -556,10 +556,11 @@ namespace VelneBex
                 }
                 for (int b = 0; b < InitWindow.MainPanel.DevInformation[a].DigitalInfo.Count; b++)
                 {
-                    // A digital slot counts as unopened only when DTVForm is null. The source type
+                    // A digital slot counts as unopened only when its DTV, ATSC, cable and satellite
+                    // forms are all null. The source type
                     // then decides which opener runs, so ATSC, satellite and cable tuners reach
                     // their own openers from this same test.
-                    if (InitWindow.MainPanel.DeviceNow[a].DTVForm[b] == null)
+                    if (InitWindow.MainPanel.DeviceNow[a].DTVForm[b] == null && InitWindow.MainPanel.DeviceNow[a].ATSCForm[b] == null && InitWindow.MainPanel.DeviceNow[a].CTVForm[b] == null && InitWindow.MainPanel.DeviceNow[a].STVForm[b] == null)
                     {
                         // Terrestrial DVB and ISDB both go to the same opener.
                         if (InitWindow.MainPanel.DevInformation[a].DigitalInfo[b].SourceType == (int)eDTV_SourceType.SRC_DVBT || InitWindow.MainPanel.DevInformation[a].DigitalInfo[b].SourceType == (int)eDTV_SourceType.SRC_ISDBT)
