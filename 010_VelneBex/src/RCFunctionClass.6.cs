@@ -423,7 +423,7 @@ namespace VelneBex
             else
             {
                 //Playback
-                if (InitWindow.MainPanel.FocusPtunerID != -1)
+                if (InitWindow.MainPanel.FocusPtunerID != -1 && InitWindow.MainPanel.PbFile[InitWindow.MainPanel.FocusPtunerID] != null)
                     InitWindow.MainPanel.PbFile[InitWindow.MainPanel.FocusPtunerID].ClosePLForm();
             }
 
