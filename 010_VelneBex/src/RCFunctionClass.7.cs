@@ -64,6 +64,7 @@ namespace VelneBex
                         }
                         break;
                     case 4: //Y PbPr
+                    case 11:
                         if (InitWindow.MainPanel.DevInformation[0].AnalogInfo.Count > 0)
                         {
                             if (InitWindow.MainPanel.DevInformation[0].AnalogInfo[0].Ypbpr)
@@ -95,7 +96,7 @@ namespace VelneBex
                         {
                             if (InitWindow.MainPanel.DevInformation[0].DigitalInfo[0].SourceFilter != string.Empty)
                             {
-                                if (InitWindow.MainPanel.DevInformation[0].DigitalInfo[0].SourceType == (int)KWDigitalType.DVBT)
+                                if (InitWindow.MainPanel.DevInformation[0].DigitalInfo[0].SourceType == (int)KWDigitalType.DVBS_2)
                                     InitWindow.MainPanel.Open_DVBS(0, 0);
                             }
                         }
@@ -600,7 +601,7 @@ namespace VelneBex
                 else if (InitWindow.MainPanel.FocusDtunerID != -1)
                 {
                     InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].DTVForm[InitWindow.MainPanel.FocusDtunerID].stopStreamTV();
-                    if (InitWindow.MainPanel.DevInformation[InitWindow.MainPanel.FocusDeviceID].AnalogInfo.Count > 0)
+                    if (InitWindow.MainPanel.DevInformation[InitWindow.MainPanel.FocusDeviceID].AnalogInfo.Count > InitWindow.MainPanel.FocusDtunerID)
                     {
                         if (InitWindow.MainPanel.DevInformation[InitWindow.MainPanel.FocusDeviceID].AnalogInfo[InitWindow.MainPanel.FocusDtunerID].TVTunerFilter != string.Empty)
                         {
