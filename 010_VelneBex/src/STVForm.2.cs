@@ -969,6 +969,7 @@ namespace VelneBex
                         else
                         {
                             InitWindow.MainPanel.WriteErrorMessage("Capture TS Fail");
+                            dCaptureType = TalviVel.GC.DigitalType.CaptureType.AV_BOTH;
                         }
                     }
                     else
@@ -1008,6 +1009,7 @@ namespace VelneBex
                         else
                         {
                             InitWindow.MainPanel.WriteErrorMessage("Capture PS Fail");
+                            dCaptureType = TalviVel.GC.DigitalType.CaptureType.AV_BOTH;
                         }
                     }
                 }
