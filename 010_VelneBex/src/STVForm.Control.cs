@@ -547,6 +547,10 @@ namespace VelneBex
             }
 
             satelliteTV.run();
+            if (ret != 0)
+            {
+                return;
+            }
 
             msiStopMV.Visible = true;
             msiPIPMV.Visible = true;
