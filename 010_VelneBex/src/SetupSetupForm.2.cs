@@ -31,19 +31,25 @@ namespace VelneBex
 		/// <summary>
 		/// Saves the converter settings of the satellite slot being edited (DiseqcIndex 1 to 4).
 		/// The registry value names are built as device index + tuner index + setting name + slot,
-		/// e.g. "01LowOscillator2". The text boxes must hold whole numbers, or Convert.ToInt32
-		/// throws. Nothing is saved if the registry key is missing, but the panel still closes.
+		/// e.g. "01LowOscillator2". The text boxes must hold whole numbers, or nothing is saved
+		/// and the panel stays open. Nothing is saved if the registry key is missing, but the panel still closes.
 		/// </summary>
 		private void btDiseqcOK_Click(object sender, RoutedEventArgs e)
 		{
 			RegistryKey k = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
             if (k != null)
             {
+                int low, high, lnbSwitch;
+                if (!int.TryParse(tbLowOscillator.Text, out low) || !int.TryParse(tbHighOscillator.Text, out high) || !int.TryParse(tbLNBSwitch.Text, out lnbSwitch))
+                {
+                    k.Close();
+                    return;
+                }
                 k.SetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "SatelliteName" + DiseqcIndex.ToString(), cbSatelliteName.SelectedValue);
                 // DiseqcIndex starts at 1, while the arrays start at 0.
-                LowOscillator[DiseqcIndex - 1] = Convert.ToInt32(tbLowOscillator.Text);
-                HighOscillator[DiseqcIndex - 1] = Convert.ToInt32(tbHighOscillator.Text);
-                LNBSwitch[DiseqcIndex - 1] = Convert.ToInt32(tbLNBSwitch.Text);
+                LowOscillator[DiseqcIndex - 1] = low;
+                HighOscillator[DiseqcIndex - 1] = high;
+                LNBSwitch[DiseqcIndex - 1] = lnbSwitch;
                 k.SetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LowOscillator" + DiseqcIndex.ToString(), LowOscillator[DiseqcIndex - 1]);
                 k.SetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "HighOscillator" + DiseqcIndex.ToString(), HighOscillator[DiseqcIndex - 1]);
                 k.SetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "LNBSwitch" + DiseqcIndex.ToString(), LNBSwitch[DiseqcIndex - 1]);
@@ -63,6 +69,7 @@ namespace VelneBex
                         cbFourthSatellite.Content = "4: " + cbSatelliteName.SelectedValue;
                         break;
                 }
+                k.Close();
             }
 			HideDiseqcSetting();
 		}
