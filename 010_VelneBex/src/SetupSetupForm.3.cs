@@ -604,9 +604,9 @@ namespace VelneBex
 
         private void btUpdateStart_Click(object sender, RoutedEventArgs e)
         {
-            // With bDownloadEnd true, the UpdateButtons call below disables all three buttons and
-            // fills the progress bar whatever the running state.
-            bDownloadEnd = true;
+            // With bDownloadEnd false, the UpdateButtons call below sets the three buttons from
+            // the running state and leaves the progress bar as it is.
+            bDownloadEnd = false;
             UpdateButtons(InitWindow.MainPanel.downloader.IsRunning);
             TalviVelUtility.Utility.OutputDebugMessage("UpdateButtons finish");
             InitWindow.MainPanel.StartDownload();
