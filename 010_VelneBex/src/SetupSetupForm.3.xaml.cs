@@ -86,7 +86,7 @@ namespace VelneBex
             if (true == bLocked || InitWindow.MainPanel.CheckLock == false)
             {
                 if (!TScan_timer.IsEnabled) return;
-                pProgramInfo.Clear();
+                tProgramInfo.Clear();
                 InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].ATSCForm[SelectedTunerIndex].atsctv.researchProgram(tProgramInfo);
                 if (!TScan_timer.IsEnabled) return;
                 for (int i = 0; i < tProgramInfo.Count; i++)
