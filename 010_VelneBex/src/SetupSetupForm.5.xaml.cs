@@ -380,8 +380,11 @@ namespace VelneBex
                             lbChannelCount.Content += "  " + TalviVelUtility.Utility.GetLanuageString(TalviVelUtility.Utility.CountryString.ScanOver.Key, TalviVelUtility.Utility.CountryString.ScanOver.Value);
 
                             // if the scan is cancelled, restore the previous channels
+                            int ichannelCount = scandcount;
                             if (File.Exists(InitWindow.SettingFolder + @"\ChannelTable\Digital_temp.ini"))
                             {
+                                if (InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].DTVForm[SelectedTunerIndex].dInfo != null)
+                                    ichannelCount = InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].DTVForm[SelectedTunerIndex].dInfo.Length;
                                 File.Copy(InitWindow.SettingFolder + @"\ChannelTable\Digital_temp.ini", InitWindow.SettingFolder + @"\ChannelTable\Digital.ini", true);
                                 File.Delete(InitWindow.SettingFolder + @"\ChannelTable\Digital_temp.ini");
                             }
@@ -393,10 +396,9 @@ namespace VelneBex
                                 InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].DTVForm[SelectedTunerIndex].ChannelMessage = "";
                             }
 
-                            // The reload buffer is sized to the channel count the scan reported.
-                            // Each entry gets 10-slot audio arrays before getRecordbyFilename
+                            // The reload buffer is sized to the channel count of the table being
+                            // loaded. Each entry gets 10-slot audio arrays before getRecordbyFilename
                             // fills them through the ref parameter.
-                            int ichannelCount = scandcount;
                             ChannelConfig.DVBTCHInfo[] xx = new ChannelConfig.DVBTCHInfo[ichannelCount];
                             for (int m = 0; m < ichannelCount; m++)
                             {
