@@ -296,13 +296,12 @@ namespace VelneBex
                             InitWindow.MainPanel.DeviceNow[devID].ATVForm[tunerID].analogTV.setAudioRender(value);
                         }
 
-                        // The combo box selection follows audiooutput, which was read before
-                        // setAudioRender. When the render was just changed, the selection shows
-                        // the previous output, or nothing if it is not in the list. Setting
+                        // The combo box selection follows value, the render just applied. If it
+                        // is not in the list, nothing is selected. Setting
                         // SelectedIndex fires cbAnalogAudioOutput_SelectionChanged.
                         for (int i = 0; i < supportedAudioOutput.Count; i++)
                         {
-                            if (cbAnalogAudioOutput.Items[i].ToString() == audiooutput)
+                            if (cbAnalogAudioOutput.Items[i].ToString() == value)
                             {
                                 cbAnalogAudioOutput.SelectedIndex = i;
                             }
@@ -345,7 +344,7 @@ namespace VelneBex
 
                         for (int i = 0; i < supportedAudioOutput.Count; i++)
                         {
-                            if (cbAnalogAudioOutput.Items[i].ToString() == audiooutput)
+                            if (cbAnalogAudioOutput.Items[i].ToString() == value)
                             {
                                 cbAnalogAudioOutput.SelectedIndex = i;
                             }
