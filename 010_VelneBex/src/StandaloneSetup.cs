@@ -33,7 +33,7 @@ namespace VelneBex
      {
        InitializeComponent();
        // On devices other than isHS600, tStandalone stays null and every field stays zero, so
-       // pressing OK reaches setParameterValue on a null reference.
+       // pressing OK writes nothing.
        if (InitWindow.MainPanel.isHS600)
        {
          tStandalone =  new UpdateFW("UpdateFirmware");
@@ -70,7 +70,8 @@ namespace VelneBex
      }
      void btnOK_Click(object sender, RoutedEventArgs e)
      {
-       SetValue();
+       if (tStandalone != null)
+         SetValue();
      }
 
      void slSaturation_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
