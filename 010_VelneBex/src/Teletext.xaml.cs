@@ -79,6 +79,7 @@ namespace VelneBex
                 // primary screen's edge. For example, with X 1800, width 240 and a 1920-wide
                 // screen, 2040 > 1920, so Left becomes 1560.
                 System.Windows.Point PT1 = this.PointToScreen(Mouse.GetPosition(this));
+                PT1 = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice.Transform(PT1);
                 if (PT1.X + TeletextSF.Width > SystemParameters.PrimaryScreenWidth)
                     TeletextSF.Left = PT1.X - TeletextSF.Width;
                 else
