@@ -274,10 +274,9 @@ namespace VelneBex
                 {
                     HWCheckBox.Visibility = Visibility.Visible;
                     RegistryKey rk = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-                    // rk is not checked for null here, unlike in the other registry reads, so this
-                    // line needs the key to exist. A stored value of 1 means on; any other value
+                    // A missing key is read as 0. A stored value of 1 means on; any other value
                     // leaves the checkbox in its existing state.
-                    InitWindow.MainPanel.isHardwareAcceleration = Convert.ToInt32(rk.GetValue("HardwareAcceleration", 0));
+                    InitWindow.MainPanel.isHardwareAcceleration = rk == null ? 0 : Convert.ToInt32(rk.GetValue("HardwareAcceleration", 0));
 
                     if (InitWindow.MainPanel.isHardwareAcceleration == 1)
                     {
