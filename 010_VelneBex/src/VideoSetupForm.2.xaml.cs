@@ -337,18 +337,25 @@ namespace VelneBex
                     cbDxVA.Visibility = System.Windows.Visibility.Visible;
                     cbEVR.Visibility = System.Windows.Visibility.Visible;
                     cbEVR.IsEnabled = true;
+                    RegistryKey k = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+                    if (k != null)
+                    {
+                        int i = Convert.ToInt32(k.GetValue("VMRType", 0));
+                        if (i != cbVMRType.SelectedIndex)
+                        {
+                            cbVMRType.SelectedIndex = i;
+                        }
+                    }
                     // With VMR type 2 selected, the DxVA box stays visible on every OS.
                     if (cbVMRType.SelectedIndex == 2)
                     {
                         cbDxVA.Visibility = System.Windows.Visibility.Visible;
-                        // Returning here ends the handler early. The position arrows, the digital
-                        // colour labels, the VMR type reloaded from the registry, the window
-                        // height and the HDMI grey-out pass below are all left as they were.
-                        return;
+                        // The position arrows, the digital colour labels, the window height and
+                        // the HDMI grey-out pass below are still applied.
                     }
                     // Otherwise the DxVA box is offered only on XP. EVR, in turn, is removed on
                     // XP.
-                    if (!InitWindow.MainPanel.isXP)
+                    else if (!InitWindow.MainPanel.isXP)
                     {
                         cbDxVA.Visibility = System.Windows.Visibility.Hidden;
                     }
@@ -378,15 +385,6 @@ namespace VelneBex
                     lbColor4.Content = Utility.GetLanuageString("DColor4", "Contrast");
                     lbColor5.Content = Utility.GetLanuageString("DColor5", "Saturation");
 
-                    RegistryKey k = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
-                    if (k != null)
-                    {
-                        int i = Convert.ToInt32(k.GetValue("VMRType", 0));
-                        if (i != cbVMRType.SelectedIndex)
-                        {
-                            cbVMRType.SelectedIndex = i;
-                        }
-                    }
                     // The digital layout has no position controls and uses a fixed height of 410.
                     Height = 410;
                 }
@@ -435,23 +433,23 @@ namespace VelneBex
                     lbColor1.IsEnabled = true;
                     lbMaxColor1.IsEnabled = true;
                     lbMinColor1.IsEnabled = true;
-                    sliColor1.IsEnabled = true;
+                    sliColor1.IsEnabled = cbDModeType.SelectedIndex == 4;
                     lbColor2.IsEnabled = true;
                     lbMaxColor2.IsEnabled = true;
                     lbMinColor2.IsEnabled = true;
-                    sliColor2.IsEnabled = true;
+                    sliColor2.IsEnabled = cbDModeType.SelectedIndex == 4;
                     lbColor3.IsEnabled = true;
                     lbMaxColor3.IsEnabled = true;
                     lbMinColor3.IsEnabled = true;
-                    sliColor3.IsEnabled = true;
+                    sliColor3.IsEnabled = cbDModeType.SelectedIndex == 4;
                     lbColor4.IsEnabled = true;
                     lbMaxColor4.IsEnabled = true;
                     lbMinColor4.IsEnabled = true;
-                    sliColor4.IsEnabled = true;
+                    sliColor4.IsEnabled = cbDModeType.SelectedIndex == 4;
                     lbColor5.IsEnabled = true;
                     lbMaxColor5.IsEnabled = true;
                     lbMinColor5.IsEnabled = true;
-                    sliColor5.IsEnabled = true;
+                    sliColor5.IsEnabled = cbDModeType.SelectedIndex == 4;
                     lbDMType.IsEnabled = true;
                     cbDModeType.IsEnabled = true;
 
