@@ -222,18 +222,17 @@ namespace VelneBex
                             sInfo.IsRadio = pProgramInfo[i].CHState[0];
                             sInfo.IsScrambled = pProgramInfo[i].CHState[1];
                         }
-                            // Fixed 10 slots; a service with more than 10 audio streams would
-                            // throw IndexOutOfRangeException here.
+                            // Fixed 10 slots; audio streams beyond the tenth are not stored.
                             sInfo.AudioPID = new long[10];
                             sInfo.AudioDescript = new string[10];
                             sInfo.AudioType = new int[10];
-                            for (int j = 0; j < pProgramInfo[i].Audio.Count; j++)
+                            for (int j = 0; j < Math.Min(pProgramInfo[i].Audio.Count, sInfo.AudioPID.Length); j++)
                             {
                                 sInfo.AudioPID[j] = pProgramInfo[i].Audio[j].PID;
                                 sInfo.AudioType[j] = pProgramInfo[i].Audio[j].Type;
                                 sInfo.AudioDescript[j] = pProgramInfo[i].Audio[j].Descript;
                             }
-                            sInfo.TotalAudioCount = pProgramInfo[i].Audio.Count;
+                            sInfo.TotalAudioCount = Math.Min(pProgramInfo[i].Audio.Count, sInfo.AudioPID.Length);
 
                         Dispatcher.Invoke(updateAction = new Action(() =>
                    {
