@@ -463,6 +463,8 @@ namespace VelneBex
         /// </summary>
         private void cbAdudioFilter_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (cbAdudioFilter.SelectedValue == null)
+                return;
             InitWindow.MainPanel.LineInFilterName = cbAdudioFilter.SelectedValue.ToString();
             Microsoft.Win32.RegistryKey regkey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
             if (regkey != null)
