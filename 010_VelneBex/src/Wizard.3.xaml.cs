@@ -35,6 +35,14 @@ namespace VelneBex
         /// </summary>
         private void btDiseqcOK_Click(object sender, RoutedEventArgs e)
         {
+            int lowValue, highValue, switchValue;
+            if (!int.TryParse(tbLowOscillator.Text, out lowValue) ||
+                !int.TryParse(tbHighOscillator.Text, out highValue) ||
+                !int.TryParse(tbLNBSwitch.Text, out switchValue))
+            {
+                // Non-numeric input saves nothing and leaves the panel open for correction.
+                return;
+            }
             RegistryKey key = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
             if (key != null)
             {
@@ -46,21 +54,21 @@ namespace VelneBex
                             "SatelliteName" + DiseqcIndex.ToString(), cbSatelliteName.SelectedValue);
 
 
-                // The arrays are zero-based while DiseqcIndex starts at 1. Convert.ToInt32 throws
-                // on non-numeric text, which ends this handler before anything below it is saved.
-                LowOscillator[DiseqcIndex - 1] = Convert.ToInt32(tbLowOscillator.Text);
+                // The arrays are zero-based while DiseqcIndex starts at 1. The text was already
+                // checked to be numeric above.
+                LowOscillator[DiseqcIndex - 1] = lowValue;
                 // A high oscillator of -1 means a single-oscillator LNB, so the high value is
                 // stored equal to the low one.
-                if (Convert.ToInt32(tbHighOscillator.Text) == -1)
+                if (highValue == -1)
                 {
                     HighOscillator[DiseqcIndex - 1] = LowOscillator[DiseqcIndex - 1];
                 }
                 else
                 {
-                    HighOscillator[DiseqcIndex - 1] = Convert.ToInt32(tbHighOscillator.Text);
+                    HighOscillator[DiseqcIndex - 1] = highValue;
                 }
 
-                LNBSwitch[DiseqcIndex - 1] = Convert.ToInt32(tbLNBSwitch.Text);
+                LNBSwitch[DiseqcIndex - 1] = switchValue;
 
                 key.SetValue(SelectedDeviceIndex.ToString() +
                            SelectedTunerIndex.ToString() +
