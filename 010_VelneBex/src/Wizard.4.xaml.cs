@@ -25,11 +25,14 @@ namespace VelneBex
 			ChannelConfig.DVBTCHInfo dInfo = new ChannelConfig.DVBTCHInfo();
 
 			// These three arrays are indexed by iDfreqtableList, which only advances for
-			// frequencies that produced a scan result, so their used length is iDfreqtableList and
-			// never more than iDfreqtable.Length.
-			iDfreqoneseqCount = new int[iDfreqtable.Length];
-			iDfreqfullseqCount = new int[iDfreqtable.Length];
-			iDfreqtableNumber = new int[iDfreqtable.Length];
+			// passes that produced a scan result, so their used length is iDfreqtableList and
+			// never more than the total number of passes over iDfreqtable.
+			int passCount = 0;
+			for (int r = 0; r < iDfreqtable.Length; r++)
+				passCount += Math.Max(0, iDfreqtable[r].Length - 1);
+			iDfreqoneseqCount = new int[passCount];
+			iDfreqfullseqCount = new int[passCount];
+			iDfreqtableNumber = new int[passCount];
 			iDfreqtableList = 0;
 			// For country code 81 the preview panel is hidden for the whole scan. It is shown
 			// again in the final dispatcher block, together with the clearing of
@@ -141,6 +144,7 @@ namespace VelneBex
 						}, DispatcherPriority.ApplicationIdle);
 					}
 					System.Windows.Forms.Application.DoEvents();
+					offect = 0;
 					// When lock is required and fails, the frequency is retried at -DOffset and
 					// then at +DOffset. offect keeps the offset that was last tried, and it is
 					// added to the saved Frequency. After an unlocked retry the saved value can
