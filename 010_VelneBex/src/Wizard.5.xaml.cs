@@ -215,17 +215,17 @@ namespace VelneBex
                                     cInfo.IsScrambled = pProgramInfo[ch].CHState[1];
                                 }
                                 // Fixed room for 10 audio tracks. A service with more than 10
-                                // would overflow these arrays.
+                                // keeps only its first 10.
                                 cInfo.AudioPID = new long[10];
                                 cInfo.AudioDescript = new string[10];
                                 cInfo.AudioType = new int[10];
-                                for (int id = 0; id < pProgramInfo[ch].Audio.Count; id++)
+                                for (int id = 0; id < pProgramInfo[ch].Audio.Count && id < cInfo.AudioPID.Length; id++)
                                 {
                                     cInfo.AudioPID[id] = pProgramInfo[ch].Audio[id].PID;
                                     cInfo.AudioType[id] = pProgramInfo[ch].Audio[id].Type;
                                     cInfo.AudioDescript[id] = pProgramInfo[ch].Audio[id].Descript;
                                 }
-                                cInfo.TotalAudioCount = pProgramInfo[ch].Audio.Count;
+                                cInfo.TotalAudioCount = Math.Min(pProgramInfo[ch].Audio.Count, cInfo.AudioPID.Length);
                                 this.Dispatcher.Invoke(new Action(() =>
                                     {
                                         tbScanResult.Text = tbScanResult.Text + cInfo.CHName;
