@@ -661,6 +661,11 @@ namespace VelneBex
             int iSatelliteCount;
 
             Microsoft.Win32.RegistryKey MyReg = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
+            if (MyReg == null)
+            {
+                objFreqIni.Dispose();
+                return;
+            }
             // The satellite name selects the Frequency.ini section; when the section has no
             // "SCount", the count is 0 and nothing is added.
             string SatelliteName = Convert.ToString(MyReg.GetValue("" + (SelectedDeviceIndex).ToString() + (SelectedTunerIndex).ToString() + "SatelliteName" + index.ToString()));
