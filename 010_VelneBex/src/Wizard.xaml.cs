@@ -537,6 +537,8 @@ namespace VelneBex
                                 cbCity.Items.Add("熊本県");
                                 cbCity.Items.Add("大分県");
                                 cbCity.Items.Add("宮崎県");
+                                cbCity.Items.Add("鹿児島県");
+                                cbCity.Items.Add("沖縄県");
                                 cbCity.SelectedIndex = 0;
                                 btScanNow.Visibility = Visibility.Hidden;
                                 btInputCountry.Visibility = Visibility.Visible;
