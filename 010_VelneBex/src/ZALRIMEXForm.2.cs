@@ -999,7 +999,7 @@ namespace VelneBex
                                 {
                                     atsctv.setVideoRendererType(TalviVel.GC.ATSCType.VideoRendererType.VMR9);
                                 }
-                                else if (isVMR == (int)VMRtype.VMR9)
+                                else if (isVMR == (int)VMRtype.VMR9Windowless)
                                 {
                                     atsctv.setVideoRendererType(TalviVel.GC.ATSCType.VideoRendererType.EVR);
                                 }
