@@ -988,6 +988,8 @@ namespace VelneBex
 
                     ResetModandFreq();
                 }
+                else
+                    atsctv.run();
             }
         }
 
