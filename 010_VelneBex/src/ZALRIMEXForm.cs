@@ -328,9 +328,9 @@ namespace VelneBex
                         {
                             offect += 1;
                             // Scrolling up wraps to index 0 by setting offect to -pChannel. For
-                            // example, with pChannel 5 and 10 entries, offect reaches 4 (5 + 4 = 9
-                            // >= 9) and is then set to -5, so the target becomes index 0.
-                            if (pChannel + offect >= tInfo.Length - 1)
+                            // example, with pChannel 5 and 10 entries, offect reaches 5 (5 + 5 = 10
+                            // > 9) and is then set to -5, so the target becomes index 0.
+                            if (pChannel + offect > tInfo.Length - 1)
                             {
                                 offect = (-pChannel);
                             }
@@ -355,9 +355,9 @@ namespace VelneBex
                         {
                             offect -= 1;
                             // Scrolling down wraps to the last index. For example, with pChannel 3
-                            // and 10 entries, offect reaches -3 (3 - 3 = 0 <= 0) and is then set
+                            // and 10 entries, offect reaches -4 (3 - 4 = -1 < 0) and is then set
                             // to 6, so the target becomes index 9.
-                            if (pChannel + offect <= 0)
+                            if (pChannel + offect < 0)
                             {
                                 offect = (tInfo.Length - pChannel - 1);
                             }
