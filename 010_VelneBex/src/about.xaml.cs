@@ -44,9 +44,11 @@ namespace VelneBex
                 af = new AboutForm();
             else
             {
+                FlowDirection fd = af.FlowDirection;
                 af.Close();
                 af = null;
                 af = new AboutForm();
+                af.FlowDirection = fd;
             }
             af.Show();
 
