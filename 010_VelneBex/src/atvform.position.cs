@@ -530,13 +530,12 @@ namespace VelneBex
                 RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                 if (regKey != null)
                 {
-                    // Left and Top are cleared, but the Right and Bottom names written here are
-                    // not the Width and Height names that the nudge methods read. The stored Width
-                    // and Height therefore survive the reset and come back on the next nudge.
+                    // Left, Top, Width and Height are cleared under the same names that the nudge
+                    // methods read.
                     regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "CompositeLeft", 0);
                     regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "CompositeTop", 0);
-                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "CompositeRight", 0);
-                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "CompositeBottom", 0);
+                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "CompositeWidth", 0);
+                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "CompositeHeight", 0);
                     analogTV.adjustVideoPos(0, 0, 0, 0);
                 }
             }
@@ -547,8 +546,8 @@ namespace VelneBex
                 {
                     regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "SVideoLeft", 0);
                     regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "SVideoTop", 0);
-                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "SVideoRight", 0);
-                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "SVideoBottom", 0);
+                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "SVideoWidth", 0);
+                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "SVideoHeight", 0);
                     analogTV.adjustVideoPos(0, 0, 0, 0);
                 }
             }            
@@ -559,8 +558,8 @@ namespace VelneBex
                 {
                     regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrLeft", 0);
                     regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrTop", 0);
-                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrRight", 0);
-                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrBottom", 0);
+                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrWidth", 0);
+                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrHeight", 0);
                     analogTV.adjustVideoPos(0, 0, 0, 0);
                 }
             }
@@ -573,8 +572,8 @@ namespace VelneBex
                     // input's position.
                     regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrLeft", 0);
                     regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrTop", 0);
-                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrRight", 0);
-                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrBottom", 0);
+                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrWidth", 0);
+                    regKey.SetValue(DeviceID.ToString() + AtunerID.ToString() + "YPbPrHeight", 0);
                     analogTV.adjustVideoPos(0, 0, 0, 0);
                 }
             }
