@@ -438,7 +438,11 @@ namespace VelneBex.ATV
 
             // Kept outside the try and after the image update, so the toggle runs even if loading
             // the image fails. The update above depends on reading the state before this call.
-            InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].SetFullScreen();
+            // It is skipped while no tuner is attached or its slot has been cleared.
+            if (AtunerID != -1 && InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID] != null)
+            {
+                InitWindow.MainPanel.DeviceNow[DeviceID].ATVForm[AtunerID].SetFullScreen();
+            }
         }
 
         private void imClose_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

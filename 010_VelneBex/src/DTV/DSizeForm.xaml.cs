@@ -463,9 +463,12 @@ namespace VelneBex.DTV
                 {
                     InitWindow.MainPanel.WriteErrorMessage("imMax_MouseEnter active error: " + ex.Message);
                 }
-                // Runs outside the try, so an invalid index or a null window here throws out of
-                // the event handler.
-                InitWindow.MainPanel.DeviceNow[DeviceID].DTVForm[DtunerID].SetFullScreen();
+                // Runs outside the try, so it still runs when the image update failed. It is
+                // skipped while no tuner is attached or its slot has been cleared.
+                if (DtunerID != -1 && InitWindow.MainPanel.DeviceNow[DeviceID].DTVForm[DtunerID] != null)
+                {
+                    InitWindow.MainPanel.DeviceNow[DeviceID].DTVForm[DtunerID].SetFullScreen();
+                }
             }
             #endregion
         #region Close Events

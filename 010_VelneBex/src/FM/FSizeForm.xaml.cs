@@ -406,8 +406,12 @@ namespace VelneBex.FM
             {
                 InitWindow.MainPanel.WriteErrorMessage("imMax_MouseEnter active error: " + ex.Message);
             }
-            // The maximize or restore itself is left to the tuner form's SetFullScreen.
-            InitWindow.MainPanel.DeviceNow[DeviceID].FMForm[FtunerID].SetFullScreen();
+            // The maximize or restore itself is left to the tuner form's SetFullScreen, while a
+            // tuner is attached.
+            if (FtunerID != -1 && InitWindow.MainPanel.DeviceNow[DeviceID].FMForm[FtunerID] != null)
+            {
+                InitWindow.MainPanel.DeviceNow[DeviceID].FMForm[FtunerID].SetFullScreen();
+            }
         }
         private void imClose_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {

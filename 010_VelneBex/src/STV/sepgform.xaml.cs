@@ -672,8 +672,11 @@ namespace VelneBex.STV
                 InitWindow.MainPanel.WriteErrorMessage("imMax_MouseEnter active error: " + ex.Message);
             }
             // SetFullScreen runs outside the try, so it still runs after an image-loading failure.
-            // Any exception it throws is not caught here.
-            InitWindow.MainPanel.DeviceNow[DeviceID].STVForm[StunerID].SetFullScreen();
+            // It is skipped while no tuner is attached or its slot has been cleared.
+            if (StunerID != -1 && InitWindow.MainPanel.DeviceNow[DeviceID].STVForm[StunerID] != null)
+            {
+                InitWindow.MainPanel.DeviceNow[DeviceID].STVForm[StunerID].SetFullScreen();
+            }
         }
 
         private void imClose_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
