@@ -247,7 +247,7 @@ namespace VelneBex
             if (capTV == null || isCaptureMode || isTSMode)
                 return false;
             ShowOSD(Utility.GetLanuageString("StartTimeShifting", "Start TimeShifting"));
-            string name = DateTime.Now.ToString("yyyy-M-d-H-m") + "_TS";
+            string name = DateTime.Now.ToString("yyyy-M-d-H-m-s") + "_TS";
             int r = capTV.startTSCapture(InitWindow.MainPanel.VideoFolder + "\\", name);
             if (r == 0)
                 r = capTV.startTSPreview(plTV.Handle);

@@ -1841,8 +1841,8 @@ namespace VelneBex
             if (Radio != null && !isCaptureMode && ChannelNow != -1 && fInfo.Length > 0)
             {
                 // The buffer file name is built from unpadded date parts. For example,
-                // "2024-1-5-9-7_TS", written as .mpg.
-                string filename = DateTime.Now.Year.ToString() + "-" + DateTime.Now.Month.ToString() + "-" + DateTime.Now.Day.ToString() + "-" + DateTime.Now.Hour.ToString() + "-" + DateTime.Now.Minute.ToString();
+                // "2024-1-5-9-7-30_TS", written as .mpg.
+                string filename = DateTime.Now.Year.ToString() + "-" + DateTime.Now.Month.ToString() + "-" + DateTime.Now.Day.ToString() + "-" + DateTime.Now.Hour.ToString() + "-" + DateTime.Now.Minute.ToString() + "-" + DateTime.Now.Second.ToString();
                 int iReturn;
                 iReturn = Radio.startTSCapture(InitWindow.MainPanel.VideoFolder + "\\", filename + "_TS");
                 if (iReturn != 0)
