@@ -92,6 +92,8 @@ namespace VelneBex
             }
         }
         System.Windows.Forms.Application.DoEvents();
+        if (!isChannelPreviewMode)
+            return;
         ChPreviewtimer.Enabled = true;
     }
 

@@ -1133,6 +1133,8 @@ namespace VelneBex
             }
 
 			Application.DoEvents();
+            if (!isChannelPreviewMode)
+                return;
             ChPreviewtimer.Enabled = true;
         }
     }

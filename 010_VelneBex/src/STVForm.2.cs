@@ -697,6 +697,8 @@ namespace VelneBex
                     this.ChPreviewtimer_Tick(null, null);
             }
             Application.DoEvents();
+            if (!isChannelPreviewMode)
+                return;
 
             ChPreviewtimer.Enabled = true;
         }

@@ -403,6 +403,8 @@ namespace VelneBex
             }
 
             Application.DoEvents();
+            if (!isChannelPreviewMode)
+                return;
             ChPreviewtimer.Enabled = true;
 
             return;
