@@ -660,9 +660,9 @@ namespace VelneBex
         private void TopPanel_MouseClick(object sender, MouseEventArgs e)
         {
             int iDoubleClickTime = 0;
-            // The count is the double-click time divided by 100, with a 5 ms sleep per tick. For
-            // example, 500 ms gives 5 ticks, or about 25 ms of sleep plus message pumping.
-            iDoubleClickTime = Utility.GetDoubleClickTime() / 100;
+            // The count is the double-click time divided by 5, with a 5 ms sleep per tick. For
+            // example, 500 ms gives 100 ticks, or about 500 ms of sleep plus message pumping.
+            iDoubleClickTime = Utility.GetDoubleClickTime() / 5;
             while (iDoubleClickTime > 0)
             {
                 System.Threading.Thread.Sleep(5);

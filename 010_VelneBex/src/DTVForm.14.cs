@@ -1005,7 +1005,7 @@ namespace VelneBex
         private void TopPanel_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             int waitCount = 0;
-            waitCount = Utility.GetDoubleClickTime() / 100;
+            waitCount = Utility.GetDoubleClickTime() / 5;
             for (; waitCount > 0; waitCount--)
             {
                 Thread.Sleep(5);

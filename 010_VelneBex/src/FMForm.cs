@@ -2220,7 +2220,7 @@ namespace VelneBex
         private void TopPanel_MouseClick(object sender, MouseEventArgs e)
         {
             int delayseconds;
-            delayseconds = (Utility.GetDoubleClickTime() / 100);
+            delayseconds = (Utility.GetDoubleClickTime() / 5);
             while (delayseconds > 0)
             {
                 System.Threading.Thread.Sleep(5);

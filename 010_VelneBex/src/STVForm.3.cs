@@ -128,10 +128,10 @@ namespace VelneBex
         {
             // Waits about one system double-click interval while pumping messages, so a following
             // double click can be handled before the single click acts. The interval is given in
-            // milliseconds and is divided by 100 into 5 ms sleeps, so 500 ms gives 5 loops,
-            // roughly 25 ms plus the DoEvents time.
+            // milliseconds and is divided by 5 into 5 ms sleeps, so 500 ms gives 100 loops,
+            // roughly 500 ms plus the DoEvents time.
             int DCTime = 0;
-            DCTime = Utility.GetDoubleClickTime() / 100;
+            DCTime = Utility.GetDoubleClickTime() / 5;
             while (DCTime > 0)
             {
                 Thread.Sleep(5);

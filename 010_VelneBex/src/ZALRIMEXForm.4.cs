@@ -800,7 +800,7 @@ namespace VelneBex
             // Waits about the system double-click time, in 5 ms sleeps with DoEvents, so a
             // double-click can arrive and clear gMainFormClick. The single click is then dropped
             // and the flag reset.
-            i = Utility.GetDoubleClickTime() / 100;
+            i = Utility.GetDoubleClickTime() / 5;
             while (i > 0)
             {
                 System.Threading.Thread.Sleep(5);
