@@ -79,9 +79,8 @@ namespace VelneBex
                                 ImageSource img2 = new BitmapImage(u2);
                                 ControlForm.imTeletext.Source = img2;
                                 ControlForm.imTeletext.IsEnabled = false;
-                                // With no teletext PID the menu item is hidden, but the else
-                                // branch only enables it. If a later channel has teletext, the
-                                // item stays hidden unless something else makes it visible again.
+                                // With no teletext PID the menu item is hidden, and the else
+                                // branch shows it again when a later channel has teletext.
                                 msiTeletext.Visible = false;
                             }
                             else
@@ -90,6 +89,7 @@ namespace VelneBex
                                 ImageSource img2 = new BitmapImage(u2);
                                 ControlForm.imTeletext.Source = img2;
                                 ControlForm.imTeletext.IsEnabled = true;
+                                msiTeletext.Visible = true;
                                 msiTeletext.Enabled = true;
                             }
 
@@ -107,6 +107,7 @@ namespace VelneBex
                                 ImageSource img = new BitmapImage(u);
                                 ControlForm.imSubtitle.Source = img;
                                 ControlForm.imSubtitle.IsEnabled = true;
+                                msiSubtitle.Visible = true;
                                 msiSubtitle.Enabled = true;
                             }
                         }
