@@ -1623,13 +1623,17 @@ namespace VelneBex
                 {
                     maxCH = dgvChannel.RowCount;
                 }
-                for (int i = 0; i < maxCH; i++)
+                for (int i = 0; i < dgvChannel.RowCount; i++)
                 {
-                    tchannelinfo[i] = temp[i];
+                    if (dgvChannel.Rows[i].Tag != null)
+                    {
+                        tchannelinfo[i] = temp[(int)dgvChannel.Rows[i].Tag];
+                    }
                 }
             }
             for (int i = 0; i < dgvChannel.RowCount; i++)
             {
+                dgvChannel.Rows[i].Tag = i;
                 try
                 {
                     if (System.Convert.ToInt32(dgvChannel[0, i].Value) > 0)
@@ -1765,6 +1769,7 @@ namespace VelneBex
                     }
                     for (int i = 0; i < tchannelinfo.Length; i++)
                     {
+                        dgvChannel.Rows[i].Tag = i;
                         if (tchannelinfo[i].IndexNum >= 0)
                         {
                             dgvChannel[0, i].Value = (i + 1);
@@ -1837,9 +1842,12 @@ namespace VelneBex
                 }
                 try
                 {
-                    for (int i = 0; i < maxCH; i++)
+                    for (int i = 0; i < dgvChannel.RowCount; i++)
                     {
-                        dchannelinfo[i] = temp[i];
+                        if (dgvChannel.Rows[i].Tag != null)
+                        {
+                            dchannelinfo[i] = temp[(int)dgvChannel.Rows[i].Tag];
+                        }
                     }
                 }
                 catch (Exception err)
@@ -1849,6 +1857,7 @@ namespace VelneBex
             }
             for (int i = 0; i < dgvChannel.RowCount; i++)
             {
+                dgvChannel.Rows[i].Tag = i;
                 try
                 {
                     if (System.Convert.ToInt32(dgvChannel[0, i].Value) > 0)
@@ -1983,6 +1992,7 @@ namespace VelneBex
                     }
                     for (int i = 0; i < dchannelinfo.Length; i++)
                     {
+                        dgvChannel.Rows[i].Tag = i;
                         if (dchannelinfo[i].IndexNum >= 0)
                         {
                             dgvChannel[0, i].Value = (i + 1);
@@ -2055,9 +2065,12 @@ namespace VelneBex
                 }
                 try
                 {
-                    for (int i = 0; i < maxCH; i++)
+                    for (int i = 0; i < dgvChannel.RowCount; i++)
                     {
-                        schannelinfo[i] = temp[i];
+                        if (dgvChannel.Rows[i].Tag != null)
+                        {
+                            schannelinfo[i] = temp[(int)dgvChannel.Rows[i].Tag];
+                        }
                     }
                 }
                 catch (Exception err)
@@ -2067,6 +2080,7 @@ namespace VelneBex
             }
             for (int i = 0; i < dgvChannel.RowCount; i++)
             {
+                dgvChannel.Rows[i].Tag = i;
                 try
                 {
                     if (System.Convert.ToInt32(dgvChannel[0, i].Value) > 0)
@@ -2209,6 +2223,7 @@ namespace VelneBex
                     }
                     for (int i = 0; i < schannelinfo.Length; i++)
                     {
+                        dgvChannel.Rows[i].Tag = i;
                         if (schannelinfo[i].IndexNum >= 0)
                         {
                             dgvChannel[0, i].Value = (i + 1);
@@ -2497,7 +2512,7 @@ namespace VelneBex
                 }
             }
             {
-                if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].FMForm[InitWindow.MainPanel.FocusFtunerID].fInfo.Length < fchannelinfo.Length)
+                if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].FMForm[InitWindow.MainPanel.FocusFtunerID].fInfo.Length != fchannelinfo.Length)
                 {
                     InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].FMForm[InitWindow.MainPanel.FocusFtunerID].fInfo = new ChannelConfig.FMInfo[fchannelinfo.Length];
                 }
