@@ -471,17 +471,17 @@ namespace VelneBex
             //POST時のデータの長さを指定
             webreq.ContentLength = postDataBytes.Length;
 
-            //データをPOSTするためのStreamを取得
-            System.IO.Stream reqStream = webreq.GetRequestStream();
-
-            //POST時のデータを書き込む
-            reqStream.Write(postDataBytes, 0, postDataBytes.Length);
-            reqStream.Close();
-
             //サーバーからの応答を受信するためのHttpWebResponseを取得
             System.Net.HttpWebResponse id = null;
             try
             {
+                //データをPOSTするためのStreamを取得
+                System.IO.Stream reqStream = webreq.GetRequestStream();
+
+                //POST時のデータを書き込む
+                reqStream.Write(postDataBytes, 0, postDataBytes.Length);
+                reqStream.Close();
+
                 id = (System.Net.HttpWebResponse)webreq.GetResponse();
             }
             catch (Exception e)
@@ -497,7 +497,17 @@ namespace VelneBex
             System.IO.StreamReader idread = new System.IO.StreamReader(resStream, enc);
 
             string config_temp = idread.ReadToEnd();
-            xmlDoc.LoadXml(config_temp);
+            idread.Close();
+            id.Close();
+            try
+            {
+                xmlDoc.LoadXml(config_temp);
+            }
+            catch (System.Xml.XmlException e)
+            {
+                InitWindow.MainPanel.WriteErrorMessage("password Failed: " + e.Message);
+                return 0;
+            }
             string ticket = "";
             // Only searches the children of the top-level nodes. The first ticket found under each
             // parent wins.
@@ -556,7 +566,17 @@ namespace VelneBex
             idread = new System.IO.StreamReader(resStream, enc);
 
             config_temp = idread.ReadToEnd();
-            xmlDoc.LoadXml(config_temp);
+            idread.Close();
+            id.Close();
+            try
+            {
+                xmlDoc.LoadXml(config_temp);
+            }
+            catch (System.Xml.XmlException e)
+            {
+                InitWindow.MainPanel.WriteErrorMessage("account Failed: " + e.Message);
+                return 0;
+            }
 
             int count = 0;
             foreach (System.Xml.XmlNode nodedevice in xmlDoc.ChildNodes)
