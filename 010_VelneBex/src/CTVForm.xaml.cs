@@ -419,7 +419,7 @@ namespace VelneBex
                     {
                         if (InitWindow.MainPanel.isOEM == false)
                         {
-                            setCHList(ChannelNow);
+                            setCHList(ChannelNow < 0 ? 0 : ChannelNow);
                             this.CHListForm.Left = (this.Left + this.BorderWidth) / InitWindow.MainPanel.DPI;
                             this.CHListForm.Top = (this.Top + this.BorderWidth + 50) / InitWindow.MainPanel.DPI;
                             this.CHListForm.Visibility = System.Windows.Visibility.Visible;
