@@ -182,12 +182,17 @@ namespace VelneBex
             if (this.EPGType == 0)
             {
                 this.EPGType = 1;
+                this.EPGDay = 0;
+                this.btChannelDown.IsEnabled = false;
+                this.btChannelUp.IsEnabled = true;
                 this.EPGCount = 0;
                 RefEPG();
             }
             else if (this.EPGType == 1)
             {
                 this.EPGType = 0;
+                this.btChannelDown.IsEnabled = true;
+                this.btChannelUp.IsEnabled = true;
                 this.EPGCount = 0;
                 RefEPG();
             }

@@ -127,12 +127,17 @@ namespace VelneBex
             if (EPGType == (int)PanelForm.EPGShowType.Graph)
             {
                 EPGType = (int)PanelForm.EPGShowType.List;
+                EPGDay = 0;
+                btChannelDown.IsEnabled = false;
+                btChannelUp.IsEnabled = true;
                 EPGCount = 0;
                 RefEPG();
             }
             else if (EPGType == (int)PanelForm.EPGShowType.List)
             {
                 EPGType = (int)PanelForm.EPGShowType.Graph;
+                btChannelDown.IsEnabled = true;
+                btChannelUp.IsEnabled = true;
                 EPGCount = 0;
                 RefEPG();
             }

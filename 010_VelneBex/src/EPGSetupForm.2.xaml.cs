@@ -231,12 +231,17 @@ namespace VelneBex
             if (EPGType == 0)
             {
                 EPGType = 1;
+                EPGDay = 0;
+                btChannelDown.IsEnabled = false;
+                btChannelUp.IsEnabled = true;
                 EPGCount = 0;     //清掉now  & next shows
                 RefEPG();
             }
             else if (EPGType == 1)
             {
                 EPGType = 0;
+                btChannelDown.IsEnabled = true;
+                btChannelUp.IsEnabled = true;
                 EPGCount = 0;     //清掉now  & next shows
                 RefEPG();
             }
