@@ -78,6 +78,7 @@ namespace VelneBex
             {
                 System.Windows.Media.Animation.DoubleAnimation myDoubleAnimation = new System.Windows.Media.Animation.DoubleAnimation();
                 System.Windows.Point startPoint = this.PointToScreen(System.Windows.Input.Mouse.GetPosition(this));
+                startPoint = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice.Transform(startPoint);
 
                 // Keeps the popup on the primary screen by placing it to the left of, or above,
                 // the pointer when it would overflow. Example: screen 1920 wide, popup 300 wide,

@@ -68,6 +68,7 @@ namespace VelneBex
                 {
                     DoubleAnimation anim_1 = new DoubleAnimation();
                     Point pt = PointToScreen(Mouse.GetPosition(this));
+                    pt = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice.Transform(pt);
                     // The window flips to the left of the cursor when it would pass the primary
                     // screen's right edge. For example, cursor X 1800, width 300 and screen 1920
                     // give Left 1500.
