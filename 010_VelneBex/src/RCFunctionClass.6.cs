@@ -81,8 +81,8 @@ namespace VelneBex
                     }
                     else
                     {
-                        // This check has no maximized test, so it depends only on the Top bound.
-                        if ((InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].Top < System.Windows.SystemParameters.PrimaryScreenHeight - 20))
+                        // A maximized window is not moved.
+                        if ((InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].Top < System.Windows.SystemParameters.PrimaryScreenHeight - 20))
                             InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].Top += 20;
                     }
                 }
@@ -96,7 +96,7 @@ namespace VelneBex
                     }
                     else
                     {
-                        if ((InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].Top < System.Windows.SystemParameters.PrimaryScreenHeight - 20))
+                        if ((InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].Top < System.Windows.SystemParameters.PrimaryScreenHeight - 20))
                             InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].Top += 20;
                     }
                 }
@@ -110,7 +110,7 @@ namespace VelneBex
                     }
                     else
                     {
-                        if ((InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].Top < System.Windows.SystemParameters.PrimaryScreenHeight - 20))
+                        if ((InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].Top < System.Windows.SystemParameters.PrimaryScreenHeight - 20))
                             InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].Top += 20;
                     }
                 }
@@ -155,21 +155,21 @@ namespace VelneBex
                 }
                 else if (InitWindow.MainPanel.FocusDtunerID != -1)
                 {   //DTV
-                    // DTV, ATSC, CTV and STV test only the Right edge, with no maximized check.
-                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].DTVForm[InitWindow.MainPanel.FocusDtunerID].Right > 20) 
+                    // DTV, ATSC, CTV and STV also leave a maximized window where it is.
+                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].DTVForm[InitWindow.MainPanel.FocusDtunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].DTVForm[InitWindow.MainPanel.FocusDtunerID].Right > 20) 
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].DTVForm[InitWindow.MainPanel.FocusDtunerID].Left -= 20;
                 } else if (InitWindow.MainPanel.FocusTtunerID != -1)
                 {   //ATSC
-                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].Right > 20) 
+                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].Right > 20) 
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].Left -= 20;
                 }
                 else if (InitWindow.MainPanel.FocusCtunerID != -1)
                 {   //CTV
-                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].Right > 20) 
+                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].Right > 20) 
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].Left -= 20;
                 } else if (InitWindow.MainPanel.FocusStunerID != -1)
                 {   //STV
-                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].Right > 20) 
+                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].Right > 20) 
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].Left -= 20;
                 }
             }
@@ -213,21 +213,21 @@ namespace VelneBex
                 }
                 else if (InitWindow.MainPanel.FocusDtunerID != -1)
                 {   //DTV
-                    // These tuner kinds test only the Left bound.
-                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].DTVForm[InitWindow.MainPanel.FocusDtunerID].Left < System.Windows.SystemParameters.PrimaryScreenWidth - 20)
+                    // These tuner kinds also leave a maximized window where it is.
+                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].DTVForm[InitWindow.MainPanel.FocusDtunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].DTVForm[InitWindow.MainPanel.FocusDtunerID].Left < System.Windows.SystemParameters.PrimaryScreenWidth - 20)
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].DTVForm[InitWindow.MainPanel.FocusDtunerID].Left += 20;
                 }
                 else if (InitWindow.MainPanel.FocusTtunerID != -1)
                 {   //ATSC
-                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].Left < System.Windows.SystemParameters.PrimaryScreenWidth - 20)
+                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].Left < System.Windows.SystemParameters.PrimaryScreenWidth - 20)
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].ATSCForm[InitWindow.MainPanel.FocusTtunerID].Left += 20;
                 } else if (InitWindow.MainPanel.FocusCtunerID != -1)
                 {   //CTV
-                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].Left < System.Windows.SystemParameters.PrimaryScreenWidth - 20)
+                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].Left < System.Windows.SystemParameters.PrimaryScreenWidth - 20)
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].CTVForm[InitWindow.MainPanel.FocusCtunerID].Left += 20;
                 } else if (InitWindow.MainPanel.FocusStunerID != -1)
                 {   //STV
-                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].Left < System.Windows.SystemParameters.PrimaryScreenWidth - 20)
+                    if (InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].WindowState != System.Windows.Forms.FormWindowState.Maximized && InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].Left < System.Windows.SystemParameters.PrimaryScreenWidth - 20)
                         InitWindow.MainPanel.DeviceNow[InitWindow.MainPanel.FocusDeviceID].STVForm[InitWindow.MainPanel.FocusStunerID].Left += 20;
                 }
 
