@@ -666,6 +666,7 @@ namespace VelneBex
                         else
                         {
                             InitWindow.MainPanel.WriteErrorMessage("Capture TS Fail");
+                            this.dCaptureType = CaptureType.AV_BOTH;
                         }
                     }
                     else
@@ -700,6 +701,7 @@ namespace VelneBex
                         else
                         {
                             InitWindow.MainPanel.WriteErrorMessage("Capture PS Fail");
+                            this.dCaptureType = CaptureType.AV_BOTH;
                         }
                     }
                 }

@@ -405,6 +405,7 @@ namespace VelneBex
                         else
                         {
                             InitWindow.MainPanel.WriteErrorMessage("Capture TS Fail");
+                            dCaptureType = DigitalType.CaptureType.AV_BOTH;
                         }
                     }
                     else
@@ -512,6 +513,7 @@ namespace VelneBex
                         else
                         {
                             InitWindow.MainPanel.WriteErrorMessage("Capture PS Fail");
+                            dCaptureType = DigitalType.CaptureType.AV_BOTH;
                         }
                     }
 
@@ -809,6 +811,7 @@ namespace VelneBex
                         else
                         {
                             InitWindow.MainPanel.WriteErrorMessage("Capture WMV Fail");
+                            dCaptureType = DigitalType.CaptureType.AV_BOTH;
                         }
                     }
                     else
@@ -886,6 +889,7 @@ namespace VelneBex
                         else
                         {
                             InitWindow.MainPanel.WriteErrorMessage("Capture PS Fail");
+                            dCaptureType = DigitalType.CaptureType.AV_BOTH;
                         }
                     }
 
