@@ -758,7 +758,7 @@ namespace VelneBex
             {
                 for (int i = 0; i < vf.Length; i++)
                 {
-                    if (vf[0] != null)
+                    if (vf[i] != null)
                     {
                         vf[i].Left = this.Left + this.Width / 3 * (i % 3) + this.Width / 24;
                         vf[i].Top = this.Top + this.Height / 3 * (i / 3) + this.Height / 24;

@@ -778,7 +778,7 @@ namespace VelneBex
                     {
                         for (int i = 0; i < vf.Length; i++)
                         {
-                            if (vf[0] != null)
+                            if (vf[i] != null)
                             {
                                 vf[i].Left = e.X - OldPosition.X + vf[i].Left;
                                 vf[i].Top = e.Y - OldPosition.Y + vf[i].Top;

@@ -197,7 +197,7 @@ namespace VelneBex
             {
                 for (int i = 0; i < vf.Length; i++)
                 {
-                    if (vf[0] != null)
+                    if (vf[i] != null)
                     {
                         vf[i].Left = Left + Width / 3 * (i % 3) + Width / 24;
                         vf[i].Top = Top + Height / 3 * (i / 3) + Height / 24;

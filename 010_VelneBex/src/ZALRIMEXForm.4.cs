@@ -694,7 +694,7 @@ namespace VelneBex
                         {
                             for (int i = 0; i < this.vf.Length; i++)
                             {
-                                if (vf[0] != null)
+                                if (vf[i] != null)
                                 {
                                     this.vf[i].Left = e.X - OldPosition.X + vf[i].Left;
                                     this.vf[i].Top = e.Y - OldPosition.Y + vf[i].Top;
