@@ -221,6 +221,10 @@ namespace VelneBex
 
             // The graph is run even if enableMultiView failed, so normal playback resumes.
             CTV.run();
+            if (ret != 0)
+            {
+                return;
+            }
 
             msiStopMV.Visible = true;
             msiPIPMV.Visible = true;

@@ -182,6 +182,10 @@ namespace VelneBex
             }
 
             digitalTV.run();
+            if (ret != 0)
+            {
+                return;
+            }
 
             msiStopMV.Visible = true;
             msiPIPMV.Visible = true;

@@ -107,6 +107,10 @@ namespace VelneBex
             }
 
             this.atsctv.run();
+            if (ret != 0)
+            {
+                return;
+            }
             this.msiStopMV.Visible = true;
             this.msiPIPMV.Visible = true;
             this.msiPOPMV.Visible = true;
