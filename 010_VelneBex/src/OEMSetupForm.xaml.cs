@@ -420,6 +420,8 @@ namespace VelneBex
                             cbCity.Items.Add("熊本県");
                             cbCity.Items.Add("大分県");
                             cbCity.Items.Add("宮崎県");
+                            cbCity.Items.Add("鹿児島県");
+                            cbCity.Items.Add("沖縄県");
 
                             // The first entry names the whole country, so selecting index 0 means
                             // no single prefecture is chosen.
