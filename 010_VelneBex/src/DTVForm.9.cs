@@ -155,15 +155,15 @@ namespace VelneBex
                                     dInfo[i].VideoType = oneSeqInfo[one].Video.Type;
                                     dInfo[i].TeletextPID = oneSeqInfo[one].TeletextPID;
                                     dInfo[i].SubtitlePID = oneSeqInfo[one].SubtitlePID;
-                                    // Audio.Count must stay within the 10 slots each entry's audio
-                                    // arrays are given.
-                                    for (int k = 0; k < oneSeqInfo[one].Audio.Count; k++)
+                                    // Audio streams beyond the 10 slots each entry's audio arrays
+                                    // are given are not stored.
+                                    for (int k = 0; k < oneSeqInfo[one].Audio.Count && k < dInfo[i].AudioPID.Length; k++)
                                     {
                                         dInfo[i].AudioPID[k] = oneSeqInfo[one].Audio[k].PID;
                                         dInfo[i].AudioType[k] = oneSeqInfo[one].Audio[k].Type;
                                         dInfo[i].AudioDescript[k] = oneSeqInfo[one].Audio[k].Descript;
                                     }
-                                    dInfo[i].TotalAudioCount = oneSeqInfo[one].Audio.Count;
+                                    dInfo[i].TotalAudioCount = Math.Min(oneSeqInfo[one].Audio.Count, dInfo[i].AudioPID.Length);
                                     // Changes are saved and flagged only while the parser is
                                     // running. Otherwise dInfo changes in memory only, and no
                                     // retune follows.
@@ -178,7 +178,7 @@ namespace VelneBex
                                     // Each mismatching audio PID rewrites and saves the whole
                                     // entry again. With several mismatches, the same data is saved
                                     // several times.
-                                    for (int k = 0; k < oneSeqInfo[one].Audio.Count; k++)
+                                    for (int k = 0; k < oneSeqInfo[one].Audio.Count && k < dInfo[i].AudioPID.Length; k++)
                                     {
                                         if (oneSeqInfo[one].Audio[k].PID != dInfo[i].AudioPID[k])
                                         {
@@ -191,13 +191,13 @@ namespace VelneBex
                                             dInfo[i].VideoType = oneSeqInfo[one].Video.Type;
                                             dInfo[i].TeletextPID = oneSeqInfo[one].TeletextPID;
                                             dInfo[i].SubtitlePID = oneSeqInfo[one].SubtitlePID;
-                                            for (int j = 0; j < oneSeqInfo[one].Audio.Count; j++)
+                                            for (int j = 0; j < oneSeqInfo[one].Audio.Count && j < dInfo[i].AudioPID.Length; j++)
                                             {
                                                 dInfo[i].AudioPID[j] = oneSeqInfo[one].Audio[j].PID;
                                                 dInfo[i].AudioType[j] = oneSeqInfo[one].Audio[j].Type;
                                                 dInfo[i].AudioDescript[j] = oneSeqInfo[one].Audio[j].Descript;
                                             }
-                                            dInfo[i].TotalAudioCount = oneSeqInfo[one].Audio.Count;
+                                            dInfo[i].TotalAudioCount = Math.Min(oneSeqInfo[one].Audio.Count, dInfo[i].AudioPID.Length);
                                             if (!InitWindow.isStopCheckISDBTPARSER)
                                             {
                                                 SaveNewInfoToFile(i);
@@ -291,13 +291,13 @@ namespace VelneBex
                                     dInfo[i].VideoType = FullSeqInfo[full].Video.Type;
                                     dInfo[i].TeletextPID = FullSeqInfo[full].TeletextPID;
                                     dInfo[i].SubtitlePID = FullSeqInfo[full].SubtitlePID;
-                                    for (int k = 0; k < FullSeqInfo[full].Audio.Count; k++)
+                                    for (int k = 0; k < FullSeqInfo[full].Audio.Count && k < dInfo[i].AudioPID.Length; k++)
                                     {
                                         dInfo[i].AudioPID[k] = FullSeqInfo[full].Audio[k].PID;
                                         dInfo[i].AudioType[k] = FullSeqInfo[full].Audio[k].Type;
                                         dInfo[i].AudioDescript[k] = FullSeqInfo[full].Audio[k].Descript;
                                     }
-                                    dInfo[i].TotalAudioCount = FullSeqInfo[full].Audio.Count;
+                                    dInfo[i].TotalAudioCount = Math.Min(FullSeqInfo[full].Audio.Count, dInfo[i].AudioPID.Length);
                                     if (!InitWindow.isStopCheckISDBTPARSER)
                                     {
                                         SaveNewInfoToFile(i);
@@ -306,7 +306,7 @@ namespace VelneBex
                                 }
                                 else
                                 {
-                                    for (int k = 0; k < FullSeqInfo[full].Audio.Count; k++)
+                                    for (int k = 0; k < FullSeqInfo[full].Audio.Count && k < dInfo[i].AudioPID.Length; k++)
                                     {
                                         if (FullSeqInfo[full].Audio[k].PID != dInfo[i].AudioPID[k])
                                         {
@@ -319,13 +319,13 @@ namespace VelneBex
                                             dInfo[i].VideoType = FullSeqInfo[full].Video.Type;
                                             dInfo[i].TeletextPID = FullSeqInfo[full].TeletextPID;
                                             dInfo[i].SubtitlePID = FullSeqInfo[full].SubtitlePID;
-                                            for (int j = 0; j < FullSeqInfo[full].Audio.Count; j++)
+                                            for (int j = 0; j < FullSeqInfo[full].Audio.Count && j < dInfo[i].AudioPID.Length; j++)
                                             {
                                                 dInfo[i].AudioPID[j] = FullSeqInfo[full].Audio[j].PID;
                                                 dInfo[i].AudioType[j] = FullSeqInfo[full].Audio[j].Type;
                                                 dInfo[i].AudioDescript[j] = FullSeqInfo[full].Audio[j].Descript;
                                             }
-                                            dInfo[i].TotalAudioCount = FullSeqInfo[full].Audio.Count;
+                                            dInfo[i].TotalAudioCount = Math.Min(FullSeqInfo[full].Audio.Count, dInfo[i].AudioPID.Length);
                                             if (!InitWindow.isStopCheckISDBTPARSER)
                                             {
                                                 SaveNewInfoToFile(i);
@@ -523,13 +523,13 @@ namespace VelneBex
                                         tmpchDCountInfonew[total].VideoType = FullSeqInfo[full].Video.Type;
                                         tmpchDCountInfonew[total].TeletextPID = FullSeqInfo[full].TeletextPID;
                                         tmpchDCountInfonew[total].SubtitlePID = FullSeqInfo[full].SubtitlePID;
-                                        for (int j = 0; j < FullSeqInfo[full].Audio.Count; j++)
+                                        for (int j = 0; j < FullSeqInfo[full].Audio.Count && j < tmpchDCountInfonew[total].AudioPID.Length; j++)
                                         {
                                             tmpchDCountInfonew[total].AudioPID[j] = FullSeqInfo[full].Audio[j].PID;
                                             tmpchDCountInfonew[total].AudioType[j] = FullSeqInfo[full].Audio[j].Type;
                                             tmpchDCountInfonew[total].AudioDescript[j] = FullSeqInfo[full].Audio[j].Descript;
                                         }
-                                        tmpchDCountInfonew[total].TotalAudioCount = FullSeqInfo[full].Audio.Count;
+                                        tmpchDCountInfonew[total].TotalAudioCount = Math.Min(FullSeqInfo[full].Audio.Count, tmpchDCountInfonew[total].AudioPID.Length);
                                         total++;
                                     }
                                     else if (dInfo[i + 1].Frequency != dInfo[ChannelNow].Frequency || dInfo[i + 1].CHDescript == "1-seg")
@@ -556,13 +556,13 @@ namespace VelneBex
                                         tmpchDCountInfonew[total].VideoType = FullSeqInfo[full].Video.Type;
                                         tmpchDCountInfonew[total].TeletextPID = FullSeqInfo[full].TeletextPID;
                                         tmpchDCountInfonew[total].SubtitlePID = FullSeqInfo[full].SubtitlePID;
-                                        for (int j = 0; j < FullSeqInfo[full].Audio.Count; j++)
+                                        for (int j = 0; j < FullSeqInfo[full].Audio.Count && j < tmpchDCountInfonew[total].AudioPID.Length; j++)
                                         {
                                             tmpchDCountInfonew[total].AudioPID[j] = FullSeqInfo[full].Audio[j].PID;
                                             tmpchDCountInfonew[total].AudioType[j] = FullSeqInfo[full].Audio[j].Type;
                                             tmpchDCountInfonew[total].AudioDescript[j] = FullSeqInfo[full].Audio[j].Descript;
                                         }
-                                        tmpchDCountInfonew[total].TotalAudioCount = FullSeqInfo[full].Audio.Count;
+                                        tmpchDCountInfonew[total].TotalAudioCount = Math.Min(FullSeqInfo[full].Audio.Count, tmpchDCountInfonew[total].AudioPID.Length);
                                         total++;
                                     }
 
@@ -693,13 +693,13 @@ namespace VelneBex
                                         tmpchDCountInfonew[total].VideoType = oneSeqInfo[one].Video.Type;
                                         tmpchDCountInfonew[total].TeletextPID = oneSeqInfo[one].TeletextPID;
                                         tmpchDCountInfonew[total].SubtitlePID = oneSeqInfo[one].SubtitlePID;
-                                        for (int j = 0; j < oneSeqInfo[one].Audio.Count; j++)
+                                        for (int j = 0; j < oneSeqInfo[one].Audio.Count && j < tmpchDCountInfonew[total].AudioPID.Length; j++)
                                         {
                                             tmpchDCountInfonew[total].AudioPID[j] = oneSeqInfo[one].Audio[j].PID;
                                             tmpchDCountInfonew[total].AudioType[j] = oneSeqInfo[one].Audio[j].Type;
                                             tmpchDCountInfonew[total].AudioDescript[j] = oneSeqInfo[one].Audio[j].Descript;
                                         }
-                                        tmpchDCountInfonew[total].TotalAudioCount = oneSeqInfo[one].Audio.Count;
+                                        tmpchDCountInfonew[total].TotalAudioCount = Math.Min(oneSeqInfo[one].Audio.Count, tmpchDCountInfonew[total].AudioPID.Length);
                                         total++;
                                     }
                                     else if (dInfo[i + 1].Frequency != dInfo[ChannelNow].Frequency)
@@ -725,13 +725,13 @@ namespace VelneBex
                                         tmpchDCountInfonew[total].VideoType = oneSeqInfo[one].Video.Type;
                                         tmpchDCountInfonew[total].TeletextPID = oneSeqInfo[one].TeletextPID;
                                         tmpchDCountInfonew[total].SubtitlePID = oneSeqInfo[one].SubtitlePID;
-                                        for (int j = 0; j < oneSeqInfo[one].Audio.Count; j++)
+                                        for (int j = 0; j < oneSeqInfo[one].Audio.Count && j < tmpchDCountInfonew[total].AudioPID.Length; j++)
                                         {
                                             tmpchDCountInfonew[total].AudioPID[j] = oneSeqInfo[one].Audio[j].PID;
                                             tmpchDCountInfonew[total].AudioType[j] = oneSeqInfo[one].Audio[j].Type;
                                             tmpchDCountInfonew[total].AudioDescript[j] = oneSeqInfo[one].Audio[j].Descript;
                                         }
-                                        tmpchDCountInfonew[total].TotalAudioCount = oneSeqInfo[one].Audio.Count;
+                                        tmpchDCountInfonew[total].TotalAudioCount = Math.Min(oneSeqInfo[one].Audio.Count, tmpchDCountInfonew[total].AudioPID.Length);
                                         total++;
                                     }
 

@@ -427,13 +427,13 @@ namespace VelneBex
                             tempinfo.AudioPID = new long[10];
                             tempinfo.AudioDescript = new string[10];
                             tempinfo.AudioType = new int[10];
-                            for (int i = 0; i < this.pProgramInfo[j].Audio.Count; i++)
+                            for (int i = 0; i < this.pProgramInfo[j].Audio.Count && i < tempinfo.AudioPID.Length; i++)
                             {
                                 tempinfo.AudioPID[i] = this.pProgramInfo[j].Audio[i].PID;
                                 tempinfo.AudioType[i] = this.pProgramInfo[j].Audio[i].Type;
                                 tempinfo.AudioDescript[i] = this.pProgramInfo[j].Audio[i].Descript;
                             }
-                            tempinfo.TotalAudioCount = this.pProgramInfo[j].Audio.Count;
+                            tempinfo.TotalAudioCount = Math.Min(this.pProgramInfo[j].Audio.Count, tempinfo.AudioPID.Length);
                             // tempstring is cleared for each programme at the top of the loop. It
                             // holds the name plus debug details, but the result box is filled from
                             // tempinfo.CHName instead.

@@ -362,7 +362,7 @@ namespace VelneBex
                             tInfo.AudioPID = new long[10];
                             tInfo.AudioDescript = new string[10];
                             tInfo.AudioType = new int[10];
-                            for (int atcount = 0; atcount < tProgramInfo[chInfoNum].Audio.Count; atcount++)
+                            for (int atcount = 0; atcount < tProgramInfo[chInfoNum].Audio.Count && atcount < tInfo.AudioPID.Length; atcount++)
                             {
                                 tInfo.AudioPID[atcount] = tProgramInfo[chInfoNum].Audio[atcount].PID;
                                 tInfo.AudioType[atcount] = tProgramInfo[chInfoNum].Audio[atcount].Type;
@@ -380,7 +380,7 @@ namespace VelneBex
                                     tInfo.CHGroup = group.ATSC_QAM;
                                 }
                             }
-                            tInfo.TotalAudioCount = tProgramInfo[chInfoNum].Audio.Count;
+                            tInfo.TotalAudioCount = Math.Min(tProgramInfo[chInfoNum].Audio.Count, tInfo.AudioPID.Length);
                             tInfo.SourceID = tProgramInfo[chInfoNum].SourceID;
                             tInfo.KeepRatioType = 1;
 

@@ -227,13 +227,13 @@ namespace VelneBex
 								cInfo.AudioPID = new long[10];
 								cInfo.AudioDescript = new string[10];
 								cInfo.AudioType = new int[10];
-								for (int ch = 0; ch < pProgramInfo[h].Audio.Count; ch++)
+								for (int ch = 0; ch < pProgramInfo[h].Audio.Count && ch < cInfo.AudioPID.Length; ch++)
 								{
 									cInfo.AudioPID[ch] = pProgramInfo[h].Audio[ch].PID;
 									cInfo.AudioType[ch] = pProgramInfo[h].Audio[ch].Type;
                                     cInfo.AudioDescript[ch] = pProgramInfo[h].Audio[ch].Descript;
 								}
-								cInfo.TotalAudioCount = pProgramInfo[h].Audio.Count;
+								cInfo.TotalAudioCount = Math.Min(pProgramInfo[h].Audio.Count, cInfo.AudioPID.Length);
                                 this.Dispatcher.Invoke(
                                 new Action(() =>
                                 {

@@ -151,7 +151,7 @@ namespace VelneBex
                     info.AudioPID = new long[10];
                     info.AudioDescript = new string[10];
                     info.AudioType = new int[10];
-                    for (int j = 0; j < tProgramInfo[i].Audio.Count; j++)
+                    for (int j = 0; j < tProgramInfo[i].Audio.Count && j < info.AudioPID.Length; j++)
                     {
                         info.AudioPID[j] = tProgramInfo[i].Audio[j].PID;
                         info.AudioType[j] = tProgramInfo[i].Audio[j].Type;
@@ -164,7 +164,7 @@ namespace VelneBex
                         // value set for an earlier one.
                         if (iTfreqtable[scanch][2] == 0) info.CHGroup = ChannelConfig.group.ATSC_VSB; else info.CHGroup = ChannelConfig.group.ATSC_QAM;
                     }
-                    info.TotalAudioCount = tProgramInfo[i].Audio.Count;
+                    info.TotalAudioCount = Math.Min(tProgramInfo[i].Audio.Count, info.AudioPID.Length);
                     info.SourceID = tProgramInfo[i].SourceID;
                     info.KeepRatioType = (int)InitWindow.MainPanel.KeepRatioSetting;
                     tbScanResult.Text += info.CHName;
@@ -402,13 +402,13 @@ namespace VelneBex
                     info.AudioPID = new long[10];
                     info.AudioDescript = new string[10];
                     info.AudioType = new int[10];
-                    for (int j = 0; j < pProgramInfo[i].Audio.Count; j++)
+                    for (int j = 0; j < pProgramInfo[i].Audio.Count && j < info.AudioPID.Length; j++)
                     {
                         info.AudioPID[j] = pProgramInfo[i].Audio[j].PID;
                         info.AudioType[j] = pProgramInfo[i].Audio[j].Type;
                         info.AudioDescript[j] = pProgramInfo[i].Audio[j].Descript;
                     }
-                    info.TotalAudioCount = pProgramInfo[i].Audio.Count;
+                    info.TotalAudioCount = Math.Min(pProgramInfo[i].Audio.Count, info.AudioPID.Length);
 
                     tbScanResult.Text += info.CHName;
                     if ((InitWindow.MainPanel.Debug & 0x01) == 0x01) tbScanResult.Text += " " + iDfreqtable[scanch][0] + " " + linkfreq;

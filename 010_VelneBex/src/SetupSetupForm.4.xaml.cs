@@ -251,7 +251,7 @@ namespace VelneBex
 
                     //音频
                     int j;
-                    for (j = 0; j < pProgramInfo[i].Audio.Count; j++)
+                    for (j = 0; j < pProgramInfo[i].Audio.Count && j < tSInfo.AudioPID.Length; j++)
                     {
                         tSInfo.AudioPID[j] = pProgramInfo[i].Audio[j].PID;
                         tSInfo.AudioType[j] = pProgramInfo[i].Audio[j].Type;
@@ -259,7 +259,7 @@ namespace VelneBex
 
                     }
                     // Only the first TotalAudioCount slots of the 10-slot arrays are meaningful.
-                    tSInfo.TotalAudioCount = pProgramInfo[i].Audio.Count;
+                    tSInfo.TotalAudioCount = Math.Min(pProgramInfo[i].Audio.Count, tSInfo.AudioPID.Length);
 
 
                     tbScanResult.Text += tSInfo.CHName;

@@ -323,7 +323,7 @@ namespace VelneBex
                         tInfo.AudioPID = new long[10];
                         tInfo.AudioDescript = new string[10];
                         tInfo.AudioType = new int[10];
-                        for (int j = 0; j < this.tProgramInfo[i].Audio.Count; j++)
+                        for (int j = 0; j < this.tProgramInfo[i].Audio.Count && j < tInfo.AudioPID.Length; j++)
                         {
                             tInfo.AudioPID[j] = this.tProgramInfo[i].Audio[j].PID;
                             tInfo.AudioType[j] = this.tProgramInfo[i].Audio[j].Type;
@@ -340,7 +340,7 @@ namespace VelneBex
                                 tInfo.CHGroup = group.ATSC_QAM;
                             }
                         }
-                        tInfo.TotalAudioCount = this.tProgramInfo[i].Audio.Count;
+                        tInfo.TotalAudioCount = Math.Min(this.tProgramInfo[i].Audio.Count, tInfo.AudioPID.Length);
                         tInfo.SourceID = this.tProgramInfo[i].SourceID;
                         tInfo.KeepRatioType = 1;
                         this.Dispatcher.Invoke(new Action(delegate

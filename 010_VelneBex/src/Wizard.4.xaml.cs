@@ -376,13 +376,13 @@ namespace VelneBex
 							dInfo.AudioPID = new long[10];
 							dInfo.AudioDescript = new string[10];
 							dInfo.AudioType = new int[10];
-							for (int j = 0; j < pProgramInfo[i].Audio.Count; j++)
+							for (int j = 0; j < pProgramInfo[i].Audio.Count && j < dInfo.AudioPID.Length; j++)
 							{
 								dInfo.AudioPID[j] = pProgramInfo[i].Audio[j].PID;
 								dInfo.AudioType[j] = pProgramInfo[i].Audio[j].Type;
 								dInfo.AudioDescript[j] = pProgramInfo[i].Audio[j].Descript;
 							}
-							dInfo.TotalAudioCount = pProgramInfo[i].Audio.Count;
+							dInfo.TotalAudioCount = Math.Min(pProgramInfo[i].Audio.Count, dInfo.AudioPID.Length);
 							Dispatcher.Invoke((System.Action)delegate()
 							{
 								tbScanResult.Text += dInfo.CHName;

@@ -239,13 +239,13 @@ namespace VelneBex {
                     tempDInfo.AudioDescript = new string[10];
                     tempDInfo.AudioType = new int[10];
                    
-                    for (int j = 0; j < pProgramInfo[i].Audio.Count; j++)
+                    for (int j = 0; j < pProgramInfo[i].Audio.Count && j < tempDInfo.AudioPID.Length; j++)
                     {
                         tempDInfo.AudioPID[j] = pProgramInfo[i].Audio[j].PID;
                         tempDInfo.AudioType[j] = pProgramInfo[i].Audio[j].Type;
                         tempDInfo.AudioDescript[j] = pProgramInfo[i].Audio[j].Descript;
                     }
-                    tempDInfo.TotalAudioCount = pProgramInfo[i].Audio.Count;
+                    tempDInfo.TotalAudioCount = Math.Min(pProgramInfo[i].Audio.Count, tempDInfo.AudioPID.Length);
 
                     tbScanResult.Text += tempDInfo.CHName;
                     if (((InitWindow.MainPanel.Debug & 0x01) == 0x01))
