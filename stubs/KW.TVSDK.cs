@@ -1,7 +1,7 @@
 // Stand-in (not the vendor's code) for the enums of the KW TV SDK that the project names (the wizard's
 // satellite list, the remote-control source switch, the setup page's mute calls): only the members
 // used. Their numbers are the ones the project's own code uses for the same values (the satellite
-// list of SetupSetupForm.6.xaml.cs, DigitalDevInfo.SourceType, the viewers' Mute(int)).
+// list of SetupSetupForm.FrequencyLists.cs, DigitalDevInfo.SourceType, the viewers' Mute(int)).
 namespace KW.TVSDK.AnalogTV
 {
     /// <summary>The viewers' Mute(int): above 0 mutes, below 0 unmutes.</summary>
