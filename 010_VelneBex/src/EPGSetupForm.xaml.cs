@@ -1,115 +1,116 @@
+using ScheduledRecording;
+using TalviVelUtility;
+using TalviVel.GC.DigitalType;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
 using System.Windows;
-using System.Windows.Interop;
+using System.Windows.Automation;
 using System.Windows.Controls;
+using System.Windows.Documents;
 using System.Windows.Input;
+using System.Windows.Interop;
 using System.Windows.Media;
-using TalviVel;
-using TalviVelUtility;
-using TalviVel.GC.ATSCType;
-using ScheduledRecording;
-using Microsoft.Win32;
 
 namespace VelneBex
 {
     /// <summary>
-    /// EPGTSetupForm.xaml 的互動邏輯
+    /// Interaction logic for EPGSetupForm.xaml
     /// </summary>
-    public partial class EPGTSetupForm : System.Windows.Window
+    public partial class EPGSetupForm : Window
     {
-       #region Define
+        public System.Windows.Threading.DispatcherTimer EPGTimer = new System.Windows.Threading.DispatcherTimer(); 
+
         /// <summary>
-        /// Stays -1 until the constructor runs; RefEPG returns at once while either ID is still -1.
+        /// -1 until the constructor runs; RefEPG does nothing while either is -1.
         /// </summary>
         private int EPGDeviceID = -1;
         private int EPGTunerID = -1;
+
         /// <summary>
-        /// Zoom factor for every timeline size. At 1 an hour is 120 px and a minute is 2 px, which
-        /// matches the 120 px spacing of the hour labels in the XAML.
+        /// Multiplier on block positions and widths. The XAML hour labels are fixed at 120 px per
+        /// hour, which matches iZoom 1.
         /// </summary>
-        private int iZoom = 1;
-        private System.Windows.Controls.Label[] ChannelTextBox;
-        public System.Windows.Threading.DispatcherTimer EPGTimer;
-        private SolidColorBrush sb = new SolidColorBrush(Color.FromArgb(0xff, 0x8e, 0x8e, 0x8e));
-        private SolidColorBrush sf = new SolidColorBrush(Color.FromArgb(0xff, (byte)164, (byte)169, (byte)91));
+        int iZoom = 1;
+
         /// <summary>
-        /// Holds the labels of the current drawing. It starts at 600 slots and is resized in
-        /// EPGSetupForm_Activated to 40 slots per channel.
+        /// sb is the list-view block background and sf its hover colour.
+        /// </summary>
+        SolidColorBrush sb = new SolidColorBrush(Color.FromArgb((byte)255, (byte)142, (byte)142, (byte)142));
+        SolidColorBrush sf = new SolidColorBrush(Color.FromArgb((byte)255, (byte)164, (byte)169, (byte)91));
+
+        /// <summary>
+        /// Replaced in EPGSetupForm_Activated and before each list redraw with 40 slots per
+        /// channel.
         /// </summary>
         private Label[] EPGTextBox = new Label[600];
+        private Label[] ChannelTextBox;
+		
+        private int EPGCount = 0;
         /// <summary>
-        /// Number of EPG entries last drawn. Resetting it to 0 forces the next RefEPG to rebuild
-        /// the view.
-        /// </summary>
-        private int EPGCount;
-        /// <summary>
-        /// Day offset from today, kept between 0 and 6 by the Day +/- buttons. Only the one-day
-        /// view (EPGType 1 or 2) uses it.
-        /// </summary>
-        public int EPGDay;
-        /// <summary>
-        /// 0 shows a week for the current channel, 1 shows one day for all channels, and 2 shows
-        /// the ListView layout.
-        /// </summary>
-        public int EPGType;
-        /// <summary>
-        /// Channel index used for the last drawing. If the tuner's ChannelNow differs from it, the
-        /// old labels are cleared.
+        /// Index in dInfo of the service last drawn.
         /// </summary>
         private int EPGChannel = -1;
-       #endregion
+        private List<int> liEPGChannel = new List<int>();
 
-        #region Construtor
         /// <summary>
-        /// 初始化
+        /// Day offset from today shown by the list views, kept in 0..6.
         /// </summary>
-        /// <param name="device"></param>
-        public EPGTSetupForm(int device, int index)
+        public int EPGDay = 0;
+        /// <summary>
+        /// 0 is the weekly timeline, 1 the per-channel day list, and 2 the plain list views.
+        /// </summary>
+        public int EPGType = 0;
+
+        public EPGSetupForm(int device, int index)
         {
-
             this.InitializeComponent();
-
+            
             EPGDeviceID = device;
             EPGTunerID = index;
-            // Making the main panel the owner keeps this borderless window tied to it and above
-            // it.
-            WindowInteropHelper parent = new WindowInteropHelper(this);
-            parent.Owner = InitWindow.MainPanel.Handle;
-            //解決重複視窗顯示的問題
+                                                
+            // The owner is set through the Win32 handle because MainPanel is a Windows Forms
+            // window; an owned window stays above its owner.
+            WindowInteropHelper wih = new WindowInteropHelper(this);
+            wih.Owner = InitWindow.MainPanel.Handle;
+
             this.MouseDown += new MouseButtonEventHandler(EPGSetupForm_MouseDown);
+            
             this.Activated += new EventHandler(EPGSetupForm_Activated);
             this.btClose.Click += new RoutedEventHandler(btClose_Click);
-            this.btChannelUp.Click += new RoutedEventHandler(btChannelUp_Click);
-            this.btChannelDown.Click += new RoutedEventHandler(btChannelDown_Click);
-            this.EPGTimer = new System.Windows.Threading.DispatcherTimer();
-            // Every 10 seconds the guide is redrawn so newly received EPG data shows up.
-            this.EPGTimer.Interval = new TimeSpan(0, 0, 10);
-            this.EPGTimer.Tick += new EventHandler(EPGTimer_Tick);
 
+            btChannelUp.Click += new RoutedEventHandler(btChannelUp_Click);
+            btChannelDown.Click += new RoutedEventHandler(btChannelDown_Click);
+                        
+            EPGTimer.Interval = new TimeSpan(0, 0, 10);       //10sec
+            EPGTimer.Tick += new EventHandler(EPGTimer_Tick);
 
-            //List
-            this.sbTime_List.Scroll += new System.Windows.Controls.Primitives.ScrollEventHandler(sbTime_List_Scroll);
-            this.sbChannel_List.Scroll += new System.Windows.Controls.Primitives.ScrollEventHandler(sbChannel_List_Scroll);
-            this.svEPG_List.ScrollChanged += new System.Windows.Controls.ScrollChangedEventHandler(svEPG_List_ScrollChanged);
-            this.svChannel_List.ScrollChanged += new System.Windows.Controls.ScrollChangedEventHandler(svChannel_List_ScrollChanged);
-            this.btSwitchEPG.Click += new RoutedEventHandler(btSwitchEPG_Click);
+            sbTime_List.Scroll += new System.Windows.Controls.Primitives.ScrollEventHandler(sbTime_List_Scroll);
+            sbChannel_List.Scroll += new System.Windows.Controls.Primitives.ScrollEventHandler(sbChannel_List_Scroll);
 
-            // OEM builds always open in the one-day, all-channel view and hide the switch button,
-            // so the user cannot return to the week view.
+            svEPG_List.ScrollChanged += new ScrollChangedEventHandler(svEPG_List_ScrollChanged);
+            svChannel_List.ScrollChanged += new ScrollChangedEventHandler(svChannel_List_ScrollChanged);
+
+            btSwitchEPG.Click += new RoutedEventHandler(btSwitchEPG_Click);
+
+            #region //OEM
+            // OEM builds always use the list view, with no way to switch.
             if (InitWindow.MainPanel.isOEM)
             {
-                this.btSwitchEPG.Visibility = Visibility.Hidden;
-                this.EPGType = 1;
+                btSwitchEPG.Visibility = System.Windows.Visibility.Hidden;
+                EPGType = 1;
             }
+            #endregion
 
-
-            
-            // The seven left-hand day labels matter only in the week view. Row n shows today plus
-            // n days.
-            if (this.EPGType == 0)
+            if (EPGType == 0)
             {
-                DateTime dt = DateTime.Today;
+                DateTime dt;
+                dt = DateTime.Today;
+                // Rows hold today through six days ahead, top to bottom, matching day offset h in
+                // RefEPG. The DayOfWeek name is both the language key and its fallback.
                 this.lbFirstDay.Content = dt.ToShortDateString() + " " + Utility.GetLanuageString(dt.DayOfWeek.ToString(), dt.DayOfWeek.ToString());
                 this.lbSecondDay.Content = dt.AddDays(1).ToShortDateString() + " " + Utility.GetLanuageString(dt.AddDays(1).DayOfWeek.ToString(), dt.AddDays(1).DayOfWeek.ToString());
                 this.lbThirdDay.Content = dt.AddDays(2).ToShortDateString() + " " + Utility.GetLanuageString(dt.AddDays(2).DayOfWeek.ToString(), dt.AddDays(2).DayOfWeek.ToString());
@@ -120,52 +121,53 @@ namespace VelneBex
             }
             else
             {
+                #region//CI Plus  Single TS Foreground
+                // List-view colour scheme for the details panel.
                 this.lbDate.Foreground = System.Windows.Media.Brushes.White;
-                this.lbDuration.Foreground = this.lbDate.Foreground;
-                this.lbTime.Foreground = this.lbDate.Foreground;
+                this.lbDuration.Foreground = lbDate.Foreground;
+                this.lbTime.Foreground = lbDate.Foreground;
                 this.lbProgram.Foreground = System.Windows.Media.Brushes.Navy;
 
-                // This local brush hides the field of the same name. It only sets the darker
-                // header fill for the one-day view.
-                SolidColorBrush sb = new SolidColorBrush(Color.FromArgb(0xff, 0x4a, 0x4a, 0x4a));
-                this.rtDate.Fill = sb;
-                this.rtDuration.Fill = sb;
-                this.rtTime.Fill = sb;
+                SolidColorBrush rtForeg = new SolidColorBrush(Color.FromArgb((byte)255, (byte)74,(byte)74, (byte)74));
 
-                // The one-day view starts on today, day 0, so going back a day is disabled.
+                this.rtDate.Fill = rtForeg;
+                this.rtDuration.Fill = rtForeg;
+                this.rtTime.Fill = rtForeg;
+
+                //3.2015 11 20 EPG channel select fix
                 this.btChannelDown.IsEnabled = false;
+                #endregion
             }
-            this.ChangeFontSize();
+
+            ChangeFontSize();
         }
 
-        /// <summary>
-        /// 解析度修改時，修改字型大小
-        /// </summary>
         private void ChangeFontSize()
         {
-            this.lb1.FontSize = 16;
-            this.lb2.FontSize = 16;
-            this.lb3.FontSize = 16;
-            this.lb4.FontSize = 16;
-            this.lb5.FontSize = 16;
-            this.lb6.FontSize = 16;
-            this.lb7.FontSize = 16;
-            this.lb8.FontSize = 16;
-            this.lb9.FontSize = 16;
-            this.lb10.FontSize = 16;
-            this.lb11.FontSize = 16;
-            this.lb12.FontSize = 16;
-            this.lb13.FontSize = 16;
-            this.lb14.FontSize = 16;
-            this.lb15.FontSize = 16;
-            this.lb16.FontSize = 16;
-            this.lb17.FontSize = 16;
-            this.lb18.FontSize = 16;
-            this.lb19.FontSize = 16;
-            this.lb20.FontSize = 16;
-            this.lb21.FontSize = 16;
-            this.lb22.FontSize = 16;
-            this.lb23.FontSize = 16;
+            #region//ChangeFontSize
+            this.lb1.FontSize = 12;
+            this.lb2.FontSize = 12;
+            this.lb3.FontSize = 12;
+            this.lb4.FontSize = 12;
+            this.lb5.FontSize = 12;
+            this.lb6.FontSize = 12;
+            this.lb7.FontSize = 12;
+            this.lb8.FontSize = 12;
+            this.lb9.FontSize = 12;
+            this.lb10.FontSize = 12;
+            this.lb11.FontSize = 12;
+            this.lb12.FontSize = 12;
+            this.lb13.FontSize = 12;
+            this.lb14.FontSize = 12;
+            this.lb15.FontSize = 12;
+            this.lb16.FontSize = 12;
+            this.lb17.FontSize = 12;
+            this.lb18.FontSize = 12;
+            this.lb19.FontSize = 12;
+            this.lb20.FontSize = 12;
+            this.lb21.FontSize = 12;
+            this.lb22.FontSize = 12;
+            this.lb23.FontSize = 12;
 
             this.lbFirstDay.FontSize = 12;
             this.lbSecondDay.FontSize = 12;
@@ -177,929 +179,1118 @@ namespace VelneBex
 
             this.tbDevice.FontSize = 12;
 
+            this.lbTimeBack_List.FontSize = 12;
+            this.lb1_List.FontSize = 12;
+            this.lb2_List.FontSize = 12;
+            this.lb3_List.FontSize = 12;
+            this.lb4_List.FontSize = 12;
+            this.lb5_List.FontSize = 12;
+            this.lb6_List.FontSize = 12;
+            this.lb7_List.FontSize = 12;
+            this.lb8_List.FontSize = 12;
+            this.lb9_List.FontSize = 12;
+            this.lb10_List.FontSize = 12;
+            this.lb11_List.FontSize = 12;
+            this.lb12_List.FontSize = 12;
+            this.lb13_List.FontSize = 12;
+            this.lb14_List.FontSize = 12;
+            this.lb15_List.FontSize = 12;
+            this.lb16_List.FontSize = 12;
+            this.lb17_List.FontSize = 12;
+            this.lb18_List.FontSize = 12;
+            this.lb19_List.FontSize = 12;
+            this.lb20_List.FontSize = 12;
+            this.lb21_List.FontSize = 12;
+            this.lb22_List.FontSize = 12;
+            this.lb23_List.FontSize = 12;
 
-
-            
-            
-            
-            
-            //List
-            this.lbTimeBack_List.FontSize = 16;
-            this.lb1_List.FontSize = 16;
-            this.lb2_List.FontSize = 16;
-            this.lb3_List.FontSize = 16;
-            this.lb4_List.FontSize = 16;
-            this.lb5_List.FontSize = 16;
-            this.lb6_List.FontSize = 16;
-            this.lb7_List.FontSize = 16;
-            this.lb8_List.FontSize = 16;
-            this.lb9_List.FontSize = 16;
-            this.lb10_List.FontSize = 16;
-            this.lb11_List.FontSize = 16;
-            this.lb12_List.FontSize = 16;
-            this.lb13_List.FontSize = 16;
-            this.lb14_List.FontSize = 16;
-            this.lb15_List.FontSize = 16;
-            this.lb16_List.FontSize = 16;
-            this.lb17_List.FontSize = 16;
-            this.lb18_List.FontSize = 16;
-            this.lb19_List.FontSize = 16;
-            this.lb20_List.FontSize = 16;
-            this.lb21_List.FontSize = 16;
-            this.lb22_List.FontSize = 16;
-            this.lb23_List.FontSize = 16;
             this.lbDate_List.FontSize = 16;
-
-
 
             this.lvChannel.FontSize = 12;
             this.lvProgram.FontSize = 12;
+
             this.lbDate.FontSize = 16;
             this.tbDesc.FontSize = 12;
             this.lbProgram.FontSize = 16;
             this.lbTime.FontSize = 16;
             this.lbDuration.FontSize = 16;
 
-
             this.btClose.FontSize = 12;
             this.btChannelUp.FontSize = 12;
             this.btChannelDown.FontSize = 12;
             this.btSwitchEPG.FontSize = 12;
-            
-        }
-       #endregion
-        
-       #region Button Event
-       /// <summary>
-       /// Switching modes resets EPGCount so RefEPG rebuilds the view instead of keeping the labels
-       /// of the other mode.
-       /// </summary>
-       private void btSwitchEPG_Click(object sender, RoutedEventArgs e)
-        {
-           if (this.EPGType == 0)
-           {
-               this.EPGType = 1;
-               this.EPGDay = 0;
-               this.btChannelDown.IsEnabled = false;
-               this.btChannelUp.IsEnabled = true;
-               this.EPGCount = 0;
-               this.RefEPG();
-           }
-           else if (this.EPGType == 1)
-           {
-               this.EPGType = 0;
-               this.btChannelDown.IsEnabled = true;
-               this.btChannelUp.IsEnabled = true;
-               this.EPGCount = 0;
-               this.RefEPG();
-           }
+            #endregion
         }
        
-       #region List
-       /// <summary>
-       /// Keeps the channel column and the program grid at the same vertical offset. The nonzero
-       /// check stops the echo once both offsets are equal.
-       /// </summary>
-       void svChannel_List_ScrollChanged(object sender, ScrollChangedEventArgs e)
-       {
-           if (e.VerticalChange != 0)
-           {
-               this.sbChannel_List.Value = this.svEPG_List.VerticalOffset;
-               this.svEPG_List.ScrollToVerticalOffset(this.svChannel_List.VerticalOffset);
-           }
-       }
-
-       /// <summary>
-       /// Vertical movement is copied to the channel column and horizontal movement to the hour
-       /// ruler, so the headers stay aligned with the grid.
-       /// </summary>
-       void svEPG_List_ScrollChanged(object sender, ScrollChangedEventArgs e)
-       {
-           if (e.VerticalChange != 0)
-           {
-               this.sbChannel_List.Value = this.svEPG_List.VerticalOffset;
-               this.svChannel_List.ScrollToVerticalOffset(this.svEPG_List.VerticalOffset);
-           }
-
-           if (e.HorizontalChange != 0)
-           {
-               this.sbTime_List.Value = this.svEPG_List.HorizontalOffset;
-               this.svTime_List.ScrollToHorizontalOffset(this.svEPG_List.HorizontalOffset);
-           }
-       }
-
-
-       /// <summary>
-       /// The standalone scroll bars drive the hidden-scrollbar viewers. Their ranges come from the
-       /// XAML and from RefEPG.
-       /// </summary>
-       void sbChannel_List_Scroll(object sender, System.Windows.Controls.Primitives.ScrollEventArgs e)
-       {
-           this.svEPG_List.ScrollToVerticalOffset(this.sbChannel_List.Value);
-           this.svChannel_List.ScrollToVerticalOffset(this.sbChannel_List.Value);
-           
-       }
-
-       void sbTime_List_Scroll(object sender, System.Windows.Controls.Primitives.ScrollEventArgs e)
-       {
-           this.svEPG_List.ScrollToHorizontalOffset(this.sbTime_List.Value);
-           this.svTime_List.ScrollToHorizontalOffset(this.sbTime_List.Value);
-       }
-       #endregion
-       /// <summary>
-       /// In the week view this button changes channel. In the one-day view it steps back a day and
-       /// disables itself when it reaches day 0.
-       /// </summary>
-       private void btChannelDown_Click(object sender, RoutedEventArgs e)
-       {
-           try
-           {
-               if (this.EPGType == 0)
-               {
-                   if (InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID] != null)
-                   {
-                       InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelDown();
-                       this.EPGCount = 0;
-                       this.RefEPG();
-                   }
-               }
-               else
-               {
-                   this.EPGDay--;
-                   if (this.EPGDay == 0)
-                   {
-                       this.btChannelDown.IsEnabled = false;
-                   }
-                   else if (this.EPGDay < 7)
-                   {
-                       this.btChannelUp.IsEnabled = true;
-                   }
-                   this.EPGCount = 0;
-                   this.RefEPG();
-               }
-           }
-           catch(Exception ex)
-           {
-               InitWindow.MainPanel.WriteErrorMessage("btChannelDown_Click error:" + ex.Message);
-           }
-       }
-
-       /// <summary>
-       /// In the one-day view this button steps forward a day and disables itself at day 6, the
-       /// last day the week view covers.
-       /// </summary>
-       private void btChannelUp_Click(object sender, RoutedEventArgs e)
-       {
-           try
-           {
-               if (this.EPGType == 0)
-               {
-                   if (InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID] != null)
-                   {
-                       InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelUp();
-                       this.EPGCount = 0;
-                       this.RefEPG();
-                   }
-               }
-               else
-               {
-                   this.EPGDay++;
-                   if (this.EPGDay >= 6)
-                   {
-                       this.btChannelUp.IsEnabled = false;
-                   }
-                   else if (this.EPGDay > 0)
-                   {
-                       this.btChannelDown.IsEnabled = true;
-                   }
-                   this.EPGCount = 0;
-                   this.RefEPG();
-               }
-           }
-           catch(Exception ex)
-           {
-               InitWindow.MainPanel.WriteErrorMessage("btChannelUp_Click error:" + ex.Message);
-           }
-       }
-
         /// <summary>
-        /// Hiding this window keeps the instance for reuse. State is reset so the next showing
-        /// starts on today with the timer stopped until Activated turns it on again.
+        /// Toggles between the timeline and list views. EPGCount = 0 makes RefEPG redraw the new
+        /// view.
         /// </summary>
-        private void btClose_Click(object sender, RoutedEventArgs e)
+        void btSwitchEPG_Click(object sender, RoutedEventArgs e)
         {
-                this.Hide();
-                this.EPGTimer.IsEnabled = false;
-                this.EPGDay = 0;
-                this.btChannelDown.IsEnabled = false;
-                this.btChannelUp.IsEnabled = true;
-                this.EPGCount = 0;
-                this.RefEPG();
+            if (EPGType == 0)
+            {
+                EPGType = 1;
+                EPGDay = 0;
+                btChannelDown.IsEnabled = false;
+                btChannelUp.IsEnabled = true;
+                EPGCount = 0;     //清掉now  & next shows
+                RefEPG();
+            }
+            else if (EPGType == 1)
+            {
+                EPGType = 0;
+                btChannelDown.IsEnabled = true;
+                btChannelUp.IsEnabled = true;
+                EPGCount = 0;     //清掉now  & next shows
+                RefEPG();
+            }
         }
-        #endregion
 
-        #region Timer Event
-        /// <summary>
-        /// EPG Flash
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void EPGTimer_Tick(object sender, EventArgs e)
+        void svChannel_List_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            this.RefEPG();
+            if (e.VerticalChange != 0)
+            {
+                this.sbChannel_List.Value = this.svEPG_List.VerticalOffset;
+                this.svEPG_List.ScrollToVerticalOffset(this.svChannel_List.VerticalOffset);
+            }
         }
 
         /// <summary>
-        /// The label array gets 40 slots per channel. If the tuner lookup throws, the earlier array
-        /// is kept.
+        /// svEPG_List drives the time header, the channel column and both scroll bars. The nonzero
+        /// guards skip events raised by extent or viewport changes. Scrolling a viewer to its
+        /// current offset raises no further event, so the sync does not loop.
         /// </summary>
-        private void EPGSetupForm_Activated(object sender, EventArgs e)
+        void svEPG_List_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            if (e.VerticalChange != 0)
+            {
+                this.sbChannel_List.Value = this.svEPG_List.VerticalOffset;
+                this.svChannel_List.ScrollToVerticalOffset(this.svEPG_List.VerticalOffset);
+            }
+            if (e.HorizontalChange != 0)
+            {
+                this.sbTime_List.Value = this.svEPG_List.HorizontalOffset;
+                this.svTime_List.ScrollToHorizontalOffset(this.svEPG_List.HorizontalOffset);
+            }
+        }
+
+        /// <summary>
+        /// Moves both vertical viewers together so channel names stay beside their rows.
+        /// </summary>
+        void sbChannel_List_Scroll(object sender, System.Windows.Controls.Primitives.ScrollEventArgs e)
+        {
+            this.svEPG_List.ScrollToVerticalOffset(this.sbChannel_List.Value);
+            this.svChannel_List.ScrollToVerticalOffset(this.sbChannel_List.Value);
+        }
+
+        /// <summary>
+        /// The bar's range of 0 to 2248 is the 2880-px grid minus the 632-px viewport.
+        /// </summary>
+        void sbTime_List_Scroll(object sender, System.Windows.Controls.Primitives.ScrollEventArgs e)
+        {
+            this.svEPG_List.ScrollToHorizontalOffset(this.sbTime_List.Value);
+            this.svTime_List.ScrollToHorizontalOffset(this.sbTime_List.Value);
+        }
+
+        /// <summary>
+        /// In the timeline this tunes the previous channel; in the list view it steps back one day.
+        /// EPGCount = 0 forces a full redraw.
+        /// </summary>
+        void btChannelDown_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                // Sized to 40 slots per channel.
-                this.EPGTextBox = new Label[InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length * 40];
-            }
-            catch
-            {
-            }
-            // The window redraws on every activation, so returning to it always shows current
-            // data.
-            this.RefEPG();
-            this.EPGTimer.IsEnabled = true;
-
-            this.tbDevice.Text = "#" + (EPGDeviceID + 1).ToString() + " "+ Utility.GetLanuageString("Digital","Digital") +" #" + (EPGTunerID + 1).ToString();
-            this.tbDevice_List.Text = this.tbDevice.Text;
-        }
-
-        /// <summary>
-        /// 重繪EPG
-        /// </summary>
-        private void RefEPG()
-        {
-            // Returns until a device and tuner have been assigned.
-            if(EPGDeviceID == -1 || EPGTunerID == -1)
-                return;
-
-            #region flash epg
-            // x counts labels in the week view and holds the channel row in the day view. day
-            // holds the day offset in the week view and counts labels in the day view. LastX is
-            // the right edge of the previous program, with -1 meaning none yet.
-            int PSIP = 0,x = -1,day=-1;
-            double LastX = -1;
-            try
-            {
-                // The EPG tables are keyed by the SourceID of the channel now tuned. If this
-                // throws, PSIP stays 0.
-                PSIP = Convert.ToInt32(InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo[InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelNow].SourceID);
-                this.EPGChannel = InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelNow;
-                // The detail panel appears only when the current channel has EPG entries.
-                if (ZALRIMEXForm.EPGData[PSIP].Count > 0)
+                if (EPGType == 0)
                 {
-                    this.grProgram.Visibility = Visibility.Visible;
+                    if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID] != null)
+                    {
+                        InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].ChannelDown();
+                        EPGCount = 0;
+                        RefEPG();
+                    }
                 }
+                else
+                {
+                    // EPGDay stays within 0..6 because the button at each end is disabled.
+                    EPGDay--;
+
+                    if (EPGDay == 0)
+                    {
+                        btChannelDown.IsEnabled = false;
+                    }
+                    else if (EPGDay < 7)
+                    {
+                        btChannelUp.IsEnabled = true;
+                    }
+
+                    EPGCount = 0;
+
+                    RefEPG();
+                }
+            }
+            catch (Exception ex)
+            {
+                InitWindow.MainPanel.WriteErrorMessage("btChannelDown_Click error:" + ex.Message);
+            }
+        }
+
+        void btChannelUp_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (EPGType == 0)
+                {
+                    if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID] != null)
+                    {
+                        InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].ChannelUp();
+                        EPGCount = 0;
+                        RefEPG();
+                    }
+                }
+                else
+                {
+                    // Day 6 disables Day +, mirroring Day 0 disabling Day -.
+                    EPGDay++;
+
+                    if (EPGDay >= 6)
+                    {
+                        btChannelUp.IsEnabled = false;
+                    }
+                    else if (EPGDay > 0)
+                    {
+                        btChannelDown.IsEnabled = true;
+                    }
+
+                    EPGCount = 0;
+
+                    RefEPG();
+                }
+            }
+            catch (Exception ex)
+            {
+                InitWindow.MainPanel.WriteErrorMessage("btChannelUp_Click error:" + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Hides rather than closes, so the same instance can be shown again. The timer stops and
+        /// the day state returns to today.
+        /// </summary>
+        void btClose_Click(object sender, RoutedEventArgs e)
+        {
+            this.Hide();
+            EPGTimer.IsEnabled = false;
+
+            EPGDay = 0;
+            btChannelDown.IsEnabled = false;
+            btChannelUp.IsEnabled = true;
+
+            EPGCount = 0;
+
+            // Redraws with day 0 while hidden, so the next show starts from today.
+            RefEPG();
+        }
+
+        void EPGTimer_Tick(object sender, EventArgs e)
+        {
+            RefEPG();
+        }
+
+        /// <summary>
+        /// Runs on every activation. The label array is resized to 40 slots per channel, and a
+        /// failure keeps the old array. The timer then starts refreshing every 10 s.
+        /// </summary>
+        void EPGSetupForm_Activated(object sender, EventArgs e)
+        {
+            try
+            {
+                EPGTextBox = new Label[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length * 40];
             }
             catch { }
-            #endregion
 
+            RefEPG();
 
-            #region flash epg
-            if (this.EPGType == 0)
+            EPGTimer.IsEnabled = true;
+
+            tbDevice.Text = "#" + (EPGDeviceID + 1).ToString() + " " + Utility.GetLanuageString("Digital", "Digital") + " #" + (EPGTunerID + 1).ToString();
+            tbDevice_List.Text = tbDevice.Text;
+        }
+        
+        //20120909 fix GR-0462	EPG display 他並沒有清除變換Channel之前的EPG資料
+        
+        private void RefEPG()
+        {
+            if (EPGDeviceID == -1 || EPGTunerID == -1)
             {
-                this.grBase_Channel.Visibility = Visibility.Visible;
-                this.grBase_Channel_List.Visibility = Visibility.Hidden;
+                return;
+            }
+            
+            liEPGChannel.Clear();
+            
+            // Collects every service that shares the current channel's frequency; each one is
+            // drawn in turn below.
+            for (int i = 0; i < InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length; i++)
+            {
+                if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[i].Frequency ==
+                    InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].ChannelNow].Frequency)
+                {
+                    liEPGChannel.Add(i);
+                }
+            }
+            
+            int inx = 0;
+            int n = -1;
+            int h = -1;
+            double LeftPoint = -1;
 
-                #region clear epg
+            for (int i = 0; i < liEPGChannel.Count; i++)
+            {
+                int index = liEPGChannel[i];
+
                 try
                 {
-                    // Clearing the grid also removes the hour ruler labels, so they are added back
-                    // before the program labels.
-                    this.grEPG.Children.Clear();
-                    this.grEPG.Children.Add(this.lb1);
-                    this.grEPG.Children.Add(this.lb2);
-                    this.grEPG.Children.Add(this.lb3);
-                    this.grEPG.Children.Add(this.lb4);
-                    this.grEPG.Children.Add(this.lb5);
-                    this.grEPG.Children.Add(this.lb6);
-                    this.grEPG.Children.Add(this.lb7);
-                    this.grEPG.Children.Add(this.lb8);
-                    this.grEPG.Children.Add(this.lb9);
-                    this.grEPG.Children.Add(this.lb10);
-                    this.grEPG.Children.Add(this.lb11);
-                    this.grEPG.Children.Add(this.lb12);
-                    this.grEPG.Children.Add(this.lb13);
-                    this.grEPG.Children.Add(this.lb14);
-                    this.grEPG.Children.Add(this.lb15);
-                    this.grEPG.Children.Add(this.lb16);
-                    this.grEPG.Children.Add(this.lb17);
-                    this.grEPG.Children.Add(this.lb18);
-                    this.grEPG.Children.Add(this.lb19);
-                    this.grEPG.Children.Add(this.lb20);
-                    this.grEPG.Children.Add(this.lb21);
-                    this.grEPG.Children.Add(this.lb22);
-                    this.grEPG.Children.Add(this.lb23);
+                    // ServiceID is the key into DTVForm.EPGData. If the conversion throws, inx
+                    // keeps its previous value, which is 0 on the first pass.
+                    inx = Convert.ToInt32(InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[index].ServiceID);
+                    EPGChannel = index;
+
+                    if (DTVForm.EPGData[inx].Count > 0)
+                    {
+                        // The details panel is only ever made visible here, never hidden.
+                        grProgram.Visibility = Visibility.Visible;
+                    }
                 }
                 catch { }
-                #endregion
 
-                #region draw epg
-                try
+                if (EPGType == 0)
                 {
-                    // isTEPGOn is false while the guide is being rebuilt. Every exit path below
-                    // sets it back to true.
-                    InitWindow.isTEPGOn = false;
-                    #region re new or close epg program
-                    // A smaller entry count or a channel change means the drawn labels are stale,
-                    // so they are blanked and hidden before redrawing.
-                    if (this.EPGCount > ZALRIMEXForm.EPGData[PSIP].Count || this.EPGChannel != InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelNow)
-                    {
-                        for (int i = 0; i < this.EPGCount; i++)
-                        {
-                            if (this.EPGTextBox[i] != null)
-                            {
-                                this.EPGTextBox[i].Content = string.Empty;
-                                this.EPGTextBox[i].Background = this.svEPG.Background;
-                                this.EPGTextBox[i].BorderBrush = System.Windows.Media.Brushes.Transparent;
-                                this.EPGTextBox[i].Visibility = Visibility.Hidden;
+                    #region EPGType == 0
 
-                            }
-                        }
-                        this.EPGCount = 0;
+                    #region grBase
+                    grBase_Channel.Visibility = Visibility.Visible;
+                    grBase_Channel_List.Visibility = Visibility.Hidden;
+
+                    try
+                    {
+                        // grEPG is cleared at the start of every pass, so after the loop only the
+                        // last pass's labels remain. The hour labels are added back because Clear
+                        // removes them too.
+                        grEPG.Children.Clear();
+
+                        grEPG.Children.Add(lb1);
+                        grEPG.Children.Add(lb2);
+                        grEPG.Children.Add(lb3);
+                        grEPG.Children.Add(lb4);
+                        grEPG.Children.Add(lb5);
+                        grEPG.Children.Add(lb6);
+                        grEPG.Children.Add(lb7);
+                        grEPG.Children.Add(lb8);
+                        grEPG.Children.Add(lb9);
+                        grEPG.Children.Add(lb10);
+                        grEPG.Children.Add(lb11);
+                        grEPG.Children.Add(lb12);
+                        grEPG.Children.Add(lb13);
+                        grEPG.Children.Add(lb14);
+                        grEPG.Children.Add(lb15);
+                        grEPG.Children.Add(lb16);
+                        grEPG.Children.Add(lb17);
+                        grEPG.Children.Add(lb18);
+                        grEPG.Children.Add(lb19);
+                        grEPG.Children.Add(lb20);
+                        grEPG.Children.Add(lb21);
+                        grEPG.Children.Add(lb22);
+                        grEPG.Children.Add(lb23);
                     }
-                    #endregion
-                }
-                catch (Exception ex)
-                {
-                    InitWindow.isTEPGOn = true;
-                    InitWindow.MainPanel.WriteErrorMessage("RefEPG error:" + ex.Message);
-                    return;
-                }
-                try
-                {
-                    
-                    #region for epg event
-                    // Each entry can add a program label and one filler, so the array must hold
-                    // twice the entry count.
-                    if (this.EPGTextBox.Length < ZALRIMEXForm.EPGData[PSIP].Count * 2)
+                    catch { }
+
+                    //20120909 fix GR-0462	EPG display 他並沒有清除變換Channel之前的EPG資料
+                    try
                     {
-                        Array.Resize(ref this.EPGTextBox, ZALRIMEXForm.EPGData[PSIP].Count * 2);
-                    }
-                    foreach (int key in ZALRIMEXForm.EPGData[PSIP].Keys)
-                    {
-                        string CultureInfos = "en-US";
-                        // EPG dates are parsed as en-US text whatever the user's culture is, and
-                        // then moved by the configured time-zone offset.
-                        System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo(CultureInfos);
-                        DateTime dt = Convert.ToDateTime(ZALRIMEXForm.EPGData[PSIP][key].LocalDate + " " + ZALRIMEXForm.EPGData[PSIP][key].LocalTime, ci);
+                        // The flag is false while labels rebuild. It is set back to true after the
+                        // loop and before the early return below.
+                        InitWindow.isDEPGOn = false;
 
-                        dt = dt.Add(TimeSpan.Parse(InitWindow.TimeZoneOffset));
-
-                        // ps[0] is the hour and ps[1] the minute of the start time. TimeOfDay
-                        // prints as hh:mm:ss.
-                        string[] ps = dt.TimeOfDay.ToString().Split(':');
-
-                        // Days from today. Past programs give a negative value and are skipped.
-                        day = dt.Date.Subtract(DateTime.Today).Days;
-                        if (day >= 0)
+                        // A shrunk event count or a changed channel hides the labels from the
+                        // earlier draw. EPGCount bounds how many array slots are reset.
+                        if (EPGCount > DTVForm.EPGData[inx].Count || EPGChannel != index)
                         {
-                            x++;
-
-                            this.EPGTextBox[x] = new System.Windows.Controls.Label();
-                            this.EPGTextBox[x].Content = ZALRIMEXForm.EPGData[PSIP][key].ChannelDescriptor;
-                            // The Tag holds date#time#duration#name#name#day. MouseEnter reads
-                            // fields 0 to 4 and SetScheduleInfo reads 0 to 2, so the field order
-                            // must not change. The date comes from ToShortDateString, so it uses
-                            // the current culture.
-                            this.EPGTextBox[x].Tag = dt.ToShortDateString() + "#" + dt.TimeOfDay + "#" + ZALRIMEXForm.EPGData[PSIP][key].DurTime + "#" + ZALRIMEXForm.EPGData[PSIP][key].ChannelDescriptor + "#" + ZALRIMEXForm.EPGData[PSIP][key].ChannelDescriptor + "#" + day.ToString();
-                            this.EPGTextBox[x].Visibility = Visibility.Visible;
-                            // Left is hour*120 + minute*2 and top is day*40 + 20, below the 20 px
-                            // ruler. For example, 14:30 on day 2 lands at (1740, 100).
-                            this.EPGTextBox[x].Margin = new Thickness((Convert.ToInt32(ps[0])*120*iZoom)+(Convert.ToInt32(ps[1])*2*iZoom),(40*day)+20, 0, 0);
-                            this.EPGTextBox[x].HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            this.EPGTextBox[x].VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                            this.EPGTextBox[x].Height = 40*iZoom;
-                            ps = ZALRIMEXForm.EPGData[PSIP][key].DurTime.Split(':');
-                            // The width uses the same scale as the position, so a duration of
-                            // 01:30 gives 180 px.
-                            this.EPGTextBox[x].Width = (Convert.ToInt32(ps[0]) * 120 * iZoom) + (Convert.ToInt32(ps[1]) * 2 * iZoom);
-                            if (this.EPGType == 0)
+                            for (int j = 0; j < EPGCount; j++)
                             {
-                                this.EPGTextBox[x].Background = System.Windows.Media.Brushes.SkyBlue;
-                                this.EPGTextBox[x].BorderBrush = System.Windows.Media.Brushes.Silver;
-                            }
-                            else
-                            {
-                                this.EPGTextBox[x].Background = this.sb;
-                                this.EPGTextBox[x].Foreground = System.Windows.Media.Brushes.DarkSlateGray;
-                            }
-                            // This orange border replaces the border set in the branch above.
-                            this.EPGTextBox[x].BorderThickness = new Thickness(1);
-                            this.EPGTextBox[x].BorderBrush = System.Windows.Media.Brushes.Orange;
-                            this.EPGTextBox[x].MouseEnter += new System.Windows.Input.MouseEventHandler(EPGSetupForm_MouseEnter);
-                            this.EPGTextBox[x].MouseLeave += new System.Windows.Input.MouseEventHandler(EPGSetupForm_MouseLeave);
-                            this.EPGTextBox[x].MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(EPGSetupForm_MouseDown);
-                            this.EPGTextBox[x].MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(EPGSetupForm_MouseDoubleClick);
-                            this.grEPG.Children.Add(this.EPGTextBox[x]);
-
-                            // LastX tracks where the previous program ended so that gaps can be
-                            // filled.
-                            if (LastX == -1)
-                            {
-                                LastX = this.EPGTextBox[x].Margin.Left + this.EPGTextBox[x].Width;
-                            }
-                            else
-                            {
-                                // A program that starts after the previous one ended gets a "No
-                                // Data" filler over the gap. For example, LastX 1740 and a start
-                                // at 1800 make a filler 60 px wide at 1740.
-                                if (LastX < this.EPGTextBox[x].Margin.Left)
+                                if (EPGTextBox[j] != null)
                                 {
-                                    double Z = this.EPGTextBox[x].Width;
-                                    double Y = this.EPGTextBox[x].Margin.Left;
-                                    x++;
-                                    this.EPGTextBox[x] = new System.Windows.Controls.Label();
-                                    this.EPGTextBox[x].Content = "No Data";
-                                    this.EPGTextBox[x].Visibility = Visibility.Visible;
-                                    this.EPGTextBox[x].Margin = new Thickness(Convert.ToInt32(LastX), (40 * day) + 20, 0, 0);
-                                    this.EPGTextBox[x].HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                                    this.EPGTextBox[x].VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                                    this.EPGTextBox[x].Height = 40 * iZoom;
-                                    this.EPGTextBox[x].Width = Convert.ToInt32(Y - LastX);
-                                    if (this.EPGType == 0)
+                                    EPGTextBox[j].Content = string.Empty;
+                                    EPGTextBox[j].Background = svEPG.Background;
+                                    EPGTextBox[j].BorderBrush = Brushes.Transparent;
+                                    EPGTextBox[j].Visibility = Visibility.Hidden;
+                                }
+                            }
+                            EPGCount = 0;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        InitWindow.isDEPGOn = true;
+                        InitWindow.MainPanel.WriteErrorMessage("RefEPG error:" + ex.Message);
+                        return;
+                    }
+
+                    try
+                    {
+                        // SortedDictionary yields keys in ascending order. The gap filling below
+                        // relies on that order also following start time.
+                        SortedDictionary<int, EPG_DATA>.KeyCollection s = DTVForm.EPGData[inx].Keys;
+
+                        foreach (int j in s)
+                        {
+                            try
+                            {
+                                //20120910 fix GR-0468	EPG ENGLISH 和時間有錯
+                                DateTime dtTime = System.Convert.ToDateTime(DTVForm.EPGData[inx][j].LocalDate.ToString() + " " + DTVForm.EPGData[inx][j].LocalTime.ToString(), new System.Globalization.CultureInfo("en-US"));
+                                // The offset is added before the date is taken, so an event near
+                                // midnight can move to the previous or next day row.
+                                dtTime = dtTime.Add(TimeSpan.Parse(InitWindow.TimeZoneOffset));
+                                TimeSpan ts = dtTime.TimeOfDay;
+                                // TimeOfDay is always under one day, so ToString gives "hh:mm:ss"
+                                // and the split yields hours, minutes and seconds with no day
+                                // field.
+                                string[] Ary = ts.ToString().Split(new Char[] { ':' });
+                                DateTime dt = dtTime.Date;
+                                ts = dt.Subtract(DateTime.Today);
+                                h = ts.Days;
+
+                                // Events before today are skipped. Today and later days each get
+                                // one row per day offset.
+                                if (h >= 0)
+                                {
+                                    n++;
+                                    EPGTextBox[n] = new Label();
+                                    EPGTextBox[n].Content = DTVForm.EPGData[inx][j].EventTitle;
+                                    // The Tag layout is date#time#duration#title#text#channel.
+                                    // EPGSetupForm_MouseEnter and SetScheduleInfo read it back by
+                                    // index, and those indexes hold only while title and text
+                                    // contain no '#'. SetScheduleInfo books field 5 as the index into dInfo.
+                                    EPGTextBox[n].Tag = dtTime.ToShortDateString() + "#" + dtTime.TimeOfDay + "#" + DTVForm.EPGData[inx][j].DurTime + "#" + DTVForm.EPGData[inx][j].EventTitle + "#" + DTVForm.EPGData[inx][j].EventText + "#" + index.ToString();
+                                    EPGTextBox[n].Visibility = Visibility.Visible;
+                                    //20120831 fix GR-0455 GR0125數位頻道列播每小時節目時間不對
+                                    EPGTextBox[n].Margin = new Thickness(Convert.ToInt32(Ary[0]) * 120 * iZoom + Convert.ToInt32(Ary[1]) * 2 * iZoom, (40 * h) + 20, 0, 0);
+                                    EPGTextBox[n].HorizontalAlignment = HorizontalAlignment.Left;
+                                    EPGTextBox[n].VerticalAlignment = VerticalAlignment.Top;
+                                    EPGTextBox[n].Height = 40 * iZoom;
+                                    
+                                    Ary = DTVForm.EPGData[inx][j].DurTime.Split(new Char[] { ':' });
+                                    // Duration "hh:mm" uses the same scale: "01:30" gives 120 + 60
+                                    // = 180 px. A duration with no ':' throws here, and the
+                                    // per-event catch drops that event.
+                                    EPGTextBox[n].Width = Convert.ToInt32(Ary[0]) * 120 * iZoom + Convert.ToInt32(Ary[1]) * 2 * iZoom;
+                                    
+                                    if (EPGType == 0)
                                     {
-                                        this.EPGTextBox[x].Background = System.Windows.Media.Brushes.SkyBlue;
-                                        this.EPGTextBox[x].BorderBrush = System.Windows.Media.Brushes.Silver;
+                                        EPGTextBox[n].Background = Brushes.SkyBlue;
+                                        EPGTextBox[n].BorderBrush = Brushes.Silver;
                                     }
                                     else
                                     {
-                                        this.EPGTextBox[x].Background = this.sb;
-                                        this.EPGTextBox[x].Foreground = System.Windows.Media.Brushes.DarkSlateGray;
+                                        EPGTextBox[n].Background = sb;
+                                        EPGTextBox[n].Foreground = Brushes.DarkSlateGray;
                                     }
-                                    this.EPGTextBox[x].BorderThickness = new Thickness(1);
-                                    this.EPGTextBox[x].BorderBrush = System.Windows.Media.Brushes.Orange;
-                                    this.grEPG.Children.Add(this.EPGTextBox[x]);
-                                    // The next comparison uses the end of the real program, not
-                                    // the filler.
-                                    LastX = Y + Z;
-                                }
-                                else if (LastX > this.EPGTextBox[x].Margin.Left)
-                                {
-                                    double Z = this.EPGTextBox[x].Width;
-                                    double Y = this.EPGTextBox[x].Margin.Left;
-                                    x++;
-                                    this.EPGTextBox[x] = new System.Windows.Controls.Label();
-                                    this.EPGTextBox[x].Content = "No Data";
-                                    this.EPGTextBox[x].Visibility = Visibility.Visible;
-                                    this.EPGTextBox[x].Margin = new Thickness(0, (40 * day) + 20, 0, 0);
-                                    this.EPGTextBox[x].HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                                    this.EPGTextBox[x].VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                                    this.EPGTextBox[x].Height = 40 * iZoom;
-                                    this.EPGTextBox[x].Width = Convert.ToInt32(Y);
-                                    if (this.EPGType == 0)
+                                    
+                                    EPGTextBox[n].BorderThickness = new Thickness(1);
+                                    EPGTextBox[n].BorderBrush = Brushes.Orange;
+                                    EPGTextBox[n].MouseEnter += new MouseEventHandler(EPGSetupForm_MouseEnter);                                        
+                                    EPGTextBox[n].MouseLeave += new MouseEventHandler(EPGSetupForm_MouseLeave);
+                                    EPGTextBox[n].MouseLeftButtonDown += new MouseButtonEventHandler(EPGSetupForm_MouseDown);
+                                    EPGTextBox[n].MouseDoubleClick += new MouseButtonEventHandler(EPGSetupForm_MouseDoubleClick);
+
+                                    grEPG.Children.Add(EPGTextBox[n]);
+                                    
+                                    // LeftPoint is the right edge of the previous block. The first
+                                    // block only sets it; later blocks compare their start against
+                                    // it.
+                                    if (LeftPoint == -1)
                                     {
-                                        this.EPGTextBox[x].Background = System.Windows.Media.Brushes.SkyBlue;
-                                        this.EPGTextBox[x].BorderBrush = System.Windows.Media.Brushes.Silver;
+                                        LeftPoint = EPGTextBox[n].Margin.Left + EPGTextBox[n].Width;
                                     }
                                     else
                                     {
-                                        this.EPGTextBox[x].Background = this.sb;
-                                        this.EPGTextBox[x].Foreground = System.Windows.Media.Brushes.DarkSlateGray;
-                                    }
-                                    this.EPGTextBox[x].BorderThickness = new Thickness(1);
-                                    this.EPGTextBox[x].BorderBrush = System.Windows.Media.Brushes.Orange;
-                                    this.grEPG.Children.Add(this.EPGTextBox[x]);
-                                    LastX = Y + Z;
-                                }
-                                else
-                                {
-                                    LastX = this.EPGTextBox[x].Margin.Left + this.EPGTextBox[x].Width;
-                                }
-                            }
-                        }
-                        // Stores the total entry count, including past entries that were skipped,
-                        // so the line 428 comparison uses the same measure.
-                        this.EPGCount = ZALRIMEXForm.EPGData[PSIP].Count;
-                    }
-                    #endregion
-                }
-                catch { InitWindow.isTEPGOn = true; }
-                InitWindow.isTEPGOn = true;
-                #endregion
-            }
-            else if (this.EPGType == 1)
-            {
-                this.grBase_Channel.Visibility = Visibility.Hidden;
-                this.grBase_Channel_List.Visibility = Visibility.Visible;
-
-                // The date header follows EPGDay relative to the current clock date.
-                this.lbDate_List.Content = System.DateTime.Now.AddDays(this.EPGDay).ToShortDateString();
-
-                #region List
-                try
-                {
-                    
-                    if (InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length > 0)
-                    {
-                        
-                        // The channel column is rebuilt on every refresh and keeps its two fixed
-                        // header elements.
-                        this.grChannel_List.Children.Clear();
-                        this.grChannel_List.Children.Add(this.lbWeekBack_List);
-                        this.grChannel_List.Children.Add(this.tbDevice_List);
-                        this.ChannelTextBox = new System.Windows.Controls.Label[InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length];
-                        for (int i = 0; i < InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length; i++)
-                        {
-                            this.ChannelTextBox[i] = new System.Windows.Controls.Label();
-                            this.ChannelTextBox[i].Content = (i + 1).ToString() + " " + InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo[i].CHName;
-                            // Row i sits 20 px below the top for the header, at 40 px per channel,
-                            // and aligns with the program rows in grEPG_List.
-                            this.ChannelTextBox[i].Margin = new Thickness(0, 20 + (40*i), 0, 0);
-                            this.ChannelTextBox[i].Width = 142;
-                            this.ChannelTextBox[i].Height = 40;
-                            this.ChannelTextBox[i].HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                            this.ChannelTextBox[i].VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                            this.ChannelTextBox[i].BorderBrush = System.Windows.Media.Brushes.AliceBlue;
-                            this.ChannelTextBox[i].Foreground = System.Windows.Media.Brushes.White;
-                            this.ChannelTextBox[i].BorderThickness = new Thickness(1);
-                            // The Tag holds the channel index, and clicking the label tunes to
-                            // that channel.
-                            this.ChannelTextBox[i].Tag = i;
-                            this.ChannelTextBox[i].MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(EPGSetupForm_MouseLeftButtonDown);
-                            this.grChannel_List.Children.Add(this.ChannelTextBox[i]);
-                        }
-
-                        this.grEPG_List.Height = InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length * 40;
-                        this.grChannel_List.Height = this.grEPG_List.Height + 20;
-                        // The scroll range equals the content height minus the 280 px viewport.
-                        // With 10 channels that is 400 - 280 = 120.
-                        this.sbChannel_List.Maximum = this.grEPG_List.Height - 280;
-                    }
-
-                    
-
-                }
-                catch (Exception ex)
-                {
-                    InitWindow.MainPanel.WriteErrorMessage("get channel name error:" + ex.Message);
-                }
-                #endregion 
-
-                #region draw epg
-                try
-                {
-                    
-                        #region re new or close epg program
-                        if (this.EPGCount > this.GetEPGTotalCount() || this.EPGChannel != InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelNow)
-                        {
-                            this.EPGCount = 0;
-                        }
-                        #endregion
-                }
-                catch (Exception ex)
-                {
-                    InitWindow.MainPanel.WriteErrorMessage("RefEPG error:" + ex.Message);
-                    return;
-                }
-
-                    // In the one-day view, labels are rebuilt only when the entry count grows or
-                    // EPGCount was reset. Otherwise the existing drawing is kept.
-                    if (this.EPGCount < this.GetEPGTotalCount())
-                    {
-                        InitWindow.isTEPGOn = false;
-                        this.grEPG_List.Children.Clear();
-                        // Reallocated to 40 slots per channel, the same size as in Activated.
-                        this.EPGTextBox = new Label[InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length * 40];
-                        #region for epg event
-                        try
-                        {
-
-                            foreach (int PSINum in ZALRIMEXForm.EPGData.Keys)
-                            {
-                                if (ZALRIMEXForm.EPGData.ContainsKey(PSINum))
-                                {
-                                    // This finds the row of the channel whose SourceID matches the
-                                    // table. If none matches, x keeps its previous value.
-                                    for (int i = 0; i < InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length; i++)
-                                    {
-                                        if (InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo[i].SourceID == PSINum)
-                                            x = i;
-                                    }
-
-                                    foreach (int key in ZALRIMEXForm.EPGData[PSINum].Keys)
-                                    {
-                                        string CultureInfos = "en-US";
-                                        System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo(CultureInfos);
-                                        DateTime dt = Convert.ToDateTime(ZALRIMEXForm.EPGData[PSINum][key].LocalDate + " " + ZALRIMEXForm.EPGData[PSINum][key].LocalTime, ci);
-
-                                        dt = dt.Add(TimeSpan.Parse(InitWindow.TimeZoneOffset));
-
-                                        string[] ps = dt.TimeOfDay.ToString().Split(':');
-
-                                        // Only programs on the chosen day are drawn, at the same
-                                        // 120 px per hour scale. Each one goes in its channel's
-                                        // row, at 40*x with no ruler offset, because grEPG_List
-                                        // sits below the ruler.
-                                        if (dt.Date.Subtract(DateTime.Today).Days == this.EPGDay)
+                                        // This block starts after the previous one ends, so a "No
+                                        // Data" filler spans the gap. For example, if the previous
+                                        // block ends at 1200 and this one starts at 1260, the
+                                        // filler is 60 px wide at 1200. The filler takes the next
+                                        // array slot, so n counts fillers too.
+                                        if (LeftPoint < EPGTextBox[n].Margin.Left)
                                         {
-                                            day++;
-                                            this.EPGTextBox[day] = new System.Windows.Controls.Label();
-                                            this.EPGTextBox[day].Content = ZALRIMEXForm.EPGData[PSINum][key].ChannelDescriptor;
-                                            // Field 4 of this Tag is empty, so MouseEnter leaves
-                                            // the description empty. SetScheduleInfo finds date,
-                                            // time and duration at fields 0 to 2 and the channel
-                                            // row at field 5.
-                                            this.EPGTextBox[day].Tag = dt.ToShortDateString() + "#" + dt.TimeOfDay + "#" + ZALRIMEXForm.EPGData[PSINum][key].DurTime + "#" + ZALRIMEXForm.EPGData[PSINum][key].ChannelDescriptor + "##" + x.ToString();
-                                            this.EPGTextBox[day].Visibility = Visibility.Visible;
-                                            this.EPGTextBox[day].Margin = new Thickness((Convert.ToInt32(ps[0]) * 120 * iZoom) + (Convert.ToInt32(ps[1]) * 2 * iZoom), 40 * x, 0, 0);
-                                            this.EPGTextBox[day].HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
-                                            this.EPGTextBox[day].VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                                            this.EPGTextBox[day].Height = 40 * iZoom;
-                                            ps = ZALRIMEXForm.EPGData[PSINum][key].DurTime.Split(':');
-                                            this.EPGTextBox[day].Width = (Convert.ToInt32(ps[0]) * 120 * iZoom) + (Convert.ToInt32(ps[1]) * 2 * iZoom);
-                                            if (this.EPGType == 0)
+                                            double aa = EPGTextBox[n].Width;
+                                            double bb = EPGTextBox[n].Margin.Left;
+                                            n += 1;
+                                            EPGTextBox[n] = new Label();
+                                            // Fillers get no Tag and no mouse handlers.
+                                            // EPGSetupForm_MouseEnter splits the Tag, so a filler
+                                            // wired to it would need a Tag in the same format.
+                                            EPGTextBox[n].Content = "No Data";
+                                            EPGTextBox[n].Visibility = Visibility.Visible;
+                                            EPGTextBox[n].Margin = new Thickness(Convert.ToInt32(LeftPoint), 40 * h + 20, 0, 0);
+                                            EPGTextBox[n].HorizontalAlignment = HorizontalAlignment.Left;
+                                            EPGTextBox[n].VerticalAlignment = VerticalAlignment.Top;
+                                            EPGTextBox[n].Height = 40 * iZoom;
+                                            EPGTextBox[n].Width = Convert.ToInt32(bb - LeftPoint);
+
+                                            if (EPGType == 0)
                                             {
-                                                this.EPGTextBox[day].Background = System.Windows.Media.Brushes.SkyBlue;
-                                                this.EPGTextBox[day].BorderBrush = System.Windows.Media.Brushes.Silver;
+                                                EPGTextBox[n].Background = Brushes.SkyBlue;
+                                                EPGTextBox[n].BorderBrush = Brushes.Silver;
                                             }
                                             else
                                             {
-                                                this.EPGTextBox[day].Background = this.sb;
-                                                this.EPGTextBox[day].Foreground = System.Windows.Media.Brushes.DarkSlateGray;
+                                                EPGTextBox[n].Background = sb;
+                                                EPGTextBox[n].Foreground = Brushes.DarkSlateGray;
                                             }
-                                            this.EPGTextBox[day].BorderThickness = new Thickness(1);
-                                            this.EPGTextBox[day].BorderBrush = System.Windows.Media.Brushes.Orange;
-                                            this.EPGTextBox[day].MouseEnter += new System.Windows.Input.MouseEventHandler(EPGSetupForm_MouseEnter);
-                                            this.EPGTextBox[day].MouseLeave += new System.Windows.Input.MouseEventHandler(EPGSetupForm_MouseLeave);
-                                            this.EPGTextBox[day].MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(EPGSetupForm_MouseDown);
-                                            this.EPGTextBox[day].MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(EPGSetupForm_MouseDoubleClick);
-                                            this.grEPG_List.Children.Add(this.EPGTextBox[day]);
 
-                                            if (LastX == -1)
+                                            EPGTextBox[n].BorderThickness = new Thickness(1);
+                                            EPGTextBox[n].BorderBrush = Brushes.Orange;
+
+                                            grEPG.Children.Add(EPGTextBox[n]);
+
+                                            // LeftPoint moves to the end of the program block, not
+                                            // the filler.
+                                            LeftPoint = bb + aa;
+                                        }
+                                        else if (LeftPoint > EPGTextBox[n].Margin.Left)
+                                        {
+                                            double aa = EPGTextBox[n].Width;
+                                            double bb = EPGTextBox[n].Margin.Left;
+                                            n += 1;
+                                            EPGTextBox[n] = new Label();
+                                            EPGTextBox[n].Content = "No Data";
+                                            EPGTextBox[n].Visibility = Visibility.Visible;
+                                            EPGTextBox[n].Margin = new Thickness(0, 40 * h + 20, 0, 0);
+                                            EPGTextBox[n].HorizontalAlignment = HorizontalAlignment.Left;
+                                            EPGTextBox[n].VerticalAlignment = VerticalAlignment.Top;
+                                            EPGTextBox[n].Height = 40 * iZoom;
+                                            EPGTextBox[n].Width = Convert.ToInt32(bb);
+
+                                            if (EPGType == 0)
                                             {
-                                                LastX = this.EPGTextBox[day].Margin.Left + this.EPGTextBox[day].Width;
+                                                EPGTextBox[n].Background = Brushes.SkyBlue;
+                                                EPGTextBox[n].BorderBrush = Brushes.Silver;
+                                            }
+                                            else
+                                            {
+                                                EPGTextBox[n].Background = sb;
+                                                EPGTextBox[n].Foreground = Brushes.DarkSlateGray;
+                                            }
+
+                                            EPGTextBox[n].BorderThickness = new Thickness(1);
+                                            EPGTextBox[n].BorderBrush = Brushes.Orange;
+
+                                            grEPG.Children.Add(EPGTextBox[n]);
+
+                                            LeftPoint = bb + aa;
+                                        }
+                                        else
+                                        {
+                                            // Blocks that touch exactly need no filler.
+                                            LeftPoint = EPGTextBox[n].Margin.Left + EPGTextBox[n].Width;
+                                        }
+                                    }
+                                }
+
+                                // The stored count lets the next refresh tell whether this
+                                // service's data shrank.
+                                EPGCount = DTVForm.EPGData[inx].Count;
+                            }
+                            catch
+                            {
+                                
+                            }
+                        }
+                    }
+                    catch { InitWindow.isDEPGOn = true; }
+
+                    InitWindow.isDEPGOn = true;
+                    #endregion
+
+                    #endregion
+                }
+                else if (EPGType == 1)
+                {
+                    #region EPGType == 1
+
+                    grBase_Channel.Visibility = Visibility.Hidden;
+                    grBase_Channel_List.Visibility = Visibility.Visible;
+
+                    lbDate_List.Content = DateTime.Now.AddDays(EPGDay).ToShortDateString();
+                    
+                    int indY = 0;
+                    try
+                    {
+                        if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length > 0)
+                        {
+                            // Only the first pass clears the grids, so later passes add to what it
+                            // built.
+                            if (i == 0)
+                            {
+                                grChannel_List.Children.Clear();
+
+                                grChannel_List.Children.Add(lbWeekBack_List);
+                                grChannel_List.Children.Add(tbDevice_List);
+                            }
+
+                            // Indexed by j, the position in fullseq, oneseq or dInfo. The same j
+                            // goes into the Tag for EPGSetupForm_MouseLeftButtonDown.
+                            ChannelTextBox = new Label[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length];
+
+                            if (InitWindow.MainPanel.CountryCode == 81 && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
+                            {
+                                if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].bCLFullSegment)
+                                {
+                                    for (int j = 0; j < InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq.Length; j++)
+                                    {
+                                        // Entries after index 0 whose value is 0 are skipped;
+                                        // index 0 is always shown. A skipped entry leaves its
+                                        // 40-px row empty because the row comes from j.
+                                        if (j <= 0 ? false : InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[j] == 0)
+                                        {
+                                            continue;
+                                        }
+                                        ChannelTextBox[j] = new Label();
+                                        if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[j]].CHNum == InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[j]].LCN)
+                                        {
+                                            ChannelTextBox[j].Content = InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[j]].CHNum.ToString() + " " + InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[j]].CHName;
+                                        }
+                                        else
+                                        {
+                                            string CHNum = InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[j]].CHNum.ToString();
+                                            // When CHNum differs from LCN, its last digit is shown
+                                            // after a dot: 123 shows as "12.3", and a one-digit 5
+                                            // as ".5".
+                                            ChannelTextBox[j].Content = CHNum.Substring(0, CHNum.Length - 1) + "." + CHNum.Substring(CHNum.Length - 1, 1) + " " + InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[j]].CHName;
+                                        }
+                                        ChannelTextBox[j].Margin = new Thickness(0, 20 + (40 * (j - indY)), 0, 0);
+                                        ChannelTextBox[j].Width = 142;
+                                        ChannelTextBox[j].Height = 40;
+                                        ChannelTextBox[j].HorizontalAlignment = HorizontalAlignment.Left;
+                                        ChannelTextBox[j].VerticalAlignment = VerticalAlignment.Top;
+                                        ChannelTextBox[j].BorderBrush = Brushes.AliceBlue;
+                                        ChannelTextBox[j].Foreground = Brushes.White;
+                                   
+                                        ChannelTextBox[j].BorderThickness = new Thickness(1);
+                                        ChannelTextBox[j].Tag = j;
+                                        ChannelTextBox[j].MouseLeftButtonDown += new MouseButtonEventHandler(EPGSetupForm_MouseLeftButtonDown);
+
+                                        grChannel_List.Children.Add(ChannelTextBox[j]);
+                                    }
+                                }
+                                else
+                                {
+                                    for (int j = 0; j < InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq.Length; j++)
+                                    {
+                                        if (j <= 0 ? false : InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[j] == 0)
+                                        {
+                                            continue;
+                                        }
+                                        ChannelTextBox[j] = new Label();
+                                        if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[j]].CHNum == InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[j]].LCN)
+                                        {
+                                            ChannelTextBox[j].Content = InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[j]].CHNum.ToString() + " " + InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[j]].CHName;
+                                        }
+                                        else
+                                        {
+                                            string CHNum = InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[j]].CHNum.ToString();
+                                            ChannelTextBox[j].Content = CHNum.Substring(0, CHNum.Length - 1) + "." + CHNum.Substring(CHNum.Length - 1, 1) + " " + InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[j]].CHName;
+                                        }
+
+                                        ChannelTextBox[j].Margin = new Thickness(0, 20 + (40 * (j - indY)), 0, 0);
+                                        ChannelTextBox[j].Width = 142;
+                                        ChannelTextBox[j].Height = 40;
+                                        ChannelTextBox[j].HorizontalAlignment = HorizontalAlignment.Left;
+                                        ChannelTextBox[j].VerticalAlignment = VerticalAlignment.Top;
+                                        ChannelTextBox[j].BorderBrush = Brushes.AliceBlue;
+                                        ChannelTextBox[j].Foreground = Brushes.White;
+                                      
+                                        ChannelTextBox[j].BorderThickness = new Thickness(1);
+                                        ChannelTextBox[j].Tag = j;
+                                        ChannelTextBox[j].MouseLeftButtonDown += new MouseButtonEventHandler(EPGSetupForm_MouseLeftButtonDown);
+
+                                        grChannel_List.Children.Add(ChannelTextBox[j]);
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                for (int j = 0; j < InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length; j++)
+                                {
+                                    ChannelTextBox[j] = new Label();
+                                    if (InitWindow.MainPanel.CountryCode == 81)
+                                    {
+                                        if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].CHNum == InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].LCN)
+                                        {
+                                            ChannelTextBox[j].Content = InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].CHNum.ToString() + " " + InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].CHName;
+                                        }
+                                        else
+                                        {
+                                            string CHNum = InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].CHNum.ToString();
+                                            ChannelTextBox[j].Content = CHNum.Substring(0, CHNum.Length - 1) + "." + CHNum.Substring(CHNum.Length - 1, 1) + " " + InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].CHName;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        // Outside the 81 branch the shown number is the 1-based
+                                        // position, not CHNum.
+                                        ChannelTextBox[j].Content = (j + 1).ToString() + " " + InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].CHName;
+                                    }
+                                    ChannelTextBox[j].Margin = new Thickness(0, 20 + (40 * (j - indY)), 0, 0);
+                                    ChannelTextBox[j].Width = 142;
+                                    ChannelTextBox[j].Height = 40;
+                                    ChannelTextBox[j].HorizontalAlignment = HorizontalAlignment.Left;
+                                    ChannelTextBox[j].VerticalAlignment = VerticalAlignment.Top;
+                                    ChannelTextBox[j].BorderBrush = Brushes.AliceBlue;
+                                    ChannelTextBox[j].Foreground = Brushes.White;
+                               
+                                    ChannelTextBox[j].BorderThickness = new Thickness(1);
+                                    ChannelTextBox[j].Tag = j;
+                                    ChannelTextBox[j].MouseLeftButtonDown += new MouseButtonEventHandler(EPGSetupForm_MouseLeftButtonDown);
+
+                                    grChannel_List.Children.Add(ChannelTextBox[j]);
+                                }
+                            }
+
+                            // One 40-px row per channel; the channel column adds 20 px for its
+                            // header.
+                            grEPG_List.Height = InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length * 40;
+                            grChannel_List.Height = grEPG_List.Height + 20;
+
+                            // The scroll range is content height minus the 280-px viewport: 10
+                            // channels give 400 - 280 = 120. Seven or fewer give zero or less, and
+                            // RangeBase coerces Maximum up to Minimum.
+                            sbChannel_List.Maximum = grEPG_List.Height - 280;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        InitWindow.MainPanel.WriteErrorMessage("get channel name error:" + ex.Message);
+                    }
+
+                    try
+                    {
+                        // Same reset rule as the timeline. EPGCount = 0 forces the redraw below.
+                        if (EPGCount > DTVForm.EPGData[inx].Count || EPGChannel != index)
+                        {
+                            EPGCount = 0;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        InitWindow.MainPanel.WriteErrorMessage("RefEPG error:" + ex.Message);
+                        return;
+                    }
+
+                    // The list is rebuilt only when the current service has more events than were
+                    // last drawn. Otherwise RefEPG returns and skips any remaining services, so
+                    // timer ticks with no new data leave the view untouched.
+                    if (EPGCount < DTVForm.EPGData[inx].Count)
+                    {
+                        InitWindow.isDEPGOn = false;
+
+                        if (i == 0)
+                        {
+                            grEPG_List.Children.Clear();
+                        }
+
+                        // Capacity is 40 labels per channel. An n past the end throws inside the
+                        // per-event catch, and that event is skipped.
+                        EPGTextBox = new Label[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length * 40];
+
+                        try
+                        {
+                            // This view draws every service in EPGData, not only those in
+                            // liEPGChannel.
+                            SortedDictionary<int, SortedDictionary<int, EPG_DATA>>.KeyCollection sList = DTVForm.EPGData.Keys;
+
+                            foreach (int sl in sList)
+                            {
+                                if (DTVForm.EPGData.ContainsKey(sl))
+                                {
+                                    SortedDictionary<int, EPG_DATA>.KeyCollection s = DTVForm.EPGData[sl].Keys;
+
+                                    // Finds this service's row by matching ServiceID, and the last
+                                    // match wins. With no match, h keeps the row of the previous
+                                    // service.
+                                    if (InitWindow.MainPanel.CountryCode == 81 && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
+                                    {
+                                        if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].bCLFullSegment)
+                                        {
+                                            for (int j = 0; j < InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq.Length; j++)
+                                            {
+                                                if (j <= 0 ? false : InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[j] == 0)
+                                                {
+                                                    continue;
+                                                }
+                                                if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[j]].ServiceID == sl)
+                                                {
+                                                    h = j;
+                                                }
                                             }
                                         }
-                                        this.EPGCount = this.GetEPGTotalCount();
+                                        else
+                                        {
+                                            for (int j = 0; j < InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq.Length; j++)
+                                            {
+                                                if (j <= 0 ? false : InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[j] == 0)
+                                                {
+                                                    continue;
+                                                }
+                                                if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[j]].ServiceID == sl)
+                                                {
+                                                    h = j;
+                                                }
+                                            }
+                                        }
+                                    }
+                                    else
+                                    {
+                                        for (int j = 0; j < InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length; j++)
+                                        {
+                                            if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].ServiceID == sl)
+                                            {
+                                                h = j;
+                                            }
+                                        }
+                                    }
+
+                                    foreach (int j in s)
+                                    {
+                                        try
+                                        {
+                                            //20120910 fix GR-0468	EPG ENGLISH 和時間有錯
+                                            DateTime dtTime = System.Convert.ToDateTime(DTVForm.EPGData[sl][j].LocalDate.ToString() + " " + DTVForm.EPGData[sl][j].LocalTime.ToString(), new System.Globalization.CultureInfo("en-US"));
+                                            dtTime = dtTime.Add(TimeSpan.Parse(InitWindow.TimeZoneOffset));
+
+                                            TimeSpan ts = dtTime.TimeOfDay;
+                                            string[] Ary = ts.ToString().Split(new Char[] { ':' });
+                                            DateTime dt = dtTime.Date;
+                                            ts = dt.Subtract(DateTime.Today);
+
+                                            // Only events on the selected day are drawn.
+                                            if (ts.Days == EPGDay)
+                                            {
+                                                n++;
+                                                EPGTextBox[n] = new Label();
+                                                EPGTextBox[n].Content = DTVForm.EPGData[sl][j].EventTitle;
+
+                                                // Field 5 here is the channel row j, not a day
+                                                // offset.
+                                                EPGTextBox[n].Tag = dtTime.ToShortDateString() + "#" + dtTime.TimeOfDay + "#" + DTVForm.EPGData[sl][j].DurTime + "#" + DTVForm.EPGData[sl][j].EventTitle + "#" + DTVForm.EPGData[sl][j].EventText + "#" + h.ToString();
+
+                                                EPGTextBox[n].Visibility = Visibility.Visible;
+
+                                                // There is no header offset here, because grEPG_List
+                                                // already sits 20 px below the time header.
+                                                EPGTextBox[n].Margin = new Thickness(Convert.ToInt32(Ary[0]) * 120 * iZoom + Convert.ToInt32(Ary[1]) * 2 * iZoom, 40 * h, 0, 0);
+                                                EPGTextBox[n].HorizontalAlignment = HorizontalAlignment.Left;
+                                                EPGTextBox[n].VerticalAlignment = VerticalAlignment.Top;
+                                                EPGTextBox[n].Height = 40 * iZoom;
+                                                Ary = DTVForm.EPGData[sl][j].DurTime.Split(new Char[] { ':' });
+                                                EPGTextBox[n].Width = Convert.ToInt32(Ary[0]) * 120 * iZoom + Convert.ToInt32(Ary[1]) * 2 * iZoom;
+                                                if (EPGType == 0)
+                                                {
+                                                    EPGTextBox[n].Background = Brushes.SkyBlue;
+                                                    EPGTextBox[n].BorderBrush = Brushes.Silver;
+                                                }
+                                                else
+                                                {
+                                                    EPGTextBox[n].Background = sb;
+                                                    EPGTextBox[n].Foreground = Brushes.DarkSlateGray;
+                                                }
+                                                EPGTextBox[n].BorderThickness = new Thickness(1);
+                                                EPGTextBox[n].BorderBrush = Brushes.Orange;
+                                                EPGTextBox[n].MouseEnter += new MouseEventHandler(EPGSetupForm_MouseEnter);
+                                                EPGTextBox[n].MouseLeave += new MouseEventHandler(EPGSetupForm_MouseLeave);
+                                                EPGTextBox[n].MouseLeftButtonDown += new MouseButtonEventHandler(EPGSetupForm_MouseDown);
+                                                EPGTextBox[n].MouseDoubleClick += new MouseButtonEventHandler(EPGSetupForm_MouseDoubleClick);
+
+                                                grEPG_List.Children.Add(EPGTextBox[n]);
+
+                                                if (LeftPoint == -1)
+                                                {
+                                                    LeftPoint = EPGTextBox[n].Margin.Left + EPGTextBox[n].Width;
+                                                }
+                                            }
+                                            // EPGCount tracks the current service's count even
+                                            // while other services draw, so it is what the check
+                                            // above compares on the next refresh.
+                                            EPGCount = DTVForm.EPGData[inx].Count;
+                                        }
+                                        catch { }
                                     }
                                 }
                             }
                         }
-                        catch { InitWindow.isTEPGOn = true; }
-                        InitWindow.isTEPGOn = true;
-                        #endregion 
-                    }
-                #endregion
-            }
-            else if (this.EPGType == 2)
-            { 
-                this.grBase_Time.Visibility = Visibility.Visible;
-                this.grBase_Channel_List.Visibility = Visibility.Hidden;
+                        catch { InitWindow.isDEPGOn = true; }
 
-
-                #region List
-                try
-                {
-
-                    if (InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length > 0)
-                    {
-                        this.lvChannel.Items.Clear();
-                        for (int i = 0; i < InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length; i++)
-                        {
-                            this.lvChannel.Items.Add(new PanelForm.EPGChannelData { Index = i + 1, ChannelName = InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo[i].CHName });
-                        }
-                    }
-                }
-                catch (Exception ex)
-                {
-                    InitWindow.MainPanel.WriteErrorMessage("get channel name error:" + ex.Message);
-                }
-                #endregion
-
-                InitWindow.isTEPGOn = false;
-                this.lvProgram.Items.Clear();
-                // The ListView layout lists only the current channel's programs for the chosen
-                // day.
-                var listKey = ZALRIMEXForm.EPGData[PSIP].Keys;
-
-                #region flash epg data
-                try
-                {
-
-                    foreach (int key in listKey)
-                    {
-
-                        string CultureInfos = "en-US";
-                        System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo(CultureInfos);
-                        DateTime dt = Convert.ToDateTime(ZALRIMEXForm.EPGData[PSIP][key].LocalDate + " " + ZALRIMEXForm.EPGData[PSIP][key].LocalTime, ci);
-
-                        dt = dt.Add(TimeSpan.Parse(InitWindow.TimeZoneOffset));
-                        if (dt.Date.Subtract(DateTime.Today).Days == this.EPGDay)
-                        {
-                            this.lvProgram.Items.Add(new PanelForm.EPGProgramData() { Time = dt.TimeOfDay.ToString(), ProgramName = ZALRIMEXForm.EPGData[PSIP][key].ChannelDescriptor });
-                        }
-
-                    }
-                }
-                catch (Exception ex)
-                {
-                    InitWindow.MainPanel.WriteErrorMessage("RefEPG error:" + ex.Message);
-                }
-                #endregion
-                InitWindow.isTEPGOn = true;
-                #endregion
-
-            }
-
-        }
-
-        /// <summary>
-        /// Total number of EPG entries over all channels.
-        /// </summary>
-        private int GetEPGTotalCount()
-        {
-            int total = 0;
-            foreach (int k in ZALRIMEXForm.EPGData.Keys)
-            {
-                total += ZALRIMEXForm.EPGData[k].Count;
-            }
-            return total;
-        }
-
-        /// <summary>
-        /// Channel labels carry their index in Tag.
-        /// </summary>
-        private void EPGSetupForm_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
-        {
-            InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].SwitchChannel(Convert.ToInt32((sender as System.Windows.Controls.Label).Tag));
-                 
-        }
-
-        private void EPGSetupForm_MouseDoubleClick(object sender, MouseButtonEventArgs e)
-        {
-            string AddMessage = Utility.GetLanuageString("AddItemFormEPG", "Do you want to add this item to schedule recording?");
-            string AddTitle = Utility.GetLanuageString("Confirm", "Confirm");
-            // A Yes answer both starts ScheduleAgent.exe with "srec" when no window titled like
-            // the confirm box is found, and adds the item.
-            MessageBoxResult mr = MessageBox.Show(AddMessage, AddTitle, MessageBoxButton.YesNo);
-            if (mr == MessageBoxResult.Yes)
-            {
-                // FindWindow returns 0 when no matching window exists.
-                int mw = Utility.FindWindow(null, AddTitle);
-                if (mw == 0)
-                {
-                    System.Diagnostics.ProcessStartInfo ps = new System.Diagnostics.ProcessStartInfo(System.Windows.Forms.Application.StartupPath + "\\" + "ScheduleAgent.exe", " srec");
-                    System.Diagnostics.Process.Start(ps);
-                }
-                this.SetScheduleInfo((sender as System.Windows.Controls.Label).Tag.ToString());
-            }
-        }
-
-        private void EPGSetupForm_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
-        {
-            // Restores the mode's normal fill after the hover highlight.
-            if (this.EPGType == 0)
-            {
-                (sender as System.Windows.Controls.Label).Background = System.Windows.Media.Brushes.SkyBlue;
-            }
-            else
-            {
-                (sender as System.Windows.Controls.Label).Background = this.sb;
-            }
-        }
-
-        private void EPGSetupForm_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
-        {
-            if (this.EPGType == 0)
-            {
-                (sender as System.Windows.Controls.Label).Background = System.Windows.Media.Brushes.Pink;
-            }
-            else
-            {
-                (sender as System.Windows.Controls.Label).Background = this.sf;
-            }
-            // Field 4 is read only when it exists.
-            string[] ss = (sender as System.Windows.Controls.Label).Tag.ToString().Split('#');
-            this.lbDate.Content = ss[0];
-            this.lbTime.Content = ss[1];
-            this.lbDuration.Content = ss[2];
-            this.lbProgram.Content = ss[3];
-            this.tbDesc.Text = ss.Length > 4 ? ss[4] : string.Empty;
-            this.rtDate.Visibility = Visibility.Visible;
-            this.rtDuration.Visibility = Visibility.Visible;
-            this.rtTime.Visibility = Visibility.Visible;
-        }
-
-        /// <summary>
-        /// The window has no title bar, so a left-button press on the background or on a program
-        /// label drags the window.
-        /// </summary>
-        private void EPGSetupForm_MouseDown(object sender, MouseButtonEventArgs e)
-        {
-            if (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
-            {
-                this.DragMove();
-            }
-        }
-
-        /// <summary>
-        /// 變更語系
-        /// </summary>
-        public void ResetLanguage()
-        {
-            this.btClose.Content = Utility.GetLanuageString("Exit", "Exit"); //關閉
-            this.btChannelUp.ToolTip = Utility.GetLanuageString("ChannelUp", "Channel Up"); //頻道上
-            this.btChannelDown.ToolTip = Utility.GetLanuageString("ChannelDown", "Channel Down");  //頻道下
-            this.lbDate.ToolTip = Utility.GetLanuageString("Date", "Date");  //日期
-            this.lbTime.ToolTip = Utility.GetLanuageString("Time", "Time"); //時間
-            this.lbDuration.ToolTip = Utility.GetLanuageString("EDuration", "Duration of Program"); //持續時間
-
-            // In the one-day view the channel buttons step through days, so their text is
-            // replaced. The replacement text is not localized.
-            if(this.EPGType == 1)
-            {
-
-                this.btChannelUp.Content = "Day +";
-                this.btChannelUp.ToolTip = "Day +";
-                this.btChannelDown.Content = "Day -";
-                this.btChannelDown.ToolTip = "Day -";
-            }
-
-        }
-
-
-        #endregion
-
-
-
-        /// <summary>
-        /// 設定預約內容
-        /// </summary>
-        /// <param name="Tag"></param>
-        private void SetScheduleInfo(string Tag)
-        {
-            RecordItem ri = new RecordItem();
-            string[] ss = Tag.ToString().Split('#');
-
-#region setting schedule item
-            Scheduled sScheduled = new Scheduled();
-            try
-            {
-
-                //對時間格式作轉換
-                System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(System.Globalization.CultureInfo.CurrentCulture.ToString());
-                // The Tag date was written with the current culture, so it is parsed back with the
-                // same culture.
-                DateTime dt = Convert.ToDateTime(ss[0] + " " + ss[1], culture);
-                // Only programs that have not started yet are accepted. A start time equal to now
-                // is also rejected.
-                if (DateTime.Now.Subtract(dt) < TimeSpan.Parse("0"))
-                {
-                    //視訊
-                    ri.CaptureDeviceName = InitWindow.MainPanel.DevInformation[this.EPGDeviceID].DigitalInfo[this.EPGTunerID].SourceFilter;
-                    ri.CaptureDevicePath = InitWindow.MainPanel.DevInformation[this.EPGDeviceID].DigitalInfo[this.EPGTunerID].SourcePath;
-                    ri.CaptureSourceType = CaptureSource.AirDigital;
-                    // In the one-day view the Tag carries the clicked row's channel in field 5;
-                    // otherwise EPGChannel, the channel drawn last, is used.
-                    int channel = (this.EPGType == 1 && ss.Length > 5) ? Convert.ToInt32(ss[5]) : this.EPGChannel;
-                    ri.ChannelIndex = channel;
-                    ri.ChannelName = InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo[channel].CHName;
-
-                    ri.StartTime = DateTime.Parse(dt.ToString());
-                    string[] timeStr = ss[2].Split(':');
-                    // The duration must have three colon-separated parts (hh:mm:ss). Fewer parts
-                    // throw, and the exception is logged.
-                    ri.Duration = TimeSpan.Parse(timeStr[0] + ":" + timeStr[1] + ":" + timeStr[2]);
-                    
-                    //錄影影音格式已濾波格式為主
-                    ri.RecordingFormatIndex = CaptureProfileFormat.Original;
-                    ri.StopTime = ri.StartTime.Add(ri.Duration);
-                    
-                    
-                    if (InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].CaptureTS ==true)
-                    {
-                        ri.DigitalFormatIndex = DigitalCaptureFormat.MPEG2TS;
+                        InitWindow.isDEPGOn = true;
                     }
                     else
                     {
-                        ri.DigitalFormatIndex = DigitalCaptureFormat.MPEG2PS;
+                        return;
+                    }
+                    #endregion
+                }
+                else if (EPGType == 2)
+                {
+                    #region EPGType == 2
+
+                    //fix list time line view error
+                    grBase_Time.Visibility = Visibility.Visible;
+                    // Plain list layout: channels go in lvChannel, and the current service's
+                    // events for EPGDay go in lvProgram, with times after the offset.
+                    grBase_Channel_List.Visibility = Visibility.Hidden;
+
+                    try
+                    {
+                        if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length > 0)
+                        {
+                            lvChannel.Items.Clear();
+
+                            for (int j = 0; j < InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length; j++)
+                            {
+                                lvChannel.Items.Add(new PanelForm.EPGChannelData { Index = (j + 1), ChannelName = InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].CHName });
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        InitWindow.MainPanel.WriteErrorMessage("get channel name error:" + ex.Message);
                     }
 
+                    InitWindow.isDEPGOn = false;
 
-                    // A value of zero is passed for these size and rate fields.
+                    lvProgram.Items.Clear();
+
+                    SortedDictionary<int, EPG_DATA>.KeyCollection s = DTVForm.EPGData[inx].Keys;
+
+                    try
+                    {
+                        foreach (int j in s)
+                        {
+                            DateTime dtTime;
+
+                            dtTime = System.Convert.ToDateTime(DTVForm.EPGData[inx][j].LocalDate.ToString() + " " + DTVForm.EPGData[inx][j].LocalTime.ToString(), new System.Globalization.CultureInfo("en-US"));
+                            dtTime = dtTime.Add(TimeSpan.Parse(InitWindow.TimeZoneOffset));
+                            DateTime dt = dtTime.Date;
+                            TimeSpan ts = dt.Subtract(DateTime.Today);
+
+                            if (ts.Days == EPGDay)
+                            {
+                                lvProgram.Items.Add(new PanelForm.EPGProgramData
+                                {
+                                    Time = dtTime.TimeOfDay.ToString(),
+                                    ProgramName = DTVForm.EPGData[inx][j].EventTitle,
+                                    Description = DTVForm.EPGData[inx][j].EventText
+                                });
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        InitWindow.MainPanel.WriteErrorMessage("RefEPG error:" + ex.Message);
+                    }
+                    #endregion
+                }
+            }
+            
+            InitWindow.isDEPGOn = true;
+        }
+
+        /// <summary>
+        /// The Tag holds j. Under 81 and not is1Seq, j is mapped back through the same fullseq or
+        /// oneseq array used to build the list, so both places must choose the array the same way.
+        /// </summary>
+        void EPGSetupForm_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (InitWindow.MainPanel.CountryCode == 81 && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
+            {
+                if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].bCLFullSegment)
+                    InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].SwitchChannel(InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[Convert.ToInt32((sender as Label).Tag)]);
+                else
+                    InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].SwitchChannel(InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].oneseq[Convert.ToInt32((sender as Label).Tag)]);
+            }
+            else
+                InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].SwitchChannel(Convert.ToInt32((sender as Label).Tag));
+        }
+
+        /// <summary>
+        /// Asks for confirmation, may start ScheduleAgent.exe, then schedules from the block's Tag.
+        /// </summary>
+        void EPGSetupForm_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            string str = Utility.GetLanuageString("AddItemFormEPG", "Do you want to add this item to schedule recording?");
+            string caption = Utility.GetLanuageString("Confirm", "Confirm");
+            if (System.Windows.MessageBox.Show(str, caption, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+            {
+                // ScheduleAgent.exe is started with "srec" only when no top-level window has the
+                // caption as its title.
+                int eh = Utility.FindWindow(null, caption);
+                if (eh == 0)
+                {
+                    ProcessStartInfo psi = new ProcessStartInfo(System.Windows.Forms.Application.StartupPath + "\\ScheduleAgent.exe", " srec");
+                    Process.Start(psi);
+                }
+                SetScheduleInfo((sender as Label).Tag.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The colour depends on EPGType when the pointer leaves, not when the block was drawn.
+        /// </summary>
+        void EPGSetupForm_MouseLeave(object sender, MouseEventArgs e)
+        {
+            if (EPGType == 0)
+            {
+                (sender as Label).Background = Brushes.SkyBlue;
+            }
+            else
+            {
+                (sender as Label).Background = sb;
+            }
+        }
+
+        /// <summary>
+        /// Reads fields 0 to 4 of the Tag, so blocks without a Tag must not get this handler.
+        /// </summary>
+        void EPGSetupForm_MouseEnter(object sender, MouseEventArgs e)
+        {
+            if (EPGType == 0)
+            {
+                (sender as Label).Background = Brushes.Pink;
+            }
+            else
+            {
+                (sender as Label).Background = sf;
+            }
+
+            var s = (sender as Label).Tag.ToString().Split(new Char[] { '#' });
+
+            lbDate.Content = s[0];
+            lbTime.Content = s[1];
+            lbDuration.Content = s[2];
+            lbProgram.Content = s[3];
+            tbDesc.Text = s[4];
+
+            rtDate.Visibility = Visibility.Visible;
+            rtDuration.Visibility = Visibility.Visible;
+            rtTime.Visibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// DragMove throws unless the left button is down. With WindowStyle None this is how the
+        /// window is moved, and program blocks route their left press here as well.
+        /// </summary>
+        void EPGSetupForm_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            //Left button pressed
+            if (e.LeftButton == MouseButtonState.Pressed)
+            {
+                DragMove();
+            }
+        }
+
+        public void ResetLanguage()
+        {
+            this.btClose.Content = Utility.GetLanuageString("Exit", "Exit");
+            btChannelUp.ToolTip = Utility.GetLanuageString("ChannelUp", "Channel Up");
+            btChannelDown.ToolTip = Utility.GetLanuageString("ChannelDown", "Channel Down");
+
+            lbDate.ToolTip = Utility.GetLanuageString("Date", "Date");
+            lbTime.ToolTip = Utility.GetLanuageString("Time", "Time");
+            lbDuration.ToolTip = Utility.GetLanuageString("EDuration", "Duration of Program");
+
+            // In the list view the +/- buttons step days, so these override the tooltips set just
+            // above.
+            if (EPGType == 1)
+            {
+                btChannelUp.Content = "Day +";
+                btChannelUp.ToolTip = "Day +";
+                btChannelDown.Content = "Day -";
+                btChannelDown.ToolTip = "Day -";
+            }
+        }
+
+        /// <summary>
+        /// Builds a recording item from a block's Tag; only starts later than now are accepted.
+        /// </summary>
+        void SetScheduleInfo(string Tag)
+        {
+            ScheduledRecording.RecordItem ri = new ScheduledRecording.RecordItem();
+            var tag = Tag.ToString().Split(new Char[] { '#' });
+
+            Scheduled etor = new Scheduled();
+            
+            try
+            {
+                // tag[0] was written with ToShortDateString in the current culture, so it must be
+                // parsed with that same culture.
+                System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo(System.Globalization.CultureInfo.CurrentCulture.ToString());
+                DateTime dt = Convert.ToDateTime(tag[0] + " " + tag[1], ci);
+
+                // The span is zero, so an item is accepted only when now is before its start. A
+                // block that began five minutes ago is refused.
+                if (DateTime.Now.Subtract(dt) < TimeSpan.Parse("0"))
+                {
+                    ri.CaptureDeviceName = InitWindow.MainPanel.DevInformation[EPGDeviceID].DigitalInfo[EPGTunerID].SourceFilter;
+                    ri.CaptureDevicePath = InitWindow.MainPanel.DevInformation[EPGDeviceID].DigitalInfo[EPGTunerID].SourcePath;
+                    ri.CaptureSourceType = ScheduledRecording.CaptureSource.Digital;
+                    // Field 5 is read as the index into dInfo.
+                    ri.ChannelIndex = Convert.ToInt32(tag[5]);
+                    // The name is the 1-based index, three spaces, then CHName.
+                    ri.ChannelName = (Convert.ToInt32(tag[5])+1).ToString() + "   " + InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[Convert.ToInt32(tag[5])].CHName;
+
+                    ri.StartTime = DateTime.Parse(dt.ToString());
+
+                    try
+                    {
+                        // An "h/m/s" duration is rewritten as "h:m:s" before parsing. A parse
+                        // failure logs and adds nothing.
+                        if (tag[2].Contains("/"))
+                        {
+                            string[] ary = tag[2].Split(new Char[] { '/' });
+                            ri.Duration = TimeSpan.Parse(ary[0] + ":" + ary[1] + ":" + ary[2]);
+                        }
+                        else
+                        {
+                            ri.Duration = TimeSpan.Parse(tag[2]);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        InitWindow.MainPanel.WriteErrorMessage("SetScheduleInfo error:" + ex.Message);
+                        return;
+                    }
+
+                    ri.RecordingFormatIndex = CaptureProfileFormat.DVR_MS;
+                    // Stop is start plus duration; for example, 20:00 with 01:30 stops at 21:30.
+                    ri.StopTime = ri.StartTime.Add(ri.Duration);
+
+                    //11.01.28 none TVPanel recording error...
+                    if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].CaptureTS)
+                        ri.DigitalFormatIndex = DigitalCaptureFormat.TS;
+                    else
+                        ri.DigitalFormatIndex = DigitalCaptureFormat.Replay;
+
                     ri.CaptureWidth = 0;
                     ri.CaptureHeight = 0;
-                    ri.RecordingQualityIndex = CaptureQuality.Standard;
+                    ri.RecordingQualityIndex = ScheduledRecording.CaptureQuality.Default;
                     ri.BitRate = 0;
                     ri.FrameRateIndex = 0;
-                    ri.AudioIndex = CaptureAudioOption.Stereo;
-                    ri.SAPIndex = CaptureSAPOption.Original;
+                    ri.AudioIndex = CaptureAudioOption.SAP;
+                    ri.SAPIndex = CaptureSAPOption.Secondary;
                     ri.IsSilentMode = false;
-                    ri.TunerIndex = this.EPGTunerID;
-                    ri.RuleCode = RecordRule.None;
+                    ri.TunerIndex = EPGTunerID;
+                    ri.RuleCode = ScheduledRecording.RecordRule.SPOnly;
                     ri.ItemIndex = 0;
-                    Scheduled ss1 = new Scheduled();
-                    sScheduled.AddItem(false, string.Empty, ss1.getEndOption(), ri);
 
+                    Scheduled aaa = new Scheduled();
+                    etor.AddItem(false, string.Empty, aaa.getEndOption(), ri);
                 }
                 else
                 {
@@ -1110,14 +1301,6 @@ namespace VelneBex
             {
                 InitWindow.MainPanel.WriteErrorMessage("SetScheduleInfo error: " + ex.Message);
             }
-#endregion
         }
-
-
-      
-
-
     }
-
-   
 }
