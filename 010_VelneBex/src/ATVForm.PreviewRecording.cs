@@ -303,10 +303,10 @@ namespace VelneBex
         if (!Directory.Exists(InitWindow.MainPanel.VideoFolder))
           InitWindow.MainPanel.VideoFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\";
       }
-      var num1 = 2000;
+      var bitRateKbps = 2000;
       try
       {
-        num1 = CaptureBitrate;
+        bitRateKbps = CaptureBitrate;
       }
       catch (Exception ex)
       {
@@ -315,14 +315,14 @@ namespace VelneBex
       }
       // CaptureBitrate is in kbit/s and must lie between 300 and 9999 before it is multiplied by
       // 1000. For example, 3000 becomes 3000000.
-      if (num1 < 300 || num1 > 9999)
+      if (bitRateKbps < 300 || bitRateKbps > 9999)
       {
         InitWindow.MainPanel.WriteErrorMessage("Bitrate out of range.");
         return false;
       }
       var encParam = new AnalogType.EncParam();
       encParam.pVideoSize = new AnalogType.Resolution();
-      encParam.bitRate = num1 * 1000;
+      encParam.bitRate = bitRateKbps * 1000;
       encParam.captureFormat = CaptureFormatItemToCaptureFormatList(CaptureFormat);
       var Standard = AnalogType.VideoStandard.vsNone;
       List<AnalogType.Resolution> resList = new List<AnalogType.Resolution>();
@@ -385,7 +385,7 @@ namespace VelneBex
       // The name passes through CheckAvailableString before the extension and any suffix are
       // added.
       RecordingFileName = Utility.CheckAvailableString(RecordingFileName);
-      var str1 = string.Empty;
+      var extension = string.Empty;
       // This extension table must stay identical to the one in tmFileSizeLimit_Tick, or the size
       // check will look at a file that does not exist.
       switch(CaptureFormat)
@@ -395,12 +395,12 @@ namespace VelneBex
         case PanelForm.CaptureFormatList.MPEG2:
         case PanelForm.CaptureFormatList.DivX:
         case PanelForm.CaptureFormatList.AAC:
-          str1 += ".mpg";
+          extension += ".mpg";
           break;
         case PanelForm.CaptureFormatList.DVD:
         case PanelForm.CaptureFormatList.AVI:
         case PanelForm.CaptureFormatList.Xvid:
-          str1 += ".avi";
+          extension += ".avi";
           break;
         case PanelForm.CaptureFormatList.MPEG4:
         case PanelForm.CaptureFormatList.MPEG4_PSP:
@@ -422,31 +422,31 @@ namespace VelneBex
         case PanelForm.CaptureFormatList.H264_iPad_HIGH_169:
         case PanelForm.CaptureFormatList.M101:
         case PanelForm.CaptureFormatList.M102:
-          str1 += ".mp4";
+          extension += ".mp4";
           break;
         case PanelForm.CaptureFormatList.WAVE:
-          str1 += ".wav";
+          extension += ".wav";
           break;
         case PanelForm.CaptureFormatList.WMA:
-          str1 += ".wma";
+          extension += ".wma";
           break;
         case PanelForm.CaptureFormatList.WMV:
-          str1 += ".wmv";
+          extension += ".wmv";
           break;
         default:
-          str1 += ".mpg";
+          extension += ".mpg";
           break;
       }
       // When a file with that name already exists, _1, _2 and so on are added until a free name is
       // found. The suffix goes before the extension.
-      var num2 = 1;
-      var str2 = RecordingFileName;
-      while (File.Exists(InitWindow.MainPanel.VideoFolder + "\\" + str2 + str1))
+      var repeat = 1;
+      var fileName = RecordingFileName;
+      while (File.Exists(InitWindow.MainPanel.VideoFolder + "\\" + fileName + extension))
       {
-        str2 = RecordingFileName + "_" + num2.ToString();
-        ++num2;
+        fileName = RecordingFileName + "_" + repeat.ToString();
+        ++repeat;
       }
-      RecordingFileName = str2;
+      RecordingFileName = fileName;
       encParam.pFilePath = InitWindow.MainPanel.VideoFolder + "\\";
       encParam.pFileBaseName = RecordingFileName;
       // For composite, S-Video, YPbPr and serial digital inputs, a standard of 0 selects 30 Hz and
@@ -496,12 +496,12 @@ namespace VelneBex
           encParam.captureType = AnalogType.CaptureType.ctNormal;
           break;
       }
-      var num3 = analogTV.startCapture(encParam);
+      var ret = analogTV.startCapture(encParam);
       // A non-zero result aborts the start. None of the timers have been enabled yet at this
       // point.
-      if (num3 != 0)
+      if (ret != 0)
       {
-        InitWindow.MainPanel.WriteErrorMessage("Start captrue fail : " + num3.ToString() + Environment.NewLine);
+        InitWindow.MainPanel.WriteErrorMessage("Start captrue fail : " + ret.ToString() + Environment.NewLine);
         return false;
       }
       // tempMute records that this code muted the sound, so the stop path knows to restore it.

@@ -645,7 +645,7 @@ namespace VelneBex
                 return;
             }
 
-            for (int i2 = 0; i2 < LiveStreamingForm.channelCounts; i2++)
+            for (int channel = 0; channel < LiveStreamingForm.channelCounts; channel++)
             {
 
 
@@ -655,27 +655,27 @@ namespace VelneBex
 
 
 
-                string name = (i2 + 1).ToString() + ":" +
-                    LiveStreamingForm.WebsiteString[LiveStreamingForm.LiveChannelInfo[i2].Website] + ":" +
-                    LiveStreamingForm.LiveChannelInfo[i2].UserName + ":" +
-                    LiveStreamingForm.LiveChannelInfo[i2].ChannelName;
+                string name = (channel + 1).ToString() + ":" +
+                    LiveStreamingForm.WebsiteString[LiveStreamingForm.LiveChannelInfo[channel].Website] + ":" +
+                    LiveStreamingForm.LiveChannelInfo[channel].UserName + ":" +
+                    LiveStreamingForm.LiveChannelInfo[channel].ChannelName;
                 msiLiveChannel.Text = name;
                 // For website 3 the user name and password sit in the url and key slots of the
                 // description. msiLiveChannel_Click exchanges them later.
-                if (LiveStreamingForm.LiveChannelInfo[i2].Website == 3)
-                    msiLiveChannel.AccessibleDescription = LiveStreamingForm.LiveChannelInfo[i2].UserName + ";" +  //URL
-                                                            LiveStreamingForm.LiveChannelInfo[i2].Password + ";" +  //StreamKey
-                                                            LiveStreamingForm.LiveChannelInfo[i2].BW.ToString() + ";" +  //BW
-                                                            LiveStreamingForm.LiveChannelInfo[i2].Website.ToString();           //Website
+                if (LiveStreamingForm.LiveChannelInfo[channel].Website == 3)
+                    msiLiveChannel.AccessibleDescription = LiveStreamingForm.LiveChannelInfo[channel].UserName + ";" +  //URL
+                                                            LiveStreamingForm.LiveChannelInfo[channel].Password + ";" +  //StreamKey
+                                                            LiveStreamingForm.LiveChannelInfo[channel].BW.ToString() + ";" +  //BW
+                                                            LiveStreamingForm.LiveChannelInfo[channel].Website.ToString();           //Website
                 else
-                    msiLiveChannel.AccessibleDescription = LiveStreamingForm.LiveChannelInfo[i2].URL + ";" +            //URL
-                                                            LiveStreamingForm.LiveChannelInfo[i2].StreamKey + ";" +     //StreamKey
-                                                            LiveStreamingForm.LiveChannelInfo[i2].BW.ToString() + ";" +  //BW
-                                                            LiveStreamingForm.LiveChannelInfo[i2].Website.ToString();           //Website
-                msiLiveChannel.Name = "msiLiveChannel" + i2.ToString();
+                    msiLiveChannel.AccessibleDescription = LiveStreamingForm.LiveChannelInfo[channel].URL + ";" +            //URL
+                                                            LiveStreamingForm.LiveChannelInfo[channel].StreamKey + ";" +     //StreamKey
+                                                            LiveStreamingForm.LiveChannelInfo[channel].BW.ToString() + ";" +  //BW
+                                                            LiveStreamingForm.LiveChannelInfo[channel].Website.ToString();           //Website
+                msiLiveChannel.Name = "msiLiveChannel" + channel.ToString();
                 msiLiveChannel.BackColor = msiLiveControl.BackColor;
                 // Marks the channel that is live now, matching the 0-based selectChannelIndex.
-                if (i2 == selectChannelIndex)
+                if (channel == selectChannelIndex)
                 {
                     msiLiveChannel.ForeColor = Color.Red;
                 }

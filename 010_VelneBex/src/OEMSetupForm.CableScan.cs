@@ -289,7 +289,7 @@ namespace VelneBex
 						// times the entries still left, plus the time already passed. For example,
 						// 30 s after 10 of 50 entries gives 3 × 40 + 30 = 150 s, shown as
 						// "00:02:30".
-						int value2 = Convert.ToInt32(PassTime.TotalSeconds / (scanch + 1) * (iDfreqtable.Length - scanch - 1) + PassTime.TotalSeconds);
+						int estimate = Convert.ToInt32(PassTime.TotalSeconds / (scanch + 1) * (iDfreqtable.Length - scanch - 1) + PassTime.TotalSeconds);
                         int hour1 = 0;
                         int hour2 = 0;
                         int min1 = 0;
@@ -299,12 +299,12 @@ namespace VelneBex
 						// Each time field is split into separate tens and units digits. Hours keep
 						// only two digits, so an estimate of 100 hours or more wraps around. For
 						// 150 s: sec2 = 0, sec1 = 30 / 10 = 3, min2 = 2, min1 = 0.
-						sec2 = value2 % 10;
-                        sec1 = ((value2-sec2) % 60) / 10;
-						min2 = (value2 / 60) % 10;
-                        min1 = ((value2 / 60) % 60) / 10;
-                        hour2 = (value2 / 3600) % 10;
-                        hour1 = ((value2 / 3600) / 10) % 10;
+						sec2 = estimate % 10;
+                        sec1 = ((estimate-sec2) % 60) / 10;
+						min2 = (estimate / 60) % 10;
+                        min1 = ((estimate / 60) % 60) / 10;
+                        hour2 = (estimate / 3600) % 10;
+                        hour1 = ((estimate / 3600) / 10) % 10;
                         
 						this.Dispatcher.Invoke(new Action(() =>
                             {

@@ -93,7 +93,7 @@ namespace VelneBex
                 Application.DoEvents();
                 Thread.Sleep(InitWindow.MainPanel.DVBTScanInterval);
                 Application.DoEvents();
-                bool flag4 = false;
+                bool isLock = false;
                 offect = 0;
                 if (!InitWindow.MainPanel.DeviceIs[this.SelectedDeviceIndex].IsRealtek)
                 {
@@ -105,7 +105,7 @@ namespace VelneBex
                     Application.DoEvents();
                     if (!InitWindow.MainPanel.isEMPIABCAS)
                     {
-                        InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalLocked(ref flag4);
+                        InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalLocked(ref isLock);
                     }
                     else
                     {
@@ -125,8 +125,8 @@ namespace VelneBex
                         // flag. The other three are read and discarded.
                         int curADB2Vsb = 0;
                         int curadb = 0;
-                        bool flag5 = false;
-                        InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalStatistics(ref curADB2Vsb, ref curadb, ref flag5, ref flag4);
+                        bool present = false;
+                        InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalStatistics(ref curADB2Vsb, ref curadb, ref present, ref isLock);
                     }
                 }
                 else
@@ -144,18 +144,18 @@ namespace VelneBex
                     // treated as lock.
                     if (!InitWindow.MainPanel.DeviceIs[this.SelectedDeviceIndex].is1Seq)
                     {
-                        InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalStatistics(ref strength, ref quality, ref present, ref flag4);
+                        InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalStatistics(ref strength, ref quality, ref present, ref isLock);
                     }
                     else
                     {
                         InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalPresent(ref present);
-                        flag4 = present;
+                        isLock = present;
                     }
                 }
                 if ((InitWindow.MainPanel.Debug & 1) == 1)
                 {
                     base.Dispatcher.Invoke(new Action(delegate {
-                        this.lbScanResult.Content = this.iDfreqtable[this.scanch][0] + (flag4 ? " Locked" : " !Lock");
+                        this.lbScanResult.Content = this.iDfreqtable[this.scanch][0] + (isLock ? " Locked" : " !Lock");
                     }), DispatcherPriority.ApplicationIdle, new object[0]);
                 }
                 Application.DoEvents();
@@ -163,32 +163,32 @@ namespace VelneBex
                 // device. It tries freq-DOffset and then freq+DOffset. offect keeps whichever
                 // value was tried last, and that value goes into the stored Frequency. If neither
                 // try locks, offect stays at +DOffset.
-                if (((!flag4 && InitWindow.MainPanel.CheckLock) && (InitWindow.MainPanel.DOffset != 0)) && !InitWindow.MainPanel.DevInformation[this.SelectedDeviceIndex].ExtraDev)
+                if (((!isLock && InitWindow.MainPanel.CheckLock) && (InitWindow.MainPanel.DOffset != 0)) && !InitWindow.MainPanel.DevInformation[this.SelectedDeviceIndex].ExtraDev)
                 {
                     offect = -InitWindow.MainPanel.DOffset;
                     InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.setFrequency(this.iDfreqtable[this.scanch][0] + offect);
                     InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.setBandwidth(this.iDfreqtable[this.scanch][1]);
                     Thread.Sleep(InitWindow.MainPanel.DVBTScanInterval);
-                    InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalLocked(ref flag4);
+                    InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalLocked(ref isLock);
                     if ((InitWindow.MainPanel.Debug & 1) == 1)
                     {
                         base.Dispatcher.Invoke(new Action(delegate {
-                            object[] objArray2 = new object[] { this.lbScanResult.Content, " ", this.iDfreqtable[this.scanch][0] + offect, flag4 ? " Locked" : " !Lock" };
+                            object[] objArray2 = new object[] { this.lbScanResult.Content, " ", this.iDfreqtable[this.scanch][0] + offect, isLock ? " Locked" : " !Lock" };
                             this.lbScanResult.Content = string.Concat(objArray2);
                         }), DispatcherPriority.ApplicationIdle, new object[0]);
                     }
                     Application.DoEvents();
-                    if (!flag4)
+                    if (!isLock)
                     {
                         offect = InitWindow.MainPanel.DOffset;
                         InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.setFrequency(this.iDfreqtable[this.scanch][0] + offect);
                         InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.setBandwidth(this.iDfreqtable[this.scanch][1]);
                         Thread.Sleep(InitWindow.MainPanel.DVBTScanInterval);
-                        InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalLocked(ref flag4);
+                        InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.getSignalLocked(ref isLock);
                         if ((InitWindow.MainPanel.Debug & 1) == 1)
                         {
                             base.Dispatcher.Invoke(new Action(delegate {
-                                object[] objArray2 = new object[] { this.lbScanResult.Content, " ", this.iDfreqtable[this.scanch][0] + offect, flag4 ? " Locked" : " !Lock" };
+                                object[] objArray2 = new object[] { this.lbScanResult.Content, " ", this.iDfreqtable[this.scanch][0] + offect, isLock ? " Locked" : " !Lock" };
                                 this.lbScanResult.Content = string.Concat(objArray2);
                             }), DispatcherPriority.ApplicationIdle, new object[0]);
                         }
@@ -207,7 +207,7 @@ namespace VelneBex
                 }
                 // Programmes are read when the tuner locked, when lock checking is off, or for an
                 // extra device. In the last two cases an unlocked frequency is still searched.
-                if (flag4 || !InitWindow.MainPanel.CheckLock || InitWindow.MainPanel.DevInformation[this.SelectedDeviceIndex].ExtraDev)
+                if (isLock || !InitWindow.MainPanel.CheckLock || InitWindow.MainPanel.DevInformation[this.SelectedDeviceIndex].ExtraDev)
                 {
                     this.pProgramInfo.Clear();
                     InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].DTVForm[this.SelectedTunerIndex].digitalTV.researchProgram(this.pProgramInfo);

@@ -294,14 +294,14 @@ namespace VelneBex
 				int intValue = getIniFile.GetIntValue(text, "ACount", 0);
 				for (int j = 1; j <= intValue; j++)
 				{
-					string text2 = getIniFile.GetStrValue(text, "C" + Convert.ToString(j), string.Empty);
-					this.cbCountry.Items.Add(text2);
+					string countryName = getIniFile.GetStrValue(text, "C" + Convert.ToString(j), string.Empty);
+					this.cbCountry.Items.Add(countryName);
 					num++;
 					try
 					{
 						// A missing or non-numeric code throws here. It is logged and only skips
 						// the auto-selection for that entry; the name stays in the list.
-						if (this.CheckCountryCode(Convert.ToInt32(getIniFile.GetStrValue(text2, "ACountryCode", string.Empty))))
+						if (this.CheckCountryCode(Convert.ToInt32(getIniFile.GetStrValue(countryName, "ACountryCode", string.Empty))))
 						{
 							this.cbCountry.SelectedIndex = num;
 						}
@@ -336,12 +336,12 @@ namespace VelneBex
 				int intValue = getIniFile.GetIntValue(text, "DCount", 0);
 				for (int j = 1; j <= intValue; j++)
 				{
-					string text2 = getIniFile.GetStrValue(text, "D" + Convert.ToString(j), string.Empty);
-					this.cbCountry.Items.Add(text2);
+					string countryName = getIniFile.GetStrValue(text, "D" + Convert.ToString(j), string.Empty);
+					this.cbCountry.Items.Add(countryName);
 					num++;
 					try
 					{
-						if (this.CheckCountryCode(Convert.ToInt32(getIniFile.GetStrValue(text2, "ACountryCode", string.Empty))))
+						if (this.CheckCountryCode(Convert.ToInt32(getIniFile.GetStrValue(countryName, "ACountryCode", string.Empty))))
 						{
 							this.cbCountry.SelectedIndex = num;
 						}
@@ -386,12 +386,12 @@ namespace VelneBex
 				int intValue = getIniFile.GetIntValue(text, "DCount", 0);
 				for (int j = 1; j <= intValue; j++)
 				{
-					string text2 = getIniFile.GetStrValue(text, "D" + Convert.ToString(j), string.Empty);
-					this.cbCountry.Items.Add(text2);
+					string countryName = getIniFile.GetStrValue(text, "D" + Convert.ToString(j), string.Empty);
+					this.cbCountry.Items.Add(countryName);
 					num++;
 					try
 					{
-						if (this.CheckCountryCode(Convert.ToInt32(getIniFile.GetStrValue(text2, "ACountryCode", string.Empty))))
+						if (this.CheckCountryCode(Convert.ToInt32(getIniFile.GetStrValue(countryName, "ACountryCode", string.Empty))))
 						{
 							this.cbCountry.SelectedIndex = num;
 						}

@@ -20,7 +20,7 @@ namespace VelneBex
     {
         private void FScanThread()
         {
-            int num;
+            int estimate;
             bool isLock = false;
             this.isFinishThread = false;
             // The scan also stops at 100 found stations, because fInfo is created with exactly 100
@@ -80,24 +80,24 @@ namespace VelneBex
                     // left, plus the time already spent. For example, 30 s after 10 of 100
                     // frequencies gives 3 × 90 + 30 = 300 s, which the digit split below shows as
                     // "00:05:00".
-                    num = Convert.ToInt32((double)(((this.PassTime.TotalSeconds / ((double)(this.scanch + 1))) * ((double)((this.iFfreqtable.Length - this.scanch) - 1))) + this.PassTime.TotalSeconds));
-                    int num2 = 0;
-                    int num3 = 0;
-                    int num4 = 0;
-                    int num5 = 0;
-                    int num6 = 0;
-                    int num7 = 0;
+                    estimate = Convert.ToInt32((double)(((this.PassTime.TotalSeconds / ((double)(this.scanch + 1))) * ((double)((this.iFfreqtable.Length - this.scanch) - 1))) + this.PassTime.TotalSeconds));
+                    int hour1 = 0;
+                    int hour2 = 0;
+                    int min1 = 0;
+                    int min2 = 0;
+                    int sec1 = 0;
+                    int sec2 = 0;
                     // The remaining time is split into single digits so it can be joined into
-                    // "hh:mm:ss" by hand. With num = 300 the digits are 0,0 : 0,5 : 0,0.
-                    num7 = num % 10;
-                    num6 = ((num - num7) % 60) / 10;
-                    num5 = (num / 60) % 10;
-                    num4 = ((num / 60) / 10) % 10;
-                    num3 = (num / 3600) / 10;
-                    num2 = ((num / 3600) / 10) / 10;
+                    // "hh:mm:ss" by hand. With estimate = 300 the digits are 0,0 : 0,5 : 0,0.
+                    sec2 = estimate % 10;
+                    sec1 = ((estimate - sec2) % 60) / 10;
+                    min2 = (estimate / 60) % 10;
+                    min1 = ((estimate / 60) / 10) % 10;
+                    hour2 = (estimate / 3600) / 10;
+                    hour1 = ((estimate / 3600) / 10) / 10;
                     this.Dispatcher.Invoke(new Action(delegate
                     {
-                        this.lbScanTime.Content = string.Format("{0:00}:{1:00}:{2:00}", this.PassTime.Hours, this.PassTime.Minutes, this.PassTime.Seconds) + " / " + num2 + num3 + ":" + num4 + num5 + ":" + num6 + num7;
+                        this.lbScanTime.Content = string.Format("{0:00}:{1:00}:{2:00}", this.PassTime.Hours, this.PassTime.Minutes, this.PassTime.Seconds) + " / " + hour1 + hour2 + ":" + min1 + min2 + ":" + sec1 + sec2;
                     }), DispatcherPriority.ApplicationIdle, new object[0]);
                 }
                 catch (Exception exception)
@@ -381,22 +381,22 @@ namespace VelneBex
                 {
                     // This is the same estimate as in the FM scan, counted over the ATSC table.
                     // For example, 20 s after 4 of 20 rows gives 5 × 16 + 20 = 100 s.
-                    int num3 = Convert.ToInt32((double)(((this.PassTime.TotalSeconds / ((double)(this.scanch + 1))) * ((double)((this.iTfreqtable.Length - this.scanch) - 1))) + this.PassTime.TotalSeconds));
-                    int num5 = 0;
-                    int num6 = 0;
-                    int num7 = 0;
-                    int num8 = 0;
-                    int num9 = 0;
-                    int num10 = 0;
-                    num10 = num3 % 10;
-                    num9 = ((num3 - num10) % 60) / 10;
-                    num8 = (num3 / 60) % 10;
-                    num7 = ((num3 / 60) / 10) % 10;
-                    num6 = (num3 / 3600) / 10;
-                    num5 = ((num3 / 3600) / 10) / 10;
+                    int estimate = Convert.ToInt32((double)(((this.PassTime.TotalSeconds / ((double)(this.scanch + 1))) * ((double)((this.iTfreqtable.Length - this.scanch) - 1))) + this.PassTime.TotalSeconds));
+                    int hour1 = 0;
+                    int hour2 = 0;
+                    int min1 = 0;
+                    int min2 = 0;
+                    int sec1 = 0;
+                    int sec2 = 0;
+                    sec2 = estimate % 10;
+                    sec1 = ((estimate - sec2) % 60) / 10;
+                    min2 = (estimate / 60) % 10;
+                    min1 = ((estimate / 60) / 10) % 10;
+                    hour2 = (estimate / 3600) / 10;
+                    hour1 = ((estimate / 3600) / 10) / 10;
                     this.Dispatcher.Invoke(new Action(delegate
                     {
-                        this.lbScanTime.Content = string.Format("{0:00}:{1:00}:{2:00}", this.PassTime.Hours, this.PassTime.Minutes, this.PassTime.Seconds) + " / " + num5 + num6 + ":" + num7 + num8 + ":" + num9 + num10;
+                        this.lbScanTime.Content = string.Format("{0:00}:{1:00}:{2:00}", this.PassTime.Hours, this.PassTime.Minutes, this.PassTime.Seconds) + " / " + hour1 + hour2 + ":" + min1 + min2 + ":" + sec1 + sec2;
                     }), DispatcherPriority.ApplicationIdle, new object[0]);
                 }
                 catch (Exception exception2)
@@ -434,11 +434,11 @@ namespace VelneBex
                     InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].ATSCForm[this.SelectedTunerIndex].ChannelMessage = string.Empty;
                 }), DispatcherPriority.ApplicationIdle, new object[0]);
             }
-            int num2 = this.scandcount;
+            int channelCount = this.scandcount;
             // The audio arrays are created before reading back, because the records are filled
             // into these slots. Only as many records as were found during this scan are read.
-            ChannelConfig.ATSCCHInfo[] aCHInfo = new ChannelConfig.ATSCCHInfo[num2];
-            for (iCount = 0; iCount < num2; iCount++)
+            ChannelConfig.ATSCCHInfo[] aCHInfo = new ChannelConfig.ATSCCHInfo[channelCount];
+            for (iCount = 0; iCount < channelCount; iCount++)
             {
                 aCHInfo[iCount].AudioPID = new long[10];
                 aCHInfo[iCount].AudioDescript = new string[10];
@@ -447,8 +447,8 @@ namespace VelneBex
             config2.getRecordbyFilename(InitWindow.SettingFolder, @"\ChannelTable\ATSC.ini", ref aCHInfo);
             // The current channel is cleared before the channel table is replaced.
             InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].ATSCForm[this.SelectedTunerIndex].ChannelNow = -1;
-            InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].ATSCForm[this.SelectedTunerIndex].tInfo = new ChannelConfig.ATSCCHInfo[num2];
-            for (int k = 0; k < num2; k++)
+            InitWindow.MainPanel.DeviceNow[this.SelectedDeviceIndex].ATSCForm[this.SelectedTunerIndex].tInfo = new ChannelConfig.ATSCCHInfo[channelCount];
+            for (int k = 0; k < channelCount; k++)
             {
                 // An entry with no name was not filled from the file, so its slot is left at its
                 // default value.
