@@ -1264,7 +1264,7 @@ namespace VelneBex
                     dgvChannel.CommitEdit(System.Windows.Forms.DataGridViewDataErrorContexts.Commit);
                     if (InitWindow.MainPanel.FocusFtunerID != -1)
                     {
-                        if (InitWindow.MainPanel.CountryCode == 81)// Japan
+                        if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)// Japan
                         {
                             // FM frequencies are in Hz. For Japan the accepted band is 76,000,000
                             // to 90,000,000; elsewhere it is 87,500,000 to 108,000,000. An entry

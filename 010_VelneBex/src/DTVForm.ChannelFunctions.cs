@@ -48,7 +48,7 @@ namespace VelneBex
                             // The segment test only applies for CountryCode 81 and has no "both"
                             // case. bCLFullSegment true keeps only "full" rows, and false keeps
                             // only "1-seg" rows. There, any other CHDescript value is never listed.
-                            if (InitWindow.MainPanel.CountryCode != 81 || (dInfo[i].CHDescript == "full" && bCLFullSegment) || (dInfo[i].CHDescript == "1-seg" && !bCLFullSegment))
+                            if (InitWindow.MainPanel.CountryCode != (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP || (dInfo[i].CHDescript == "full" && bCLFullSegment) || (dInfo[i].CHDescript == "1-seg" && !bCLFullSegment))
                             {
                                 // IndexNum is shown 1-based, so dInfo index 0 appears as 1.
                                 // IsRadio is stored negated here, so the list row's flag is true
@@ -80,7 +80,7 @@ namespace VelneBex
 
             // The segment check only runs for CountryCode 81, the same code SetSubtitle handles
             // with the ISDB-T calls.
-            if (InitWindow.MainPanel.CountryCode == 81)
+            if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
             {
                 if (!(dInfo[index].CHDescript == "full") || !bCLFullSegment)
                     if (!(dInfo[index].CHDescript == "1-seg") || bCLFullSegment)
@@ -354,7 +354,7 @@ namespace VelneBex
                         UpdateDTVStatus(eDTVStatus.Subtitle);
                     }
                 }
-                else if (InitWindow.MainPanel.CountryCode == 81)//ISDB-T
+                else if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)//ISDB-T
                 {
                     bool SubtitleStatus = isSubtitleMode;
 

@@ -43,7 +43,7 @@ namespace VelneBex
                 msiSap.Image = System.Drawing.Image.FromFile(InitWindow.UIFolder + @"\TVR\SAP.png");
                 
                 // Only country codes 81 and 852 get the L/R SAP item. For all others it is hidden.
-                if(InitWindow.MainPanel.CountryCode == 81 || InitWindow.MainPanel.CountryCode == 852)
+                if(InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP || InitWindow.MainPanel.CountryCode == 852)
                 {
                     msiLRSap.Image = System.Drawing.Image.FromFile(InitWindow.UIFolder + @"\TVR\SAP_LR.png");
                     msiLRSap.Visible = true;

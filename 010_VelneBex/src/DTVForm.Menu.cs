@@ -227,7 +227,7 @@ namespace VelneBex
 
                         // When CountryCode is 81 and CHNum differs from LCN, a dot goes before the
                         // last digit. For example, CHNum 123 shows as "12.3".
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
                         {
                             if (dInfo[i].CHNum == dInfo[i].LCN)
                             {

@@ -1100,7 +1100,7 @@ namespace VelneBex
         {
             tmSwitchChannel.Enabled = false;
             pkeyChar = 0;
-            if (InitWindow.MainPanel.CountryCode == 81)
+            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
             {
                 int[] seq = bCLFullSegment ? fullseq : oneseq;
                 if (keyChar > 0 && keyChar <= seq.Length)

@@ -280,7 +280,7 @@ namespace VelneBex
                     {
                         Extension = ".ts";
                     }
-                    if (InitWindow.MainPanel.CountryCode == 81)
+                    if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
                     {
                         Extension = ".rts";
                     }
@@ -302,7 +302,7 @@ namespace VelneBex
                         int ret = 0;
                         // Country code 81 takes a separate path that writes files with the .rts
                         // extension.
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
                         {
                             ret = digitalTV.startCapture(InitWindow.MainPanel.VideoFolder + "\\" + RecordingFileName + ".rts", true, dCaptureType);
                         }
@@ -414,7 +414,7 @@ namespace VelneBex
                         // capturing: first reset, then PID 0, PMT, service, video, every audio
                         // PID, subtitle and teletext.
                         int ret = -1;
-                        if (InitWindow.MainPanel.CountryCode == 81 && dInfo.Length > 0 && ChannelNow != -1)
+                        if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP && dInfo.Length > 0 && ChannelNow != -1)
                         {
                             ret = digitalTV.resetCapturePID();
                             ret = digitalTV.setCapturePID((int)0);
@@ -432,7 +432,7 @@ namespace VelneBex
                             // startMPEGTSCapture decides whether the follow-up steps run.
                             ret = digitalTV.startMPEGTSCapture(InitWindow.MainPanel.VideoFolder + "\\" + RecordingFileName + ".rts");
                         }
-                        else if (InitWindow.MainPanel.CountryCode != 81)
+                        else if (InitWindow.MainPanel.CountryCode != (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
                         {
                             ret = digitalTV.startCapture(InitWindow.MainPanel.VideoFolder + "\\" + RecordingFileName + ".mpg", false, dCaptureType);
                         }

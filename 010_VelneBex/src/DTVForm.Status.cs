@@ -180,7 +180,7 @@ namespace VelneBex
                         TalviVelUtility.Utility.GetLanuageString("Live", "Live");
                     // Only these two country codes append LRModeText to the status text. Every
                     // other country shows the plain mode text.
-                    if (InitWindow.MainPanel.CountryCode == 81 || InitWindow.MainPanel.CountryCode == 852)
+                    if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP || InitWindow.MainPanel.CountryCode == 852)
                     {
                         InitWindow.StartForm.lbStatus.Content = StatusMessage + LRModeText;
                     }
@@ -535,7 +535,7 @@ namespace VelneBex
                         }
                         StatusMessage = TalviVelUtility.Utility.GetLanuageString("DTV", "DTV") + szDevNum + " - " +
                             TalviVelUtility.Utility.GetLanuageString("Live", "Live");
-                        if (InitWindow.MainPanel.CountryCode == 81 || InitWindow.MainPanel.CountryCode == 852)
+                        if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP || InitWindow.MainPanel.CountryCode == 852)
                         {
                             InitWindow.StartForm.lbStatus.Content = StatusMessage + LRModeText;
                         }

@@ -367,7 +367,7 @@ namespace VelneBex
                     if (DTVType == "ISDBT_B")
                     {
                         
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                         {
                             bCLFullSegment = Convert.ToBoolean(reg.GetValue("FullSegment", true));
                             if (bCLFullSegment)
@@ -390,7 +390,7 @@ namespace VelneBex
                         // off and that choice is saved, whatever the registry held before.
                         if (InitWindow.MainPanel.DeviceIs[DeviceID].is1Seq)
                         {
-                            if (InitWindow.MainPanel.CountryCode == 81)
+                            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                             {
                                 bCLFullSegment = false;
                                 msiFullSegment.ForeColor = Color.Black;
@@ -425,7 +425,7 @@ namespace VelneBex
                                              InitWindow.MainPanel.DevInformation[DeviceID].DigitalInfo[DtunerID].
                                                  ReceiverPath, Convert.ToInt32(InitWindow.MainPanel.DeviceIs[DeviceID].dSourceType));
 
-                    if (InitWindow.MainPanel.CountryCode == 81)
+                    if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                     {
                         if (InitWindow.MainPanel.DeviceIs[DeviceID].dSourceType == DigitalSourceType.ISDB_T_1_SEQ ||
                             InitWindow.MainPanel.DeviceIs[DeviceID].dSourceType == DigitalSourceType.Realtek_ISDBT_1Seq)
@@ -518,7 +518,7 @@ namespace VelneBex
                     // last channel for each mode.
                     int iFullSeqIndex = 0;
                     int iOneSeqIndex = 0;
-                    if (InitWindow.MainPanel.CountryCode == 81)
+                    if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                     {
                         for (int i = 0; i < consttotalrecord; i++)
                         {
@@ -539,7 +539,7 @@ namespace VelneBex
                     RegistryKey regtw = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                     if (regtw != null)
                     {
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                         {
                             
                             // When the table is empty, fullseq[0] and oneseq[0] would be out of
@@ -671,11 +671,11 @@ namespace VelneBex
 					// ratio is known.
 					TVForm_SizeChanged(null, null);
                     StatusMessage = TalviVelUtility.Utility.GetLanuageString("DTV", "DTV") + strDemodName + " - " + TalviVelUtility.Utility.GetLanuageString("Live", "Live");
-					if (InitWindow.MainPanel.CountryCode == 81 || InitWindow.MainPanel.CountryCode == 852)//Hong Kong
+					if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP || InitWindow.MainPanel.CountryCode == 852)//Hong Kong
 					{                        
 						InitWindow.StartForm.lbStatus.Content = StatusMessage + LRModeText;
                         InitWindow.isStopCheckISDBTPARSER = false;//只要有用到ISDB-T就要一直偵測
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                         {
                             if (InitWindow.MainPanel.DeviceIs[DeviceID].AES)
                             {

@@ -233,7 +233,7 @@ namespace VelneBex
                         // three digits are collected and the switch timer is left to fire. The
                         // parser check is paused while typing, and a fourth digit cancels the
                         // entry and resumes that check.
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
                         {
                             if (keyChar.ToString().Length > 3)
                             {
@@ -282,7 +282,7 @@ namespace VelneBex
                         keyChar = pkeyChar * 10 + (e.KeyValue - 48);
                         pkeyChar = keyChar;
                         ShowOSD(keyChar.ToString() + "...");
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
                         {
                             if (keyChar.ToString().Length > 3)
                             {
@@ -354,7 +354,7 @@ namespace VelneBex
                         // Return always ends digit entry, whether or not the typed number is
                         // valid.
                         pkeyChar = 0;
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
                         {
                             if (bCLFullSegment)
                             {//Full segment

@@ -740,7 +740,7 @@ namespace VelneBex
                             // goes into the Tag for EPGSetupForm_MouseLeftButtonDown.
                             ChannelTextBox = new Label[InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length];
 
-                            if (InitWindow.MainPanel.CountryCode == 81 && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
+                            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
                             {
                                 if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].bCLFullSegment)
                                 {
@@ -821,7 +821,7 @@ namespace VelneBex
                                 for (int j = 0; j < InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo.Length; j++)
                                 {
                                     ChannelTextBox[j] = new Label();
-                                    if (InitWindow.MainPanel.CountryCode == 81)
+                                    if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                                     {
                                         if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].CHNum == InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].dInfo[j].LCN)
                                         {
@@ -916,7 +916,7 @@ namespace VelneBex
                                     // Finds this service's row by matching ServiceID, and the last
                                     // match wins. With no match, h keeps the row of the previous
                                     // service.
-                                    if (InitWindow.MainPanel.CountryCode == 81 && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
+                                    if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
                                     {
                                         if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].bCLFullSegment)
                                         {
@@ -1108,7 +1108,7 @@ namespace VelneBex
         /// </summary>
         void EPGSetupForm_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            if (InitWindow.MainPanel.CountryCode == 81 && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
+            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
             {
                 if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].bCLFullSegment)
                     InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].SwitchChannel(InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].fullseq[Convert.ToInt32((sender as Label).Tag)]);

@@ -521,7 +521,7 @@ namespace VelneBex
                             // Country code 81 uses the 76.5–90 MHz band, so more than 919 typed
                             // tenths cannot be valid. Other countries use 87.5–108 MHz, with a
                             // 1099 limit.
-                            if (InitWindow.MainPanel.CountryCode == 81)
+                            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                             {
                                 if (keyChar > 919)
                                 {
@@ -558,7 +558,7 @@ namespace VelneBex
                             // example, 89 then 7 gives (89 * 10 + 7) * 100000 = 89,700,000 Hz.
                             keyChar = (keyChar * 10 + (e.KeyValue - 96)) * 100000;
                             decimalkey = false;
-                            if (InitWindow.MainPanel.CountryCode == 81)
+                            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                             {
                                 // Band edges are excluded: 76.5 MHz and 90 MHz themselves are
                                 // rejected here.
@@ -595,7 +595,7 @@ namespace VelneBex
                         if (decimalkey == false)
                         {
                             keyChar = keyChar * 10 + (e.KeyValue - 48);
-                            if (InitWindow.MainPanel.CountryCode == 81)
+                            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                             {
                                 if (keyChar > 919)
                                 {
@@ -630,7 +630,7 @@ namespace VelneBex
                             int keyChar2 = e.KeyValue - 48;
                             keyChar = (keyChar * 10 + (e.KeyValue - 48)) * 100000;
                             decimalkey = false;
-                            if (InitWindow.MainPanel.CountryCode == 81)
+                            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                             {
                                 if (keyChar > 76500000 && keyChar < 90000000)
                                 {
@@ -694,7 +694,7 @@ namespace VelneBex
                         // 98,000,000 Hz and tunes 98.0.
                         keyChar = keyChar * 1000000;
                         decimalkey = false;
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                         {
                             if (keyChar > 76500000 && keyChar < 90000000)
                             {
@@ -2292,7 +2292,7 @@ namespace VelneBex
             keyChar = keyChar * 100000;
             decimalkey = false;
 
-            if (InitWindow.MainPanel.CountryCode == 81)
+            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
             {
                 if (keyChar > 76500000 && keyChar < 90000000)
                 {
@@ -3316,7 +3316,7 @@ namespace VelneBex
                 // Steps by 50 kHz and wraps around the band: past the top edge it jumps to the
                 // bottom edge, and the reverse below.
                 freq += 50000;
-                if (InitWindow.MainPanel.CountryCode == 81)
+                if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                 {
                     if (freq > 90000000)
                     {
@@ -3354,7 +3354,7 @@ namespace VelneBex
             else
             {
                 freq -= 50000;
-                if (InitWindow.MainPanel.CountryCode == 81)
+                if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                 {
                     if (freq < 76500000)
                     {

@@ -350,7 +350,7 @@ namespace VelneBex
                                 // For CountryCode 81 the scan also depends on a city choice. It is
                                 // captured into selCity here, on the UI thread, for the worker
                                 // thread to read.
-                                if (InitWindow.MainPanel.CountryCode == 81)
+                                if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                                 {
                                     selCity = cbCity.Items[cbCity.SelectedIndex].ToString();
                                 }
@@ -359,7 +359,7 @@ namespace VelneBex
                                 ButtonPanel.IsEnabled = false;
                                 btDefaultTable.IsEnabled = false;
                                 btCountryBack.IsEnabled = false;
-                                if (InitWindow.MainPanel.CountryCode == 81)
+                                if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                                 {
                                     btCityBack.IsEnabled = false;
                                 }
@@ -408,7 +408,7 @@ namespace VelneBex
                                         btScanNow.Content = TalviVelUtility.Utility.GetLanuageString("Scan", "Scan");
                                         btDefaultTable.IsEnabled = true;
                                         btCountryBack.IsEnabled = true;
-                                        if (InitWindow.MainPanel.CountryCode == 81)
+                                        if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                                         {
                                             btCityBack.IsEnabled = true;
                                         }
@@ -446,7 +446,7 @@ namespace VelneBex
                             {
                                 isScan = true;
                                 getDigitalFreqList();
-                                if (InitWindow.MainPanel.CountryCode == 81)
+                                if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                                 {
                                     selCity = cbCity.Items[cbCity.SelectedIndex].ToString();
                                 }
@@ -455,7 +455,7 @@ namespace VelneBex
                                 ButtonPanel.IsEnabled = false;
                                 btDefaultTable.IsEnabled = false;
                                 btCountryBack.IsEnabled = false;
-                                if (InitWindow.MainPanel.CountryCode == 81)
+                                if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                                 {
                                     btCityBack.IsEnabled = false;
                                 }
@@ -472,7 +472,7 @@ namespace VelneBex
                                     btScanNow.Content = TalviVelUtility.Utility.GetLanuageString("Scan", "Scan");
                                     btDefaultTable.IsEnabled = true;
                                     btCountryBack.IsEnabled = true;
-                                    if (InitWindow.MainPanel.CountryCode == 81)
+                                    if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                                     {
                                         btCityBack.IsEnabled = true;
                                     }

@@ -174,7 +174,7 @@ namespace VelneBex
                 GetDigitalCountryList();
                 cbSpacing.Visibility = System.Windows.Visibility.Hidden;
                 // Japan, code 81, scans by prefecture, so btInputCountry replaces btScanNow.
-                if (InitWindow.MainPanel.CountryCode == 81)	// 日本
+                if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)	// 日本
                 {
                     btScanNow.Visibility = System.Windows.Visibility.Hidden;
                     btInputCountry.Visibility = System.Windows.Visibility.Visible;
@@ -370,7 +370,7 @@ namespace VelneBex
                         // For country code 81 the city list is filled and scanning goes through
                         // btInputCountry instead of btScanNow, the same switch btSource_Click
                         // makes from the stored country code.
-                        if (nCountryCode == 81)	// 日本
+                        if (nCountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)	// 日本
                         {
                             cbCity.Items.Clear();
                             

@@ -37,7 +37,7 @@ namespace VelneBex
 			// For country code 81 the preview panel is hidden for the whole scan. It is shown
 			// again in the final dispatcher block, together with the clearing of
 			// isStopCheckISDBTPARSER.
-			if (InitWindow.MainPanel.CountryCode == 81)
+			if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
 			{
 				Dispatcher.Invoke((System.Action)delegate()
 				{
@@ -216,7 +216,7 @@ namespace VelneBex
 							{
 								continue;
 							}
-							if (InitWindow.MainPanel.CountryCode == 81)
+							if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
 							{
 								// For country code 81, a program that repeats program 0's video
 								// and subtitle PIDs is treated as a duplicate and skipped.
@@ -498,7 +498,7 @@ namespace VelneBex
 					pInfo[i].AudioType = new int[10];
 				}
 				audioPIDConfig.getRecordbyFilename(InitWindow.SettingFolder, @"\ChannelTable\Digital.ini", ref pInfo);
-				if (InitWindow.MainPanel.CountryCode == 81)
+				if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
 				{
 					// For country code 81, SwitchChannel may rewrite Digital.ini, so the table is
 					// read again afterwards.
@@ -518,7 +518,7 @@ namespace VelneBex
 					if (pInfo[i].CHName != null)
 					{
 						InitWindow.MainPanel.DeviceNow[SelectedDeviceIndex].DTVForm[SelectedTunerIndex].dInfo[i] = pInfo[i];
-						if (InitWindow.MainPanel.CountryCode == 81)
+						if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
 						{
 							// oneseq and fullseq map the position within each segment list to the
 							// channel index, with CHNum kept alongside. Only the first oneseqcount
@@ -541,7 +541,7 @@ namespace VelneBex
 				Dispatcher.Invoke((System.Action)delegate()
 				{
 					InitWindow.MainPanel.DeviceNow[SelectedDeviceIndex].DTVForm[SelectedTunerIndex].Enabled = true;
-					if (InitWindow.MainPanel.CountryCode == 81 && InitWindow.MainPanel.DeviceIs[SelectedDeviceIndex].is1Seq == false)
+					if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP && InitWindow.MainPanel.DeviceIs[SelectedDeviceIndex].is1Seq == false)
 					{
 						InitWindow.MainPanel.DeviceNow[SelectedDeviceIndex].DTVForm[SelectedTunerIndex].Segmantchange(true);
 					}
@@ -554,7 +554,7 @@ namespace VelneBex
 
 					btDefaultTable.IsEnabled = true;
 					btCountryBack.IsEnabled = true;
-					if (InitWindow.MainPanel.CountryCode == 81)
+					if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
 					{
 						btCityBack.IsEnabled = true;
 						InitWindow.isStopCheckISDBTPARSER = false;
@@ -587,7 +587,7 @@ namespace VelneBex
 				lbChannelCount.Content = String.Empty;
 				lbChannelCount.Visibility = Visibility.Visible;
 				InitWindow.MainPanel.DeviceNow[cbDevice.SelectedIndex].DTVForm[SelectedTunerIndex].digitalTV.setEPGStatus(false);
-				if (InitWindow.MainPanel.CountryCode == 81)
+				if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
 					InitWindow.isStopCheckISDBTPARSER = true;
 				Thread OscanThread = new Thread(new ThreadStart(DScanThread));
 				OscanThread.Start();

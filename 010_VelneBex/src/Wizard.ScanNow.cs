@@ -306,13 +306,13 @@ namespace VelneBex
                             // Country code 81 has an extra city selection. The city must be read
                             // before the controls are locked, and only then does btCityBack exist
                             // in the flow.
-                            if (InitWindow.MainPanel.CountryCode == 81)
+                            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                             {
                                 selCity = cbCity.Items[cbCity.SelectedIndex].ToString();
                             }
                             btDefaultTable.IsEnabled = false;
                             btCountryBack.IsEnabled = false;
-                            if (InitWindow.MainPanel.CountryCode == 81)
+                            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                             {
                                 btCityBack.IsEnabled = false;
                             }
@@ -358,7 +358,7 @@ namespace VelneBex
                                     btScanNow.Content = TalviVelUtility.Utility.GetLanuageString("Scan", "Scan");
                                     btDefaultTable.IsEnabled = true;
                                     btCountryBack.IsEnabled = true;
-                                    if (InitWindow.MainPanel.CountryCode == 81)
+                                    if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                                     {
                                         btCityBack.IsEnabled = true;
                                     }
@@ -385,13 +385,13 @@ namespace VelneBex
                     {
                         isScan = true;
                         getDigitalFreqList();
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                         {
                             selCity = cbCity.Items[cbCity.SelectedIndex].ToString();
                         }
                         btDefaultTable.IsEnabled = false;
                         btCountryBack.IsEnabled = false;
-                        if (InitWindow.MainPanel.CountryCode == 81)
+                        if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                         {
                             btCityBack.IsEnabled = false;
                         }
@@ -405,7 +405,7 @@ namespace VelneBex
                             btScanNow.Content = TalviVelUtility.Utility.GetLanuageString("Scan", "Scan");
                             btDefaultTable.IsEnabled = true;
                             btCountryBack.IsEnabled = true;
-                            if (InitWindow.MainPanel.CountryCode == 81)
+                            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP)
                             {
                                 btCityBack.IsEnabled = true;
                             }

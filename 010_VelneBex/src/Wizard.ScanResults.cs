@@ -463,7 +463,7 @@ namespace VelneBex
 
             // Country code 81 is Japan, as the comment below notes. On a full-segment device, the
             // tuner is switched to the full segment before tuning the first channel.
-            if ((InitWindow.MainPanel.CountryCode == 81) && !InitWindow.MainPanel.DeviceIs[SelectedDeviceIndex].is1Seq)
+            if ((InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP) && !InitWindow.MainPanel.DeviceIs[SelectedDeviceIndex].is1Seq)
             {
                 InitWindow.MainPanel.DeviceNow[SelectedDeviceIndex].DTVForm[SelectedTunerIndex].Segmantchange(true);
             }
@@ -481,7 +481,7 @@ namespace VelneBex
             btScanNow.Content = Utility.GetLanuageString("Scan", "Scan");
             btDefaultTable.IsEnabled = true;
             btCountryBack.IsEnabled = true;
-            if (InitWindow.MainPanel.CountryCode == 81) //Japan
+            if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP) //Japan
             {
                 btCityBack.IsEnabled = true;
                 InitWindow.isStopCheckISDBTPARSER = false;

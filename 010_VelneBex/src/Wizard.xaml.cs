@@ -68,7 +68,7 @@ namespace VelneBex
                 // through btInputCountry to the city list instead of straight to scanning.
                 if (btCityBack.IsEnabled)
                 {
-                    if (InitWindow.MainPanel.CountryCode == 81)
+                    if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
                     {
                         btScanNow.Visibility = Visibility.Hidden;
                         btInputCountry.Visibility = Visibility.Visible;
@@ -488,7 +488,7 @@ namespace VelneBex
                         // active. Code 81 fills a fixed list with the first entry selected.
                         if (btCityBack.IsEnabled)
                         {
-                            if (Country == 81)
+                            if (Country == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
                             {
                                 cbCity.Items.Clear();
                                 cbCity.Items.Add("日本");

@@ -208,7 +208,7 @@ namespace VelneBex.DTV
         /// </summary>
         void DControlForm_MouseLeave(object sender, MouseEventArgs e)
         {
-            if (InitWindow.MainPanel.CountryCode == 81)
+            if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP)
             {
                 // An EPG form flagged with EPGmove gets its flag cleared and is moved down by the
                 // bar's height. This happens only when its Top is above -500, so an EPG form
@@ -500,7 +500,7 @@ namespace VelneBex.DTV
 
                     // The multi-sound button is shown only for CountryCode 81 or 852, and its
                     // image is loaded only in that case.
-                    if (InitWindow.MainPanel.CountryCode == 81 || InitWindow.MainPanel.CountryCode == 852)
+                    if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP || InitWindow.MainPanel.CountryCode == 852)
                     {
                         imLRSap.Visibility = System.Windows.Visibility.Visible;
                         Uri oUri28 = new Uri(InitWindow.UIFolder + "\\TVR\\SAP_LR.png", UriKind.Absolute);

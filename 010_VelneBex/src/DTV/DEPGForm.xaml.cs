@@ -95,7 +95,7 @@ namespace VelneBex.DTV
             /// </summary>
             private void DEPGForm_MouseMove(object sender, MouseEventArgs e)
             {
-                if (InitWindow.MainPanel.CountryCode == 81 && !EPGmove)
+                if (InitWindow.MainPanel.CountryCode == (int)TalviVelUtility.TImportDLL.LANGUAGE_CODE.JP && !EPGmove)
                 {
                     // The picture window's position is in pixels and is divided by DPI to get WPF
                     // units. For example, Left 300 plus BorderWidth 8 at a DPI factor of 1.25

@@ -326,7 +326,7 @@ namespace VelneBex.Playback
 
                     // The L/R SAP button is shown only for CountryCode 81 or 852 and is collapsed
                     // for all others.
-                    if (InitWindow.MainPanel.CountryCode == 81 || InitWindow.MainPanel.CountryCode == 852)
+                    if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP || InitWindow.MainPanel.CountryCode == 852)
                     {
                         //======左右音道========
                         imLRSap.Visibility = Visibility.Visible;
