@@ -759,8 +759,7 @@ namespace VelneBex
                     newCHInfo.Audio.Clear();
                     newCHInfo.Audio.Add(CurrentAudio);
                     newCHInfo.CurrentAudioIndex = 0;
-                    int err = 0;
-                    err = InitWindow.MainPanel.DeviceNow[DeviceID].CTVForm[CtunerID].CTV.setAudio(newCHInfo.Audio[0]);
+                    int err = InitWindow.MainPanel.DeviceNow[DeviceID].CTVForm[CtunerID].CTV.setAudio(newCHInfo.Audio[0]);
                     // On failure CurrentAudioIndex is left unchanged, so the next call tries the
                     // same track again.
                     if (err != 0)

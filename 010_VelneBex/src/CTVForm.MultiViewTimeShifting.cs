@@ -248,8 +248,7 @@ namespace VelneBex
         /// </summary>
         public void StopMultiView()
         {
-            int ret = -1;
-            ret = CTV.disableMultiView();
+            int ret = CTV.disableMultiView();
             if (ret == 0)
             {
                 for (int i = 0; i < vf.Length; i++)
@@ -877,8 +876,7 @@ namespace VelneBex
         /// </summary>
         private void TopPanel_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            int waitCount = 0;
-            waitCount = Utility.GetDoubleClickTime() / 5;
+            int waitCount = Utility.GetDoubleClickTime() / 5;
             for (; waitCount > 0; waitCount--)
             {
                 Thread.Sleep(5);
@@ -1020,8 +1018,7 @@ namespace VelneBex
                 InitWindow.StartForm.lbChannel.Content = ChannelMessage;
             }
 
-            int ret = -1;
-            ret = CTV.getSignalStrength(ref strength);
+            int ret = CTV.getSignalStrength(ref strength);
             CTV.getSignalQuality(ref quality);
 
             if (ret == 0 && InitWindow.MainPanel.FocusDeviceID == DeviceID && InitWindow.MainPanel.FocusCtunerID == CtunerID)

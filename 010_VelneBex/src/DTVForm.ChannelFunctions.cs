@@ -182,8 +182,7 @@ namespace VelneBex
                     newDvbTCh.Audio.Add(NewAudioInfo);
                     newDvbTCh.CurrentAudioIndex = 0;
 
-                    int retval = 0;
-                    retval = InitWindow.MainPanel.DeviceNow[DeviceID].DTVForm[DtunerID].digitalTV.setAudio(newDvbTCh.Audio[0]);
+                    int retval = InitWindow.MainPanel.DeviceNow[DeviceID].DTVForm[DtunerID].digitalTV.setAudio(newDvbTCh.Audio[0]);
                     // A non-zero return from setAudio means failure. In that case the stored
                     // CurrentAudioIndex is left unchanged, so the next press tries the same track
                     // again.
@@ -223,8 +222,7 @@ namespace VelneBex
                     // 0. A failed call leaves isTeletextMode as it was and returns false.
                     if ((InitWindow.MainPanel.CountryCode != 30) && (InitWindow.MainPanel.CountryCode != 98))
                     {
-                        int retval = 0;
-                        retval = digitalTV.setTeletextStatus(false);
+                        int retval = digitalTV.setTeletextStatus(false);
                         if (retval == 0)
                         {
                             UpdateDTVStatus(eDTVStatus.Teletext);
@@ -296,8 +294,7 @@ namespace VelneBex
                         }
                         else
                         {
-                            int retval = 0;
-                            retval = digitalTV.setTeletextStatus(true);
+                            int retval = digitalTV.setTeletextStatus(true);
                             if (retval == 0)
                             {
                                 // Only for country code 61, the blue key is selected right after
@@ -332,8 +329,7 @@ namespace VelneBex
                 {
                     if (isSubtitleMode == false)
                     {
-                        int retval = 0;
-                        retval = digitalTV.setTeletextStatus(true);
+                        int retval = digitalTV.setTeletextStatus(true);
                         if (retval == 0)
                         {
                             UpdateDTVStatus(eDTVStatus.Subtitle);
@@ -349,8 +345,7 @@ namespace VelneBex
                     {
                         // Turning off code 61 subtitles ignores the tuner's return value and
                         // always updates the status.
-                        int retval = 0;
-                        retval = digitalTV.setTeletextStatus(false);
+                        int retval = digitalTV.setTeletextStatus(false);
                         UpdateDTVStatus(eDTVStatus.Subtitle);
                     }
                 }

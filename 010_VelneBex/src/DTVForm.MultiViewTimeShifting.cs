@@ -207,8 +207,7 @@ namespace VelneBex
         /// </summary>
         public void StopMultiView()
         {
-            int ret = -1;
-            ret = digitalTV.disableMultiView();
+            int ret = digitalTV.disableMultiView();
             if (ret == 0)
             {
                 for (int i = 0; i < vf.Length; i++)
@@ -1008,8 +1007,7 @@ namespace VelneBex
         /// </summary>
         private void TopPanel_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            int waitCount = 0;
-            waitCount = Utility.GetDoubleClickTime() / 5;
+            int waitCount = Utility.GetDoubleClickTime() / 5;
             for (; waitCount > 0; waitCount--)
             {
                 Thread.Sleep(5);
@@ -1168,8 +1166,7 @@ namespace VelneBex
                 InitWindow.StartForm.lbChannel.Content = ChannelMessage;
             }
 
-            int ret = -1;
-            ret = digitalTV.getSignalStrength(ref strength);
+            int ret = digitalTV.getSignalStrength(ref strength);
             digitalTV.getSignalQuality(ref quality);
 
             if (ret == 0 && InitWindow.MainPanel.FocusDeviceID == DeviceID && InitWindow.MainPanel.FocusDtunerID == DtunerID)

@@ -195,8 +195,7 @@ namespace VelneBex
                     {
                         index++;
                         string lpKeyName = "D" + index.ToString();
-                        string lpString = "";
-                        lpString = "CH" + index.ToString() + "," + s2[1].ToString() + "," + s2[2].ToString();
+                        string lpString = "CH" + index.ToString() + "," + s2[1].ToString() + "," + s2[2].ToString();
                         for (int j = 3; j < s2.Length; j++)
                         {
                             // Inserting at row 0 shows the rows in reverse file order, one row per

@@ -133,7 +133,6 @@ namespace VelneBex
                 multiVF = new VideoFormat[chCount];
                 for (int i = 0; i < chCount; i++)
                 {
-                    multiVF[i] = VideoFormat.NONE;
                     multiVF[i] = (VideoFormat)sInfo[mvChannel[i]].VideoType;
                 }
 
@@ -434,8 +433,7 @@ namespace VelneBex
 
             programInfo.CurrentAudioIndex = 0;
 
-            int iTVChannel = 0;
-            iTVChannel = mvChannel[iViewID];
+            int iTVChannel = mvChannel[iViewID];
 
             // The view format is only changed when the video types differ, and only multiVF[0] is
             // updated for it.
@@ -468,7 +466,6 @@ namespace VelneBex
 
             for (int i = 0; i < iCount; i++)
             {
-                format[i] = VideoFormat.NONE;
                 format[i] = (VideoFormat)sInfo[ChannelNow].VideoType;
             }
 
@@ -578,8 +575,7 @@ namespace VelneBex
         /// </summary>
         public void StopMultiView()
         {
-            int ret = -1;
-            ret = satelliteTV.disableMultiView();
+            int ret = satelliteTV.disableMultiView();
             if (ret == 0)
             {
                 for (int i = 0; i < vf.Length; i++)

@@ -130,8 +130,7 @@ namespace VelneBex
             // double click can be handled before the single click acts. The interval is given in
             // milliseconds and is divided by 5 into 5 ms sleeps, so 500 ms gives 100 loops,
             // roughly 500 ms plus the DoEvents time.
-            int DCTime = 0;
-            DCTime = Utility.GetDoubleClickTime() / 5;
+            int DCTime = Utility.GetDoubleClickTime() / 5;
             while (DCTime > 0)
             {
                 Thread.Sleep(5);
@@ -289,8 +288,7 @@ namespace VelneBex
             }
             // The signal icon and tooltip update only when getSignalStrength returns 0 and this
             // tuner is the focused one.
-            int lockFlag = -1;
-            lockFlag = satelliteTV.getSignalStrength(ref Siglevel);
+            int lockFlag = satelliteTV.getSignalStrength(ref Siglevel);
             satelliteTV.getSignalQuality(ref Sigquality);
             if (lockFlag == 0 && InitWindow.MainPanel.FocusDeviceID == DeviceID && InitWindow.MainPanel.FocusStunerID == StunerID)
             {

@@ -34,7 +34,6 @@ namespace VelneBex
             this.mvChannel.Clear();
             for (int i = 0; i < iCount; i++)
             {
-                VType[i] = default(TalviVel.GC.ATSCType.VideoFormat);
                 VType[i] = (TalviVel.GC.ATSCType.VideoFormat)tInfo[ChannelNow].VideoType;
             }
             // Playback is stopped before multi-view is enabled, and run() below restarts it

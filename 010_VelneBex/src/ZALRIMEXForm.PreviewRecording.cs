@@ -895,7 +895,6 @@ namespace VelneBex
 
             for (int i = 0; i < ct; i++)
             {
-                vfmt[i] = ATSCType.VideoFormat.NONE;
                 vfmt[i] = (ATSCType.VideoFormat)tInfo[mvChannel[i]].VideoType;
             }
 

@@ -185,8 +185,7 @@ namespace Standalone
 
         private void ibApply_click(object sender, RoutedEventArgs e)
         {
-            bool status = false;
-            status = SetStatus();
+            bool status = SetStatus();
 
             MessageWin mw;
 
