@@ -757,13 +757,41 @@ namespace ChannelConfig
             if (!System.IO.File.Exists(path)) return false;
 
             TalviVel.SetInifile ini = new TalviVel.SetInifile(path);
+            writeGroupName(ini, GName);
+
+            ini.Dispose();
+            return true;
+        }
+
+        /// <summary>
+        /// The group names of an existing channel file, or null when it has no Group section. A
+        /// full save deletes the file and writes them back through writeGroupName.
+        /// </summary>
+        private string[] getGroupNameToKeep(string DirPath, string fileName)
+        {
+            string path = DirPath + "\\" + fileName;
+            if (!System.IO.File.Exists(path)) return null;
+
+            TalviVel.GetIniFile ini = new TalviVel.GetIniFile(path);
+            bool hasGroup = ini.GetAllSection().Contains("Group");
+            ini.Dispose();
+            if (!hasGroup) return null;
+
+            string[] GName = new string[10];
+            getGroupName(DirPath, fileName, ref GName);
+            return GName;
+        }
+
+        /// <summary>
+        /// Adds keys "0" through "9" of section "Group" to the changes of ini. Null adds nothing.
+        /// </summary>
+        private void writeGroupName(TalviVel.SetInifile ini, string[] GName)
+        {
+            if (GName == null) return;
             for (int i = 0; i < 10; i++)
             {
                 ini.SetStrValue("Group", i.ToString(), GName[i]);
             }
-
-            ini.Dispose();
-            return true;
         }
 
         /// <summary>
@@ -1289,14 +1317,9 @@ namespace ChannelConfig
             }
 
             string path = DirPath + "\\" + fileName;
-            string[] keepGroup = new string[10];
-            bool hasGroup = false;
+            string[] keepGroup = getGroupNameToKeep(DirPath, fileName);
             if (System.IO.File.Exists(path))
             {
-                TalviVel.GetIniFile oldIni = new TalviVel.GetIniFile(path);
-                hasGroup = oldIni.GetAllSection().Contains("Group");
-                oldIni.Dispose();
-                if (hasGroup) getGroupName(DirPath, fileName, ref keepGroup);
                 System.IO.File.Delete(path);
             }
 
@@ -1352,13 +1375,7 @@ namespace ChannelConfig
                     vmpinfo.Clear();
                 }
             }
-            if (hasGroup)
-            {
-                for (int i = 0; i < 10; i++)
-                {
-                    ini.SetStrValue("Group", i.ToString(), keepGroup[i]);
-                }
-            }
+            writeGroupName(ini, keepGroup);
             // UpdateFile is called before Dispose so the buffered values reach the file.
             ini.UpdateFile();
             ini.Dispose();
@@ -1529,14 +1546,9 @@ namespace ChannelConfig
             }
 
             string path = DirPath + "\\" + fileName;
-            string[] keepGroup = new string[10];
-            bool hasGroup = false;
+            string[] keepGroup = getGroupNameToKeep(DirPath, fileName);
             if (System.IO.File.Exists(path))
             {
-                TalviVel.GetIniFile oldIni = new TalviVel.GetIniFile(path);
-                hasGroup = oldIni.GetAllSection().Contains("Group");
-                oldIni.Dispose();
-                if (hasGroup) getGroupName(DirPath, fileName, ref keepGroup);
                 System.IO.File.Delete(path);
             }
 
@@ -1626,13 +1638,7 @@ namespace ChannelConfig
                     ini.SetStrValue(cinfo, "PlpID", chInfo[index].PlpID.ToString());
                 }
             }
-            if (hasGroup)
-            {
-                for (int i = 0; i < 10; i++)
-                {
-                    ini.SetStrValue("Group", i.ToString(), keepGroup[i]);
-                }
-            }
+            writeGroupName(ini, keepGroup);
             ini.UpdateFile();
             ini.Dispose();
 
@@ -1747,14 +1753,9 @@ namespace ChannelConfig
             }
 
             string path = DirPath + "\\" + fileName;
-            string[] keepGroup = new string[10];
-            bool hasGroup = false;
+            string[] keepGroup = getGroupNameToKeep(DirPath, fileName);
             if (System.IO.File.Exists(path))
             {
-                TalviVel.GetIniFile oldIni = new TalviVel.GetIniFile(path);
-                hasGroup = oldIni.GetAllSection().Contains("Group");
-                oldIni.Dispose();
-                if (hasGroup) getGroupName(DirPath, fileName, ref keepGroup);
                 System.IO.File.Delete(path);
             }
 
@@ -1835,13 +1836,7 @@ namespace ChannelConfig
                     UVideoColor.Clear();
                 }
             }
-            if (hasGroup)
-            {
-                for (int i = 0; i < 10; i++)
-                {
-                    ini.SetStrValue("Group", i.ToString(), keepGroup[i]);
-                }
-            }
+            writeGroupName(ini, keepGroup);
             ini.UpdateFile();
             ini.Dispose();
 
@@ -1952,14 +1947,9 @@ namespace ChannelConfig
             }
 
             string path = DirPath + "\\" + fileName;
-            string[] keepGroup = new string[10];
-            bool hasGroup = false;
+            string[] keepGroup = getGroupNameToKeep(DirPath, fileName);
             if (System.IO.File.Exists(path))
             {
-                TalviVel.GetIniFile oldIni = new TalviVel.GetIniFile(path);
-                hasGroup = oldIni.GetAllSection().Contains("Group");
-                oldIni.Dispose();
-                if (hasGroup) getGroupName(DirPath, fileName, ref keepGroup);
                 System.IO.File.Delete(path);
             }
 
@@ -2054,13 +2044,7 @@ namespace ChannelConfig
                     ini.SetStrValue(cinfo, "Pilot", Convert.ToInt32(chInfo[index].Pilot).ToString());
                 }
             }
-            if (hasGroup)
-            {
-                for (int i = 0; i < 10; i++)
-                {
-                    ini.SetStrValue("Group", i.ToString(), keepGroup[i]);
-                }
-            }
+            writeGroupName(ini, keepGroup);
             ini.UpdateFile();
             ini.Dispose();
 
