@@ -1350,10 +1350,6 @@ namespace VelneBex
                 // save set to the entry's index. Rows added with New or AddRow have no Tag and
                 // start from default fields with fresh arrays. When dchannelinfo was null, nothing
                 // is copied.
-                if (dgvChannel.RowCount < maxCH)
-                {
-                    maxCH = dgvChannel.RowCount;
-                }
                 try
                 {
                     for (int i = 0; i < dgvChannel.RowCount; i++)
@@ -1619,10 +1615,6 @@ namespace VelneBex
                     tchannelinfo[i].AudioType = new int[10];
                 }
 
-                if (dgvChannel.RowCount < maxCH)
-                {
-                    maxCH = dgvChannel.RowCount;
-                }
                 for (int i = 0; i < dgvChannel.RowCount; i++)
                 {
                     if (dgvChannel.Rows[i].Tag != null)
@@ -1836,10 +1828,6 @@ namespace VelneBex
                     dchannelinfo[i].AudioType = new int[10];
                 }
 
-                if (dgvChannel.RowCount < maxCH)
-                {
-                    maxCH = dgvChannel.RowCount;
-                }
                 try
                 {
                     for (int i = 0; i < dgvChannel.RowCount; i++)
@@ -2059,10 +2047,6 @@ namespace VelneBex
                     schannelinfo[i].AudioType = new int[10];
                 }
 
-                if (dgvChannel.RowCount < maxCH)
-                {
-                    maxCH = dgvChannel.RowCount;
-                }
                 try
                 {
                     for (int i = 0; i < dgvChannel.RowCount; i++)
