@@ -73,14 +73,16 @@ namespace VelneBex
                 else
                     graphState.videoStandard = VideoStandard.vsNTSC_M;
 
-                // The capture size follows the line count of the standard. NTSC variants use
-                // 720x480. PAL and SECAM variants, including PAL_M and PAL_60, use 720x576. Any
+                // The capture size follows the line count of the standard. NTSC variants, PAL_M
+                // and PAL_60 use 720x480. The other PAL and SECAM variants use 720x576. Any
                 // value not listed falls back to 720x480.
                 switch (graphState.videoStandard)
                 {
                     case VideoStandard.vsNTSC_M:
                     case VideoStandard.vsNTSC_443:
                     case VideoStandard.vsNTSC_M_J:
+                    case VideoStandard.vsPAL_M:
+                    case VideoStandard.vsPAL_60:
                         graphState.pResolution = new Resolution(720, 480);
                         break;
                     case VideoStandard.vsPAL_BG:
@@ -88,9 +90,7 @@ namespace VelneBex
                     case VideoStandard.vsPAL_G:
                     case VideoStandard.vsPAL_H:
                     case VideoStandard.vsPAL_I:
-                    case VideoStandard.vsPAL_M:
                     case VideoStandard.vsPAL_N:
-                    case VideoStandard.vsPAL_60:
                         graphState.pResolution = new Resolution(720, 576);
                         break;
                     case VideoStandard.vsSECAM_L:
@@ -203,6 +203,8 @@ namespace VelneBex
                         case VideoStandard.vsNTSC_M:
                         case VideoStandard.vsNTSC_443:
                         case VideoStandard.vsNTSC_M_J:
+                        case VideoStandard.vsPAL_M:
+                        case VideoStandard.vsPAL_60:
                             tmpRes = new Resolution(720, 480);
                             break;
                         case VideoStandard.vsPAL_BG:
@@ -210,9 +212,7 @@ namespace VelneBex
                         case VideoStandard.vsPAL_G:
                         case VideoStandard.vsPAL_H:
                         case VideoStandard.vsPAL_I:
-                        case VideoStandard.vsPAL_M:
                         case VideoStandard.vsPAL_N:
-                        case VideoStandard.vsPAL_60:
                             tmpRes = new Resolution(720, 576);
                             break;
                         case VideoStandard.vsSECAM_L:
@@ -232,9 +232,7 @@ namespace VelneBex
                     if (InitWindow.MainPanel.DeviceIs[DeviceID].isNXP7160)
                     {
                         tmpRes = new Resolution(768, 480);
-                        // This sets graphState, not the graph itself, and graphState is not passed
-                        // to the graph on this update path.
-                        graphState.videoStandard = VideoStandard.vsNTSC_M;
+                        analogTV.setVideoStandard(VideoStandard.vsNTSC_M);
                     }
                     // On this device type, preview is stopped around setResolution and restarted
                     // after it.
