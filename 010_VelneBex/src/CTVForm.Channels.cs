@@ -146,9 +146,10 @@ namespace VelneBex
 
                                 #region scramble or radio
                                 // A scrambled channel shows a static image laid exactly over the
-                                // video panel, mutes the audio and disables snapshot. Nothing in
-                                // this method unmutes, so the clear channels below leave the mute
-                                // state as it is.
+                                // video panel, mutes the audio and disables snapshot. Leaving a
+                                // scrambled channel for a clear one undoes that mute.
+                                if (!cInfo[Channel].IsScrambled && LastChannel >= 0 && LastChannel < cInfo.Length && cInfo[LastChannel].IsScrambled)
+                                    this.Mute(-1);
                                 if (cInfo[Channel].IsScrambled)
                                 {
                                     pbTop.ImageLocation = InitWindow.UIFolder + "\\Scrambled.png";

@@ -273,6 +273,9 @@ namespace VelneBex
 
                             // A scrambled channel shows its picture over the video and is muted; a
                             // radio channel shows the radio picture. Neither can be snapshot.
+                            // Leaving a scrambled channel for a clear one undoes that mute.
+                            if (!sInfo[Channel].IsScrambled && LastChannel >= 0 && LastChannel < sInfo.Length && sInfo[LastChannel].IsScrambled)
+                                this.Mute(-1);
                             bool still = sInfo[Channel].IsScrambled || (sInfo[Channel].VideoPID == 0 && sInfo[Channel].TotalAudioCount != 0);
                             if (still)
                             {

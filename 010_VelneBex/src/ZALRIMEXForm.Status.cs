@@ -585,7 +585,10 @@ namespace VelneBex
 
                             // Scrambled channels and channels with video PID 0 show a full-size
                             // picture over the video panel instead of video. Scrambled channels
-                            // are also muted.
+                            // are also muted. Leaving a scrambled channel for a clear one undoes
+                            // that mute.
+                            if (!tInfo[Channel].IsScrambled && LastChannel >= 0 && LastChannel < tInfo.Length && tInfo[LastChannel].IsScrambled)
+                                Mute(-1);
                             if (tInfo[Channel].IsScrambled)
                             {
                                 pbTop.ImageLocation = InitWindow.UIFolder + "\\Scrambled.png";
