@@ -30,9 +30,9 @@ namespace VelneBex
         /// </summary>
         public bool SetLRSAP()
         {
-            int ChNow = InitWindow.MainPanel.DeviceNow[(int)this.DeviceID].DTVForm[(int)this.DtunerID].ChannelNow;
             if (this.DtunerID != -1)
             {
+                int ChNow = InitWindow.MainPanel.DeviceNow[(int)this.DeviceID].DTVForm[(int)this.DtunerID].ChannelNow;
                 if (InitWindow.MainPanel.DeviceNow[(int)this.DeviceID].DTVForm[(int)this.DtunerID].digitalTV != null && InitWindow.MainPanel.DeviceNow[(int)this.DeviceID].DTVForm[(int)this.DtunerID].dInfo.Length > 0)
                 {
                     // Reads the mode the receiver is using now, then steps to the next one.
@@ -118,6 +118,7 @@ namespace VelneBex
                 bool FullSeg = false;
                 isChangeChannnelInfo = false;
                 int deletenum = -1;
+                int lastDeleted = -1;
                 bool isDeleteChannel = false;
                 // NowChannel tracks where the current channel ends up after deletions. ChannelNow
                 // keeps the old index until the table is reloaded.
@@ -242,7 +243,10 @@ namespace VelneBex
                                             // the removed entry is the section named i.
                                             tmpInifile.DelSection(i.ToString());
                                             tmpInifile.UpdateFile();
-                                            SaveNewInfoToFile(i - 1);
+                                            // A neighbour deleted on the step before stays deleted.
+                                            if (lastDeleted != i - 1)
+                                                SaveNewInfoToFile(i - 1);
+                                            lastDeleted = i;
                                             // Deleting the entry being watched leaves NowChannel
                                             // on the entry before it and records the index so the
                                             // window switches away afterwards. Any current index
@@ -362,7 +366,10 @@ namespace VelneBex
                                             fullseqSubChannel[full - 1] = dInfo[i - 1].CHNum;
                                             tmpInifile.DelSection(i.ToString());
                                             tmpInifile.UpdateFile();
-                                            SaveNewInfoToFile(i - 1);
+                                            // A neighbour deleted on the step before stays deleted.
+                                            if (lastDeleted != i - 1)
+                                                SaveNewInfoToFile(i - 1);
+                                            lastDeleted = i;
                                             if (i == ChannelNow)
                                             {
                                                 deletenum = i;
