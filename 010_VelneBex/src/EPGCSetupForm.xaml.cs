@@ -424,6 +424,10 @@ namespace VelneBex
                 }
                 try
                 {
+                    // Each entry can add a program label and one filler, so the array must hold
+                    // twice the entry count.
+                    if (EPGTextBox.Length < CTVForm.EPGData[j].Count * 2)
+                        Array.Resize(ref EPGTextBox, CTVForm.EPGData[j].Count * 2);
                     System.Collections.Generic.SortedDictionary<int, TalviVel.GC.DigitalType.EPG_DATA>.KeyCollection keys = CTVForm.EPGData[j].Keys;
                     foreach (int k in keys)
                     {
@@ -609,7 +613,7 @@ namespace VelneBex
                 #region Show Program name
                 try
                 {
-                    if ((this.EPGCount > CTVForm.EPGData[j].Count) || (EPGChannel != InitWindow.MainPanel.DeviceNow[EPGDeviceID].CTVForm[EPGTunerID].ChannelNow))
+                    if ((this.EPGCount > GetEPGTotalCount()) || (EPGChannel != InitWindow.MainPanel.DeviceNow[EPGDeviceID].CTVForm[EPGTunerID].ChannelNow))
                     {
                         this.EPGCount = 0;
                     }
@@ -619,10 +623,10 @@ namespace VelneBex
                     InitWindow.MainPanel.WriteErrorMessage("RefEPG error:" + ex.Message);
                     return;
                 }
-                // In grid mode the redraw is skipped once the drawn count has reached the current
-                // channel's entry count. This keeps the ten-second tick from rebuilding an
+                // In grid mode the redraw is skipped once the drawn count has reached the entry
+                // count of all channels. This keeps the ten-second tick from rebuilding an
                 // unchanged grid.
-                if (this.EPGCount >= CTVForm.EPGData[j].Count)
+                if (this.EPGCount >= GetEPGTotalCount())
                     return;
                 InitWindow.isCEPGOn = false;
                 this.grEPG_List.Children.Clear();                
@@ -637,13 +641,15 @@ namespace VelneBex
                         if (CTVForm.EPGData.ContainsKey(ch))
                         {
                             System.Collections.Generic.SortedDictionary<int, TalviVel.GC.DigitalType.EPG_DATA>.KeyCollection keys = CTVForm.EPGData[ch].Keys;
-                            // Maps the service ID back to a channel row. If no channel matches, d
-                            // keeps its previous value.
+                            // Maps the service ID back to a channel row. A service on no row of
+                            // this tuner is not drawn.
+                            d = -1;
                             for (int y = 0; y < InitWindow.MainPanel.DeviceNow[EPGDeviceID].CTVForm[EPGTunerID].cInfo.Length; y++)
                             {
                                 if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].CTVForm[EPGTunerID].cInfo[y].ServiceID == ch)
                                     d = y;
                             }
+                            if (d == -1) continue;
                             foreach (int k in keys)
                             {
                                 string culture = "en-US";
@@ -687,10 +693,9 @@ namespace VelneBex
                                     if (Start_X == -1)
                                         Start_X = EPGTextBox[c].Margin.Left + EPGTextBox[c].Width;
                                 }
-                                // The count is taken from the current channel's table, not from
-                                // the table being drawn. This is the value the early-return check
-                                // above compares against.
-                                this.EPGCount = CTVForm.EPGData[j].Count;
+                                // The count is taken over all channels' tables. This is the value
+                                // the early-return check above compares against.
+                                this.EPGCount = GetEPGTotalCount();
                             }
                         }
                     }
@@ -749,6 +754,19 @@ namespace VelneBex
                 }
                 InitWindow.isCEPGOn = true;
             }
+        }
+
+        /// <summary>
+        /// Total number of EPG entries over all channels.
+        /// </summary>
+        private int GetEPGTotalCount()
+        {
+            int total = 0;
+            foreach (int k in CTVForm.EPGData.Keys)
+            {
+                total += CTVForm.EPGData[k].Count;
+            }
+            return total;
         }
 
         private void EPGSetupForm_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

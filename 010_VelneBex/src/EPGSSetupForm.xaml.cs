@@ -380,6 +380,10 @@ namespace VelneBex
                 }
                 try
                 {
+                    // Each entry can add a program label and one filler, so the array must hold
+                    // twice the entry count.
+                    if (EPGTextBox.Length < STVForm.EPGData[ServiceID].Count * 2)
+                        Array.Resize(ref EPGTextBox, STVForm.EPGData[ServiceID].Count * 2);
                     // The gap filling compares each block only with the one drawn just before it,
                     // so the result depends on the order these keys give.
                     var tmpKeys = (STVForm.EPGData[ServiceID] as System.Collections.Generic.SortedDictionary<int, TalviVel.GC.DigitalType.EPG_DATA>).Keys;
@@ -585,7 +589,7 @@ namespace VelneBex
                 }
                 try
                 {
-                    if (EPGCount > STVForm.EPGData[ServiceID].Count || EPGChannel != InitWindow.MainPanel.DeviceNow[EPGDeviceID].STVForm[EPGTunerID].ChannelNow)
+                    if (EPGCount > GetEPGTotalCount() || EPGChannel != InitWindow.MainPanel.DeviceNow[EPGDeviceID].STVForm[EPGTunerID].ChannelNow)
                     {
                         EPGCount = 0;
                     }
@@ -596,10 +600,10 @@ namespace VelneBex
                     return;
                 }
 
-                // Once the current service's entry count has been drawn, timer ticks leave the day
+                // Once the entry count of all services has been drawn, timer ticks leave the day
                 // grid untouched. Day changes, mode switches and close reset EPGCount to 0 to
                 // force a rebuild.
-                if (EPGCount >= STVForm.EPGData[ServiceID].Count) return;
+                if (EPGCount >= GetEPGTotalCount()) return;
 
                 InitWindow.isSEPGOn = false;
                 grEPG_List.Children.Clear();
@@ -615,8 +619,9 @@ namespace VelneBex
                         {
                             var EPGKeys = (STVForm.EPGData[tKey] as SortedDictionary<int, TalviVel.GC.DigitalType.EPG_DATA>).Keys;
 
-                            // Finds the row of the channel carrying this service. sCount keeps its
-                            // previous value when no channel matches.
+                            // Finds the row of the channel carrying this service. A service on no
+                            // row of this tuner is not drawn.
+                            sCount = -1;
                             for (int i = 0; i < InitWindow.MainPanel.DeviceNow[EPGDeviceID].STVForm[EPGTunerID].sInfo.Length; i++)
                             {
                                 if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].STVForm[EPGTunerID].sInfo[i].ServiceID == tKey)
@@ -624,6 +629,7 @@ namespace VelneBex
                                     sCount = i;
                                 }
                             }
+                            if (sCount == -1) continue;
                             foreach (int tEKey in EPGKeys)
                             {
                                 string tmpStr = "en-US";
@@ -675,7 +681,7 @@ namespace VelneBex
                                         NextMarginLeft = EPGTextBox[ChannelIndex].Margin.Left + EPGTextBox[ChannelIndex].Width;                                       
                                     }
                                 }
-                                EPGCount = STVForm.EPGData[ServiceID].Count;
+                                EPGCount = GetEPGTotalCount();
                             }
                         }
                     }
@@ -741,6 +747,18 @@ namespace VelneBex
                 InitWindow.isSEPGOn = true;
 
             }
+        }
+        /// <summary>
+        /// Total number of EPG entries over all services.
+        /// </summary>
+        private int GetEPGTotalCount()
+        {
+            int total = 0;
+            foreach (int k in STVForm.EPGData.Keys)
+            {
+                total += STVForm.EPGData[k].Count;
+            }
+            return total;
         }
         /// <summary>
         /// Tag holds the channel row index set when the channel labels were built.

@@ -540,6 +540,10 @@ namespace VelneBex
                         // SortedDictionary yields keys in ascending order. The gap filling below
                         // relies on that order also following start time.
                         SortedDictionary<int, EPG_DATA>.KeyCollection s = DTVForm.EPGData[inx].Keys;
+                        // Each entry can add a program label and one filler, so the array must hold
+                        // twice the entry count.
+                        if (EPGTextBox.Length < DTVForm.EPGData[inx].Count * 2)
+                            Array.Resize(ref EPGTextBox, DTVForm.EPGData[inx].Count * 2);
 
                         foreach (int j in s)
                         {
@@ -873,8 +877,9 @@ namespace VelneBex
 
                     try
                     {
-                        // Same reset rule as the timeline. EPGCount = 0 forces the redraw below.
-                        if (EPGCount > DTVForm.EPGData[inx].Count || EPGChannel != index)
+                        // Same reset rule as the timeline, over all services. EPGCount = 0 forces
+                        // the redraw below.
+                        if (EPGCount > GetEPGTotalCount() || EPGChannel != index)
                         {
                             EPGCount = 0;
                         }
@@ -885,10 +890,10 @@ namespace VelneBex
                         return;
                     }
 
-                    // The list is rebuilt only when the current service has more events than were
-                    // last drawn. Otherwise RefEPG returns and skips any remaining services, so
-                    // timer ticks with no new data leave the view untouched.
-                    if (EPGCount < DTVForm.EPGData[inx].Count)
+                    // The list is rebuilt only when all services hold more events than were last
+                    // drawn. Otherwise RefEPG returns and skips any remaining services, so timer
+                    // ticks with no new data leave the view untouched.
+                    if (EPGCount < GetEPGTotalCount())
                     {
                         InitWindow.isDEPGOn = false;
 
@@ -914,8 +919,8 @@ namespace VelneBex
                                     SortedDictionary<int, EPG_DATA>.KeyCollection s = DTVForm.EPGData[sl].Keys;
 
                                     // Finds this service's row by matching ServiceID, and the last
-                                    // match wins. With no match, h keeps the row of the previous
-                                    // service.
+                                    // match wins. A service on no row is not drawn.
+                                    h = -1;
                                     if (InitWindow.MainPanel.CountryCode == (int)TImportDLL.LANGUAGE_CODE.JP && !InitWindow.MainPanel.DeviceIs[EPGDeviceID].is1Seq)
                                     {
                                         if (InitWindow.MainPanel.DeviceNow[EPGDeviceID].DTVForm[EPGTunerID].bCLFullSegment)
@@ -957,6 +962,7 @@ namespace VelneBex
                                             }
                                         }
                                     }
+                                    if (h == -1) continue;
 
                                     foreach (int j in s)
                                     {
@@ -1016,10 +1022,10 @@ namespace VelneBex
                                                     LeftPoint = EPGTextBox[n].Margin.Left + EPGTextBox[n].Width;
                                                 }
                                             }
-                                            // EPGCount tracks the current service's count even
-                                            // while other services draw, so it is what the check
-                                            // above compares on the next refresh.
-                                            EPGCount = DTVForm.EPGData[inx].Count;
+                                            // EPGCount tracks the count over all services, so it
+                                            // is what the check above compares on the next
+                                            // refresh.
+                                            EPGCount = GetEPGTotalCount();
                                         }
                                         catch { }
                                     }
@@ -1100,6 +1106,19 @@ namespace VelneBex
             }
             
             InitWindow.isDEPGOn = true;
+        }
+
+        /// <summary>
+        /// Total number of EPG entries over all services.
+        /// </summary>
+        private int GetEPGTotalCount()
+        {
+            int total = 0;
+            foreach (int k in DTVForm.EPGData.Keys)
+            {
+                total += DTVForm.EPGData[k].Count;
+            }
+            return total;
         }
 
         /// <summary>

@@ -778,12 +778,14 @@ namespace VelneBex
                                 if (ZALRIMEXForm.EPGData.ContainsKey(PSINum))
                                 {
                                     // This finds the row of the channel whose SourceID matches the
-                                    // table. If none matches, x keeps its previous value.
+                                    // table. A table on no row of this tuner is not drawn.
+                                    x = -1;
                                     for (int i = 0; i < InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo.Length; i++)
                                     {
                                         if (InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].tInfo[i].SourceID == PSINum)
                                             x = i;
                                     }
+                                    if (x == -1) continue;
 
                                     foreach (int key in ZALRIMEXForm.EPGData[PSINum].Keys)
                                     {
