@@ -427,7 +427,7 @@ namespace VelneBex
 					case 1:
 						InitWindow.MainPanel.DVBTScanInterval = 150;
 						InitWindow.MainPanel.ATSCScanInterval = 500;
-						registryKey.SetValue("ParserTime", 7);
+						registryKey.SetValue("ParserTime", 7000);
 						break;
 					case 2:
 						InitWindow.MainPanel.DVBTScanInterval = 600;

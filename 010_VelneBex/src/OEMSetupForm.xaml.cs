@@ -268,14 +268,13 @@ namespace VelneBex
                 cbSkipTestChannel.Visibility = System.Windows.Visibility.Hidden;
                 cbSkipScramble.Visibility = System.Windows.Visibility.Visible;
                 grDiseqclist.Visibility = System.Windows.Visibility.Visible;
+                SelectedTunerIndex = TunerIndex[cbSource.SelectedIndex];
                 regKey = Registry.CurrentUser.OpenSubKey(InitWindow.RegKey, true);
                 if (regKey != null)
                 {
                     // The registry key is built by plain concatenation of device index, tuner
                     // index and a suffix, so device 1 with tuner 12 and device 11 with tuner 2
-                    // both read "112DiseqcCount". SelectedTunerIndex here still holds the value
-                    // from any earlier pass, because it is only set for this source further down,
-                    // after these reads.
+                    // both read "112DiseqcCount".
                     cbDiseqc.SelectedIndex = Convert.ToInt32(regKey.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "DiseqcCount", 0));
                     cbDiseqcIndex  = cbDiseqc.SelectedIndex;
                     // The handler is called directly with null sender and args so the DiSEqC list
@@ -291,10 +290,6 @@ namespace VelneBex
                     cbFourthSatellite.Content   = "4: " + Convert.ToString(regKey.GetValue(SelectedDeviceIndex.ToString() + SelectedTunerIndex.ToString() + "SatelliteName4", "------------- "));
                     
                 }
-                // This assignment runs after the DiSEqC and satellite values above were read, so
-                // those reads used the tuner index from the previous source choice, or -1 on the
-                // first pass. Moving it above the registry block would change which keys are read.
-                SelectedTunerIndex = TunerIndex[cbSource.SelectedIndex];
 
                 tbMemo.Text =Utility.GetLanuageString("DiseqcCountMemo", "Count of DiSEqc: Please select the count of DiSEqc you use") +
                     Environment.NewLine + Environment.NewLine + Utility.GetLanuageString("SkipScrambleMemo", "Skip Scrambled Channel: If you want to skip the paid channel, please click this option to decrease the time of scanning") +
