@@ -250,17 +250,28 @@ namespace VelneBex
                         Image icon = new Image();
                         icon.Height = 24.0;
                         Uri uri = new Uri(file);
-                        BitmapDecoder srcDecoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
+                        BitmapDecoder srcDecoder;
+                        try
+                        {
+                            srcDecoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
 
-                        // Uses the image's embedded thumbnail when the file has one. Otherwise the
-                        // whole image is loaded and scaled down to the icon height.
-                        if (srcDecoder.Frames[0].Thumbnail != null)
-                        {
-                            icon.Source = srcDecoder.Frames[0].Thumbnail;
+                            // Uses the image's embedded thumbnail when the file has one. Otherwise the
+                            // whole image is loaded and scaled down to the icon height.
+                            if (srcDecoder.Frames[0].Thumbnail != null)
+                            {
+                                icon.Source = srcDecoder.Frames[0].Thumbnail;
+                            }
+                            else
+                            {
+                                icon.Source = new BitmapImage(uri);
+                            }
                         }
-                        else
+                        catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                         {
-                            icon.Source = new BitmapImage(uri);
+                            // A file that does not decode is left out of the list but still counted,
+                            // so the pages keep their places.
+                            Totalitem++;
+                            continue;
                         }
 
                         Image icon2 = new Image();
@@ -305,15 +316,26 @@ namespace VelneBex
                         icon.Height = 24.0;
 
                         Uri uri = new Uri(file);
-                        BitmapDecoder srcDecoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
+                        BitmapDecoder srcDecoder;
+                        try
+                        {
+                            srcDecoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
 
-                        if (srcDecoder.Frames[0].Thumbnail != null)
-                        {
-                            icon.Source = srcDecoder.Frames[0].Thumbnail;
+                            if (srcDecoder.Frames[0].Thumbnail != null)
+                            {
+                                icon.Source = srcDecoder.Frames[0].Thumbnail;
+                            }
+                            else
+                            {
+                                icon.Source = new BitmapImage(uri);
+                            }
                         }
-                        else
+                        catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                         {
-                            icon.Source = new BitmapImage(uri);
+                            // A file that does not decode is left out of the list but still counted,
+                            // so the pages keep their places.
+                            Totalitem++;
+                            continue;
                         }
 
                         Image icon2 = new Image();
@@ -357,15 +379,26 @@ namespace VelneBex
                         icon.Height = 24.0;
 
                         Uri uri = new Uri(file);
-                        BitmapDecoder srcDecoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
+                        BitmapDecoder srcDecoder;
+                        try
+                        {
+                            srcDecoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
 
-                        if (srcDecoder.Frames[0].Thumbnail != null)
-                        {
-                            icon.Source = srcDecoder.Frames[0].Thumbnail;
+                            if (srcDecoder.Frames[0].Thumbnail != null)
+                            {
+                                icon.Source = srcDecoder.Frames[0].Thumbnail;
+                            }
+                            else
+                            {
+                                icon.Source = new BitmapImage(uri);
+                            }
                         }
-                        else
+                        catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                         {
-                            icon.Source = new BitmapImage(uri);
+                            // A file that does not decode is left out of the list but still counted,
+                            // so the pages keep their places.
+                            Totalitem++;
+                            continue;
                         }
                         Image icon2 = new Image();
                         icon2.Source = srcDecoder.Frames[0].Thumbnail;
@@ -407,15 +440,26 @@ namespace VelneBex
                         icon.Height = 24.0;
 
                         Uri uri = new Uri(file);
-                        BitmapDecoder srcDecoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
+                        BitmapDecoder srcDecoder;
+                        try
+                        {
+                            srcDecoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
 
-                        if (srcDecoder.Frames[0].Thumbnail != null)
-                        {
-                            icon.Source = srcDecoder.Frames[0].Thumbnail;
+                            if (srcDecoder.Frames[0].Thumbnail != null)
+                            {
+                                icon.Source = srcDecoder.Frames[0].Thumbnail;
+                            }
+                            else
+                            {
+                                icon.Source = new BitmapImage(uri);
+                            }
                         }
-                        else
+                        catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                         {
-                            icon.Source = new BitmapImage(uri);
+                            // A file that does not decode is left out of the list but still counted,
+                            // so the pages keep their places.
+                            Totalitem++;
+                            continue;
                         }
 
                         Image icon2 = new Image();

@@ -388,14 +388,25 @@ namespace VelneBex
                         // DelayCreation defers decoding, so the embedded thumbnail can be read
                         // without decoding the full picture. When there is no thumbnail, the whole
                         // file is loaded instead.
-                        BitmapDecoder decoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
-                        if (decoder.Frames[0].Thumbnail != null)
+                        BitmapDecoder decoder;
+                        try
                         {
-                            image.Source = decoder.Frames[0].Thumbnail;  //存在则加载
+                            decoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
+                            if (decoder.Frames[0].Thumbnail != null)
+                            {
+                                image.Source = decoder.Frames[0].Thumbnail;  //存在则加载
+                            }
+                            else
+                            {
+                                image.Source = new BitmapImage(uri);
+                            }
                         }
-                        else
+                        catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                         {
-                            image.Source = new BitmapImage(uri);
+                            // A file that does not decode is left out of the list but still counted,
+                            // so the pages keep their places.
+                            Totalitem++;
+                            continue;
                         }
                         Image toolTipImage = new Image();
                         // When the file has no embedded thumbnail the tooltip image has no source,
@@ -432,14 +443,25 @@ namespace VelneBex
                         Image image = new Image();         //加载图片
                         image.Height = 24;
                         Uri uri = new Uri(file);
-                        BitmapDecoder decoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
-                        if (decoder.Frames[0].Thumbnail != null)
+                        BitmapDecoder decoder;
+                        try
                         {
-                            image.Source = decoder.Frames[0].Thumbnail;  //存在则加载
+                            decoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
+                            if (decoder.Frames[0].Thumbnail != null)
+                            {
+                                image.Source = decoder.Frames[0].Thumbnail;  //存在则加载
+                            }
+                            else
+                            {
+                                image.Source = new BitmapImage(uri);
+                            }
                         }
-                        else
+                        catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                         {
-                            image.Source = new BitmapImage(uri);
+                            // A file that does not decode is left out of the list but still counted,
+                            // so the pages keep their places.
+                            Totalitem++;
+                            continue;
                         }
                         Image toolTipImage = new Image();
                         toolTipImage.Source = decoder.Frames[0].Thumbnail;
@@ -471,14 +493,25 @@ namespace VelneBex
                         Image image = new Image();         //加载图片
                         image.Height = 24;
                         Uri uri = new Uri(file);
-                        BitmapDecoder decoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
-                        if (decoder.Frames[0].Thumbnail != null)
+                        BitmapDecoder decoder;
+                        try
                         {
-                            image.Source = decoder.Frames[0].Thumbnail;  //存在则加载
+                            decoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
+                            if (decoder.Frames[0].Thumbnail != null)
+                            {
+                                image.Source = decoder.Frames[0].Thumbnail;  //存在则加载
+                            }
+                            else
+                            {
+                                image.Source = new BitmapImage(uri);
+                            }
                         }
-                        else
+                        catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                         {
-                            image.Source = new BitmapImage(uri);
+                            // A file that does not decode is left out of the list but still counted,
+                            // so the pages keep their places.
+                            Totalitem++;
+                            continue;
                         }
                         Image toolTipImage = new Image();
                         toolTipImage.Source = decoder.Frames[0].Thumbnail;
@@ -513,14 +546,25 @@ namespace VelneBex
                         Image image = new Image();           //加载图片
                         image.Height = 24;
                         Uri uri = new Uri(file);
-                        BitmapDecoder decoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
-                        if (decoder.Frames[0].Thumbnail != null)    //判断缩略图是否为空
+                        BitmapDecoder decoder;
+                        try
                         {
-                            image.Source = decoder.Frames[0].Thumbnail;   //不为空则加载
+                            decoder = BitmapDecoder.Create(uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.Default);
+                            if (decoder.Frames[0].Thumbnail != null)    //判断缩略图是否为空
+                            {
+                                image.Source = decoder.Frames[0].Thumbnail;   //不为空则加载
+                            }
+                            else
+                            {
+                                image.Source = new BitmapImage(uri);
+                            }
                         }
-                        else
+                        catch (Exception ex) when (ex is NotSupportedException || ex is FormatException)
                         {
-                            image.Source = new BitmapImage(uri);
+                            // A file that does not decode is left out of the list but still counted,
+                            // so the pages keep their places.
+                            Totalitem++;
+                            continue;
                         }
                         Image toolTipImage = new Image();
                         toolTipImage.Source = decoder.Frames[0].Thumbnail;
