@@ -377,9 +377,10 @@ namespace VelneBex
                 // window titled "HD-Capture" rather than MainPanel. The selected index travels as
                 // the message wParam.
                 int hWnd = TalviVelUtility.Utility.FindWindow(null, "HD-Capture");
-                // The loop polls once a second and leaves only once the window exists. DoEvents
-                // keeps this window's message queue pumping while it waits.
-                while (hWnd == 0)
+                // The loop polls once a second for up to ten seconds, and nothing is sent when
+                // the window does not appear. DoEvents keeps this window's message queue pumping
+                // while it waits.
+                for (int wait = 0; hWnd == 0 && wait < 10; wait++)
                 {
                     System.Windows.Forms.Application.DoEvents();
                     Thread.Sleep(1000);
