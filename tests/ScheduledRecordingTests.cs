@@ -204,7 +204,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AddItemBooksTwoAndRefusesAConflictingThird()
+        public void AddItemBooksTwoAndRefusesTheOverlappingOnes()
         {
             var s = new Scheduled();
             DateTime t = Now.AddDays(1);
@@ -214,6 +214,8 @@ namespace Tests
             byte[] before = File.ReadAllBytes(s.FilePath + s.FileName);
 
             s.AddItem(false, "", RestartOptions.NoAction, Item("Third", "dev", t.AddMinutes(30), 60, RecordRule.Once));
+            // Starts before the first and stops as it stops.
+            s.AddItem(false, "", RestartOptions.NoAction, Item("Fourth", "dev", t.AddMinutes(-30), 90, RecordRule.Once));
 
             Assert.Equal(before, File.ReadAllBytes(s.FilePath + s.FileName));
             var info = Read(s);

@@ -914,9 +914,9 @@ namespace ScheduledRecording
                 New.StopTime = New.StopTime.AddSeconds(-30);
                 r = false;
             }
-            else if (New.StopTime > original.StartTime && New.StopTime < original.StopTime)
+            else if (New.StopTime > original.StartTime && New.StopTime <= original.StopTime)
             {
-                // New 19:30–20:30 ends inside the original, so it clashes.
+                // New 19:30–20:30 or 19:00–21:00 ends inside the original, so it clashes.
                 r = true;
                 
             }
