@@ -367,9 +367,8 @@ namespace VelneBex
                                 int PID = (int)dInfo[ChannelNow].SubtitlePID;
                                 // For a "full" channel, the subtitle PID is taken from the next
                                 // dInfo entry. This expects the matching 1-seg service to follow
-                                // its full-segment one directly. If the channel is the last entry,
-                                // the read goes past the end of dInfo.
-                                if (dInfo[ChannelNow].CHDescript == "full")
+                                // its full-segment one directly. The last entry keeps its own PID.
+                                if (dInfo[ChannelNow].CHDescript == "full" && ChannelNow + 1 < dInfo.Length)
                                     PID = (int)dInfo[ChannelNow + 1].SubtitlePID;
                                 int retval = digitalTV.setISDBTSubtitleID(PID);
                                 if (retval == 0)

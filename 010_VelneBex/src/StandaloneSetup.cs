@@ -248,7 +248,7 @@ namespace VelneBex
        if (tBitrate == 0)
        {
          slBitrate.Value = 3000;
-         lbBitrateValue.Content = tBitrate.ToString();
+         lbBitrateValue.Content = Convert.ToInt32(slBitrate.Value).ToString();
        }
        else
        {
