@@ -267,7 +267,7 @@ namespace VelneBex
                         do
                         {
                             offect++;
-                            if ((ChannelIndex + offect) >= (fInfo.Length - 1))
+                            if ((ChannelIndex + offect) > (fInfo.Length - 1))
                             {
                                 offect = -ChannelIndex;
                             }
@@ -296,7 +296,7 @@ namespace VelneBex
                         do
                         {
                             offect--;
-                            if ((ChannelIndex + offect) <= 0)
+                            if ((ChannelIndex + offect) < 0)
                             {
                                 offect = fInfo.Length - ChannelIndex - 1;
                             }
@@ -1808,7 +1808,7 @@ namespace VelneBex
                 msiForwardTS.Visible = false;
                 msiBackwardTS.Visible = false;
 
-                Mute(-1);
+                Radio.setMute(false);
                 Radio.setTSMute(true);
             }
             else
@@ -1821,7 +1821,7 @@ namespace VelneBex
                 msiForwardTS.Visible = true;
                 msiBackwardTS.Visible = true;
 
-                Mute(1);
+                Radio.setMute(true);
                 Radio.setTSMute(false);
             }
         }
