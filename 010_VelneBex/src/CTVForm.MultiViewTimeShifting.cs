@@ -436,7 +436,7 @@ namespace VelneBex
                 msiPauseTS.Visible = false;
                 msiForwardTS.Visible = false;
                 msiBackwardTS.Visible = false;
-                Mute(-1);
+                CTV.setMute(false);
                 CTV.setTSMute(true);
                 return;
             }
@@ -448,7 +448,7 @@ namespace VelneBex
             msiPauseTS.Visible = true;
             msiForwardTS.Visible = true;
             msiBackwardTS.Visible = true;
-            Mute(1);
+            CTV.setMute(true);
             CTV.setTSMute(false);
         }
 

@@ -579,7 +579,7 @@ namespace VelneBex
                 msiPauseTS.Visible = false;
                 msiForwardTS.Visible = false;
                 msiBackwardTS.Visible = false;
-                Mute(-1);
+                digitalTV.setMute(false);
                 digitalTV.setTSMute(true);
                 return;
             }
@@ -591,7 +591,7 @@ namespace VelneBex
             msiPauseTS.Visible = true;
             msiForwardTS.Visible = true;
             msiBackwardTS.Visible = true;
-            Mute(1);
+            digitalTV.setMute(true);
             digitalTV.setTSMute(false);
         }
 

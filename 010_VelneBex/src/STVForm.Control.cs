@@ -771,7 +771,7 @@ namespace VelneBex
                 msiPauseTS.Visible = false;
                 msiForwardTS.Visible = false;
                 msiBackwardTS.Visible = false;
-                Mute(-1);
+                satelliteTV.setMute(false);
                 satelliteTV.setTSMute(true);
             }
             else
@@ -783,7 +783,7 @@ namespace VelneBex
                 msiPauseTS.Visible = true;
                 msiForwardTS.Visible = true;
                 msiBackwardTS.Visible = true;
-                Mute(1);
+                satelliteTV.setMute(true);
                 satelliteTV.setTSMute(false);
             }
 

@@ -290,9 +290,10 @@ namespace VelneBex
                 this.msiForwardTS.Visible = false;
                 this.msiBackwardTS.Visible = false;
 
-                // Mute(-1) and Mute(1) set the live audio, while setTSMute sets the time-shift
-                // audio, so only the shown panel is heard.
-                Mute(-1);
+                // setMute sets the live audio directly, because Mute would go through SetTSMute
+                // while isTSMode is set, and setTSMute sets the time-shift audio, so only the
+                // shown panel is heard.
+                this.atsctv.setMute(false);
                 this.atsctv.setTSMute(true);
             }
             else
@@ -304,7 +305,7 @@ namespace VelneBex
                 this.msiPauseTS.Visible = true;
                 this.msiForwardTS.Visible = true;
                 this.msiBackwardTS.Visible = true;
-                Mute(1);
+                this.atsctv.setMute(true);
                 this.atsctv.setTSMute(false);
             }
         }
