@@ -611,9 +611,10 @@ namespace VelneBex
                 }
             #endregion
                 #region Show Program name
+                int total = PanelForm.EPGTotalCount(CTVForm.EPGData);
                 try
                 {
-                    if ((this.EPGCount > GetEPGTotalCount()) || (EPGChannel != InitWindow.MainPanel.DeviceNow[EPGDeviceID].CTVForm[EPGTunerID].ChannelNow))
+                    if ((this.EPGCount > total) || (EPGChannel != InitWindow.MainPanel.DeviceNow[EPGDeviceID].CTVForm[EPGTunerID].ChannelNow))
                     {
                         this.EPGCount = 0;
                     }
@@ -626,7 +627,7 @@ namespace VelneBex
                 // In grid mode the redraw is skipped once the drawn count has reached the entry
                 // count of all channels. This keeps the ten-second tick from rebuilding an
                 // unchanged grid.
-                if (this.EPGCount >= GetEPGTotalCount())
+                if (this.EPGCount >= total)
                     return;
                 InitWindow.isCEPGOn = false;
                 this.grEPG_List.Children.Clear();                
@@ -695,7 +696,7 @@ namespace VelneBex
                                 }
                                 // The count is taken over all channels' tables. This is the value
                                 // the early-return check above compares against.
-                                this.EPGCount = GetEPGTotalCount();
+                                this.EPGCount = total;
                             }
                         }
                     }
@@ -754,19 +755,6 @@ namespace VelneBex
                 }
                 InitWindow.isCEPGOn = true;
             }
-        }
-
-        /// <summary>
-        /// Total number of EPG entries over all channels.
-        /// </summary>
-        private int GetEPGTotalCount()
-        {
-            int total = 0;
-            foreach (int k in CTVForm.EPGData.Keys)
-            {
-                total += CTVForm.EPGData[k].Count;
-            }
-            return total;
         }
 
         private void EPGSetupForm_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -587,9 +587,10 @@ namespace VelneBex
                 {
                     InitWindow.MainPanel.WriteErrorMessage("get channel name error:" + ex.Message);
                 }
+                int total = PanelForm.EPGTotalCount(STVForm.EPGData);
                 try
                 {
-                    if (EPGCount > GetEPGTotalCount() || EPGChannel != InitWindow.MainPanel.DeviceNow[EPGDeviceID].STVForm[EPGTunerID].ChannelNow)
+                    if (EPGCount > total || EPGChannel != InitWindow.MainPanel.DeviceNow[EPGDeviceID].STVForm[EPGTunerID].ChannelNow)
                     {
                         EPGCount = 0;
                     }
@@ -603,7 +604,7 @@ namespace VelneBex
                 // Once the entry count of all services has been drawn, timer ticks leave the day
                 // grid untouched. Day changes, mode switches and close reset EPGCount to 0 to
                 // force a rebuild.
-                if (EPGCount >= GetEPGTotalCount()) return;
+                if (EPGCount >= total) return;
 
                 InitWindow.isSEPGOn = false;
                 grEPG_List.Children.Clear();
@@ -681,7 +682,7 @@ namespace VelneBex
                                         NextMarginLeft = EPGTextBox[ChannelIndex].Margin.Left + EPGTextBox[ChannelIndex].Width;                                       
                                     }
                                 }
-                                EPGCount = GetEPGTotalCount();
+                                EPGCount = total;
                             }
                         }
                     }
@@ -747,18 +748,6 @@ namespace VelneBex
                 InitWindow.isSEPGOn = true;
 
             }
-        }
-        /// <summary>
-        /// Total number of EPG entries over all services.
-        /// </summary>
-        private int GetEPGTotalCount()
-        {
-            int total = 0;
-            foreach (int k in STVForm.EPGData.Keys)
-            {
-                total += STVForm.EPGData[k].Count;
-            }
-            return total;
         }
         /// <summary>
         /// Tag holds the channel row index set when the channel labels were built.

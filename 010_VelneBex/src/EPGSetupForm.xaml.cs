@@ -875,11 +875,12 @@ namespace VelneBex
                         InitWindow.MainPanel.WriteErrorMessage("get channel name error:" + ex.Message);
                     }
 
+                    int total = PanelForm.EPGTotalCount(DTVForm.EPGData);
                     try
                     {
                         // Same reset rule as the timeline, over all services. EPGCount = 0 forces
                         // the redraw below.
-                        if (EPGCount > GetEPGTotalCount() || EPGChannel != index)
+                        if (EPGCount > total || EPGChannel != index)
                         {
                             EPGCount = 0;
                         }
@@ -893,7 +894,7 @@ namespace VelneBex
                     // The list is rebuilt only when all services hold more events than were last
                     // drawn. Otherwise RefEPG returns and skips any remaining services, so timer
                     // ticks with no new data leave the view untouched.
-                    if (EPGCount < GetEPGTotalCount())
+                    if (EPGCount < total)
                     {
                         InitWindow.isDEPGOn = false;
 
@@ -1025,7 +1026,7 @@ namespace VelneBex
                                             // EPGCount tracks the count over all services, so it
                                             // is what the check above compares on the next
                                             // refresh.
-                                            EPGCount = GetEPGTotalCount();
+                                            EPGCount = total;
                                         }
                                         catch { }
                                     }
@@ -1106,19 +1107,6 @@ namespace VelneBex
             }
             
             InitWindow.isDEPGOn = true;
-        }
-
-        /// <summary>
-        /// Total number of EPG entries over all services.
-        /// </summary>
-        private int GetEPGTotalCount()
-        {
-            int total = 0;
-            foreach (int k in DTVForm.EPGData.Keys)
-            {
-                total += DTVForm.EPGData[k].Count;
-            }
-            return total;
         }
 
         /// <summary>

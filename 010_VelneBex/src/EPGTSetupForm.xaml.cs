@@ -745,11 +745,12 @@ namespace VelneBex
                 #endregion 
 
                 #region draw epg
+                int total = PanelForm.EPGTotalCount(ZALRIMEXForm.EPGData);
                 try
                 {
                     
                         #region re new or close epg program
-                        if (this.EPGCount > this.GetEPGTotalCount() || this.EPGChannel != InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelNow)
+                        if (this.EPGCount > total || this.EPGChannel != InitWindow.MainPanel.DeviceNow[this.EPGDeviceID].ATSCForm[this.EPGTunerID].ChannelNow)
                         {
                             this.EPGCount = 0;
                         }
@@ -763,7 +764,7 @@ namespace VelneBex
 
                     // In the one-day view, labels are rebuilt only when the entry count grows or
                     // EPGCount was reset. Otherwise the existing drawing is kept.
-                    if (this.EPGCount < this.GetEPGTotalCount())
+                    if (this.EPGCount < total)
                     {
                         InitWindow.isTEPGOn = false;
                         this.grEPG_List.Children.Clear();
@@ -841,7 +842,7 @@ namespace VelneBex
                                                 LastX = this.EPGTextBox[day].Margin.Left + this.EPGTextBox[day].Width;
                                             }
                                         }
-                                        this.EPGCount = this.GetEPGTotalCount();
+                                        this.EPGCount = total;
                                     }
                                 }
                             }
@@ -912,19 +913,6 @@ namespace VelneBex
 
             }
 
-        }
-
-        /// <summary>
-        /// Total number of EPG entries over all channels.
-        /// </summary>
-        private int GetEPGTotalCount()
-        {
-            int total = 0;
-            foreach (int k in ZALRIMEXForm.EPGData.Keys)
-            {
-                total += ZALRIMEXForm.EPGData[k].Count;
-            }
-            return total;
         }
 
         /// <summary>

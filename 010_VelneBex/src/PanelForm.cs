@@ -886,6 +886,17 @@ namespace VelneBex
             }
         }
 
+        /// <summary>Total number of EPG entries over all services of a guide table.</summary>
+        public static int EPGTotalCount<T>(SortedDictionary<int, SortedDictionary<int, T>> EPGData)
+        {
+            int total = 0;
+            foreach (SortedDictionary<int, T> service in EPGData.Values)
+            {
+                total += service.Count;
+            }
+            return total;
+        }
+
         /// <summary>PID and VID of a USB device path.</summary>
         static int[] PidVid(string path)
         {
