@@ -495,10 +495,10 @@ namespace VelneBex.Playback
 
                     if (InitWindow.MainPanel.PbFile[PlayID].TotalFileCount > 1)
                     {
-                        // In list mode the advance fires only on a tick where the reported
-                        // position equals TotalDuration exactly and bListPlay is set. The
-                        // single-file branch further down uses a one-second margin instead.
-                        if (iCurPosition == InitWindow.MainPanel.PbFile[PlayID].TotalDuration && bListPlay)
+                        // In list mode the advance fires once the reported position is within
+                        // one second of TotalDuration and bListPlay is set, the same margin as
+                        // the single-file branch further down.
+                        if (iCurPosition >= InitWindow.MainPanel.PbFile[PlayID].TotalDuration - 1 && bListPlay)
                         {
                             // This is the last file of the list. With repeat on, PlayOrder wraps
                             // to 1 and execution falls through to the PlayOrder == 1 branch below,
