@@ -395,15 +395,9 @@ namespace VelneBex
                 if (isChangeChannnelInfo && (!InitWindow.isStopCheckISDBTPARSER))
                 {
                     // This code runs on the worker thread, so the retune goes through Invoke. If
-                    // the watched channel was deleted, move on to the next channel; otherwise
-                    // retune the same index to pick up the new PIDs.
-                    if (deletenum == ChannelNow)
-                        this.Invoke(new Action(delegate
-                        {
-                            ChannelUp();
-                        }
-                        ));
-                    else
+                    // the watched channel was deleted, the move to the next channel waits for the
+                    // reloaded table below; otherwise retune the same index to pick up the new PIDs.
+                    if (deletenum != ChannelNow)
                         this.Invoke(new Action(delegate
                         {
                             SwitchChannel(ChannelNow);
@@ -447,6 +441,30 @@ namespace VelneBex
                        ChannelConfig.getRecordbyFilename(InitWindow.SettingFolder, "\\ChannelTable\\Digital.ini", ref dInfo);
                    }
                    ));
+                        // The segment index maps and the list are rebuilt for the new table, as
+                        // after an added channel.
+                        int on = 0;
+                        int full0 = 0;
+                        for (int i = 0; i < chDCountnew; i++)
+                        {
+                            if (dInfo[i].CHDescript == "1-seg")
+                            {
+                                oneseq[on] = i;
+                                oneseqSubChannel[on] = dInfo[i].CHNum;
+                                on++;
+                            }
+                            else if (dInfo[i].CHDescript == "full")
+                            {
+                                fullseq[full0] = i;
+                                fullseqSubChannel[full0] = dInfo[i].CHNum;
+                                full0++;
+                            }
+                        }
+                        this.Invoke(new Action(SetChannelList));
+                        // NowChannel is on the entry before the deleted watched one, so channel
+                        // up from it lands on the entry after it in the new table.
+                        if (deletenum != -1)
+                            this.Invoke(new Action(ChannelUp));
                         #endregion Set Channel List
                     }
                 }
