@@ -448,9 +448,10 @@ namespace VelneBex
                             EPGTextBox[c] = new System.Windows.Controls.Label();
                             EPGTextBox[c].Content = CTVForm.EPGData[j][k].EventTitle;
                             // The tag holds date#time#duration#title#text#channel, separated by '#'.
+                            // A '#' in the title or text is written as the full-width U+FF03.
                             // The hover panel reads fields 0 to 4 and SetScheduleInfo books field 5
                             // as the channel index.
-                            EPGTextBox[c].Tag = dx.ToShortDateString() + "#" + dx.TimeOfDay + "#" + CTVForm.EPGData[j][k].DurTime + "#" + CTVForm.EPGData[j][k].EventTitle + "#" + CTVForm.EPGData[j][k].EventText + "#" + EPGChannel.ToString();
+                            EPGTextBox[c].Tag = dx.ToShortDateString() + "#" + dx.TimeOfDay + "#" + CTVForm.EPGData[j][k].DurTime + "#" + CTVForm.EPGData[j][k].EventTitle.Replace('#', '\uFF03') + "#" + CTVForm.EPGData[j][k].EventText.Replace('#', '\uFF03') + "#" + EPGChannel.ToString();
                             EPGTextBox[c].Visibility = System.Windows.Visibility.Visible;
                             // The time scale is 120 px per hour and 2 px per minute. For example,
                             // 13:45 starts at 13*120 + 45*2 = 1650 px, inside the 2880 px grid.
@@ -666,7 +667,7 @@ namespace VelneBex
                                     c++;
                                     EPGTextBox[c] = new System.Windows.Controls.Label();
                                     EPGTextBox[c].Content = CTVForm.EPGData[ch][k].EventTitle;
-                                    EPGTextBox[c].Tag = dx.ToShortDateString() + "#" + dx.TimeOfDay + "#" + CTVForm.EPGData[ch][k].DurTime + "#" + CTVForm.EPGData[ch][k].EventTitle + "#" + CTVForm.EPGData[ch][k].EventText + "#" + d.ToString();
+                                    EPGTextBox[c].Tag = dx.ToShortDateString() + "#" + dx.TimeOfDay + "#" + CTVForm.EPGData[ch][k].DurTime + "#" + CTVForm.EPGData[ch][k].EventTitle.Replace('#', '\uFF03') + "#" + CTVForm.EPGData[ch][k].EventText.Replace('#', '\uFF03') + "#" + d.ToString();
                                     EPGTextBox[c].Visibility = System.Windows.Visibility.Visible;
                                     EPGTextBox[c].Margin = new Thickness(Convert.ToInt32(s[0]) * 120 * iZoom + Convert.ToInt32(s[1]) * 2 * iZoom, 40 * d, 0, 0);
                                     EPGTextBox[c].HorizontalAlignment = HorizontalAlignment.Left;

@@ -415,8 +415,8 @@ namespace VelneBex
                             // title, text, then a sixth field. MouseEnter reads the first five
                             // fields by position and SetScheduleInfo reads fields 0, 1, 2 and 5,
                             // so the field order must stay fixed. A '#' inside the title or text
-                            // adds extra fields and shifts the ones after it.
-                            EPGTextBox[ChannelIndex].Tag = tmpDT.ToShortDateString() + "#" + tmpDT.TimeOfDay + "#" + STVForm.EPGData[ServiceID][tKey].DurTime + "#" +STVForm.EPGData[ServiceID][tKey].EventTitle+"#"+ STVForm.EPGData[ServiceID][tKey].EventText+ "#"+ EPGChannel.ToString();
+                            // is written as the full-width U+FF03, so it adds no field.
+                            EPGTextBox[ChannelIndex].Tag = tmpDT.ToShortDateString() + "#" + tmpDT.TimeOfDay + "#" + STVForm.EPGData[ServiceID][tKey].DurTime + "#" +STVForm.EPGData[ServiceID][tKey].EventTitle.Replace('#', '\uFF03')+"#"+ STVForm.EPGData[ServiceID][tKey].EventText.Replace('#', '\uFF03')+ "#"+ EPGChannel.ToString();
                             EPGTextBox[ChannelIndex].Visibility = Visibility.Visible;
                             // Horizontal position is 120 px per hour plus 2 px per minute, scaled
                             // by iZoom. This matches the hour labels lb1..lb23, placed every 120
@@ -648,7 +648,7 @@ namespace VelneBex
                                     // Same Tag layout as the week grid. The sixth field is the
                                     // channel row, which SetScheduleInfo uses as the channel
                                     // index.
-                                    EPGTextBox[ChannelIndex].Tag = tmpDT.ToShortDateString() + "#" + tmpDT.TimeOfDay + "#" + STVForm.EPGData[tKey][tEKey].DurTime + "#" + STVForm.EPGData[tKey][tEKey].EventTitle + "#" + STVForm.EPGData[tKey][tEKey].EventText + "#" + sCount;
+                                    EPGTextBox[ChannelIndex].Tag = tmpDT.ToShortDateString() + "#" + tmpDT.TimeOfDay + "#" + STVForm.EPGData[tKey][tEKey].DurTime + "#" + STVForm.EPGData[tKey][tEKey].EventTitle.Replace('#', '\uFF03') + "#" + STVForm.EPGData[tKey][tEKey].EventText.Replace('#', '\uFF03') + "#" + sCount;
                                     EPGTextBox[ChannelIndex].Visibility = Visibility.Visible;
                                     // There is no +20 here because the hour header lives in
                                     // svTime_List, outside grEPG_List, so row i starts at 40*i.

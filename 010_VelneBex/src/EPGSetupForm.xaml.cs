@@ -572,9 +572,9 @@ namespace VelneBex
                                     EPGTextBox[n].Content = DTVForm.EPGData[inx][j].EventTitle;
                                     // The Tag layout is date#time#duration#title#text#channel.
                                     // EPGSetupForm_MouseEnter and SetScheduleInfo read it back by
-                                    // index, and those indexes hold only while title and text
-                                    // contain no '#'. SetScheduleInfo books field 5 as the index into dInfo.
-                                    EPGTextBox[n].Tag = dtTime.ToShortDateString() + "#" + dtTime.TimeOfDay + "#" + DTVForm.EPGData[inx][j].DurTime + "#" + DTVForm.EPGData[inx][j].EventTitle + "#" + DTVForm.EPGData[inx][j].EventText + "#" + index.ToString();
+                                    // index; a '#' in title or text is written as the full-width
+                                    // U+FF03 so those indexes hold. SetScheduleInfo books field 5 as the index into dInfo.
+                                    EPGTextBox[n].Tag = dtTime.ToShortDateString() + "#" + dtTime.TimeOfDay + "#" + DTVForm.EPGData[inx][j].DurTime + "#" + DTVForm.EPGData[inx][j].EventTitle.Replace('#', '\uFF03') + "#" + DTVForm.EPGData[inx][j].EventText.Replace('#', '\uFF03') + "#" + index.ToString();
                                     EPGTextBox[n].Visibility = Visibility.Visible;
                                     //20120831 fix GR-0455 GR0125數位頻道列播每小時節目時間不對
                                     EPGTextBox[n].Margin = new Thickness(Convert.ToInt32(Ary[0]) * 120 * iZoom + Convert.ToInt32(Ary[1]) * 2 * iZoom, (40 * h) + 20, 0, 0);
@@ -987,7 +987,7 @@ namespace VelneBex
 
                                                 // Field 5 here is the channel row j, not a day
                                                 // offset.
-                                                EPGTextBox[n].Tag = dtTime.ToShortDateString() + "#" + dtTime.TimeOfDay + "#" + DTVForm.EPGData[sl][j].DurTime + "#" + DTVForm.EPGData[sl][j].EventTitle + "#" + DTVForm.EPGData[sl][j].EventText + "#" + h.ToString();
+                                                EPGTextBox[n].Tag = dtTime.ToShortDateString() + "#" + dtTime.TimeOfDay + "#" + DTVForm.EPGData[sl][j].DurTime + "#" + DTVForm.EPGData[sl][j].EventTitle.Replace('#', '\uFF03') + "#" + DTVForm.EPGData[sl][j].EventText.Replace('#', '\uFF03') + "#" + h.ToString();
 
                                                 EPGTextBox[n].Visibility = Visibility.Visible;
 

@@ -569,8 +569,9 @@ namespace VelneBex
                             // The Tag holds date#time#duration#name#name#day. MouseEnter reads
                             // fields 0 to 4 and SetScheduleInfo reads 0 to 2, so the field order
                             // must not change. The date comes from ToShortDateString, so it uses
-                            // the current culture.
-                            this.EPGTextBox[x].Tag = dt.ToShortDateString() + "#" + dt.TimeOfDay + "#" + ZALRIMEXForm.EPGData[PSIP][key].DurTime + "#" + ZALRIMEXForm.EPGData[PSIP][key].ChannelDescriptor + "#" + ZALRIMEXForm.EPGData[PSIP][key].ChannelDescriptor + "#" + day.ToString();
+                            // the current culture. A '#' in the name is written as the full-width
+                            // U+FF03, so it adds no field.
+                            this.EPGTextBox[x].Tag = dt.ToShortDateString() + "#" + dt.TimeOfDay + "#" + ZALRIMEXForm.EPGData[PSIP][key].DurTime + "#" + ZALRIMEXForm.EPGData[PSIP][key].ChannelDescriptor.Replace('#', '\uFF03') + "#" + ZALRIMEXForm.EPGData[PSIP][key].ChannelDescriptor.Replace('#', '\uFF03') + "#" + day.ToString();
                             this.EPGTextBox[x].Visibility = Visibility.Visible;
                             // Left is hour*120 + minute*2 and top is day*40 + 20, below the 20 px
                             // ruler. For example, 14:30 on day 2 lands at (1740, 100).
@@ -811,7 +812,7 @@ namespace VelneBex
                                             // the description empty. SetScheduleInfo finds date,
                                             // time and duration at fields 0 to 2 and the channel
                                             // row at field 5.
-                                            this.EPGTextBox[day].Tag = dt.ToShortDateString() + "#" + dt.TimeOfDay + "#" + ZALRIMEXForm.EPGData[PSINum][key].DurTime + "#" + ZALRIMEXForm.EPGData[PSINum][key].ChannelDescriptor + "##" + x.ToString();
+                                            this.EPGTextBox[day].Tag = dt.ToShortDateString() + "#" + dt.TimeOfDay + "#" + ZALRIMEXForm.EPGData[PSINum][key].DurTime + "#" + ZALRIMEXForm.EPGData[PSINum][key].ChannelDescriptor.Replace('#', '\uFF03') + "##" + x.ToString();
                                             this.EPGTextBox[day].Visibility = Visibility.Visible;
                                             this.EPGTextBox[day].Margin = new Thickness((Convert.ToInt32(ps[0]) * 120 * iZoom) + (Convert.ToInt32(ps[1]) * 2 * iZoom), 40 * x, 0, 0);
                                             this.EPGTextBox[day].HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
