@@ -92,7 +92,7 @@ namespace Tests
             a.CaptureWidth = 720; a.CaptureHeight = 480; a.RecordingQualityIndex = CaptureQuality.SameAsInput;
             a.BitRate = 6000; a.FrameRateIndex = 2; a.AudioIndex = CaptureAudioOption.Stereo;
             a.SAPIndex = CaptureSAPOption.Secondary; a.IsSilentMode = true; a.AudioFormat = "AC3"; a.Scan = "i"; a.Ratio = "16:9";
-            var b = Item("Two", "dev2", Now.AddHours(2), 60, RecordRule.Monday | RecordRule.Tuesday | RecordRule.Wednesday | RecordRule.Thursday);
+            var b = Item("Two; News", "dev2", Now.AddHours(2), 60, RecordRule.Monday | RecordRule.Tuesday | RecordRule.Wednesday | RecordRule.Thursday);
             b.RecordingFormatIndex = CaptureProfileFormat.MPEG2_TS;
             var info = Schedule(a, b);
             info.UseDateTimeFormatFileName = false;
@@ -109,6 +109,11 @@ namespace Tests
             for (int i = 0; i < 2; i++)
                 foreach (var f in typeof(RecordItem).GetFields())
                     Assert.Equal(f.GetValue(info.ItemInfo[i]), f.GetValue(back.ItemInfo[i]));
+
+            // A line that does not parse (a ';' in the device name) is left out; the next is read.
+            b.CaptureDeviceName = "Tuner; 2";
+            Assert.True(s.SaveItemInfoToFile(Schedule(b, a), false));
+            Assert.Equal(new[] { "One" }, Names(Read(s).ItemInfo));
         }
 
         [Fact]

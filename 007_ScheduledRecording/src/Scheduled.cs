@@ -437,9 +437,8 @@ namespace ScheduledRecording
 
                         while(!reader.EndOfStream)
                         {
-                            // Any exception from here on, such as a malformed entry line, is
-                            // swallowed by the empty catch. The entries parsed before it are kept
-                            // and the rest are dropped.
+                            // An entry line that fails to parse is skipped, and the lines after it
+                            // are still read.
                             item = reader.ReadLine();
 
                             int position = item.IndexOf(":");
@@ -472,8 +471,9 @@ namespace ScheduledRecording
                             {
                                 // The line must have the 24-field layout written by
                                 // getItemToString. A short line throws IndexOutOfRangeException
-                                // and ends parsing.
-                                iInfo.ItemInfo.Add(getStringToItem(item));
+                                // and only that line is left out.
+                                try { iInfo.ItemInfo.Add(getStringToItem(item)); }
+                                catch { }
                             }
 
                         }
@@ -960,7 +960,9 @@ namespace ScheduledRecording
             str += item.StopTime.ToString() + ";";
             str += item.CaptureSourceType + ";";
             str += item.ChannelIndex + ";";
-            str += item.ChannelName + ";";
+            // A ';' in the channel name is written as the full-width U+FF1B so that it does not
+            // split the line; getStringToItem turns it back.
+            str += item.ChannelName.Replace(';', '\uFF1B') + ";";
             str += item.RecordingFormatIndex + ";";
             str += item.DigitalFormatIndex + ";";
             str += item.CaptureWidth + ";";
@@ -994,8 +996,8 @@ namespace ScheduledRecording
         {
             RecordItem item = new RecordItem();
 
-            // Splitting relies on no field containing ';'. A device or channel name with ';'
-            // shifts every later field.
+            // Splitting relies on no field containing ';'. A device name with ';' shifts every
+            // later field; the channel name's ';' is written as U+FF1B.
             string[] str = temp.Split(';');
 
 
@@ -1010,7 +1012,7 @@ namespace ScheduledRecording
             
             item.CaptureSourceType = getStringToCaptureSource(str[7]);
             item.ChannelIndex = int.Parse(str[8]);
-            item.ChannelName = str[9];
+            item.ChannelName = str[9].Replace('\uFF1B', ';');
             item.RecordingFormatIndex = getStringToRecordFormat(str[10]);
             item.DigitalFormatIndex = getStringToDigitalFormat(str[11]);
             item.CaptureWidth = int.Parse(str[12]);
