@@ -2737,11 +2737,11 @@ namespace VelneBex
                     int i = 0;
                     for (i = 0; i < fInfo.Length; i++)
                     {
-                        // If the frequency is already stored, the current channel's favourite flag
-                        // is toggled and the table saved, without the OSD message.
+                        // If the frequency is already stored, that channel's favourite flag is
+                        // toggled and the table saved, without the OSD message.
                         if (freq == fInfo[i].Frequency)
                         {
-                            fInfo[ChannelNow].BeFavorite = !fInfo[ChannelNow].BeFavorite;
+                            fInfo[i].BeFavorite = !fInfo[i].BeFavorite;
                             ChannelConfig.setRecord(InitWindow.SettingFolder, "\\ChannelTable\\FM.ini", false, fInfo);
                             SetChannelList();
                             return;
