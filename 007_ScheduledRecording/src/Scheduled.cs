@@ -712,9 +712,8 @@ namespace ScheduledRecording
         /// <param name="option">RecordEndOption</param>
         public void getRecordOption(ref bool bUse,ref string path, ref NetworkLib.RestartOptions option)
         {
-            // ItemInfo.ItemInfo is left null here. The header lines are read before the first
-            // entry line's Add throws, and GetItemInfoformFile catches that exception, so the
-            // three values are still filled.
+            // ItemInfo.ItemInfo is left null here. Every entry line's Add throws and
+            // GetItemInfoformFile skips that line, so the three header values are still filled.
             RecordingItemInfo ItemInfo = new RecordingItemInfo();
             GetItemInfoformFile(ref ItemInfo);
 
